@@ -1,0 +1,9 @@
+using UnityEngine;
+using LitJson;
+
+/// <summary>
+/// Holds no members; it exists only as a named type.
+/// </summary>
+public class PkData
+{
+}

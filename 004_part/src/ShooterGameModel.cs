@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum ShooterGameModel
+{
+    /// <summary>
+    /// Values start at 1, so a default 0 is neither mode.
+    /// </summary>
+    无尽模式 = 1,
+    关卡模式 = 2,
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no state or behaviour.
+/// </summary>
+public class LevelWinAnimaController {
+
+    public LevelWinAnimaController() { 
+    
+    }
+}

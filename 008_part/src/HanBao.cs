@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class HanBao : MonoBehaviour {
+
+    void OnTriggerEnter(Collider player) {
+        // Deactivates first so the trigger cannot fire again. The panel then receives 2 for
+        // PlayBingGanAni.
+        gameObject.SetActiveRecursively(false);
+
+        if (UIManager.instance != null)
+            UIManager.instance.CallPanelFunction("BearGameRunPanel", "PlayBingGanAni", 2);
+
+        if(MusicManager.instance != null) MusicManager.instance.PlayCoin();
+        if(UIManager.instance!=null&&UIManager.instance.GetPanel("BearGameRunPanel")!=null){
+            UIManager.instance.GetPanel("BearGameRunPanel").SendMessage("ShowGold50",gameObject,SendMessageOptions.DontRequireReceiver);
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class XueGao : MonoBehaviour {
+
+    void OnTriggerEnter(Collider player)
+    {
+        // Works like HanBao but sends 3 to PlayBingGanAni. Deactivating first stops a repeat
+        // trigger.
+        gameObject.SetActiveRecursively(false);
+
+        if (UIManager.instance != null)
+            UIManager.instance.CallPanelFunction("BearGameRunPanel", "PlayBingGanAni", 3);
+
+        if(MusicManager.instance != null) MusicManager.instance.PlayCoin();
+        if(UIManager.instance!=null&&UIManager.instance.GetPanel("BearGameRunPanel")!=null){
+            UIManager.instance.GetPanel("BearGameRunPanel").SendMessage("ShowGold50",gameObject,SendMessageOptions.DontRequireReceiver);
+        }
+		
+    }
+}

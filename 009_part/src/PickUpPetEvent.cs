@@ -1,0 +1,15 @@
+using GameEvent;
+
+/// <summary>
+/// Raised with tag Evt_Tag, carrying the picked pet's id.
+/// </summary>
+public class PickUpPetEvent : GameEvent.GameEvent
+{
+    public const string Evt_Tag = "PickUpPetEvent";
+
+    public int petId;
+    public PickUpPetEvent(int petId) : base(Evt_Tag)
+    {
+        this.petId = petId;
+    }
+}
