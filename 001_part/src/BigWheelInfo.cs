@@ -1,5 +1,4 @@
 using UnityEngine;
-using UI;
 
 /// <summary>
 /// Serializable lets Unity show these fields in the inspector and save them with the scene or

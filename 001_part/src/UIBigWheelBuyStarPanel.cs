@@ -1,11 +1,6 @@
 using UnityEngine;
 using System;
 
-public enum FivestarsDir
-{
-	Horizontally,
-	Vertically
-}
 /// <summary>
 /// Sells a spin star and shows progress stars. The price is paid with coins or diamonds when the
 /// config sets one, otherwise with money.

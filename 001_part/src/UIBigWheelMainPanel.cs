@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using UnityConstant;
-using CommonObject;
-using PaymentModule;
 using System;
 
 
@@ -116,6 +113,11 @@ public class UIBigWheelMainPanel: MonoBehaviour
         话费赛,
         红包赛,
         BOSS战,
+        RED_PAPER_DOLL = BOSS战,
+        红包幸运转盘 = 红包赛,
+        BOSS战幸运转盘 = BOSS战,
+        红包赛城市 = 红包赛,
+        长途赛进入页面 = 话费赛,
     }
 
 
@@ -161,7 +163,7 @@ public class UIBigWheelMainPanel: MonoBehaviour
 
 
     //摆一批
-    public static void Show(CompetitionType competition_type, int rewarditemid, int depth)
+    public static void Show(CompetitionType competition_type, int rewarditemid = -1, int depth = 0)
     {
         UIBigWheelManager.instance.mInf.SaveGameState();
         // instance is only assigned in Awake, so the panel has to be shown before RefreshPage is

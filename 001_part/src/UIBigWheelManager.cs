@@ -98,7 +98,7 @@ public class UIBigWheelManager : MonoBehaviour
 
 
     //根据竞赛和指定的奖励物品号 获取指定奖励物品内容 (-1为当前保存的)
-    public BigWheelConfig GetRewardItem(UIBigWheelMainPanel.CompetitionType competition_type, int rewarditemid)
+    public BigWheelConfig GetRewardItem(UIBigWheelMainPanel.CompetitionType competition_type, int rewarditemid = -1)
     {
         // -1 selects the stored config for the competition; any other value is matched by reward
         // item.

@@ -1,4 +1,3 @@
-using Tool;
 using UnityEngine;
 
 [RequireComponent(typeof(AldeniaSDK))] // 安装相应的SDK

@@ -755,6 +755,25 @@ public class AldeniaSDK : MonoBehaviour {
         }
     }
 
+    public bool UseValidateUI()
+    {
+        return mJavaClass != null && mJavaClass.CallStatic<bool>("isUseValidateUI");
+    }
+
+    public bool IsShowLottery()
+    {
+        return mJavaClass != null && mJavaClass.CallStatic<bool>("isShowLottery");
+    }
+
+    // 打开在线聊天室，vip 为聊天室权限等级（无权限为 -1）
+    public void OpenOnlineChatRoom(int vip)
+    {
+        if (mJavaClass != null)
+        {
+            mJavaClass.CallStatic("openChatRoom", vip);
+        }
+    }
+
     /// <summary>
     /// 打开客服
     /// </summary>

@@ -1,4 +1,3 @@
-using GameUtil;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;

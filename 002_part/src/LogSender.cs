@@ -381,7 +381,7 @@ public class LogSender : MonoBehaviour
         SendCollectInfo(items, type);
     }
 
-    public void SendTmpLog(int type, int level, int getPetId, List<Item> items)
+    public void SendTmpLog(int type, int level, int getPetId, List<Item> items = null)
     {
         if (!IsHaveInternet) return;
         int logId = 6;
@@ -517,7 +517,7 @@ public class LogSender : MonoBehaviour
     /// <summary>
     /// This log has no network or switch check, and only the newer SDK sends it.
     /// </summary>
-    public void SendPageLog(bool isPage,string from, string to, string mark)
+    public void SendPageLog(bool isPage,string from, string to, string mark = "")
     {
         Debug.Log("发送界面跳转日志 ： "+from+"__"+to +"__"+mark);
         if (aldeniaManager.aldeniaSDK.useNewSDK())

@@ -49,12 +49,7 @@ public class SDKUIController
     /// </summary>
     public static float FindItemBuyMoney(int itemId, int count)
     {
-        chargeConfig payconfig = PaymentManager.instance.getChargeConfig(ChargeType.itemRecharge, itemId, count);
-        if (payconfig != null)
-        {
-            return payconfig.money;
-        }
-        return -1;
+        return PaymentManager.FindItemBuyMoney(itemId, count);
     }
 
     public static float FindItemUpgradeMoney(int itemId, int count)

@@ -13,11 +13,6 @@ using UnityEngine;
 /// e:对应升级接口，如装扮物品，直接走升级接口返回用户点券数量，价格结果
 /// 二：需要读取物品配置表，物品价格表
 /// </summary>
-public delegate void OnPayResult(int requestCode,int resultCode,int chargeId,bool gift);
-/// <summary>
-/// 充值数据
-/// </summary>
-public delegate void OnLoadResult();
 /// <summary>
 /// 支付对象
 /// </summary>
@@ -792,6 +787,30 @@ public class PaymentManager : MonoBehaviour, OnConfirmPaymentListener
     public bool HasChargeForTag(string tag)
     {
         return tagsToChargeIdMap.ContainsKey(tag);
+    }
+
+    // VIP 物品 id
+    public static int vip = 803;
+
+    public bool HasLargeCharge(string tag)
+    {
+        return HasChargeForTag(tag);
+    }
+
+    // 大额计费：按标签支付一次
+    public bool StartLargePayment(string tag, CallBack_Void_BII callback, string channel)
+    {
+        return StartPayByTag(100, tag, 1, callback);
+    }
+
+    public static float FindItemBuyMoney(int itemId, int count)
+    {
+        chargeConfig payconfig = instance.getChargeConfig(ChargeType.itemRecharge, itemId, count);
+        if (payconfig != null)
+        {
+            return payconfig.money;
+        }
+        return -1;
     }
 
     /// <summary>

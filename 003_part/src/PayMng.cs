@@ -58,6 +58,18 @@ public enum ChargeType{
 	ONEKEY_UPGRADE,//一键升级
 	MULTIPLE,//混合道具
 	ALL,
+	itemRecharge = ITEM,
+	upGrade = UPGRADE,
+	quickUpGrade = ONEKEY_UPGRADE,
+	Diamond = ITEM,
+	对象一键升级限时特价 = ONEKEY_UPGRADE,
+	宠物一键满级 = ONEKEY_UPGRADE,
+	WEB = ITEM,
+	UpgradeRider = UPGRADE,
+	PAY_ROLE_UPGRADE = UPGRADE,
+	红包相关 = ITEM,
+	CHARGE_TYPE_VIP = ITEM,
+	ROLE_UPGRADE_QUICK = ONEKEY_UPGRADE,
 	
 }
 public delegate void OnPayEvent(bool isReq);

@@ -91,6 +91,21 @@ public class PaymentSDK : MonoBehaviour {
 			isCM = mJavaClass.CallStatic<bool>("isCMuser");
 		}
 	}
+	public bool IsCMUser()
+	{
+		getIsCMUser();
+		return isCM;
+	}
+
+	public void CallInitSDK()
+	{
+		if (mJavaClass == null) initPaymentSDK();
+	}
+
+	public bool IsUseNewUISystem
+	{
+		get { return mJavaClass != null && mJavaClass.CallStatic<bool>("isUseNewUISystem"); }
+	}
 	public bool _testHaveInternet = true;
 	/// <summary>
 	/// check is connected or connencting internet.(connected or connecting internet will return true)

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ConfigData;
 
 [System.Serializable]
 	public class PayConfigItem{

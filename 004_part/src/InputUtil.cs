@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameData;
 
 /// <summary>
 /// Converts drags into an absolute screen position by adding the drag offset to the position held

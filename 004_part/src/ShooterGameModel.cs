@@ -7,4 +7,6 @@ public enum ShooterGameModel
     /// </summary>
     无尽模式 = 1,
     关卡模式 = 2,
+    ModeNormal = 无尽模式,
+    ModeLevel = 关卡模式,
 }

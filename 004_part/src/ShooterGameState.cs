@@ -10,4 +10,5 @@ public enum ShooterGameState
     游戏中 = 1,
     暂停 = 2,
     游戏结束 = 3,
+    RUNNING = 游戏中,
 }

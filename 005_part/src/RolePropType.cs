@@ -12,6 +12,14 @@ public enum RolePropType {
     /// END bounds loops over attributes; new types must go before it, and 总计 must stay 0.
     /// </summary>
     END,
+    Max = END,
+    FightExp = 7,
+    CriticalRate = 暴击加成,
+    EffectDuration = 道具加成,
+    GunAttack = 攻击加成,
+    GunGold = 金币加成,
+    Speed = 速度加成,
+    property = 总计,
 }
 
 public enum LevelExpType {

@@ -87,6 +87,17 @@ public class CardItemUI  : MonoBehaviour {
 		rlEffect.SetActive(true);
         spBg.spriteName = "seven_day_select_bg";
 	}
+	// 绑定奖励，updateView 时刷新牌面
+	public void Bind(CardItem card, bool updateView)
+	{
+		bindCard = card;
+		bindItem = card.item;
+		if (updateView)
+		{
+			spLogo.spriteName = bindItem.spriteName;
+			labNum.text = "x" + bindItem.Count;
+		}
+	}
 	// 显示牌面
     public void ShowContent(bool isGet)
 	{

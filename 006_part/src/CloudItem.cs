@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using Module.Log;
 
 public class CloudItem : MonoBehaviour, IComparable
 {

@@ -31,6 +31,7 @@ public enum ModelLevelButtonID
     领取全部按钮         = 40,
     重新挑战           =41,
     强力开局   =42,
+    POWER_START_GAME = 强力开局,
 }
 
 public enum LevelCompleteType
@@ -63,6 +64,11 @@ public enum levelTypeInUI
     CatchRide,              // 捕获可骑乘动物
     BuffPropMatch,          // 带着 Buff 道具过关
     BossWar,                // BOSS 对战
+    SELECT = 11,
+    TRANSPOSE = 12,
+    CROSS = 13,
+    LINE = 14,
+    RC = 15,
 }
 
 public enum DropType
@@ -102,6 +108,7 @@ public enum LevelStatue
     /// these numbers.
     /// </summary>
     Lock = 2,//锁关卡，不能选择这一关，比如在极限模式下，关卡内容和前一关一样的，就不让玩家再次选择这关，人物直接走到第2关
+    Complete = 3,
         }
 
 /// <summary>
@@ -130,6 +137,10 @@ public enum PlayMusicID
     切换界面,
     按钮点击,
     返回按钮,
+    BUTTON_CLICK = 按钮点击,
+    BUTTON_CLICK_BACK = 返回按钮,
+    REOING_REWARD = 获得奖励,
+    MENU = 切换界面,
 }
 
 public enum LevelRewardType
@@ -140,6 +151,15 @@ public enum LevelRewardType
     无限制,
     总共成功次数,//挑战玩法中，总仅能成功挑战x次
     每天成功次数,
+    None = 关闭,
+    NONE = 关闭,
+    DIAMOND_DAY = 每天限制次数,
+    THREE_STAR = 总共挑战次数,
+    DIAMOND = 无限制,
+    PASS_TIMES = 总共成功次数,
+    PASS_TIMES_DAY = 每天成功次数,
+    Random = 6,
+    BigWheel = 7,
 }
 
 /// <summary>
@@ -151,18 +171,19 @@ public enum LevelResultShowType
     V1 = 0,//胜利页面(大列表奖励)、失败页面向左平移(复活按钮模式)
     V2, //胜利页面(大列表奖励)、失败页面向左平移(二阶段转轮盘模式)
     V3,//胜利页面拆分为两部分(新胜利奖励界面->领取各种奖励转的小页面)、失败页面还是向左平移，但是不转轮盘
+    Normal = V1,
+    Extra = V2,
 }
 
 
-internal enum RewardType {
-    None,
-    Weapon,
-    Normal,
-}
 public enum ReplayReward
 {
     Double_Target,
     Speed_Up,
     Add_Boomb,
-    Add_Grass
+    Add_Grass,
+    QUICK_TARGET = Double_Target,
+    QUICK_FINISH = Speed_Up,
+    GIFT_SELECTEICEAX = 4,
+    GIFT_TRANSFERICEAX = 5,
 }

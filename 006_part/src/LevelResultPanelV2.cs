@@ -1,9 +1,4 @@
-using GameEventPair;
 using UnityEngine;
-using GamePayPackage;
-using Protocol.PritetroService;
-using PetSystem;
-using VIPSystem;
 
 public class LevelResultPanelV2 : BasicLevelResultUI
 {

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Aldenia.UI;
-using Aldenia.Log;
-using Aldenia.Device;
 
 /// <summary>
 /// 关卡完成度管理器

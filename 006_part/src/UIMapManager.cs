@@ -186,7 +186,7 @@ public class UIMapManager : MonoBehaviour
     /// <summary>
     /// Does nothing while the current map is still animating.
     /// </summary>
-    public void Hide(bool backToMenu)
+    public void Hide(bool backToMenu = false)
     {
         String preMap = maps[curMapIndex].Name;
         if (!CheckStatue(preMap))

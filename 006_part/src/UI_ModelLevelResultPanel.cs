@@ -395,7 +395,7 @@ public class UI_ModelLevelResultPanel : BasicLevelResultUI
         // Upgrades of item 803 refresh the VIP panel. At the top tier, once its reward has been
         // claimed, the VIP button is hidden. Upgrades of items tagged "role" refresh the upgrade
         // count.
-        if (upgradeEvent.itemId == 803)
+        if (upgradeEvent.itemId == (ItemID)803)
         {
             this.UpdateVIPPanel();
             int vipLevel = VIPManager.getVipLevel();

@@ -9,7 +9,7 @@ public class EggRewardItem : MonoBehaviour
     public GameObject effect1;
     public GameObject effect2;
 
-    public RenderQ renderSetter;
+    public RenderQueueSetter renderSetter;
 
     private Item item;
 

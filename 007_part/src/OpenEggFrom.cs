@@ -9,4 +9,10 @@ public enum OpenEggFrom
     Lottery,//转盘
 
     LevelMap,
+    NoEnergyAndOpenEggInGift = 5,
+    LevelResultV2 = 6,
+    ACITIVITY = 7,
+    PetBag = 8,
+    坐骑界面 = 9,
+    UIMainPanel = 10,
 }

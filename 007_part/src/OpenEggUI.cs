@@ -1,19 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-/// <summary>
-/// Entry points into the egg panel. Only Exchange_Pet keeps its own price table; every other value
-/// is priced as Normal in ShowPage.
-/// </summary>
-public enum OpenEggFrom
-{
-    Normal = 0,
-    Exchange_Pet,
-    Evolue_Pet,      // 升级形象 进
-    Lottery,         // 每日特价 进
-    LevelMap,        //关卡
-}
-
 [System.Serializable]
 public class OpenEggPayButtonUI
 {
@@ -85,7 +72,7 @@ public class OpenEggUI : MonoBehaviour
     /// A depth of zero or less falls back to 3000, so callers that pass nothing still draw above
     /// most panels.
     /// </summary>
-    public static void Show(OpenEggFrom from, int itemId, int requireFragmentId, int requireFragmentNum, int depth = 0)
+    public static void Show(OpenEggFrom from, int itemId = -1, int requireFragmentId = -1, int requireFragmentNum = -1, int depth = 0)
     {
         if (depth <= 0)
         {

@@ -13,4 +13,11 @@ public enum PetPayReason
     Evolue_Pet_Super,
     Buy_Egg_Normal,
     Buy_Egg_Super,
+    一键满级 = 8,
+    宠物升级 = 9,
+    骑士升级 = 10,
+    宠物骨头升级 = 11,
+    宠物斧头升级 = 12,
+    宠物羽毛升级 = 13,
+    宠物喇叭升级 = 14,
 }

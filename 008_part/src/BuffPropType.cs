@@ -36,4 +36,5 @@ public enum BuffPropType
     /// 20150504 活动 话费专用 出现在一个关底
     /// </summary>
     话费 = 8,
+    未知 = 0,
 }

@@ -6,6 +6,7 @@ using System;
 /// </summary>
 public class CharacterControl : MonoBehaviour
 {
+    public bool active { get { return gameObject.activeSelf; } }
     #region Attributes
 
     private static CharacterControl instance;

@@ -135,7 +135,7 @@ public class CharacterEventReceiver : MonoBehaviour
             playerControl.skillControl.DestroyShield();
             // The shield is spent and 1.3 seconds of invincibility follow. Obstacles met in that
             // window go through the first branch.
-            player.healthy.SetInvincible(1.3f, isShowEffect: true);
+            player.healthy.SetInvincible(1.3f, true);
             (obj as ObstacleComponent).OnDestroy();
         }
         else if (playerControl.characterData != null && !playerControl.characterData.canHitBuyOtherCharacter())   // 直接对炸怪物限制

@@ -12,7 +12,7 @@ public class CloneProp : MonoBehaviour {
     /// </summary>
     void OnTriggerEnter(Collider other)
     {
-        GameObject prefab = SpawnManager.Instance.GetSpawnObject<SpawnType>(SpawnType.道具, m_propSpawnInfo.spawnID);
+        GameObject prefab = SpawnManager.Instance.GetSpawnObject(SpawnType.道具, m_propSpawnInfo.spawnID);
 
         if (prefab != null)
         {

@@ -1,4 +1,3 @@
-using TaskSystem;
 
 /// <summary>
 /// Plain data for one exchange: the target item, the debris item, the count, and a repeat flag.

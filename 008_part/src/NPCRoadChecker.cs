@@ -177,7 +177,7 @@ public class NPCRoadChecker : MonoBehaviour
 					if(roadObsInfo[i].roadObjInfo.GetAIType() == AIType.普通)
 						{
 						// 方向
-							roadObsInfo[i].dir = roadObsInfo[i].roadObjInfo.GetMoveDir();
+							roadObsInfo[i].dir = (SwipeDir)roadObsInfo[i].roadObjInfo.GetMoveDir();
 						roadObsInfo[i].isHaveObstacle = true;
 	
 					

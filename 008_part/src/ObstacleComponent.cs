@@ -55,7 +55,8 @@ public enum TriggerResult
     /// <summary>
     /// 点击击飞
     /// </summary>
-    点击击飞 = 7
+    点击击飞 = 7,
+    子地图生成 = 8,
 
 }
 

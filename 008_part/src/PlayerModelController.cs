@@ -1,6 +1,4 @@
 using UnityEngine;
-using AssemblyCSharp;
-using MC.UI;
 
 /// <summary>
 /// One instance drives one character's model; every event handler ignores events whose character is

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using TempSkillTypeV2 = SkillTypeV2;
 
 /// <summary>
 /// Drives the pet, rider and power-up effects of one character. Each timed effect has a flag on

@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
-using Message;
 
 public class SkillManager : MonoBehaviour
 {

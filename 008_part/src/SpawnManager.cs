@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
-using Rowing.UI;
 
 /// <summary>
 /// Awake also runs in the editor, so Instance is already set for the edit-time getters.

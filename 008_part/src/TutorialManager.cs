@@ -1,5 +1,4 @@
 using UnityEngine;
-using TaskSystem;
 
 public class TutorialManager : MonoBehaviour
 {

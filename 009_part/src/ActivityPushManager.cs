@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameConfig;
 using LitJson;
 using System;
 

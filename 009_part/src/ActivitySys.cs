@@ -34,7 +34,11 @@ public enum ActivityType
     /// Activity kinds.
     /// </summary>
     TelCharge = 0,
-    RedPaper = 1
+    RedPaper = 1,
+    Red_Paper = RedPaper,
+    LOCK_RED_PAPER = RedPaper,
+    PHONE_CHARGE = TelCharge,
+    Shoot = 2,
 }
 
 public enum AdditionType
@@ -57,6 +61,11 @@ public enum EnterActivityListFrom
     大地图 = 2,
     游戏结算 = 3,
     选人界面 = 4,
+    MainUI = 选人界面,
+    StartButton = 选人界面,
+    红包赛ContinueGame = 游戏结算,
+    GAME_OVER_TELCHARGE = 游戏结算,
+    从奖励引入管道打开 = 5,
 }
 
 public enum AnnotateType
@@ -90,6 +99,7 @@ public enum WeaponFrom
 {
     选人界面 = 1,
     死亡复活 = 2,
+    ENDLESS = 3,
 }
 
 public enum UpgradeType
@@ -118,7 +128,12 @@ public enum GameMode
     Titan = 8,
     BossFly = 9,
     Guide = 10,
-    DriveTiger = 11
+    DriveTiger = 11,
+    SplineRun = 12,
+    // game_mode values, stored under the GameModel key (Normal 1, Level 2, Activity 4)
+    INFINITE = 1,
+    LEVEL = 2,
+    ACTIVITY = 4,
 }
 
 public enum GameOverPushType
@@ -260,7 +275,8 @@ public enum GameState
     //人物死亡
     Die = 4,
     //恢复游戏
-    Resume = 5
+    Resume = 5,
+    LevelComplete = 6,
 }
 
 public enum Gesture
@@ -286,7 +302,20 @@ public enum Gesture
     /// <summary>
     /// None is the last value, 11, not 0.
     /// </summary>
-    None = 11
+    None = 11,
+    SwipeLeft = Left,
+    SwipeRight = Right,
+    SwipeUp = Up,
+    SwipeDown = Down,
+    LEFT = Left,
+    RIGHT = Right,
+    UP = Up,
+    DOWN = Down,
+    NULL = None,
+    tap = Click,
+    backMove = Slingshot_1,
+    touchMove = SlingShot_2,
+    balance = 12,
 }
 
 public enum GameTarget
@@ -318,7 +347,9 @@ public enum MusicType
     Die = 8,
     Upgrade = 9,
     UpgradeMax = 10,
-    EnterRainbow = 11
+    EnterRainbow = 11,
+    角色挂掉 = Die,
+    Role_Ack02 = 12,
 }
 /// <summary>
 /// this table is only suit for the game pause because of ui open, like item discovered, not suit for the event pause.
@@ -393,7 +424,10 @@ public enum PushPageType
     /// Normal and resurrect push pages.
     /// </summary>
     Normal = 0,
-    Resurrect
+    Resurrect,
+    In_Game = Resurrect,
+    Distance = Resurrect,
+    ShowGOOH = Resurrect,
 }
 
 public enum GiftType
@@ -409,7 +443,10 @@ public enum GiftType
     新年礼包 = 5,
     新手礼包 = 6,
     超级大礼包 = 7,
-    一分钱礼包 = 8
+    一分钱礼包 = 8,
+    PetGift = 宠物大礼包,
+    RoleGift = 人物礼包,
+    RiderGift = 坐骑礼包,
 }
 /// <summary>
 /// 游戏结算界面上推送礼包的类型
@@ -450,7 +487,13 @@ public enum PropType
     //金币加倍
     DoubleCoin = 4,
     //空中吸铁石
-    FlyMagnet = 5
+    FlyMagnet = 5,
+    PROP_SHIELD = Shield,
+    MAGNET = Magnet,
+    INVIL = Shield,
+    COIN_2 = DoubleCoin,
+    ITEM = 0,
+    ROLE = 1,
 }
 
 
@@ -485,7 +528,11 @@ public enum OwnerType
     None = 0,
     Pet = 1,
     Rider = 2,
-    PetFly = 3
+    PetFly = 3,
+    Fly = PetFly,
+    PET = Pet,
+    DRIVER = Rider,
+    PLAYER = 4,
 }
 
 public enum SkillTypeV2
@@ -771,7 +818,11 @@ public enum PushType
     RiderGift = 7,
     Prop = 8,
     //1.3之后得版本
-    RoleGift_ALL = 9
+    RoleGift_ALL = 9,
+    None = 10,
+    die = None,
+    GameOver = None,
+    Normal = None,
 }
 
 
@@ -840,6 +891,7 @@ public enum DealType
     坐骑 = 3,
     武器 = 4,
     标签 = 5,
+    Gold = 物品,
 }
 
 public enum DealReason
@@ -850,6 +902,7 @@ public enum DealReason
     购买 = 0,
     升级 = 1,
     一键满级 = 2,
+    Reason0 = 购买,
 }
 
 public enum DealSkinReason
@@ -1025,7 +1078,10 @@ public enum ComboType
     MeshRoom,
     Hit,
     Track,
-    Star
+    Star,
+    CarCrash = Hit,
+    Pengbao = Hit,
+    破坏障碍物 = Hit,
 }
 
 /// <summary>
@@ -1122,7 +1178,8 @@ public enum RewardType
     /// Reward counted as coins or as score.
     /// </summary>
     Coin = 0,
-    Score = 1
+    Score = 1,
+    积分奖励 = Score,
 }
 
 public enum PetTutorialType

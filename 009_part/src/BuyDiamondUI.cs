@@ -28,7 +28,7 @@ public class BuyDiamondUI : MonoBehaviour {
 	/// <summary>
 	/// The panel must be shown before instance is used; it is set in Awake.
 	/// </summary>
-	public static void Show(int requestCode, BuyDiamondType type, OnConfirmPaymentListener listener, int depth = 500)
+	public static void Show(int requestCode, BuyDiamondType type, OnConfirmPaymentListener listener = null, int depth = 500)
 	{
 		UIManager.instance.ShowPanel(Name,depth);
         instance.mListener = listener;

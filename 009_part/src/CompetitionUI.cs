@@ -3,14 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using MiniJSON;
 using System;
-using GameData;
-using GameEvent;
-using ItemManger;
-
-/// <summary>
-/// Delegate that receives the parsed competition data.
-/// </summary>
-public delegate void GetCompetitionDataCallback(CompetitionData _data);
 
 /// <summary>
 /// Tournament panel. It shows the title, reward image, countdown and up to 100 leaderboard rows,
@@ -605,7 +597,7 @@ public class CompetitionUI : MonoBehaviour
     /// Makes any role, pet, rider or weapon whose count changes the current one, whichever screen
     /// caused the change. Weapons get no toast.
     /// </summary>
-    private void ItemCountChange(object sender, GameEvent.GameEvent evt)
+    private void ItemCountChange(object sender, GameEvent evt)
     {
         ItemCountChangeEvent e = (ItemCountChangeEvent)evt;
         Item item = ItemManager.instance.GetItem(e.itemId);

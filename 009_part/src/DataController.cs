@@ -10,6 +10,11 @@ using System.Collections.Generic;
 public class DataController : MonoBehaviour,UIInf {
 
     public static DataController instance;
+    // GameDataManager keys read under these names by the run's UI
+    public const G_DataType dataKey_gamemodel_id = G_DataType.GameModel;
+    public const G_DataType dataKey_gameModelTimes = G_DataType.CURLEVEL;
+    public const G_DataType dataKey_internal_rideIndex_Id = G_DataType.CUR_RIDER_ID;
+    public const G_DataType dataKey_internal_command_id = (G_DataType)1000;
     public bool isUpdate = false;
     public bool needServereControl = false;
     private int gameTimes;
@@ -1163,7 +1168,7 @@ public class DataController : MonoBehaviour,UIInf {
         }
     }
 
-    public void TryShowPaymentNote(UILabel lab, float price, int lessBuy, AnnotateType type = AnnotateType.Money)
+    public void TryShowPaymentNote(UILabel lab, float price, int lessBuy = -1, AnnotateType type = AnnotateType.Money)
     {
         if (lab != null)
         {
@@ -1307,7 +1312,7 @@ public class DataController : MonoBehaviour,UIInf {
     /// Coin price takes precedence over diamond price. The money price is appended with "或", for
     /// example "100金币或6元".
     /// </summary>
-    public string GetAnnotateText(PayConfigItem payItem, bool simple)
+    public string GetAnnotateText(PayConfigItem payItem, bool simple = false)
     {
         if (payItem == null)
         {
@@ -1774,11 +1779,4 @@ public class DataController : MonoBehaviour,UIInf {
     {
         return PaymentManager.instance.paymentSdk.IsUseNewUISystem;
     }
-}
-
-public enum BackBtnType : int
-{
-    Close = 0,//关闭
-    Normal = 1,//返回
-    Support = 2//TeSlaPetSupport
 }

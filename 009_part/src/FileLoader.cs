@@ -3,10 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 
-public enum LoadOverResault {
-	SET, CALLBACK
-}
-
 /// <summary>
 /// Downloads each image and caches it as a PNG under persistentDataPath/ImageCache, with the URL's
 /// hash code as the file name.

@@ -265,7 +265,7 @@ public class GameOverUI : MonoBehaviour, IOpenTresureBox
             }
 
             CompetitionManager.Instance.addCompetitionData(CompetitionUI.instance.RefreshInfo,
-                roleskinpetriderAdd,petadd,viplvadd,null);
+                roleskinpetriderAdd,petadd,viplvadd);
 
             float Score = BaseScore * (1 + (roleskinpetriderAdd + petadd + viplvadd));
 

@@ -1445,7 +1445,7 @@ public class GameRunUI : MonoBehaviour
         {
             // 取消，复原
             LTUIInterface.instance.ResumeGame();
-            Master.gameState = GameState.Running;
+            Master.GameState = GameState.Running;
         }
     }
 

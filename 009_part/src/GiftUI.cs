@@ -1,16 +1,4 @@
 using UnityEngine;
-using GameConfigs;
-
-public enum GiftType
-{
-    宠物大礼包,
-    道具礼包,
-    坐骑礼包,
-    人物礼包,
-    人物经典礼包,
-    新年礼包,
-    超级大礼包,
-}
 
 /// <summary>
 /// Pop-up that sells one gift pack at a time; the pack shown and bought is chosen by the GiftType

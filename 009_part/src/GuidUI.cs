@@ -25,7 +25,7 @@ public class GuidUI {
     {
     }
 
-    public void Show(bool show)
+    public void Show(bool show = true)
     {
         if(show)
         {

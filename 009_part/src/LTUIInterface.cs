@@ -2,18 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using GameEvent;
-using MissionSystem;
-using TaskSystem.Data;
-using VIPSystem;
-using BigWheelSystem;
-using PritetroSDK;
-using PetSystem;
 
 public class LTUIInterface : MonoBehaviour
 {
 	public static LTUIInterface instance;
     public UIInterface mInf;
+    public bool is_ShowSnowEffect = true;
 
     public Item acquriedToyCard;
 
@@ -588,7 +582,7 @@ public class LTUIInterface : MonoBehaviour
         // day.
         var todayStr = now.Year + "_" + now.Month + "_" + now.Day;
         var tmpKey = "newgiftforresurrect_result_" + todayStr;
-        if (GameDataManager.getCurrentChannel() != GameChannel.GAME_CHANNEL_ADULT && !PritetroSDK.AldeniaManager.instance.aldeniaSDK.IsCU() && !UINewGiftPanel.HasBuy)
+        if (GameDataManager.getCurrentChannel() != GameChannel.GAME_CHANNEL_ADULT && !AldeniaManager.instance.aldeniaSDK.IsCU() && !UINewGiftPanel.HasBuy)
         {
             var key = "newgiftforresurrect_" + todayStr;
             if (PlayerUtils.GetInt(key, 0) == 0)
@@ -1051,7 +1045,7 @@ public class LTUIInterface : MonoBehaviour
 		}
 	}
 
-	public void ShowBlankView(float time)
+	public void ShowBlankView(float time = 1f)
 	{
 		if (null != GameRunUI.instance) {
 			GameRunUI.instance.ShowBlankView (time);

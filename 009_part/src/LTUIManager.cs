@@ -2,14 +2,15 @@ using UnityEngine;
 using System.Collections.Generic;
 using LitJson;
 using System;
+using System.Collections;
 
 /// <summary>
 /// Singleton UI manager: panels are pooled by name, and showUIList keeps shown panels in show order
 /// so the last entry is the top one.
 /// </summary>
-public class LTUIManager : MonoBehaviour {
+public class UIManager : MonoBehaviour {
 
-    public static LTUIManager instance;
+    public static UIManager instance;
    
     public Transform UIRoot;
     
@@ -17,7 +18,7 @@ public class LTUIManager : MonoBehaviour {
     public GameObject AlertTip;
     public const string UIPrefabPath = "UI/";
 
-    Dictionary<string, GameObject> PanelsPool;
+    Dictionary<string, GameObject> PanelsPool = new Dictionary<string, GameObject>();
     List<GameObject> showUIList;
 
 	void Awake () {
@@ -27,12 +28,6 @@ public class LTUIManager : MonoBehaviour {
         // stay reachable.
         DontDestroyOnLoad(gameObject);
         DontDestroyOnLoad(AlertTipPanel);
-	}
-
-    void Start () {
-        // PanelsPool is created in Start, so ShowPanel or HidePanel called from another Awake
-        // would hit a null pool.
-        PanelsPool = new Dictionary<string, GameObject>();
 	}
 
     public void showAlertTip(string tip)
@@ -72,6 +67,62 @@ public class LTUIManager : MonoBehaviour {
         }
         // A panel shown again keeps its old place in the list rather than moving to the top.
         if(!showUIList.Contains(PanelsPool[panelName]))showUIList.Add(PanelsPool[panelName]);
+    }
+
+    // A null priority shows the panel at the default priority 0.
+    public void ShowPanel(string panelName, int? priority)
+    {
+        ShowPanel(panelName, priority ?? 0);
+    }
+
+    // Priority of the topmost shown panel (the highest -z), 0 when none is shown.
+    public int GetTopPanelZ()
+    {
+        int z = 0;
+        foreach (GameObject p in showUIList) if (p != null) z = Mathf.Max(z, (int)-p.transform.localPosition.z);
+        return z;
+    }
+
+    // The panel (direct child of UIRoot) that holds t.
+    public Transform GetContainerPanel(Transform t)
+    {
+        while (t != null && t.parent != UIRoot) t = t.parent;
+        return t;
+    }
+
+    // A tip that waits delay seconds, then moves from start to mid and on to end over time seconds.
+    public void ShowAlertTip(string tip, int delay, float time, Vector3 start, Vector3 mid, Vector3 end)
+    {
+        StartCoroutine(MoveAlertTip(tip, delay, time, start, mid, end));
+    }
+
+    IEnumerator MoveAlertTip(string tip, int delay, float time, Vector3 start, Vector3 mid, Vector3 end)
+    {
+        if (delay > 0) yield return new WaitForSeconds(delay);
+        GameObject panel = Instantiate(AlertTip) as GameObject;
+        panel.SendMessage("showTip", tip, SendMessageOptions.DontRequireReceiver);
+        panel.transform.parent = AlertTipPanel.transform;
+        panel.transform.localScale = Vector3.one;
+        for (float t = 0; t < time && panel != null; t += Time.deltaTime)
+        {
+            float k = t / time * 2;
+            panel.transform.localPosition = k < 1 ? Vector3.Lerp(start, mid, k) : Vector3.Lerp(mid, end, k - 1);
+            yield return null;
+        }
+        if (panel != null) Destroy(panel);
+    }
+
+    // Raises (up) or lowers every widget under t by depth.
+    public static void SetDepth(int depth, Transform t, bool up, bool includeInactive)
+    {
+        foreach (UIWidget w in t.GetComponentsInChildren<UIWidget>(includeInactive)) w.depth += up ? depth : -depth;
+    }
+
+    // Shows spriteName on the sprite and in every state of the button.
+    public static void SetButtonSprite(UIButton button, UISprite sprite, string spriteName)
+    {
+        sprite.spriteName = spriteName;
+        button.normalSprite = button.hoverSprite = button.pressedSprite = button.disabledSprite = spriteName;
     }
 
     //隐藏panel

@@ -1,20 +1,6 @@
 using UnityEngine;
 using System.Timers;
-using GameFramework.Event;
-using IxnefenSDKBinding;
-using Tasking.VIP;
-using Boxing.BigWheel;
-using Pet.Data;
-using Pet.UI;
-using GameFramework.Resource;
-using GameFramework.Material;
-using GameFramework.Game;
 using LitJson;
-using Pay;
-using Items;
-using UnityEngine.Analytics;
-using BoxingSys;
-using Ads;
 
 
 
@@ -23,13 +9,13 @@ using Ads;
 /// 开始游戏逻辑类[调用UI接口]
 /// </summary>
 /// 
-public class LevelModelInterface : ModelLevelInterface
+public partial class UI_LevelModelInter : ModelLevelInterface, UI_ModelLevelInterface
 {
     #region Material-Editor
 
 		#region Common-Interace-Return-NoPanel
 
-    public void EnterModelLevel(bool isDoubleEffect, bool keepStatue, bool speedUp)
+    public void EnterModelLevel(bool isDoubleEffect = false, bool keepStatue = false, bool speedUp = false)
     {
         // Close unused panels
         UIManager.instance.HidePanel("BearGameRunPanel", true);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GameTable;
 using UnityEngine;
 
 public class MainUI : MonoBehaviour
@@ -360,7 +359,7 @@ public class MainUI : MonoBehaviour
 		MusicManager.instance.PlayWin();
 	}
 
-	public static void Show(bool isGameBack)
+	public static void Show(bool isGameBack = false)
 	{
 		if (DataController.instance.isConfirmVerUpdate)
 		{
@@ -1012,7 +1011,7 @@ public class MainUI : MonoBehaviour
 			{
 				// Roles with ids in this range are not unlocked here; they are offered through the
 				// New Year gift.
-				if (item.itemId >= ItemID.明星大乱斗 && item.itemId < ItemID.杯酒人生)
+				if (item.itemId >= (int)ItemID.明星大乱斗 && item.itemId < (int)ItemID.杯酒人生)
 				{
 					OnClickNewYearGift();
 					return;

@@ -7,6 +7,24 @@ public class MapRoleAni : MonoBehaviour {
 	public GameObject rlGroundOpen;
 	public GameObject rlGroundClose;
 	public GameObject rlRole;
+	public int curIndex;
+
+	// Stands the role on the level's tile.
+	public void SetTarget(GameObject target, int index) {
+		curIndex = index;
+		transform.parent = target.transform;
+		transform.localPosition = Vector3.zero;
+	}
+
+	public void Hide() {
+		gameObject.SetActive(false);
+	}
+
+	public void Init(bool closed = false) {
+		gameObject.SetActive(true);
+		rlGroundOpen.SetActive(!closed);
+		rlGroundClose.SetActive(closed);
+	}
 
 	/// <summary>
 	/// Back to the opened-ground state without playing any animation.
@@ -27,8 +45,8 @@ public class MapRoleAni : MonoBehaviour {
         rlRole.animation.Play("map_down");
 	}
 
-	public void PlayGroundClose() {
-		rlRole.SetActive(true);
+	public void PlayGroundClose(bool showRole = true) {
+		rlRole.SetActive(showRole);
 		rlGroundOpen.SetActive(false);
 		rlGroundClose.SetActive(true);
 		rlGroundClose.animation.Play();

@@ -956,7 +956,7 @@ public class MusicManager : MonoBehaviour
     /// <summary>
     /// skinId is not used. Role ids of 100 and up are mapped to zero-based indices into roles2.
     /// </summary>
-    public void PlayerRoleSound(int roleId, int skinId)
+    public void PlayerRoleSound(int roleId, int skinId = 0)
     {
 
         StopCoroutine("PlaySlogenDelay");

@@ -23,7 +23,7 @@ public class NewGiftUI : MonoBehaviour
     }
 
     public const string Name = "NewGiftUI";
-    public static void Show(CallBack_Void_B callback)
+    public static void Show(CallBack_Void_B callback = null)
     {
         int topZ = UIManager.instance.GetTopPanelZ();
         // Placed 1000 above the current top panel so it always opens over whatever is showing.

@@ -59,7 +59,7 @@ public class NewPaySystemUI : MonoBehaviour
     /// <param name="itemID">Item I.</param>
     /// <param name="addNum">Add number.</param>
     /// <param name="callback">Callback.</param>
-    public static void Show(ItemID itemID, int addNum, CallBack_Void_BII callback)
+    public static void Show(ItemID itemID, int addNum, CallBack_Void_BII callback = null)
     {
         int depth = UIManager.instance.GetTopPanelZ() + 500;
         UIManager.instance.ShowPanel(Name, depth);

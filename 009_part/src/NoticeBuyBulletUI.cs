@@ -1,6 +1,4 @@
 using UnityEngine;
-using GameConfigs;
-using GameConfigs.CfgData;
 
 /// <summary>
 /// Missile-purchase prompt. It sells the "propgift" pack and resumes the game when it closes.

@@ -19,7 +19,7 @@ public class OneCentGift : MonoBehaviour
     }
 
     public const string Name = "OneCentGift";
-    public static void Show(CallBack_Void_B callback)
+    public static void Show(CallBack_Void_B callback = null)
     {
         int topZ = UIManager.instance.GetTopPanelZ();
         // Raised 1000 above the top panel so it covers any open screen.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameConfigs;
 
 public class PayConfirmDialogV2 : MonoBehaviour
 {

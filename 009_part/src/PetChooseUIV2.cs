@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using WeldaNix;
 
 [System.Serializable]
 public class PetChooseV2UIInfo

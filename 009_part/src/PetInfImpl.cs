@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using PetSystem;
-using PaySDK;
 
 public class PetInfImpl : PetInf
 {

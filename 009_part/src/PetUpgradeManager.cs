@@ -11,7 +11,7 @@ public class PetUpgradeManager
 	static int _toLevel;
 	static DealPetReason _reason;
 	static PayPos _pos;
-	public static void dealPay(PayConfigItem payItem, ItemID petId, int toLevel, DealPetReason reason, PayPos pos, bool force)
+	public static void dealPay(PayConfigItem payItem, ItemID petId, int toLevel, DealPetReason reason, PayPos pos, bool force = false)
 	{
 		// Unlock logs as a role purchase; QuickUpgrade logs as an upgrade with p3 set to -2 so it
 		// can be told apart from a normal upgrade.

@@ -1,9 +1,8 @@
-using GameEvent;
 
 /// <summary>
 /// Raised with tag Evt_Tag, carrying the picked pet's id.
 /// </summary>
-public class PickUpPetEvent : GameEvent.GameEvent
+public class PickUpPetEvent : GameEvent
 {
     public const string Evt_Tag = "PickUpPetEvent";
 

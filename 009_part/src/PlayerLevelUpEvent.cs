@@ -1,11 +1,10 @@
-using GameEvent;
 using UnityEngine;
 
 
 /// <summary>
 /// Raised with tag EVT_TAG, carrying the level just reached.
 /// </summary>
-public class PlayerLevelUpEvent : GameEvent.GameEvent
+public class PlayerLevelUpEvent : GameEvent
 {
     public const string EVT_TAG = "PlayerLevelUpEvent";
     public int curLevel;

@@ -548,7 +548,7 @@ public class PropUI : MonoBehaviour
                     { //皮肤
                         Skin skin = RoleManager.instance.getSkin(item.itemId);
                         int index = -1;
-                        int ownerid = RoleManager.instance.findSkinOwner(item.itemId, out index);
+                        int ownerid = RoleManager.instance.findSkinOwner(item.itemId, ref index);
                         // The skin's gift tag is built from the item id minus 900, so skin 905
                         // maps to "skingift_5".
                         string giftTag = "skingift_" + (item.itemId - 900);
@@ -722,7 +722,7 @@ public class PropUI : MonoBehaviour
                         Skin skin = RoleManager.instance.getSkin(item.itemId);
                         
                         int index = -1;
-                        int roleId = RoleManager.instance.findSkinOwner(item.itemId, out index);
+                        int roleId = RoleManager.instance.findSkinOwner(item.itemId, ref index);
                         // This tag must match the one DealBuyItem builds, so the note shown
                         // describes the purchase the button will actually start.
                         string giftTag = "skingift_" + (item.itemId - 900);
@@ -842,7 +842,7 @@ public class PropUI : MonoBehaviour
         {
             Skin skin = RoleManager.instance.getSkin(skinId);
             int index = -1;
-            int roleId = RoleManager.instance.findSkinOwner(skinId, out index);
+            int roleId = RoleManager.instance.findSkinOwner(skinId, ref index);
             RoleAttr role = RoleManager.instance.getRoleAttr(roleId);
             // The bought skin is saved on its role before the model check, so it is applied even
             // if the game is entered later.
@@ -998,7 +998,7 @@ public class PropUI : MonoBehaviour
                 else if (item.tag == "skin")
                 { //皮肤
                     int index = -1;
-                    int roleId = RoleManager.instance.findSkinOwner(item.itemId, out index);
+                    int roleId = RoleManager.instance.findSkinOwner(item.itemId, ref index);
 
                     // The skin is equipped right away only if its owner is the current role; the
                     // choice is still saved on the role for later.

@@ -188,7 +188,7 @@ public class PushManager {
 		return ret;
 	}
 
-    public static void TryShowPushPanel(string fromPanel, bool isWin, bool forceSkip)
+    public static void TryShowPushPanel(string fromPanel, bool isWin = false, bool forceSkip = false)
     {
         bool showPush = true;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using DataUtils;
 
 public class PushUI : MonoBehaviour
 {
@@ -51,7 +50,7 @@ public class PushUI : MonoBehaviour
     #endregion
 
     #region init ui
-    public static void Show(PushPageType pageType, PushType type, int itemId, bool isWin=false, int depth=-1 )
+    public static void Show(PushPageType pageType, PushType type = PushType.None, int itemId = -1, bool isWin=false, int depth=-1 )
     {
         BuyDiamondUI.Hide();
         BuyCoinUI.Hide();
@@ -1121,7 +1120,7 @@ public class PushUI : MonoBehaviour
             isMoney = payItem.priceInMoney > 0;
             // A fragment price only counts when a fragment item is configured (id above
             // ItemID.able).
-            isFragment = payItem.priceInFragment > 0 && payItem.buyInFragmentId > ItemID.able;
+            isFragment = payItem.priceInFragment > 0 && payItem.buyInFragmentId > (int)ItemID.able;
 
             if (!showPrice)
             {
@@ -1254,7 +1253,7 @@ public class PushUI : MonoBehaviour
             }
 
             isMoney = payItem.priceInMoney > 0;
-            isFragment = payItem.priceInFragment > 0 && payItem.buyInFragmentId > ItemID.able;
+            isFragment = payItem.priceInFragment > 0 && payItem.buyInFragmentId > (int)ItemID.able;
 
             if (!showPrice)
             {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MissionDataCmd;
 using System.Collections.Generic;
 
 [System.Serializable]

@@ -16,7 +16,7 @@ public class RiderUpgradeManager
     /// Payment order: fragments first, then coins, then diamonds, then real money. Only one of coin
     /// and diamond is tried, and coin wins when both prices are set.
     /// </summary>
-    public static void dealPay(PayConfigItem payItem, ItemID riderId, int toLevel, DealRiderReason reason, PayPos pos, bool force)
+    public static void dealPay(PayConfigItem payItem, ItemID riderId, int toLevel, DealRiderReason reason, PayPos pos, bool force = false)
     {
         PayReason payReason = PayReason.HAVENOT;
         int upgradeState = -1;

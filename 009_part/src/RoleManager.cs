@@ -329,7 +329,7 @@ public class RoleManager
     /// <param name="roleId">ID为实际ID 可能是D_Begin D_XiaoYu等 等于物品ID</param>
     /// <param name="skinIndexForRole">皮肤id</param>
     /// <returns></returns>
-    public RoleModelItem getRoleModel(int roleId,int skinIndexForRole , bool isGame = false)
+    public RoleModelItem getRoleModel(int roleId,int skinIndexForRole = -1, bool isGame = false)
     {
         if (roleId < 100)
         {

@@ -1,4 +1,3 @@
-using JoymentSDK;
 
 /// <summary>
 /// Role record; payConfigId points to a charge table entry.

@@ -296,7 +296,7 @@ public class RoleModelManager : MonoBehaviour
     }
     
     //加载骑兽模型
-    public RoleModelItem loadRoleModel(int roleId, int skinIndex, bool isGame = false)
+    public RoleModelItem loadRoleModel(int roleId, int skinIndex = -1, bool isGame = false)
     {
         RoleModelItem result = new RoleModelItem();
         

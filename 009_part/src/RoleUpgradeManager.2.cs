@@ -32,7 +32,7 @@ public class UpgradeUI : MonoBehaviour {
 	/// A negative itemId means the current role. Ids below 100 are treated as role indexes and
 	/// shifted into the role item range, e.g. 3 becomes 103.
 	/// </summary>
-	public static void Show(int itemId, EnterUpgradeUIReason reason)
+	public static void Show(int itemId, EnterUpgradeUIReason reason = EnterUpgradeUIReason.Normal)
 	{
 		Debug.Log("Upgrade UI Show");
 		if(itemId<0)

@@ -16,7 +16,7 @@ public class RoleUpgradeManager{
 	/// force is true only when the call comes back from a successful real-money payment; it grants
 	/// without charging again.
 	/// </summary>
-	public static void dealPay(PayConfigItem payItem, ItemID roleId, int toLevel, DealRoleReason reason,PayPos pos, bool force)
+	public static void dealPay(PayConfigItem payItem, ItemID roleId, int toLevel, DealRoleReason reason,PayPos pos, bool force = false)
 	{
 		PayReason payReason = PayReason.Buy;
 		int skinId = -1;

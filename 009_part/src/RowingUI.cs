@@ -1,8 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using GameUtil;
-using GameConfig;
 
 
 public class EmptyBehaviour : MonoBehaviour
@@ -15,13 +12,6 @@ public class EmptyBehaviour : MonoBehaviour
 public class ParserUtil
 {
     public ParserUtil()
-    {
-    }
-}
-
-public class ReflectionUtils
-{
-    public ReflectionUtils()
     {
     }
 }

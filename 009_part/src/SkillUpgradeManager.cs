@@ -16,7 +16,7 @@ public class SkillUpgradeManager{
 	/// Stored statics are overwritten on every call, so a second deal before the payment callback
 	/// changes what that callback grants.
 	/// </summary>
-	public static void dealPay(PayConfigItem payItem, ItemID roleId, int toLevel, int maxLevel, DealSkillReason reason, bool force)
+	public static void dealPay(PayConfigItem payItem, ItemID roleId, int toLevel, int maxLevel, DealSkillReason reason, bool force = false)
 	{
 		_payItem = payItem;
 		_roleId = roleId;

@@ -11,7 +11,7 @@ public class SkinUpgradeManager{
 	static int _toLevel;
 	static DealSkinReason _reason;
 
-	public static void dealPay(PayConfigItem payItem, ItemID roleId, int toLevel, DealSkinReason reason, bool force)
+	public static void dealPay(PayConfigItem payItem, ItemID roleId, int toLevel, DealSkinReason reason, bool force = false)
 	{
 		_payItem = payItem;
 		_roleId = roleId;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using MissionSystem;
  
 /// <summary>
 /// Drives the start-screen 3D scene. It swaps the role, skin, pet and rider models under their

@@ -28,6 +28,7 @@ public class TalkDataVO {
 /// data.
 /// </summary>
 public class TalkSystemManager : MonoBehaviour {
+    public enum TalkType { LevelType = 2 }
     private const string TalkCfgName = "TalkConfig";
 
     public int cur_TalkProgress {

@@ -164,20 +164,3 @@ public class TutorialUI : MonoBehaviour {
         showTipTime = time;
     }
 }
-
-/// <summary>
-/// Show switches on these values. A value with no case there shows no panel but still waits.
-/// </summary>
-public enum Gesture
-{
-    Left,
-    Right,
-    Click,
-    Up,
-    Down,
-    Dark,
-    Slingshot_1,
-    SlingShot_2,
-    MeshRoom,
-    River
-}

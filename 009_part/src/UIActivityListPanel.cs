@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameEvent;
 using System.Collections.Generic;
 
 /// <summary>
@@ -191,7 +190,7 @@ public class UIActivityListPanel : MonoBehaviour {
 		}
 	}
 
-	void OnItemCountChanged(object sender, GameEvent.GameEvent evt)
+	void OnItemCountChanged(object sender, GameEvent evt)
 	{
 		ItemCountChangeEvent changeEvt = (ItemCountChangeEvent)evt;
 		if (changeEvt.itemId == ItemID.Coin || changeEvt.itemId == ItemID.Diamond)

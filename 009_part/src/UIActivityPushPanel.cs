@@ -24,7 +24,7 @@ public class UIActivityPushPanel : MonoBehaviour {
 		instance = this;
 	}
 
-	public static void Show(EnterActivityListFrom from, bool isGuid, ActivityPushPageFeedBack feedback, ActivityType actType, bool isBoss, bool isGaming, int depth = 0)
+	public static void Show(EnterActivityListFrom from, bool isGuid, ActivityPushPageFeedBack feedback, ActivityType actType, bool isBoss, bool isGaming = false, int depth = 0)
 	{
         Debug.Log("showPushUI");
 		// A depth of 0 or less places the panel 500 above the current top panel.
@@ -158,7 +158,7 @@ public class UIActivityPushPanel : MonoBehaviour {
 			{
 				pos = defaultPetPos;
 				objModel = petModel.defaultObj.gameObject;
-				RenderQ comRenderQ = objModel.transform.GetComponentInChildren<RenderQ>();
+				RenderQueueSetter comRenderQ = objModel.transform.GetComponentInChildren<RenderQueueSetter>();
 				if (comRenderQ != null)
 				{
 					// Render queue 3020 is set on the fallback pet model.

@@ -114,7 +114,7 @@ public class UIAvatarChooseController : MonoBehaviour
     /// 显示形象选择模块
     /// </summary>
     /// <param name="type">一级菜单类型</param>
-    public void OnShowModule(SelectAvatarItemType type,bool showAvatar)
+    public void OnShowModule(SelectAvatarItemType type,bool showAvatar = true)
     {
         preShowType = curShowType;
         curShowType = type;

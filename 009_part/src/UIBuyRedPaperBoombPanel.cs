@@ -58,7 +58,7 @@ public class UIBuyRedPaperBoombPanel : MonoBehaviour {
         // On the real-money path the price comes from the charge config for the 5-bomb shop entry.
         // The money amount is truncated to an int.
         if (itemId == -1) {
-            ChargeConfigItem carr = PaymentManager.instance.getChargeConfig(ChargeType.红包相关, (int)ShopItemID.一次性红包cb_5, count);
+            chargeConfig carr = PaymentManager.instance.getChargeConfig(ChargeType.红包相关, (int)ShopItemID.一次性红包cb_5, count);
             price = (int)carr.money;
         }
 

@@ -6,6 +6,7 @@ using LitJson;
 public class OnWeaponEquipEvent : GameEvent
 {
     public const string EVT_TAG = "OnWeaponEquipEvent";
+    public const string name = EVT_TAG;
     public int curEquipWeaponId = -1;
 
     public OnWeaponEquipEvent(int curWeaponId) : base(EVT_TAG)

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using GameEvent;
-using LTAnima;
 
 public class UIMainPanel : MonoBehaviour
 {

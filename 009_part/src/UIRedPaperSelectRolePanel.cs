@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using MiniJSON;
-using ModelLevelUIController;
-using LevelBase;
 using Spine;
 
 public class UIRedPaperSelectRolePanel : MonoBehaviour

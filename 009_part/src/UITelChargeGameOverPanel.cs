@@ -1,6 +1,5 @@
 using UnityEngine;
-using ModelLevelUIController;
-using LevelBase;
+using static ModelLevelUIController;
 
 public class UITelChargeGameOverPanel : MonoBehaviour
 {

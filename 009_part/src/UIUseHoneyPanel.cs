@@ -1,5 +1,4 @@
 using UnityEngine;
-using LTAnima;
 
 /// <summary>
 /// Panel that spends honey (item 2050) on combat experience and updates as the count or level

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataDefine;
 
 /**
 *这个类中放UI特有的工具方法，Game，System里也有一个同名的工具类

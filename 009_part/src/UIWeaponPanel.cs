@@ -30,7 +30,7 @@ public class UIWeaponPanel : MonoBehaviour {
         instance = this;
     }
 
-    public static void Show(WeaponFrom from, int weaponId, CallBack_Void onCloseEvt, int depth = 0, bool is_gotoFlyGame = false)
+    public static void Show(WeaponFrom from, int weaponId, CallBack_Void onCloseEvt = null, int depth = 0, bool is_gotoFlyGame = false)
     {
         UIManager.instance.ShowPanel(Name, depth);
         instance.ShowPage(from, weaponId, onCloseEvt, is_gotoFlyGame);

@@ -16,7 +16,7 @@ public class UIWeaponUpgradeManager
     /// Tries to pay in this order: fragments, coins, diamonds, free, then real money. With force
     /// set, a money price is treated as paid.
     /// </summary>
-    public static void dealPay(PayConfigItem payItem, int weaponId, int toLevel, DealWeaponReason reason, PayPos pos, CallBack_Void_B onPayResult, bool force)
+    public static void dealPay(PayConfigItem payItem, int weaponId, int toLevel, DealWeaponReason reason, PayPos pos, CallBack_Void_B onPayResult = null, bool force = false)
     {
         PayReason payReason = PayReason.购买解锁;
         int subType = -1;

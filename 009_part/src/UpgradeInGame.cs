@@ -13,7 +13,7 @@ public class UpgradeInGameUIInfo
     public GameObject rlFinger;
     public Transform traClose;
     public Vector3 posForFingerAtClose;
-    public UpgradeInGameGuidInfo mGuid;
+    public UpgradeInGameGuid mGuid;
     public CostObjInfo costInfo;
     public UILabel labPayAnnotateQuick;
 }
@@ -39,7 +39,7 @@ public class UpgradeInGame : MonoBehaviour
     /// Depth 3000 places this panel above normal pages. Show needs Awake to have set instance
     /// already, so the panel must have been created before the first call.
     /// </summary>
-    public static void Show(int roleId, bool isGuid)
+    public static void Show(int roleId, bool isGuid = false)
     {
         UIManager.instance.ShowPanel(Name, 3000);
         instance.ShowPage(roleId, isGuid);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using LitJson;
-using EventSystemNameSpace;
 using UnityEngine;
 
 #region 升级赛相关数据
@@ -9,23 +8,6 @@ using UnityEngine;
 /// Plain data holders filled in the Unity inspector; [Serializable] is what lets the editor show
 /// and save these nested fields, so removing it drops their assigned references.
 /// </summary>
-[System.Serializable]
-public class UpgradeInGameUIInfo
-{
-    public UpgradeInGamePropertyInfo rlBefore;
-    public UpgradeInGamePropertyInfo rlAfter;
-    public UpgradeInGameGuid mGuid;
-    public GameObject rlFinger;
-    public UpgradeInGamePayInfo rlPay;
-    public Transform traClose;
-    /// <summary>
-    /// Defaults to the origin until set in the editor.
-    /// </summary>
-    public Vector3 posForFingerAtClose = Vector3.zero;
-    public GameObject rlMax;
-    public UILabel labPayAnnotateQuick;
-}
-
 [System.Serializable]
 public class UpgradeInGamePropertyInfo
 {

@@ -16,7 +16,7 @@ public enum SpawnOrientationMode
     TANGENT = 1,
 }
 
-public enum SpawnWrapMode
+public enum ObstacleWrapMode
 {
     ONCE = 0,
     LOOP = 1,

@@ -1,9 +1,7 @@
 using UnityEngine;
-using UnityEngine.UI;
 using System;
 using System.Xml;
 using System.Collections.Generic;
-using ED;
 using System.Linq;
 using System.Linq.Expressions;
 

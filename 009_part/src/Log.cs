@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>Short logging helpers.</summary>
+public class Log
+{
+    public static void e(string msg)
+    {
+        Debug.LogError(msg);
+    }
+}

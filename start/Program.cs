@@ -1,0 +1,99 @@
+// The start program: it plays the engine's part. It holds the scene table (the root objects of each
+// scene that the game loads, with their real components) and runs the frame loop.
+// Usage: dotnet run --project start [frames]   (ends when the game quits, or after that many frames)
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        int frames = args.Length > 0 ? int.Parse(args[0]) : 600;
+        Scenes.Register();
+        EngineHost.LoadScene(0);
+        int ran = EngineHost.Run(frames);
+        Console.WriteLine("[start] " + ran + " frames, scene " + Application.loadedLevel + " (" + Application.loadedLevelName + ")"
+            + (EngineHost.QuitRequested ? ", the game quit" : ""));
+        return 0;
+    }
+}
+
+/// <summary>The scene table: what each scene index holds, built when the game loads it.</summary>
+public static class Scenes
+{
+    public static readonly List<string> NotBuilt = new List<string>();
+
+    public static void Register()
+    {
+        EngineHost.RegisterScene(0, "Loading", BuildLoader);
+        EngineHost.RegisterScene(1, "Menu", BuildMenu);
+        EngineHost.RegisterScene(2, "Game", BuildRun);
+        EngineHost.RegisterScene(3, "LevelModel", BuildLevelMode);
+        EngineHost.RegisterScene(4, "Loading2", BuildLoader2);
+        EngineHost.RegisterScene(5, "Fly", BuildFly);
+    }
+
+    // Scene 0: the managers that live for the whole game, in the order their Awakes rely on.
+    static void BuildLoader()
+    {
+        Spawn("SDKManager", "SDKManager");
+        Spawn("DevieceLogManager", "DevieceLogManager");
+        Spawn("UI Root", "UIRoot", "UIPanel");
+        Spawn("UI Root/Camera", "Camera", "UICamera");
+        Spawn("UIManager", go => SetField(go, "UIManager", "UIRoot", GameObject.Find("UI Root/Camera").transform), "UIManager");
+        Spawn("JavaInterface", "JavaInterface");
+        Spawn("AldeniaManager", "AldeniaManager", "AldeniaSDK", "LogSender");
+        Spawn("PaymentManager", "PaymentManager", "PaymentSDK");
+        Spawn("RankManager", "RankManager");
+        Spawn("UIBigWheelManager", "UIBigWheelManager");
+        Spawn("GameConfig", "GameConfig");
+        Spawn("RolePropertyManager", "RolePropertyManager");
+        Spawn("TaskManager", "TaskManager");
+        Spawn("RoleModelManager", "RoleModelManager");
+        Spawn("RiderModelManager", "RiderModelManager");
+        Spawn("PetModelManager", "PetModelManager");
+        Spawn("DataController", "DataController");
+        Spawn("LTUIInterface", "LTUIInterface");
+        Spawn("ProjectControl", "ProjectControl");
+        Spawn("MusicManager", "MusicManager");
+        Spawn("LoadingGameUI", go => UnityEngine.Object.DontDestroyOnLoad(go), "LoadingGameUI");
+    }
+
+    // Scene 1 "Menu": the 3-D stage that the menu screens turn.
+    static void BuildMenu()
+    {
+        Spawn("Start", "StartSceneCtrl");
+    }
+
+    static void BuildRun() { }
+    static void BuildLevelMode() { }
+    static void BuildLoader2() { }
+    static void BuildFly() { }
+
+    static GameObject Spawn(string path, params string[] types) { return Spawn(path, null, types); }
+
+    static GameObject Spawn(string path, Action<GameObject> beforeAwake, params string[] types)
+    {
+        var found = new List<Type>();
+        foreach (var name in types)
+        {
+            var t = FindType(name);
+            if (t != null) found.Add(t);
+            else NotBuilt.Add(name);
+        }
+        return beforeAwake == null ? EngineHost.Spawn(path, found.ToArray()) : EngineHost.Spawn(path, beforeAwake, found.ToArray());
+    }
+
+    static Type FindType(string name)
+    {
+        return System.Reflection.Assembly.Load("Game").GetType(name, false) ?? typeof(GameObject).Assembly.GetType(name, false)
+            ?? typeof(GameObject).Assembly.GetType("UnityEngine." + name, false);
+    }
+
+    static void SetField(GameObject go, string type, string field, object value)
+    {
+        var c = go.GetComponent(type);
+        if (c != null) c.GetType().GetField(field).SetValue(c, value);
+    }
+}

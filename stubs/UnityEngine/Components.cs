@@ -1,0 +1,430 @@
+// Stands in for Unity's built-in components and assets (physics, camera, rendering, animation, audio, GUI): state only.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    // ---- physics ----
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+    }
+    public class BoxCollider : Collider { public Vector3 size { get; set; } = Vector3.one; public Vector3 center { get; set; } }
+    public class SphereCollider : Collider { public float radius { get; set; } = 0.5f; public Vector3 center { get; set; } }
+    public class CapsuleCollider : Collider { public float radius { get; set; } = 0.5f; public float height { get; set; } = 2f; public Vector3 center { get; set; } }
+    public class MeshCollider : Collider { public Mesh sharedMesh { get; set; } }
+    public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+    public class CharacterController : Collider
+    {
+        public bool isGrounded { get; private set; }
+        public Vector3 velocity { get; private set; }
+        public float height { get; set; } = 2f;
+        public float radius { get; set; } = 0.5f;
+        public Vector3 center { get; set; }
+        public CollisionFlags Move(Vector3 motion)
+        {
+            transform.position += motion;
+            velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero;
+            return CollisionFlags.None;
+        }
+    }
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity { get; set; }
+        public bool isKinematic { get; set; }
+        public bool useGravity { get; set; } = true;
+        public void AddForce(Vector3 force) { }
+    }
+    public static class Physics
+    {
+        public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
+        public static bool Raycast(Vector3 origin, Vector3 direction) { return false; }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { return false; }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { return false; }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask) { hitInfo = new RaycastHit(); return false; }
+        public static bool Raycast(Ray ray) { return false; }
+        public static bool Raycast(Ray ray, float distance) { return false; }
+        public static bool Raycast(Ray ray, float distance, int layerMask) { return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { hitInfo = new RaycastHit(); return false; }
+        public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
+        public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask) { return new RaycastHit[0]; }
+    }
+
+    // ---- camera ----
+    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public class Camera : Behaviour
+    {
+        public static Camera main { get { return allCameras.FirstOrDefault(c => c.CompareTag("MainCamera")); } }
+        public static Camera mainCamera { get { return main; } }
+        public static Camera current { get { return main; } }
+        public static Camera[] allCameras { get { return Object.FindObjectsOfType(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).ToArray(); } }
+        public Color backgroundColor { get; set; }
+        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+        public float fieldOfView { get; set; } = 60f;
+        public float nearClipPlane { get; set; } = 0.3f;
+        public float farClipPlane { get; set; } = 1000f;
+        public bool orthographic { get; set; }
+        public float orthographicSize { get; set; } = 5f;
+        public float depth { get; set; }
+        public int cullingMask { get; set; } = -1;
+        public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
+        public float aspect { get { return (float)Screen.width / Screen.height; } set { } }
+        public int pixelWidth { get { return Screen.width; } }
+        public int pixelHeight { get { return Screen.height; } }
+        // Half extents of the view at distance z.
+        Vector2 Half(float z)
+        {
+            float h = orthographic ? orthographicSize : z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            return new Vector2(h * aspect, h);
+        }
+        public Vector3 WorldToViewportPoint(Vector3 p)
+        {
+            Vector3 l = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+            Vector2 h = Half(l.z);
+            return new Vector3(h.x == 0 ? 0.5f : (l.x / h.x + 1) / 2, h.y == 0 ? 0.5f : (l.y / h.y + 1) / 2, l.z);
+        }
+        public Vector3 ViewportToWorldPoint(Vector3 v)
+        {
+            Vector2 h = Half(v.z);
+            return transform.position + transform.rotation * new Vector3((v.x * 2 - 1) * h.x, (v.y * 2 - 1) * h.y, v.z);
+        }
+        public Vector3 WorldToScreenPoint(Vector3 p) { Vector3 v = WorldToViewportPoint(p); return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z); }
+        public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(ScreenToViewportPoint(s)); }
+        public Vector3 ScreenToViewportPoint(Vector3 s) { return new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z); }
+        public Vector3 ViewportToScreenPoint(Vector3 v) { return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z); }
+        public Ray ScreenPointToRay(Vector3 s)
+        {
+            Vector3 a = ScreenToWorldPoint(new Vector3(s.x, s.y, nearClipPlane)), b = ScreenToWorldPoint(new Vector3(s.x, s.y, nearClipPlane + 1));
+            return new Ray(a, b - a);
+        }
+        public Ray ViewportPointToRay(Vector3 v) { return ScreenPointToRay(ViewportToScreenPoint(v)); }
+    }
+
+    // ---- rendering ----
+    public class Renderer : Component
+    {
+        Material[] mats = new Material[0];
+        public bool enabled { get; set; } = true;
+        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+        public bool castShadows { get; set; }
+        public bool receiveShadows { get; set; }
+        public int sortingOrder { get; set; }
+        public Material sharedMaterial { get { return mats.Length > 0 ? mats[0] : null; } set { mats = new[] { value }; } }
+        public Material[] sharedMaterials { get { return mats; } set { mats = value ?? new Material[0]; } }
+        public Material material
+        {
+            get { if (mats.Length == 0) mats = new[] { new Material((Shader)null) { name = name } }; return mats[0]; }
+            set { sharedMaterial = value; }
+        }
+        public Material[] materials { get { return mats; } set { sharedMaterials = value; } }
+    }
+    public class MeshRenderer : Renderer { }
+    public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh { get; set; } }
+    public class TrailRenderer : Renderer { public float time { get; set; } = 5f; }
+    public class LineRenderer : Renderer { }
+    public class SpriteRenderer : Renderer { public Sprite sprite { get; set; } public Color color { get; set; } = Color.white; }
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public bool isStopped { get { return !isPlaying; } }
+        public bool loop { get; set; }
+        public void Play() { isPlaying = true; }
+        public void Play(bool withChildren) { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+        public void Stop(bool withChildren) { isPlaying = false; }
+        public void Pause() { isPlaying = false; }
+        public void Clear() { }
+        public void Clear(bool withChildren) { }
+        public bool IsAlive() { return isPlaying && loop; }
+        public bool IsAlive(bool withChildren) { return IsAlive(); }
+    }
+    public class MeshFilter : Component
+    {
+        Mesh m;
+        public Mesh mesh { get { return m ?? (m = new Mesh()); } set { m = value; } }
+        public Mesh sharedMesh { get { return m; } set { m = value; } }
+    }
+    public class TextMesh : Component { public string text { get; set; } = ""; public Color color { get; set; } = Color.white; }
+    public class RectTransform : Transform { }
+
+    public class Shader : Object
+    {
+        public static Shader Find(string name) { return new Shader { name = name }; }
+    }
+    public class Material : Object
+    {
+        readonly Dictionary<string, object> props = new Dictionary<string, object>();
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { shader = source.shader; props = new Dictionary<string, object>(source.props); renderQueue = source.renderQueue; }
+        Material() { }
+        public Shader shader { get; set; }
+        public int renderQueue { get; set; } = 2000;
+        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+        public Vector2 mainTextureOffset { get; set; }
+        public Vector2 mainTextureScale { get; set; } = Vector2.one;
+        public void SetTexture(string propertyName, Texture texture) { props[propertyName] = texture; }
+        public Texture GetTexture(string propertyName) { object v; return props.TryGetValue(propertyName, out v) ? (Texture)v : null; }
+        public void SetColor(string propertyName, Color c) { props[propertyName] = c; }
+        public Color GetColor(string propertyName) { object v; return props.TryGetValue(propertyName, out v) ? (Color)v : Color.white; }
+        public void SetFloat(string propertyName, float f) { props[propertyName] = f; }
+        public float GetFloat(string propertyName) { object v; return props.TryGetValue(propertyName, out v) ? (float)v : 0f; }
+        public bool HasProperty(string propertyName) { return props.ContainsKey(propertyName); }
+    }
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum TextureWrapMode { Repeat, Clamp }
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+        public FilterMode filterMode { get; set; }
+        public TextureWrapMode wrapMode { get; set; }
+    }
+    public class Texture2D : Texture
+    {
+        Texture2D() { }
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+        public byte[] EncodeToPNG() { return new byte[0]; }
+        public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
+        public void SetPixel(int x, int y, Color c) { }
+        public Color GetPixel(int x, int y) { return Color.clear; }
+        public void Apply() { }
+    }
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+        public Vector2 pivot { get; private set; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "" }; }
+    }
+    public class Mesh : Object
+    {
+        public Vector3[] vertices { get; set; } = new Vector3[0];
+        public Vector3[] normals { get; set; } = new Vector3[0];
+        public Vector2[] uv { get; set; } = new Vector2[0];
+        public int[] triangles { get; set; } = new int[0];
+        public Color[] colors { get; set; } = new Color[0];
+        public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; colors = new Color[0]; }
+        public void RecalculateNormals() { }
+        public void RecalculateBounds() { }
+    }
+    public static class StaticBatchingUtility { public static void Combine(GameObject staticBatchRoot) { } }
+    public static class RenderSettings
+    {
+        public static bool fog { get; set; }
+        public static Color fogColor { get; set; }
+        public static float fogStartDistance { get; set; }
+        public static float fogEndDistance { get; set; } = 300f;
+        public static float fogDensity { get; set; }
+        public static Color ambientLight { get; set; }
+    }
+
+    // ---- animation ----
+    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+    public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
+    public class AnimationClip : Object
+    {
+        public float length { get; set; }
+        public float frameRate { get; set; } = 30f;
+        public WrapMode wrapMode { get; set; }
+        public bool legacy { get; set; } = true;
+    }
+    public class AnimationState
+    {
+        internal Animation owner;
+        internal bool playing;
+        internal double startTime;
+        float timeAtStart;
+        public string name { get; set; }
+        public AnimationClip clip { get; internal set; }
+        public float speed { get; set; } = 1f;
+        public float weight { get; set; } = 1f;
+        public int layer { get; set; }
+        public bool enabled { get; set; }
+        public WrapMode wrapMode { get; set; }
+        public float length { get { return clip != null ? clip.length : 0f; } }
+        public float time
+        {
+            get { return playing ? timeAtStart + (float)(Time.timeD - startTime) * speed : timeAtStart; }
+            set { timeAtStart = value; startTime = Time.timeD; }
+        }
+        public float normalizedTime { get { return length > 0 ? time / length : 1f; } set { time = value * length; } }
+        internal bool Running
+        {
+            get
+            {
+                if (!playing) return false;
+                WrapMode w = wrapMode != WrapMode.Default ? wrapMode : owner.wrapMode;
+                return w == WrapMode.Loop || w == WrapMode.PingPong || w == WrapMode.ClampForever || time < length;
+            }
+        }
+        internal void Start() { playing = enabled = true; timeAtStart = 0; startTime = Time.timeD; }
+        internal void Halt() { if (playing) timeAtStart = time; playing = enabled = false; }
+    }
+    public class Animation : Behaviour, IEnumerable
+    {
+        readonly List<AnimationState> states = new List<AnimationState>();
+        AnimationClip defaultClip;
+        public WrapMode wrapMode { get; set; }
+        public bool playAutomatically { get; set; } = true;
+        public AnimationClip clip { get { return defaultClip; } set { defaultClip = value; if (value != null) State(value.name, value); } }
+        AnimationState State(string n, AnimationClip c)
+        {
+            AnimationState s = states.FirstOrDefault(x => x.name == n);
+            if (s == null) { s = new AnimationState { owner = this, name = n, clip = c ?? new AnimationClip { name = n } }; states.Add(s); }
+            else if (c != null) s.clip = c;
+            return s;
+        }
+        public AnimationState this[string name] { get { return State(name, null); } }
+        public bool isPlaying { get { return states.Any(s => s.Running); } }
+        public bool IsPlaying(string name) { AnimationState s = states.FirstOrDefault(x => x.name == name); return s != null && s.Running; }
+        public bool Play() { return defaultClip != null && Play(defaultClip.name); }
+        public bool Play(PlayMode mode) { return Play(); }
+        public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
+        public bool Play(string animation, PlayMode mode)
+        {
+            foreach (AnimationState s in states) s.Halt();
+            State(animation, null).Start();
+            return true;
+        }
+        public void CrossFade(string animation) { Play(animation); }
+        public void CrossFade(string animation, float fadeLength) { Play(animation); }
+        public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation); }
+        public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers); }
+        public AnimationState PlayQueued(string animation, QueueMode queue)
+        {
+            if (queue == QueueMode.PlayNow || !isPlaying) Play(animation);
+            return State(animation, null);
+        }
+        public AnimationState CrossFadeQueued(string animation) { return PlayQueued(animation); }
+        public void Stop() { foreach (AnimationState s in states) s.Halt(); }
+        public void Stop(string name) { AnimationState s = states.FirstOrDefault(x => x.name == name); if (s != null) s.Halt(); }
+        public void Sample() { }
+        public void Rewind() { foreach (AnimationState s in states) s.time = 0; }
+        public void Rewind(string name) { this[name].time = 0; }
+        public AnimationClip GetClip(string name) { AnimationState s = states.FirstOrDefault(x => x.name == name); return s != null ? s.clip : null; }
+        public void AddClip(AnimationClip clip, string newName) { State(newName, clip); }
+        public void RemoveClip(string clipName) { states.RemoveAll(s => s.name == clipName); }
+        public int GetClipCount() { return states.Count; }
+        public IEnumerator GetEnumerator() { return states.ToList().GetEnumerator(); }
+    }
+    public class RuntimeAnimatorController : Object { }
+    public struct AnimatorStateInfo
+    {
+        internal string stateName;
+        internal float time;
+        public bool IsName(string name) { return stateName == name || stateName != null && stateName.EndsWith("." + name); }
+        public float normalizedTime { get { return time; } }
+        public float length { get { return 0f; } }
+    }
+    public class Animator : Behaviour
+    {
+        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        string state = "";
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        public float speed { get; set; } = 1f;
+        public void Play(string stateName) { state = stateName; }
+        public void Play(string stateName, int layer) { state = stateName; }
+        public void Play(string stateName, int layer, float normalizedTime) { state = stateName; }
+        public void CrossFade(string stateName, float transitionDuration) { state = stateName; }
+        public void SetTrigger(string name) { parameters[name] = true; }
+        public void ResetTrigger(string name) { parameters.Remove(name); }
+        public void SetBool(string name, bool value) { parameters[name] = value; }
+        public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
+        public void SetInteger(string name, int value) { parameters[name] = value; }
+        public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
+        public void SetFloat(string name, float value) { parameters[name] = value; }
+        public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { stateName = state }; }
+    }
+
+    // ---- audio ----
+    public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
+    public class AudioClip : Object
+    {
+        public float length { get; set; }
+        public int frequency { get; set; } = 44100;
+    }
+    public class AudioListener : Behaviour
+    {
+        public static float volume { get; set; } = 1f;
+        public static bool pause { get; set; }
+    }
+    public class AudioSource : Behaviour
+    {
+        bool playing; double started;
+        public AudioClip clip { get; set; }
+        public bool loop { get; set; }
+        public float volume { get; set; } = 1f;
+        public float pitch { get; set; } = 1f;
+        public bool mute { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public float maxDistance { get; set; } = 500f;
+        public float minDistance { get; set; } = 1f;
+        public AudioRolloffMode rolloffMode { get; set; }
+        public float time { get { return playing ? (float)(Time.timeD - started) : 0f; } set { } }
+        public bool isPlaying { get { return playing && clip != null && (loop || Time.timeD - started < clip.length); } }
+        public void Play() { playing = true; started = Time.timeD; }
+        public void Play(ulong delay) { Play(); }
+        public void Pause() { playing = false; }
+        public void Stop() { playing = false; }
+        public void PlayOneShot(AudioClip clip) { }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
+    }
+
+    // ---- immediate-mode GUI and gizmos (draw nothing) ----
+    public class GUISkin : Object { }
+    public sealed class GUILayoutOption { }
+    public static class GUI
+    {
+        public static Color color { get; set; } = Color.white;
+        public static Color contentColor { get; set; } = Color.white;
+        public static Color backgroundColor { get; set; } = Color.white;
+        public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+        public static GUISkin skin { get; set; }
+        public static int depth { get; set; }
+        public static void DrawTexture(Rect position, Texture image) { }
+        public static void Label(Rect position, string text) { }
+        public static bool Button(Rect position, string text) { return false; }
+        public static void Box(Rect position, string text) { }
+    }
+    public static class GUILayout
+    {
+        public static void BeginHorizontal(params GUILayoutOption[] options) { }
+        public static void EndHorizontal() { }
+        public static void BeginVertical(params GUILayoutOption[] options) { }
+        public static void EndVertical() { }
+        public static bool Button(string text, params GUILayoutOption[] options) { return false; }
+        public static void Label(string text, params GUILayoutOption[] options) { }
+        public static string TextField(string text, params GUILayoutOption[] options) { return text; }
+        public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
+        public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
+    }
+    public static class GUIUtility
+    {
+        public static void RotateAroundPivot(float angle, Vector2 pivotPoint) { }
+        public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint) { }
+    }
+    public static class Gizmos
+    {
+        public static Color color { get; set; } = Color.white;
+        public static void DrawLine(Vector3 from, Vector3 to) { }
+        public static void DrawIcon(Vector3 center, string name) { }
+        public static void DrawIcon(Vector3 center, string name, bool allowScaling) { }
+        public static void DrawSphere(Vector3 center, float radius) { }
+        public static void DrawWireSphere(Vector3 center, float radius) { }
+        public static void DrawCube(Vector3 center, Vector3 size) { }
+        public static void DrawWireCube(Vector3 center, Vector3 size) { }
+    }
+}
