@@ -20,7 +20,7 @@ public static class Program
 }
 
 /// <summary>The scene table: what each scene index holds, built when the game loads it.</summary>
-public static class Scenes
+public static partial class Scenes
 {
     public static readonly List<string> NotBuilt = new List<string>();
 
@@ -59,17 +59,6 @@ public static class Scenes
         Spawn("MusicManager", "MusicManager");
         Spawn("LoadingGameUI", go => UnityEngine.Object.DontDestroyOnLoad(go), "LoadingGameUI");
     }
-
-    // Scene 1 "Menu": the 3-D stage that the menu screens turn.
-    static void BuildMenu()
-    {
-        Spawn("Start", "StartSceneCtrl");
-    }
-
-    static void BuildRun() { }
-    static void BuildLevelMode() { }
-    static void BuildLoader2() { }
-    static void BuildFly() { }
 
     static GameObject Spawn(string path, params string[] types) { return Spawn(path, null, types); }
 

@@ -15,6 +15,14 @@ public abstract class GameTest
         Scenes.Register();
     }
 
+    /// <summary>Starts the game as the start program does: scene 0, then frames until the menu (scene 1) is up.</summary>
+    protected static void Boot()
+    {
+        EngineHost.LoadScene(0);
+        for (int i = 0; i < 300 && Application.loadedLevel != 1; i++) EngineHost.Step();
+        Frames(5);
+    }
+
     protected static void Frames(int n)
     {
         for (int i = 0; i < n; i++) EngineHost.Step();
