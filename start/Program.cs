@@ -41,7 +41,7 @@ public static partial class Scenes
         Spawn("DevieceLogManager", "DevieceLogManager");
         Spawn("UI Root", "UIRoot", "UIPanel");
         Spawn("UI Root/Camera", "Camera", "UICamera");
-        Spawn("UIManager", go => SetField(go, "UIManager", "UIRoot", GameObject.Find("UI Root/Camera").transform), "UIManager");
+        Spawn("UIManager", go => SetField(go, "UIManager", "UIRoot", GameObject.Find("UI Root/Camera").transform), "UIManager", "AudioSource");
         Spawn("JavaInterface", "JavaInterface");
         Spawn("AldeniaManager", "AldeniaManager", "AldeniaSDK", "LogSender");
         Spawn("PaymentManager", "PaymentManager", "PaymentSDK");
@@ -53,10 +53,11 @@ public static partial class Scenes
         Spawn("RoleModelManager", "RoleModelManager");
         Spawn("RiderModelManager", "RiderModelManager");
         Spawn("PetModelManager", "PetModelManager");
+        Spawn("WeaponManager", "WeaponManager");
         Spawn("DataController", "DataController");
         Spawn("LTUIInterface", "LTUIInterface");
         Spawn("ProjectControl", "ProjectControl");
-        Spawn("MusicManager", "MusicManager");
+        Spawn("MusicManager", "MusicManager", "AudioSource");
         Spawn("LoadingGameUI", go => UnityEngine.Object.DontDestroyOnLoad(go), "LoadingGameUI");
     }
 

@@ -109,9 +109,9 @@ public class MusicManager : MonoBehaviour
 
 	public void Initialize ()
 	{
-		// The starting sound setting comes from the payment SDK, and Start runs this once after
-		// the UI audio source has been looked up.
-		isMusic = PaymentManager.instance.paymentSdk.isMusic ();
+		// The starting sound setting comes from the payment SDK and the player's mute switch, and
+		// Start runs this once after the UI audio source has been looked up.
+		isMusic = PaymentManager.instance.paymentSdk.isMusic () && !LTUIInterface.instance.IsMute;
 
 		// 音乐开关
 		if (isMusic)
