@@ -39,9 +39,10 @@ public static partial class Scenes
     {
         Spawn("SDKManager", "SDKManager");
         Spawn("DevieceLogManager", "DevieceLogManager");
-        Spawn("UI Root", "UIRoot", "UIPanel");
+        // UIManager lives on "UI Root" (kept across scenes with the panels under its camera).
         Spawn("UI Root/Camera", "Camera", "UICamera");
-        Spawn("UIManager", go => SetField(go, "UIManager", "UIRoot", GameObject.Find("UI Root/Camera").transform), "UIManager", "AudioSource");
+        Spawn("UI Root", go => SetField(go, "UIManager", "UIRoot", go.transform.Find("Camera")),
+            "UIRoot", "UIPanel", "UIManager", "AudioSource", "LTUIInterface");
         Spawn("JavaInterface", "JavaInterface");
         Spawn("AldeniaManager", "AldeniaManager", "AldeniaSDK", "LogSender");
         Spawn("PaymentManager", "PaymentManager", "PaymentSDK");
@@ -55,7 +56,6 @@ public static partial class Scenes
         Spawn("PetModelManager", "PetModelManager");
         Spawn("WeaponManager", "WeaponManager");
         Spawn("DataController", "DataController");
-        Spawn("LTUIInterface", "LTUIInterface");
         Spawn("ProjectControl", "ProjectControl");
         Spawn("MusicManager", "MusicManager", "AudioSource");
         Spawn("LoadingGameUI", go => UnityEngine.Object.DontDestroyOnLoad(go), "LoadingGameUI");
