@@ -60,12 +60,16 @@ namespace UnityEngine
             if (t == typeof(string)) return v ?? "";
             if (t.IsArray)
             {
+                IList kids = (v == null || ((Array)v).Length == 0) ? FromChildren(t.GetElementType(), host, name) : null;
+                if (kids != null) { Array a = Array.CreateInstance(t.GetElementType(), kids.Count); kids.CopyTo(a, 0); return a; }
                 if (v == null) return Array.CreateInstance(t.GetElementType(), 0);
                 if (PlainClass(t.GetElementType())) foreach (object e in (Array)v) FillPlain(e, host, depth);
                 return v;
             }
             if (IsList(t))
             {
+                IList kids = (v == null || ((IList)v).Count == 0) ? FromChildren(t.GetGenericArguments()[0], host, name) : null;
+                if (kids != null) return kids;
                 if (v == null) return Activator.CreateInstance(t);
                 if (PlainClass(t.GetGenericArguments()[0])) foreach (object e in (IList)v) FillPlain(e, host, depth);
                 return v;
@@ -90,6 +94,20 @@ namespace UnityEngine
                 FillPlain(v, host, depth);
             }
             return v;
+        }
+        static IList FromChildren(Type elem, GameObject host, string name)
+        {
+            Transform c = host.transform.Find(name);
+            if (c == null || c.parent != host.transform || c.childCount == 0) return null;
+            IList l = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(elem));
+            for (int i = 0; i < c.childCount; i++)
+            {
+                GameObject g = c.GetChild(i).gameObject;
+                object e = elem == typeof(GameObject) ? g : elem == typeof(string) ? g.name : typeof(Component).IsAssignableFrom(elem) ? g.GetComponent(elem) : null;
+                if (e == null) return null;
+                l.Add(e);
+            }
+            return l;
         }
         static void FillPlain(object o, GameObject host, int depth)
         {
