@@ -41,7 +41,7 @@ public static partial class Scenes
         Spawn("DevieceLogManager", "DevieceLogManager");
         // UIManager lives on "UI Root" (kept across scenes with the panels under its camera).
         Spawn("UI Root/Camera", "Camera", "UICamera");
-        Spawn("UI Root", go => SetField(go, "UIManager", "UIRoot", go.transform.Find("Camera")),
+        Spawn("UI Root", go => { SetField(go, "UIManager", "UIRoot", go.transform.Find("Camera")); SetField(go, "UIManager", "AlertTip", Resources.Load("UI/AlertTip")); },
             "UIRoot", "UIPanel", "UIManager", "AudioSource", "LTUIInterface");
         Spawn("JavaInterface", "JavaInterface");
         Spawn("AldeniaManager", "AldeniaManager", "AldeniaSDK", "LogSender");
@@ -55,9 +55,9 @@ public static partial class Scenes
         Spawn("RiderModelManager", "RiderModelManager");
         Spawn("PetModelManager", "PetModelManager");
         Spawn("WeaponManager", "WeaponManager");
-        Spawn("DataController", "DataController");
+        Spawn("DataController", "DataController", "TalkSystemManager");
         Spawn("ProjectControl", "ProjectControl");
-        Spawn("MusicManager", "MusicManager", "AudioSource");
+        Spawn("MusicManager", go => BlankClips(go.GetComponent("MusicManager"), Roles), "MusicManager", "AudioSource");
         Spawn("LoadingGameUI", go => UnityEngine.Object.DontDestroyOnLoad(go), "LoadingGameUI");
     }
 
@@ -79,6 +79,20 @@ public static partial class Scenes
     {
         return System.Reflection.Assembly.Load("Game").GetType(name, false) ?? typeof(GameObject).Assembly.GetType(name, false)
             ?? typeof(GameObject).Assembly.GetType("UnityEngine." + name, false);
+    }
+
+    const int Roles = 11; // role ids 100..110: the per-role sound lists hold one clip each
+
+    // The scene's sound lists: blank clips (the art is missing).
+    static void BlankClips(Component c, int n)
+    {
+        foreach (var f in c.GetType().GetFields())
+            if (f.FieldType == typeof(AudioClip[]) && ((AudioClip[])f.GetValue(c)).Length == 0)
+            {
+                var clips = new AudioClip[n];
+                for (int i = 0; i < n; i++) clips[i] = new AudioClip { name = f.Name + i };
+                f.SetValue(c, clips);
+            }
     }
 
     static void SetField(GameObject go, string type, string field, object value)
