@@ -1,17 +1,48 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.CompilerServices;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each test starts the engine stand-in afresh, with the start program's scene table and an empty save folder.</summary>
+/// <summary>Each test starts the game as a fresh process would: a new engine, the game's static
+/// state as at load, the start program's scene table and an empty save folder.</summary>
 public abstract class GameTest
 {
     protected GameTest()
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N")));
+        Restart();
+    }
+
+    static List<KeyValuePair<FieldInfo, object>> initial;
+
+    /// <summary>Quits and starts again on the same save folder: engine, the game's statics as at load, scene table.</summary>
+    protected static void Restart()
+    {
         EngineHost.Reset();
+        if (initial == null)
+        {
+            initial = new List<KeyValuePair<FieldInfo, object>>();
+            foreach (Type t in typeof(DataController).Assembly.GetTypes())
+            {
+                if (t.IsEnum || t.ContainsGenericParameters || t.Name.Contains("<")) continue;
+                RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsLiteral) initial.Add(new KeyValuePair<FieldInfo, object>(f, f.GetValue(null)));
+            }
+        }
+        foreach (var kv in initial)
+        {
+            object v = kv.Value;
+            bool empty = v is ICollection c && c.Count == 0;
+            if (kv.Key.IsInitOnly) { if (empty && v is IList l) l.Clear(); else if (empty && v is IDictionary d) d.Clear(); }
+            else kv.Key.SetValue(null, empty && v.GetType().GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(v.GetType()) : v);
+        }
         Scenes.Register();
     }
 

@@ -29,8 +29,7 @@ public class StartJobsTests : GameTest
         Frames(2);
         Assert.NotNull(UIManager.instance.GetTopPanel().GetComponent<SelectModelUI>());
 
-        EngineHost.Reset();
-        Scenes.Register();
+        Restart();
         Boot();
         Assert.False(DataController.hasShownInitAD);
     }
@@ -61,8 +60,7 @@ public class StartJobsTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("IsMute"));
         Assert.False(MusicManager.instance.IsMusicOn);
 
-        EngineHost.Reset();
-        Scenes.Register();
+        Restart();
         Boot();
         Assert.False(MusicManager.instance.IsMusicOn);
         Assert.Equal(0f, MusicManager.instance.audio.volume);
