@@ -44,9 +44,10 @@ public static partial class Scenes
         Spawn("UI Root", go => { SetField(go, "UIManager", "UIRoot", go.transform.Find("Camera")); SetField(go, "UIManager", "AlertTip", Resources.Load("UI/AlertTip")); },
             "UIRoot", "UIPanel", "UIManager", "AudioSource", "LTUIInterface");
         Spawn("JavaInterface", "JavaInterface");
-        Spawn("AldeniaManager", "AldeniaManager", "AldeniaSDK", "LogSender");
-        Spawn("PaymentManager", "PaymentManager", "PaymentSDK");
-        Spawn("RankManager", "RankManager");
+        Spawn("AldeniaManager", go => { SetField(go, "AldeniaManager", "aldeniaSDK", go.GetComponent("AldeniaSDK")); SetField(go, "AldeniaManager", "logSender", go.GetComponent("LogSender")); },
+            "AldeniaManager", "AldeniaSDK", "LogSender");
+        Spawn("PaymentManager", go => SetField(go, "PaymentManager", "paymentSdk", go.GetComponent("PaymentSDK")), "PaymentManager", "PaymentSDK");
+        Spawn("RankManager", go => SetField(go, "RankManager", "aldeniaManger", GameObject.Find("AldeniaManager").GetComponent("AldeniaManager")), "RankManager");
         Spawn("UIBigWheelManager", "UIBigWheelManager");
         Spawn("GameConfig", "GameConfig");
         Spawn("RolePropertyManager", "RolePropertyManager");
@@ -95,9 +96,12 @@ public static partial class Scenes
             }
     }
 
+    // Sets a field as the scene does; the blank placeholder that stood in for it goes.
     static void SetField(GameObject go, string type, string field, object value)
     {
         var c = go.GetComponent(type);
         if (c != null) c.GetType().GetField(field).SetValue(c, value);
+        var placeholder = go.transform.Find(field);
+        if (placeholder != null) UnityEngine.Object.DestroyImmediate(placeholder.gameObject);
     }
 }

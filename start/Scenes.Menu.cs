@@ -3,6 +3,8 @@ public static partial class Scenes
 {
     static void BuildMenu()
     {
+        // The stage camera plays the turn clips (Camera_Turn_Up/Left/Right...) before a page opens.
+        Spawn("Start/sceneCamera", "Animation", "Camera");
         Spawn("Start", "StartSceneCtrl");
     }
 }

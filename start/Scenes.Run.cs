@@ -1,6 +1,94 @@
 // Scenes 2 (the run) and 4 (the loader between the menu and a run).
+using UnityEngine;
+
 public static partial class Scenes
 {
-    static void BuildRun() { }
+    // Scene 2: the race track, its managers, the runner and the camera, with the inspector values the run reads.
+    static void BuildRun()
+    {
+        Put("Main Camera", go => go.tag = "MainCamera", "Camera", "CameraFollow", "CameraShakeEffects", "CameraDollyZoomFx");
+        Put("Control", null, "GameControl", "Master");
+        // The first piece of track, and the templates the managers hand out: road 1 of theme 1, a coin and a block.
+        Put("Grounds/Ground_0", go => MakeRoad(go, false), "Ground");
+        Put("Managers/AssetManager", null, "AssetManager");
+        GameObject road = Put("Managers/AssetManager/Templates/Road_1_1", go => { MakeRoad(go, true); go.SetActive(false); }, "Ground", "Obstacles");
+        GameObject coin = Put("Managers/SpawnManager/Templates/Coin", go => Pickup(go, 1, new PickupData { type = PickUpType.CashCoin, num = 1 }, new PickupData { type = PickUpType.Score, num = 10 }), "PickupSpawn", "BoxCollider");
+        GameObject box = Put("Managers/SpawnManager/Templates/Box", go => Pickup(go, 5, new PickupData { type = PickUpType.BOX, num = 1 }, new PickupData { type = PickUpType.Score, num = 100 }), "PickupSpawn", "BoxCollider");
+        GameObject block = Put("Managers/SpawnManager/Templates/Block", go => { go.tag = "Obstacle"; go.SetActive(false); }, "ObstacleComponent", "BoxCollider");
+        SetField(GameObject.Find("Managers/AssetManager"), "AssetManager", "LoadingRoadList", new[] { road });
+        Put("Managers/SpawnManager", go =>
+        {
+            SetField(go, "SpawnManager", "pickups", new[] { coin, null, null, null, box });
+            SetField(go, "SpawnManager", "prefabs", new[] { coin, block });
+            SetField(go, "SpawnManager", "CoinNum", 10);
+        }, "SpawnManager");
+        Put("Managers/CharacterManager", null, "CharacterManager");
+        Put("Player", go =>
+        {
+            go.tag = "Player";
+            SetField(go, "Character", "healthy", Put("Player/Healthy", null, "Healthy").GetComponent("Healthy"));
+        }, "PlayerControl", "Character", "Running", "SplineRun", "SkillControl", "ShipsControl", "CharacterController");
+        Put("GroundManager", go => SetField(go, "MapRandom", "mapContentArrList",
+            new[] { new MapContentArr { SceneID = 1, mapContents = new[] { new MapContent(MapType.Common, 1, 1, 20f) } } }), "GroundManager", "MapRandom");
+        Put("TutorialManager", null, "TutorialManager");
+        Put("SkillManager", null, "SkillManager");
+        Put("PlayerFlags", go => SetField(GameObject.Find("Control"), "GameControl", "playerFlags", go.GetComponent("PlayerFlags")), "PlayerFlags");
+        Put("RainbowManger", null, "RainbowManger");
+        Put("CharacterEventReceiver", null, "CharacterEventReceiver");
+        Put("StartCG", go =>
+        {
+            SetField(go, "StartCGCtrl", "isPlayCG", false);
+            SetField(GameObject.Find("Control"), "GameControl", "startCGCtrl", go.GetComponent("StartCGCtrl"));
+        }, "StartCGCtrl");
+    }
+
+    // Scene 4: an empty scene that LTUIInterface passes through on its way to the run.
     static void BuildLoader2() { }
+
+    static GameObject Put(string path, System.Action<GameObject> set, params string[] types)
+    {
+        return Spawn(path, go => { Settle(go); if (set != null) set(go); }, types);
+    }
+
+    static void Pickup(GameObject go, int spawnID, params PickupData[] data)
+    {
+        SetField(go, "PickupSpawn", "spawnID", spawnID);
+        SetField(go, "PickupSpawn", "pickupDatas", data);
+        go.SetActive(false);
+    }
+
+    // A straight piece of track 100 long along z, its two track nodes as children; a road also has an obstacle set.
+    static void MakeRoad(GameObject go, bool obstacles)
+    {
+        Transform a = new GameObject("Point_A").transform, b = new GameObject("Point_B").transform;
+        a.SetParent(go.transform, false); b.SetParent(go.transform, false);
+        b.localPosition = new Vector3(0, 0, 100);
+        SetField(go, "Ground", "trackNode", new[] { a, b });
+        if (!obstacles) return;
+        Transform set = new GameObject("Obstacle_1").transform;
+        set.SetParent(go.transform, false);
+        var group = (ObstacleGroup)set.gameObject.AddComponent(typeof(ObstacleGroup));
+        group.obstacleInfoList = new[] { new ObstacleComponentFieldInfo { obstacleID = 2, localPosition = new Vector3(0, 0, 60), localRotation = Quaternion.identity, localScale = Vector3.one } };
+        SetField(go, "Obstacles", "obstacle", new[] { set.gameObject });
+    }
+
+    // Plays the scene's own links: a field that the deserializer filled with a blank placeholder of a game type gets the
+    // component of that type on the same object (the Player's parts refer to each other), or stays unset as in the scene.
+    static readonly System.Reflection.Assembly Game = System.Reflection.Assembly.Load("Game");
+    static void Settle(GameObject go)
+    {
+        foreach (var c in go.GetComponents<Component>()) Settle(c, go, 0);
+        foreach (Transform ch in go.GetComponentsInChildren<Transform>(true)) if (ch.parent == go.transform) Settle(ch.gameObject);
+    }
+    static void Settle(object o, GameObject go, int depth)
+    {
+        for (var t = o.GetType(); t != null && t.Assembly == Game; t = t.BaseType)
+            foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+            {
+                object v = f.GetValue(o);
+                if (v is Component p && typeof(Component).IsAssignableFrom(f.FieldType) && f.FieldType.Assembly == Game && p.gameObject != null && p.gameObject.name == f.Name && p.transform.parent == go.transform)
+                { Object.DestroyImmediate(p.gameObject); f.SetValue(o, go.GetComponent(f.FieldType)); }
+                else if (v != null && depth < 2 && f.FieldType.IsClass && f.FieldType.Assembly == Game && !(v is Object)) Settle(v, go, depth + 1);
+            }
+    }
 }

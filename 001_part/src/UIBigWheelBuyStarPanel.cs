@@ -183,13 +183,13 @@ public class UIBigWheelBuyStarPanel : MonoBehaviour
         }
         else
         {
+            // Enough currency buys the star at once; otherwise the currency is bought and dealPay runs again.
+            if (ItemManager.instance.UseItem(mcurrencyid, mcurrencyNum)) { OnPayStarResult(true, 0, 0); return true; }
             if (UIBigWheelManager.SharedUIBigWheelManager().mInf.IsNeedShowNewUISystem())
             {
                 UIBigWheelManager.SharedUIBigWheelManager().mInf.ShowNewUISystem(mcurrencyid, mcurrencyNum, OnPayCurrencyResult);
                 return false;
             }
-            // Otherwise the currency amount is bought first, and OnPayCurrencyResult then calls
-            // dealPay again.
             PaymentManager.instance.StartBuyItem(-1, (int)mcurrencyid, mcurrencyNum, OnPayCurrencyResult);
         }
 		return false;

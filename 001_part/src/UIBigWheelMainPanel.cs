@@ -449,7 +449,7 @@ public class UIBigWheelMainPanel: MonoBehaviour
 
         if(canUseIdList.Count == 0  )
         {
-            canUseIdList.Add(currentid);
+            canUseIdList.Add(curcompetition_version_bigwheelconfigList.FindIndex(c => c.id == currentid));
         }
 
         int index = UnityEngine.Random.Range(0, canUseIdList.Count);
@@ -1479,7 +1479,7 @@ public class UIBigWheelMainPanel: MonoBehaviour
 
     public void ShowBuyStarPanelObj()
     {
-        int payid = m_UIBigWheelMgr.competitionConfigList[(int)curCompetition_type].buystar_payid;
+        int payid = m_UIBigWheelMgr.competitionConfigList.Find(c => c.competition_id == (int)curCompetition_type).buystar_payid;
 
         UIBigWheelBuyStarPanel.Show(curlevel, payid, -(int)transform.localPosition.z);
     }

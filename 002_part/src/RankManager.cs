@@ -101,6 +101,10 @@ public class RankManager : MonoBehaviour
         // set elsewhere still counts.
         int max = int.Parse(MD5Code.Decode(PlayerUtils.GetString("highestScore", MD5Code.Encode("0"))));
         Debug.Log("SaveScore: highestScore:" + max + " new Score:" + score);
+        // The all-time best follows every score above it, a new daily record included.
+        if (score > MaxScore) {
+            MaxScore = score;
+        }
         if (score > max)
         {
             Debug.Log("New Record: " + score);
@@ -109,13 +113,6 @@ public class RankManager : MonoBehaviour
             PlayerUtils.Save("highestScore", MD5Code.Encode(score.ToString()));
             highestScore = score;
             return true;
-        }
-        else {
-            // The all-time best is only updated when the score does not beat today's best; a new
-            // daily record never reaches MaxScore here.
-            if (score > MaxScore) {
-                MaxScore = score;
-            }
         }
         return false;
     }
@@ -153,6 +150,9 @@ public class RankManager : MonoBehaviour
     {
         int max = int.Parse(MD5Code.Decode(PlayerUtils.GetString("highestDistance", MD5Code.Encode("0"))));
         Debug.Log("SaveDistance: highestDistance:" + max + " new Distance:" + dis);
+        if (dis > MaxDistance) {
+            MaxDistance = dis;
+        }
 
         // Unlike SaveScore, this does not refresh highestScoreDay.
         if (dis > max)
@@ -161,11 +161,6 @@ public class RankManager : MonoBehaviour
             PlayerUtils.Save("highestDistance", MD5Code.Encode(dis.ToString()));
             highestDistance = dis;
             return true;
-        }
-        else {
-            if (dis > MaxDistance) {
-                MaxDistance = dis;
-            }
         }
         return false;
     }

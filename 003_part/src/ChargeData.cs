@@ -293,6 +293,7 @@ public class PaymentManager : MonoBehaviour, OnConfirmPaymentListener
             return false;
         }
         int length = item.content.Count;
+        curInfo = item.content[0];
         for (int index = 0; index < length; index++)
         {
             if (item.content[index].nums < nums)
@@ -302,7 +303,7 @@ public class PaymentManager : MonoBehaviour, OnConfirmPaymentListener
             curInfo = item.content[index];
         }
         curItem = item;
-        this.StartPayment(item.content[0].chargeId, requestCode, false, true);
+        this.StartPayment(curInfo.chargeId, requestCode, false, true);
         return true;
     }
     /// <summary>
@@ -1036,7 +1037,8 @@ public class PaymentManager : MonoBehaviour, OnConfirmPaymentListener
         {
             payItem = mPayItems[charId];
         }
-        if (checkCurDay() && !mPayCurDayItems.ContainsKey(charId))
+        checkCurDay();
+        if (!mPayCurDayItems.ContainsKey(charId))
         {
             curDayPayItem = new PayItem();
             curDayPayItem.chargeId = charId;
@@ -1108,6 +1110,7 @@ public class PaymentManager : MonoBehaviour, OnConfirmPaymentListener
         if (!result)
         {
             mPayInfo.curDayItems.Clear();
+            mPayCurDayItems.Clear();
         }
         mPayInfo.curDateStr = dateStr;
         return result;

@@ -108,9 +108,8 @@ public class Enemy : MonoBehaviour {
 	/// <param name="mult">Mult.</param>
 	public void setLifeMult (float mult) {
 		if (data != null) {
-			// Scales only configured life. currentLife changes only if EnemyData.init runs
-			// afterward.
 			data.life *= mult;
+			data.addLife(data.life - data.getCurrentLife());
 		}
 	}
 

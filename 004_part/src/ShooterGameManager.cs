@@ -268,7 +268,7 @@ public class ShooterGameManager : MonoBehaviour
 	{
 		if (msgReceiver != null)
 		{
-			msgReceiver.SendMessage("onPlayerHurt", ShooterPlayerControl.instance.characterData.life, SendMessageOptions.RequireReceiver);
+			msgReceiver.SendMessage("onPlayerHurt", (int)ShooterPlayerControl.instance.characterData.life, SendMessageOptions.RequireReceiver);
 		}
 	}
 

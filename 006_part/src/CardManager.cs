@@ -71,10 +71,10 @@ public class CardManager{
             factorTotal += temp.rate;
             if(factorTotal >= randValue)
             {
-                // A hit on the excluded fragment returns the entry before it instead.
+                // A hit on the excluded fragment returns the entry before it (the last for the first).
                 if (notshowFragment == temp.itemId)
                 {
-                    return items[i - 1];
+                    return items[(i + count - 1) % count];
                 }
                 return temp;
             }

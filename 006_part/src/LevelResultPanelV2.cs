@@ -33,15 +33,13 @@ public class LevelResultPanelV2 : BasicLevelResultUI
 
 
     /// <summary>
-    /// V1 does not assign Name, so it keeps whatever panel name the previous call set. The panel
-    /// must be shown before GetPanel can return it.
+    /// V1 uses the V2 panel. The panel must be shown before GetPanel can return it.
     /// </summary>
     public static void Show(LevelResultShowType type, GameOverMessage message, int depth = -1)
     {
         switch (type)
         {
             case LevelResultShowType.V1:
-                break;
             case LevelResultShowType.V2:
                 Name = "ModelLevelResultPanelV2";
                 break;

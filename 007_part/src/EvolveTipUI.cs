@@ -164,12 +164,10 @@ public class EvolveTipUI : MonoBehaviour {
                 if (PetManager.SharedPetManager().mPetInf.IsNeedShowNewUISystem())
                 {
                     //链接新的界面
-                    PetManager.SharedPetManager().mPetInf.ShowNewUISystem(2, 1, buyItemId, OnBuyCurrencyResult, targetLevel+1);
+                    PetManager.SharedPetManager().mPetInf.ShowNewUISystem(2, 1, buyItemId, OnBuyCurrencyResult, PetManager.SharedPetManager().GetPetAttribute(petId).m_EvoLevel + 1);
                     return;
                 }
-                // For fragment shortage targetLevel holds the required fragment count, so the
-                // upgrade target is sent as targetLevel+1.
-                PaymentManager.instance.StartUpgrade(-1, targetLevel+1, petId);
+                PaymentManager.instance.StartUpgrade(-1, PetManager.SharedPetManager().GetPetAttribute(petId).m_EvoLevel + 1, petId);
             }
         }
         else

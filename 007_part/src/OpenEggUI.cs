@@ -564,18 +564,14 @@ public class OpenEggUI : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// This handler calls AddCoin although its name is about diamonds, and OnAddCoin calls
-    /// AddDiamond. The bindings are as written.
-    /// </summary>
     public void OnAddDiamond()
     {
-        PetManager.SharedPetManager().mPetInf.AddCoin( ); 
+        PetManager.SharedPetManager().mPetInf.AddDiamond( ); 
     }
 
     public void OnAddCoin()
     {
-        PetManager.SharedPetManager().mPetInf.AddDiamond( );
+        PetManager.SharedPetManager().mPetInf.AddCoin( );
     }
     #endregion
 

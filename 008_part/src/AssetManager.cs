@@ -423,7 +423,7 @@ public class AssetManager : MonoBehaviour
 
         for (int i = 1; i <= sceneMapNum[nextThemeId - 1]; i++)
         {
-            go = Resources.Load("scene" + nextThemeId + "/Road_" + nextThemeId + "_" + i, typeof(GameObject)) as GameObject;
+            go = Resources.Load("Scene" + nextThemeId + "/Road_" + nextThemeId + "_" + i, typeof(GameObject)) as GameObject;
             addObject(Instantiate(go) as GameObject);
             go = null;
             Resources.UnloadUnusedAssets();

@@ -444,7 +444,7 @@ public class CharacterManager : MonoBehaviour {
 		
 			info.buffReciever.onHitedBySeekerBomb(info);
 			Destroy(go, 2);
-		} else {
+		} else if ((object)info.buffReciever != null) { // a destroyed receiver still has its rank; none at all has nothing to push back
 			float tempRunDis = (characters[info.buffReciever.curRank-1]as NPCControl).npcLevelInfo.npcShowDistance;
 			tempRunDis -= 50f;
 

@@ -198,8 +198,8 @@ public class LevelModelManager : MonoBehaviour {
 		
 		// RunDistance levels never complete here. They complete only through the distance block
 		// below.
-		if(timeLimit > 0){
-            if (DynamicData.RunTime >= timeLimit)
+		if(timeLimit > 0 || targetNum > 0){
+            if (timeLimit > 0 && DynamicData.RunTime >= timeLimit)
             {
                 OnLevelFail();
             }

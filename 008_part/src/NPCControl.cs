@@ -225,6 +225,7 @@ public class NPCControl : CharacterControl
 
 							// 怪物追到记分
 							GameDataManager.setVal(G_DataType.FishMonsterChaseScore,1);
+							GameDataManager.addVal(G_DataType.UserKillBossNumber,1);
 						}
 
 						// The gap is truncated to int, so 12.7 becomes 12.

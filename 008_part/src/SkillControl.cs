@@ -696,7 +696,7 @@ public class SkillControl : MonoBehaviour
 				obstacleComponent.gameObject.SetActive(false);
 				if(!isNeedGold)
 					continue;
-				spawnOb = SpawnManager.Instance.GetSpawnObject(SpawnType.收集物);
+				spawnOb = SpawnManager.Instance.GetSpawnObject(SpawnType.收集物, 1);
 				spawnOb.transform.position = obstacleComponent.gameObject.transform.position + Vector3.up;
 				
 				// This assumes each such obstacle has a parent. The group is told about the pickup

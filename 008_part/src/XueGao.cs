@@ -4,12 +4,12 @@ public class XueGao : MonoBehaviour {
 
     void OnTriggerEnter(Collider player)
     {
-        // Works like HanBao but sends 3 to PlayBingGanAni. Deactivating first stops a repeat
+        // Works like HanBao but plays sprite 3. Deactivating first stops a repeat
         // trigger.
         gameObject.SetActiveRecursively(false);
 
         if (UIManager.instance != null)
-            UIManager.instance.CallPanelFunction("BearGameRunPanel", "PlayBingGanAni", 3);
+            UIManager.instance.CallPanelFunction("BearGameRunPanel", "PlayBingGanAni", "3_0_0");
 
         if(MusicManager.instance != null) MusicManager.instance.PlayCoin();
         if(UIManager.instance!=null&&UIManager.instance.GetPanel("BearGameRunPanel")!=null){

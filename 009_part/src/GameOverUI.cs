@@ -189,6 +189,7 @@ public class GameOverUI : MonoBehaviour, IOpenTresureBox
         TaskManager.instance.onTaskProgress(TaskType.TaskType_RunScore, LTUIInterface.instance.GetPlayerRunScoreWithAdd(), (int)gameMode);
 
         TaskManager.instance.onTaskProgress(TaskType.TaskType_CoinCollection, LTUIInterface.instance.GetPlayerSingleRoundCurrencyWithAdd(ItemID.ITEM_ID_COIN), (int)gameMode);
+        TaskManager.instance.onGameOver();
     }
 
     /// <summary>

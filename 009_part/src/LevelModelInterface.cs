@@ -654,7 +654,7 @@ public partial class UI_LevelModelInter : ModelLevelInterface, UI_ModelLevelInte
                 return config.buyInFragmentId;
             }
         }
-        else if(itemid > 31 && itemid < 31 + PetManager.SharedPetManager().PetCount)
+        else if(itemid >= 31 && itemid < 31 + PetManager.SharedPetManager().PetCount)
         {
             PetConfig config = PetManager.SharedPetManager().GetPetConfig(itemid);
             PayConfigItem payConfig = PayConfigManager.getPayConfig(config.unlockPayConfigId);

@@ -141,8 +141,7 @@ public class NewPaySystemUI : MonoBehaviour
                         payItem = PayConfigManager.getPayConfig(possess1.unlockPayConfigId);
                         break;
                     case DealReason.升级:
-                        // For upgrades, the role's minLevel is passed as the pay config id.
-                        payItem = PayConfigManager.getPayConfig(possess1.minLevel);
+                        payItem = PayConfigManager.getPayConfig(RoleManager.instance.getRoleLevelAttr((int)mItemID, mToLevel).upgradePayConfigId);
                         break;
                     case DealReason.一键满级:
                         payItem = PayConfigManager.getPayConfig(possess1.quickUpgradePayConfigId);

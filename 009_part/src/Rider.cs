@@ -11,7 +11,7 @@ public class Rider
     public string riderLevelIdStrs = "";
     public int maxLevel = 5; //最大坐骑等级
     public int minLevel = 1; //最小坐骑等级
-    public List<int> riderLevelIds; //坐骑等级id
+    public List<int> riderLevelIds = new List<int>(); //坐骑等级id
     public int skillId;//技能id
     public int useable;
 
@@ -19,8 +19,7 @@ public class Rider
     {
         int i = 0;
         int len = 0;
-        // Non-numeric entries are skipped, so an empty string adds no ids; riderLevelIds must
-        // already exist.
+        // Non-numeric entries are skipped, so an empty string adds no ids.
         string[] vs = riderLevelIdStrs.Split(',');
         len = vs.Length;
         for (i = 0; i < len; i++)

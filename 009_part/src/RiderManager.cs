@@ -31,7 +31,7 @@ public class RiderManager {
     }
     OnRiderEquipChangeEvent mOnEquipChangeEvent = new OnRiderEquipChangeEvent (-1,-1);
 
-    public RiderConfig mConfig;
+    public RiderConfig mConfig = new RiderConfig();
 
     public static RiderManager instance;
 

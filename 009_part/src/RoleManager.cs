@@ -26,10 +26,9 @@ public class RoleManager
 
     public void Initialize()
     {
-        // Only role and level configs load here. The skin map stays empty until the skin config
-        // reports an update, and HasSkin is false until then.
         LoadRoleAttrCfg();
         LoadRoleLevelAttCfg();
+        LoadRoleSkinCfg();
         RoleModelManager.Instance.Initialize();
     }
 

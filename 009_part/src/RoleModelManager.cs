@@ -231,7 +231,7 @@ public class RoleModelManager : MonoBehaviour
             // One shared event object is reused, so listeners should read roleId during dispatch,
             // not keep the object.
             mDownloadEvent.roleId = roleId;
-            GameEventDispatcher.dispatcherEvent("OnRiderModelDownloadedEvent", mDownloadEvent);
+            GameEventDispatcher.dispatcherEvent("OnRoleModelDownloadedEvent", mDownloadEvent);
         }
         else
         {

@@ -492,8 +492,8 @@ public class UIWeaponPanel : MonoBehaviour {
                 {
                     uiInfo.rlPay2.SetActive(true);
                     uiInfo.spPay2Logo.gameObject.SetActive(true);
-                    uiInfo.labPrice.text = "x" + payItem.priceInFragment;
-                    uiInfo.spCurrencyLogo.spriteName = ItemManager.instance.GetItem(payItem.buyInFragmentId).spriteName;
+                    uiInfo.labPay2Price.text = "x" + payItem.priceInFragment;
+                    uiInfo.spPay2Logo.spriteName = ItemManager.instance.GetItem(payItem.buyInFragmentId).spriteName;
                 }
                 break;
         }

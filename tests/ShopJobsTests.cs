@@ -1,0 +1,340 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>J28–J31, J33–J37: shop, payment, wheel, gifts, tasks, exchange and codes, competition, services, logs.</summary>
+public class ShopJobsTests : GameTest, IDisposable
+{
+    // What the game prints (Debug.Log and the stand-ins' "[android log]" lines), read back by the tests.
+    readonly StringWriter console = new StringWriter();
+    readonly TextWriter output = Console.Out;
+
+    public ShopJobsTests() { Console.SetOut(new Tee(output, console)); }
+    public void Dispose() { Console.SetOut(output); }
+
+    sealed class Tee : TextWriter
+    {
+        readonly TextWriter a, b;
+        public Tee(TextWriter a, TextWriter b) { this.a = a; this.b = b; }
+        public override System.Text.Encoding Encoding { get { return a.Encoding; } }
+        public override void Write(char value) { a.Write(value); b.Write(value); }
+        public override void Write(string value) { a.Write(value); b.Write(value); }
+        public override void WriteLine(string value) { a.WriteLine(value); b.WriteLine(value); }
+    }
+
+    static int Count(ItemID id) { return ItemManager.instance.GetItem(id).Count; }
+    static string Top() { return UIManager.instance.GetTopPanel().name.Replace("(Clone)", ""); }
+
+    [Fact]
+    public void J28_ShopPagesAndBuyingWithCoinsSpendsThemOrOpensThePurchase()
+    {
+        Boot();
+        StoreUI.Show();
+        Assert.Equal("StorePanel", Top());
+        Assert.Equal(7, StoreUI.instance.parentTransform.childCount);
+        StoreUI.instance.NextBtnClick();
+        Assert.Equal(1, StoreUI.instance.curColumnId);
+        StoreUI.instance.OnClose();
+
+        ItemManager.instance.SetItemCount((int)ItemID.Coin, 6000);
+        bool? bought = null;
+        UIPropPayManager.StartBuy(PropType.Shield, PayPos.Pos_InGame, r => bought = r);
+        Assert.Equal("NoticeUI", Top());
+        UIManager.instance.GetPanel("NoticeUI").SendMessage("OnConfirm");
+        Assert.True(bought);
+        Assert.Equal(1000, Count(ItemID.Coin));
+        Assert.Equal(5, Count(ItemID.盾牌));
+
+        bought = null;
+        UIPropPayManager.StartBuy(PropType.Shield, PayPos.Pos_InGame, r => bought = r);
+        UIManager.instance.GetPanel("NoticeUI").SendMessage("OnConfirm");
+        Assert.Contains("startPayment__3", console.ToString());
+        Frames(3);
+        Assert.False(bought);
+        Assert.Equal(1000, Count(ItemID.Coin));
+        Assert.Equal(5, Count(ItemID.盾牌));
+    }
+
+    [Fact]
+    public void J29_ARealMoneyPurchaseEndsUnpaidGrantsNothingAndIsRecorded()
+    {
+        Boot();
+        ItemManager.instance.SetItemCount((int)ItemID.Diamond, 0);
+        int failed = PaymentManager.instance.getChargeInfo().failedCount;
+        float spent = PaymentManager.instance.getChargeInfo().priceCount;
+        StoreUI.Show();
+        StoreUI.instance.parentTransform.Find("good1").GetComponent<ShopItemUI>().OnBuy();
+        Frames(3);
+        Assert.Equal(0, Count(ItemID.Diamond));
+        PayInfo log = PaymentManager.instance.getChargeInfo();
+        Assert.Equal(failed + 1, log.failedCount);
+        Assert.Equal(0, PaymentManager.instance.GetPaySuccessTimes(1));
+        Assert.Equal(spent, log.priceCount);
+
+        bool? paid = null;
+        NewPaySystemUI.Show(ItemID.DIAMOND, 70, (ok, cid, n) => paid = ok);
+        Assert.Equal("花费6元购买70钻石", NewPaySystemUI.instance.labDesc.text);
+        NewPaySystemUI.instance.OnBuy();
+        Frames(3);
+        Assert.False(paid);
+        Assert.Equal(0, Count(ItemID.Diamond));
+        Assert.Equal(failed + 2, PaymentManager.instance.getChargeInfo().failedCount);
+    }
+
+    [Fact]
+    public void J33_PlayAdvancesATaskThatIsClaimedOnceForItsReward()
+    {
+        Boot();
+        MainTaskModel task = TaskManager.instance.mainTaskList.First(t => t.taskId == 1);
+        Assert.False(task.isComplete);
+        TaskManager.instance.onGameStart();
+        TaskManager.instance.onTaskProgress(TaskType.开始游戏, 1, 1);
+        Assert.True(task.isComplete);
+        Assert.Single(TaskManager.instance.completedTaskList);
+        TaskManager.instance.onGameOver();
+        Frames(80);
+        Assert.Empty(TaskManager.instance.completedTaskList);
+
+        int coins = Count(ItemID.Coin);
+        TaskManager.instance.getTaskAward(task);
+        UIManager.instance.showAlertTip(WordConfig.GiveAward(task.taskRewardStr));
+        Assert.True(task.isGotAward);
+        Assert.Equal(coins + 100, Count(ItemID.Coin));
+
+        // The same run advanced today's daily "start a game" task; the next day's start clears the daily progress.
+        MainTaskModel daily = TaskManager.instance.curDailyTaskList.Single(t => t.taskId == 1);
+        Assert.True(daily.isComplete);
+        Assert.Equal(1, daily.taskProgressValue);
+        TaskManager.instance.getTaskAward(daily);
+        PlayerPrefs.SetString("lastLoginData", MD5Code.Encode("0-0-0"));
+        PlayerPrefs.Save();
+        EngineHost.Reset();
+        Scenes.Register();
+        Boot();
+        daily = TaskManager.instance.curDailyTaskList.Single(t => t.taskId == 1);
+        Assert.Equal(0, daily.taskProgressValue);
+        Assert.False(daily.isGotAward);
+        Assert.Equal(DateTime.Now.ToShortDateString(), MD5Code.Decode(PlayerPrefs.GetString("lastLoginData")));
+    }
+
+    [Fact]
+    public void J35_CompetitionAsksTheServiceTheRunScoreIsUploadedAndTheBestKept()
+    {
+        AndroidJavaObject.SentScores.Clear();
+        Boot();
+        CompetitionUI.Show();
+        Frames(2);
+        Assert.Equal("CompetitionUI", Top());
+        Assert.Contains("getCompetitionData", console.ToString());
+        GameDataManager.setVal(G_DataType.CONF_INGAME_SCORE_CFG, 800);
+        CompetitionManager.Instance.addCompetitionData(CompetitionUI.instance.RefreshInfo, 0, 0, 0);
+        Frames(2);
+        Assert.Equal(800, AndroidJavaObject.SentScores.Single().Value);
+
+        var said = new System.Collections.Generic.List<string>();
+        GameDataManager.setVal(G_DataType.G_DATA_SCORE, 900);
+        RankManager.instance.HandlePlayerScoreOnDie(said.Add);
+        Frames(2);
+        Assert.Contains("网络连接中", said[0]);
+        Assert.Equal(900f, RankManager.instance.MaxScore);
+        Assert.Equal(900, RankManager.instance.highestScore);
+    }
+
+    [Fact]
+    public void J37_PagePaymentAndPlayEventsReachTheAnalyticsStandIn()
+    {
+        Boot();
+        // The log switches that the operator's server hands out at start.
+        AldeniaManager.instance.aldeniaSDK.SendMessage("onGotInitLog", "{\"status\":1,\"data\":[1,1,1,1,1,1,1,1]}");
+        int before = console.ToString().Length;
+        StoreUI.Show();
+        StoreUI.instance.parentTransform.Find("good1").GetComponent<ShopItemUI>().OnBuy();
+        Frames(3);
+        AldeniaManager.instance.logSender.sendPlayLog(false);
+        string seen = console.ToString().Substring(before);
+        Assert.Contains("LogAPI.setClickId(" + (int)PageIDs.Store + ")", seen);
+        Assert.Contains("LogAPI.sendLogT(7", seen);
+        Assert.Contains("addRechargeLogT({\"logid\":4,\"chargeId\":1", seen);
+        Assert.Contains("LogAPI.sendLogT(1", seen);
+    }
+
+    static int LitStars(GameObject row)
+    {
+        int n = 0;
+        foreach (Transform t in row.transform) if (t.Find("YellowFiveStar").gameObject.activeSelf) n++;
+        return n;
+    }
+
+    static void SpinToTheEnd(UIBigWheelMainPanel wheel)
+    {
+        wheel.OnBigWheelStartClick();
+        Assert.Equal(BigWheelState.Wheeling, wheel.bigWheelState);
+        for (int i = 0; i < 1000 && wheel.bigWheelState != BigWheelState.Wheelstart; i++) EngineHost.Step();
+        Frames(80);
+    }
+
+    [Fact]
+    public void J31_TheWheelSpinsFreeFirstMovesStarsSellsStarsAndAFullRowWinsThePrize()
+    {
+        Boot();
+        ItemManager.instance.SetItemCount((int)ItemID.Coin, 5000);
+        ItemManager.instance.SetItemCount((int)ItemID.Diamond, 20);
+        UIBigWheelMainPanel.Show(UIBigWheelMainPanel.CompetitionType.长途赛进入页面, -1, 0);
+        UIBigWheelMainPanel wheel = UIBigWheelMainPanel.instance;
+        Assert.Equal("UIBigWheelMainPanel", Top());
+        Assert.Equal("熊大玩偶", wheel.m_RewardInfo.RewardName.text);
+        Assert.True(wheel.m_CostInfo.FreeLabel.gameObject.activeSelf);
+        Assert.Equal(5, wheel.fivestarObj.transform.childCount);
+        // What the wheel's prefab holds: its turning speed and its eight segments.
+        wheel.RotMaxSpeed = 30; wheel.deltaTime = 1;
+        wheel.WheelList = Enumerable.Range(0, 8).Select(i => new Wheel { starsprite = new GameObject("star" + i).AddComponent<UISprite>(),
+            signsprite = new GameObject("sign" + i).AddComponent<UISprite>(), numsprite = new GameObject("num" + i).AddComponent<UISprite>() }).ToArray();
+
+        SpinToTheEnd(wheel);
+        Assert.Equal(5000, Count(ItemID.Coin));
+        Assert.Equal(2, LitStars(wheel.fivestarObj));
+        Assert.Equal("1000", wheel.m_CostInfo.daibi_num.text);
+        Assert.Equal("UIBigWheelBuyStarPanel", Top());
+        UIBigWheelBuyStarPanel.instance.OnBuyStarOKClick();
+        Assert.Equal(0, Count(ItemID.Diamond));
+        Assert.Equal(4, LitStars(wheel.fivestarObj));
+        Assert.Equal("UIBigWheelMainPanel", Top());
+
+        SpinToTheEnd(wheel);
+        Assert.Equal(4000, Count(ItemID.Coin));
+        Assert.Equal(1, Count((ItemID)2034));
+        Assert.Equal("UIBigWheelBigWinPanel", Top());
+        Assert.Equal("0", PlayerUtils.GetString("BigWheelManager.1"));
+
+        UIBigWheelBigWinPanel.instance.OnBigWinOKClick();
+        wheel.isUseRefresh = true; wheel.RefreshCostNum = 100;
+        wheel.OnRefreshClick();
+        Frames(60);
+        Assert.Equal(3900, Count(ItemID.Coin));
+        Assert.Equal("iPad", wheel.m_RewardInfo.RewardName.text);
+        Assert.Equal("2", PlayerUtils.GetString("BigWheelCompetitionVersion.0"));
+    }
+
+    static string[] Tips() { return UIManager.instance.AlertTipPanel.GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray(); }
+
+    // The scene's UIManager.AlertTip is a blank object; it gets what the tip prefab (UI/AlertTip) holds.
+    static void TipPrefab() { GameObject a = UIManager.instance.AlertTip; if (a.GetComponent<AlertItem>() == null) { a.AddComponent<UILabel>(); a.AddComponent<AlertItem>(); } }
+
+    [Fact]
+    public void J34_ToyCardsShowTheExchangeOpensAndCodesAreRefused()
+    {
+        Boot();
+        TipPrefab();
+        ItemManager.instance.SetItemCount((int)ItemID.card_2, 3);
+        UIManager.instance.ShowPanel("ToyExchangePanel");
+        ToyExchangeUI toys = UIManager.instance.GetPanel("ToyExchangePanel").GetComponent<ToyExchangeUI>();
+        Assert.Equal("3", toys.toyCard2Num.text);
+        toys.OnExchange();
+        Assert.Equal(3, Count(ItemID.card_2));
+
+        UIManager.instance.ShowPanel("InputCodeView");
+        InputCodeUI code = UIManager.instance.GetPanel("InputCodeView").GetComponent<InputCodeUI>();
+        code.OnSure();
+        Assert.Contains("请输入兑换码！", Tips());
+        Assert.Equal("InputCodeView", Top());
+        code.inputText.text = "WRONG-CODE";
+        code.OnSure();
+        Frames(2);
+        Assert.NotEqual("InputCodeView", Top());
+        Assert.Contains("getCDKeyData.", console.ToString());
+        Assert.Equal(3, Count(ItemID.card_2));
+    }
+
+    [Fact]
+    public void J36_OperatorServicePanelsDoWhatTheySay()
+    {
+        Boot();
+        TipPrefab();
+        SelectModelUI.instance.ShowAboud();
+        Assert.Equal("AboutPanel", Top());
+        Assert.Equal(PaymentManager.instance.paymentSdk.getAbout(), UIManager.instance.GetPanel("AboutPanel").GetComponent<AboutUI>().other.text);
+        UIManager.instance.GetPanel("AboutPanel").SendMessage("OnClose");
+        SelectModelUI.instance.ShowHelp();
+        Assert.Equal("HelpPanel", Top());
+        UIManager.instance.GetPanel("HelpPanel").SendMessage("OnClose");
+
+        KefuView.Show();
+        Assert.Equal("KefuView", Top());
+        UIManager.instance.GetPanel("KefuView").SendMessage("OnClickClose");
+
+        UIManager.instance.ShowPanel("NoNetworkAlertView", 0);
+        UIManager.instance.GetPanel("NoNetworkAlertView").SendMessage("OnConfirm");
+        Assert.False(UIManager.instance.GetPanel("NoNetworkAlertView").activeSelf);
+
+        UIManager.instance.ShowPanel("UpdateNicknamePanel");
+        UpdateNicknameUI nick = UIManager.instance.GetPanel("UpdateNicknamePanel").GetComponent<UpdateNicknameUI>();
+        nick.OnConfirm();
+        Assert.Contains("昵称不能为空", Tips());
+        nick.OnEditor();
+        nick.inputText.text = "小熊";
+        nick.OnConfirm();
+        Assert.Equal(1, PlayerPrefs.GetInt("firstOpenRank"));
+
+        UIManager.instance.ShowPanel("ExitGamePanel");
+        UIManager.instance.GetPanel("ExitGamePanel").SendMessage("OnSure");
+        Assert.True(EngineHost.QuitRequested);
+    }
+
+    [Fact]
+    public void J30_GiftPopUpsOpenPayingEndsUnpaidAndABoughtGiftIsGivenOnce()
+    {
+        Boot();
+        TipPrefab();
+        ShowGiftsBoxManager.OpenGiftUIByType(GiftType.一分钱礼包, true);
+        Assert.Equal("OneCentGift", Top());
+        OneCentGift.instance.OnBuy();
+        Frames(3);
+        Assert.Equal("OneCentGift", Top());
+        Assert.Equal(0, PlayerUtils.GetInt("onecentgift", 0));
+        OneCentGift.instance.OnClose();
+
+        int diamonds = Count(ItemID.Diamond), coins = Count(ItemID.Coin);
+        ShowGiftsBoxManager.OpenGiftUIByType(GiftType.新手礼包, true);
+        Assert.Equal("NewGiftUI", Top());
+        NewGiftUI.instance.OnBuy();
+        Frames(3);
+        Assert.Equal("NewGiftUI", Top());
+        Assert.Equal(diamonds, Count(ItemID.Diamond));
+        try
+        {
+            AndroidJavaObject.BillingAnswersPaid = true;
+            NewGiftUI.instance.OnBuy();
+            Frames(3);
+        }
+        finally { AndroidJavaObject.BillingAnswersPaid = false; }
+        Assert.Equal(diamonds + 20, Count(ItemID.Diamond));
+        Assert.Equal(coins + 1000, Count(ItemID.Coin));
+        Assert.Equal(1, PlayerUtils.GetInt("activitygift", 0));
+        Assert.NotEqual("NewGiftUI", Top());
+
+        ShowGiftsBoxManager.OpenGiftUIByType(GiftType.新手礼包, true);
+        Assert.NotEqual("NewGiftUI", Top());
+        Assert.Contains("该礼包已购买", Tips());
+    }
+
+    [Fact]
+    public void PayByTagChargesTheRowItRecordsAndTheDayRecordStartsAfreshAfterMidnight()
+    {
+        Boot();
+        int cid = 0, nums = 0;
+        PaymentManager.instance.StartPayByTag(-1, "coin", 60000, (ok, c, n) => { cid = c; nums = n; });
+        Assert.Contains("startPayment__5__", console.ToString());
+        Frames(3);
+        Assert.Equal(5, cid);
+        Assert.Equal(60000, nums);
+
+        PaymentManager.instance.getChargeInfo().curDateStr = "2000_1_1";
+        StoreUI.Show();
+        StoreUI.instance.parentTransform.Find("good1").GetComponent<ShopItemUI>().OnBuy();
+        Frames(3);
+        PayItem today = PaymentManager.instance.getChargeInfo().curDayItems.Single(i => i.chargeId == 1);
+        Assert.Equal(1, today.failedCount);
+    }
+}
