@@ -45,8 +45,8 @@ public static partial class Scenes
             "UIRoot", "UIPanel", "UIManager", "AudioSource", "LTUIInterface");
         Spawn("JavaInterface", "JavaInterface");
         Spawn("AldeniaManager", go => { SetField(go, "AldeniaManager", "aldeniaSDK", go.GetComponent("AldeniaSDK")); SetField(go, "AldeniaManager", "logSender", go.GetComponent("LogSender")); },
-            "AldeniaManager", "AldeniaSDK", "LogSender");
-        Spawn("PaymentManager", go => SetField(go, "PaymentManager", "paymentSdk", go.GetComponent("PaymentSDK")), "PaymentManager", "PaymentSDK");
+            "AldeniaManager"); // AldeniaSDK and LogSender come with it (RequireComponent)
+        Spawn("PaymentManager", go => SetField(go, "PaymentManager", "paymentSdk", go.GetComponent("PaymentSDK")), "PaymentManager"); // with its PaymentSDK
         Spawn("RankManager", go => SetField(go, "RankManager", "aldeniaManger", GameObject.Find("AldeniaManager").GetComponent("AldeniaManager")), "RankManager");
         Spawn("UIBigWheelManager", "UIBigWheelManager");
         Spawn("GameConfig", "GameConfig");

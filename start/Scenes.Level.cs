@@ -1,4 +1,5 @@
 // Scenes 3 (level mode) and 5 (fly mode).
+using System.Linq;
 using UnityEngine;
 
 public static partial class Scenes
@@ -15,7 +16,7 @@ public static partial class Scenes
     static void BuildFly()
     {
         Put("Main Camera", go => go.tag = "MainCamera", "Camera");
-        GameObject enemy = Put("Managers/GameManager/Templates/Enemy_1", go => { go.tag = "Enemy"; go.SetActive(false); }, "Enemy", "BoxCollider");
+        GameObject enemy = Put("Managers/GameManager/Templates/Enemy_1", go => go.SetActive(false), "ModelControl");
         GameObject bullet = Put("Managers/GameManager/Templates/Bullet_1", go => go.SetActive(false), "BaseBullet", "BoxCollider");
         GameObject coin = Put("Managers/GameManager/Templates/Coin", go => go.SetActive(false), "CoinItem", "BoxCollider");
         GameObject effect = Put("Managers/GameManager/Templates/Effect", go => go.SetActive(false));
@@ -23,11 +24,21 @@ public static partial class Scenes
         {
             new InitLoadAsset { prefab = enemy, type = GameObjectPoolType.敌人, id = 1, count = 3 },
             new InitLoadAsset { prefab = bullet, type = GameObjectPoolType.子弹, id = 1, count = 5 },
+            new InitLoadAsset { prefab = bullet, type = GameObjectPoolType.子弹, id = 2, count = 5 },
             new InitLoadAsset { prefab = coin, type = GameObjectPoolType.收集物, id = 1, count = 5 },
         };
         for (int i = 1; i <= 9; i++) pool.Add(new InitLoadAsset { prefab = effect, type = GameObjectPoolType.特效, id = i, count = 1 });
-        Put("Managers/GameManager", go => SetField(go, "ShooterAssetManager", "initLoadAssets", pool.ToArray()), "ShooterGameManager", "ShooterAssetManager", "CoinDroper");
-        foreach (string m in new[] { "BulletManager", "EnemyManager", "LevelManager", "EndlessManager", "ShooterMusicManager", "SpawnManager" }) Put("Managers/" + m, null, m);
+        Put("Managers/GameManager", go =>
+        {
+            SetField(go, "ShooterAssetManager", "initLoadAssets", pool.ToArray());
+            SetField(go, "ShooterGameManager", "gameModel", ShooterGameModel.无尽模式);
+        }, "ShooterGameManager", "ShooterAssetManager", "CoinDroper");
+        foreach (string m in new[] { "BulletManager", "EnemyManager", "LevelManager", "ShooterMusicManager", "SpawnManager" }) Put("Managers/" + m, null, m);
+        // The endless levels 1..3 (level 1 is the tutorial): a few enemies, one lane after another.
+        var levels = new System.Collections.Generic.List<LevelData>();
+        for (int l = 1; l <= 3; l++)
+            levels.Add(new LevelData { id = l, enemySpawnList = new[] { 1, 2, 3 }.Select(b => new EnemySpawnData { enemyId = 1, posBlock = b, nextEnemyDis = 10 }).ToArray() });
+        Put("Managers/EndlessManager", go => SetField(go, "EndlessManager", "levelDatas", levels), "EndlessManager");
         Put("GameMoveBox", null, "GameMoveBoxControl");
         Put("GameMoveBox/Player", go => go.tag = "Player", "ShooterPlayerControl", "AttackControl", "BoxCollider");
         Put("TutorialManager", null, "TutorialManager");

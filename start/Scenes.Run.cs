@@ -14,7 +14,7 @@ public static partial class Scenes
         GameObject road = Put("Managers/AssetManager/Templates/Road_1_1", go => { MakeRoad(go, true); go.SetActive(false); }, "Ground", "Obstacles");
         GameObject coin = Put("Managers/SpawnManager/Templates/Coin", go => Pickup(go, 1, new PickupData { type = PickUpType.CashCoin, num = 1 }, new PickupData { type = PickUpType.Score, num = 10 }), "PickupSpawn", "BoxCollider");
         GameObject box = Put("Managers/SpawnManager/Templates/Box", go => Pickup(go, 5, new PickupData { type = PickUpType.BOX, num = 1 }, new PickupData { type = PickUpType.Score, num = 100 }), "PickupSpawn", "BoxCollider");
-        GameObject block = Put("Managers/SpawnManager/Templates/Block", go => { go.tag = "Obstacle"; go.SetActive(false); }, "ObstacleComponent", "BoxCollider");
+        GameObject block = Put("Managers/SpawnManager/Templates/Block", go => { go.tag = "Obstacle"; SetField(go, "ObstacleComponent", "triggerResult", TriggerResult.角色受伤); go.SetActive(false); }, "ObstacleComponent", "BoxCollider");
         SetField(GameObject.Find("Managers/AssetManager"), "AssetManager", "LoadingRoadList", new[] { road });
         Put("Managers/SpawnManager", go =>
         {

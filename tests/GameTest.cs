@@ -19,7 +19,7 @@ public abstract class GameTest
         Restart();
     }
 
-    static List<KeyValuePair<FieldInfo, object>> initial;
+    static List<Tuple<FieldInfo, object, bool>> initial;
 
     /// <summary>Quits and starts again on the same save folder: engine, the game's statics as at load, scene table.</summary>
     protected static void Restart()
@@ -27,21 +27,21 @@ public abstract class GameTest
         EngineHost.Reset();
         if (initial == null)
         {
-            initial = new List<KeyValuePair<FieldInfo, object>>();
+            initial = new List<Tuple<FieldInfo, object, bool>>();
             foreach (Type t in typeof(DataController).Assembly.GetTypes())
             {
                 if (t.IsEnum || t.ContainsGenericParameters || t.Name.Contains("<")) continue;
                 RuntimeHelpers.RunClassConstructor(t.TypeHandle);
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsLiteral) initial.Add(new KeyValuePair<FieldInfo, object>(f, f.GetValue(null)));
+                    if (!f.IsLiteral) { object v = f.GetValue(null); initial.Add(Tuple.Create(f, v, v is ICollection c && c.Count == 0)); }
             }
         }
-        foreach (var kv in initial)
+        foreach (var s in initial)
         {
-            object v = kv.Value;
-            bool empty = v is ICollection c && c.Count == 0;
-            if (kv.Key.IsInitOnly) { if (empty && v is IList l) l.Clear(); else if (empty && v is IDictionary d) d.Clear(); }
-            else kv.Key.SetValue(null, empty && v.GetType().GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(v.GetType()) : v);
+            object v = s.Item2;
+            bool empty = s.Item3; // an empty collection at load starts empty again
+            if (s.Item1.IsInitOnly) { if (empty && v is IList l) l.Clear(); else if (empty && v is IDictionary d) d.Clear(); }
+            else s.Item1.SetValue(null, empty && v.GetType().GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(v.GetType()) : v);
         }
         Scenes.Register();
     }

@@ -103,7 +103,7 @@ public class ShopJobsTests : GameTest, IDisposable
         Assert.True(task.isGotAward);
         Assert.Equal(coins + 100, Count(ItemID.Coin));
 
-        // The same run advanced today's daily "start a game" task; the next day's start clears the daily progress.
+        // The same run advanced today's daily "start a game" task; the next day's start clears it (progress, done, claimed).
         MainTaskModel daily = TaskManager.instance.curDailyTaskList.Single(t => t.taskId == 1);
         Assert.True(daily.isComplete);
         Assert.Equal(1, daily.taskProgressValue);
@@ -115,32 +115,47 @@ public class ShopJobsTests : GameTest, IDisposable
         Boot();
         daily = TaskManager.instance.curDailyTaskList.Single(t => t.taskId == 1);
         Assert.Equal(0, daily.taskProgressValue);
+        Assert.False(daily.isComplete);
         Assert.False(daily.isGotAward);
         Assert.Equal(DateTime.Now.ToShortDateString(), MD5Code.Decode(PlayerPrefs.GetString("lastLoginData")));
     }
 
     [Fact]
-    public void J35_CompetitionAsksTheServiceTheRunScoreIsUploadedAndTheBestKept()
+    public void J35_CompetitionShowsTheServiceListTheRunScoreIsUploadedAndBestAndBeatShow()
     {
         AndroidJavaObject.SentScores.Clear();
+        AndroidJavaObject.SentScores.Add(new System.Collections.Generic.KeyValuePair<string, long>("熊二", 1200)); // already on the service's board
         Boot();
         CompetitionUI.Show();
         Frames(2);
         Assert.Equal("CompetitionUI", Top());
-        Assert.Contains("getCompetitionData", console.ToString());
+        CompetitionUI ui = CompetitionUI.instance;
+        Assert.Equal("熊二", Row(ui, 1).nameLabel.text);
         GameDataManager.setVal(G_DataType.CONF_INGAME_SCORE_CFG, 800);
-        CompetitionManager.Instance.addCompetitionData(CompetitionUI.instance.RefreshInfo, 0, 0, 0);
+        CompetitionManager.Instance.addCompetitionData(ui.RefreshInfo, 0, 0, 0);
         Frames(2);
-        Assert.Equal(800, AndroidJavaObject.SentScores.Single().Value);
+        Assert.Equal(800, AndroidJavaObject.SentScores.Last().Value);
+        Assert.Equal("800", Row(ui, 2).scoreLabel.text);
+        Assert.Equal("2", ui.m_UserRankLab.text);
+        Assert.Equal("800", ui.m_UserScoreLab.text);
 
+        // The run ends at 1000: the service says whom it beat, the best is kept and the score uploaded.
         var said = new System.Collections.Generic.List<string>();
-        GameDataManager.setVal(G_DataType.G_DATA_SCORE, 900);
+        GameDataManager.setVal(G_DataType.G_DATA_SCORE, 1000);
         RankManager.instance.HandlePlayerScoreOnDie(said.Add);
         Frames(2);
-        Assert.Contains("网络连接中", said[0]);
-        Assert.Equal(900f, RankManager.instance.MaxScore);
-        Assert.Equal(900, RankManager.instance.highestScore);
+        Assert.Equal("[000000]网络连接中...[-]", said[0]);
+        Assert.Equal("[000000]你已经超过了全国[ff0000]50%[-]的玩家。\n距离第一名还差200积分。", said.Last());
+        Assert.Equal(1000, RankManager.instance.highestScore);
+        RankManager.instance.HandlePlayerScoreOnGameOver(1000);
+        Assert.Equal(1000, AndroidJavaObject.SentScores.Last().Value);
+        SDKManager.instance.sdkInstance.ShowRank(RankUI.Name);
+        Frames(2);
+        Assert.Equal("1000", RankUI.instance.labBestScore.text);
+        Assert.StartsWith("1. 熊二  1200\n2.   1000\n", RankUI.instance.labRankList.text);
     }
+
+    static CompetitionItem Row(CompetitionUI ui, int n) { return ui.parentTransform.Find("item_" + n).GetComponent<CompetitionItem>(); }
 
     [Fact]
     public void J37_PagePaymentAndPlayEventsReachTheAnalyticsStandIn()
@@ -219,14 +234,10 @@ public class ShopJobsTests : GameTest, IDisposable
 
     static string[] Tips() { return UIManager.instance.AlertTipPanel.GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray(); }
 
-    // The scene's UIManager.AlertTip is a blank object; it gets what the tip prefab (UI/AlertTip) holds.
-    static void TipPrefab() { GameObject a = UIManager.instance.AlertTip; if (a.GetComponent<AlertItem>() == null) { a.AddComponent<UILabel>(); a.AddComponent<AlertItem>(); } }
-
     [Fact]
     public void J34_ToyCardsShowTheExchangeOpensAndCodesAreRefused()
     {
         Boot();
-        TipPrefab();
         ItemManager.instance.SetItemCount((int)ItemID.card_2, 3);
         UIManager.instance.ShowPanel("ToyExchangePanel");
         ToyExchangeUI toys = UIManager.instance.GetPanel("ToyExchangePanel").GetComponent<ToyExchangeUI>();
@@ -243,7 +254,7 @@ public class ShopJobsTests : GameTest, IDisposable
         code.OnSure();
         Frames(2);
         Assert.NotEqual("InputCodeView", Top());
-        Assert.Contains("getCDKeyData.", console.ToString());
+        Assert.Contains("无效的操作", Tips());
         Assert.Equal(3, Count(ItemID.card_2));
     }
 
@@ -251,7 +262,6 @@ public class ShopJobsTests : GameTest, IDisposable
     public void J36_OperatorServicePanelsDoWhatTheySay()
     {
         Boot();
-        TipPrefab();
         SelectModelUI.instance.ShowAboud();
         Assert.Equal("AboutPanel", Top());
         Assert.Equal(PaymentManager.instance.paymentSdk.getAbout(), UIManager.instance.GetPanel("AboutPanel").GetComponent<AboutUI>().other.text);
@@ -268,6 +278,7 @@ public class ShopJobsTests : GameTest, IDisposable
         UIManager.instance.GetPanel("NoNetworkAlertView").SendMessage("OnConfirm");
         Assert.False(UIManager.instance.GetPanel("NoNetworkAlertView").activeSelf);
 
+        SDKManager.instance.sdkInstance.ShowRank(RankUI.Name);
         UIManager.instance.ShowPanel("UpdateNicknamePanel");
         UpdateNicknameUI nick = UIManager.instance.GetPanel("UpdateNicknamePanel").GetComponent<UpdateNicknameUI>();
         nick.OnConfirm();
@@ -275,7 +286,9 @@ public class ShopJobsTests : GameTest, IDisposable
         nick.OnEditor();
         nick.inputText.text = "小熊";
         nick.OnConfirm();
+        Frames(2);
         Assert.Equal(1, PlayerPrefs.GetInt("firstOpenRank"));
+        Assert.Equal("RankPanel", Top());
 
         UIManager.instance.ShowPanel("ExitGamePanel");
         UIManager.instance.GetPanel("ExitGamePanel").SendMessage("OnSure");
@@ -286,7 +299,6 @@ public class ShopJobsTests : GameTest, IDisposable
     public void J30_GiftPopUpsOpenPayingEndsUnpaidAndABoughtGiftIsGivenOnce()
     {
         Boot();
-        TipPrefab();
         ShowGiftsBoxManager.OpenGiftUIByType(GiftType.一分钱礼包, true);
         Assert.Equal("OneCentGift", Top());
         OneCentGift.instance.OnBuy();

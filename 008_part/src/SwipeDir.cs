@@ -1,11 +1,12 @@
-/// <summary>Direction of a swipe read by CharacterControl.AnalyzeSwipe.</summary>
+/// <summary>Direction of a swipe read by CharacterControl.AnalyzeSwipe; NPCRoadChecker casts
+/// ObstacleComponent.GetMoveDir() (0 up, 1 down, 2 left, 3 right, 4 none) to it.</summary>
 public enum SwipeDir
 {
-    None = 0,
-    Up = 1,
-    Down = 2,
-    Left = 3,
-    Right = 4,
+    Up = 0,
+    Down = 1,
+    Left = 2,
+    Right = 3,
+    None = 4,
 }
 
 /// <summary>The lane the runner stands in.</summary>

@@ -467,8 +467,8 @@ public class TaskManager : MonoBehaviour {
 	/// </summary>
 	private void clearLocalDailyInfo()
 	{
-		// Reads yesterday's picks before they are overwritten and resets their progress and claim
-		// flags.
+		// Reads yesterday's picks before they are overwritten and resets their progress, completion
+		// and claim flags.
 		if (isTodayFirstDailyTask) {
 			int[] tempList = getLocalDailyTask ();
 			// Assumes the saved list holds at least dailyTaskCount indexes; the default string
@@ -477,6 +477,7 @@ public class TaskManager : MonoBehaviour {
 			{
 				setTaskProgress (2, dailyTaskList [tempList [i]].taskId, 0,true);
 				gotTaskAward(2, dailyTaskList [tempList [i]].taskId,true);
+				PlayerPrefs.SetString("task_isComplete_2_" + dailyTaskList [tempList [i]].taskId, MD5Code.Encode("0"));
 			}
 		}
 	}

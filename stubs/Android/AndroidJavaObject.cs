@@ -75,14 +75,15 @@ namespace UnityEngine
             SentScores.Add(new KeyValuePair<string, long>(n + "", Convert.ToInt64(s)));
         }
 
-        // {"status":1,"data":{time,count,id,images,title,myrank:{score,rank}|false,rank:[{uid,nickname,score,rank}]}}
+        // {"status":1,"data":{time,count,id,images,title,myrank:{score,rank}|false,rank:[{uid,nickname,score,rank}]}}; myrank is this device's best.
         static string RankJson()
         {
             List<KeyValuePair<string, long>> sorted = SentScores.OrderByDescending(p => p.Value).ToList();
             List<object> rank = new List<object>();
             for (int i = 0; i < sorted.Count; i++)
                 rank.Add(new Dictionary<string, object> { { "uid", "" }, { "nickname", sorted[i].Key }, { "score", sorted[i].Value }, { "rank", i + 1 } });
-            object my = sorted.Count == 0 ? (object)false : new Dictionary<string, object> { { "score", sorted[0].Value }, { "rank", 1 } };
+            int me = sorted.FindIndex(p => p.Key == "");   // this device's own scores carry no nickname (getNickNameT answers "")
+            object my = me < 0 ? (object)false : new Dictionary<string, object> { { "score", sorted[me].Value }, { "rank", me + 1 } };
             Dictionary<string, object> data = new Dictionary<string, object> {
                 { "time", 0 }, { "count", sorted.Count }, { "id", "1" }, { "images", "" }, { "title", "" }, { "myrank", my }, { "rank", rank } };
             return MiniJSON.Json.Serialize(new Dictionary<string, object> { { "status", 1 }, { "data", data } });

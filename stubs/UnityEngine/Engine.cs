@@ -61,8 +61,9 @@ namespace UnityEngine
                     if (t == null) { t = new GameObject(parts[i]).transform; t.SetParent(go.transform, false); }
                     go = t.gameObject;
                 }
-                List<Component> added = components.Select(t => go.AddComponent(t)).ToList();
-                foreach (Component c in added) Serializer.Fill(c, 0);
+                List<Component> had = go.components.ToList();
+                foreach (Type t in components) go.AddComponent(t);
+                foreach (Component c in go.components.Except(had).ToList()) if (!(c is Transform)) Serializer.Fill(c, 0);
                 if (beforeAwake != null) beforeAwake(go);
             }
             finally { ReleaseHold(); }

@@ -1,0 +1,240 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Level mode, activity levels, fly mode and prize events (J12–J18).</summary>
+public class LevelJobsTests : GameTest
+{
+    // The level map manager of the menu scene, with its map page list as the scene holds it.
+    static void OpenMap()
+    {
+        GameDataManager.setVal(G_DataType.MODE, 2);   // the menu's level-mode choice
+        EngineHost.Spawn("UIMapManager", go => go.GetComponent<UIMapManager>().maps.Add(new MapInfo { Name = "LevelMap1", fromLevel = 0 }), typeof(UIMapManager));
+        UIMapManager.instance.ShowMap();
+        Frames(90);
+    }
+
+    // Taps level 1 on the open map and starts it from its description; this pack pushes a gift first,
+    // and closing it enters the level scene.
+    static void StartFirstLevel()
+    {
+        UIMapManager.instance.curMap.items[0].Execute();
+        Frames(60);
+        Panel(UI_ModelLevelShowPanel.Name).SendMessage("clickEnterGameButton");
+        Panel("GiftPushUI").SendMessage("OnClose");
+        Frames(60);
+    }
+
+    static GameObject Panel(string name) { return UIManager.instance.GetPanel(name); }
+
+    // The alert prefab of the UI root (a label with AlertItem), and the text of the last alert shown.
+    static void AlertPrefab() { var a = UIManager.instance.AlertTip; a.AddComponent<UILabel>(); a.AddComponent<AlertItem>(); }
+    static string LastAlert()
+    {
+        var p = UIManager.instance.AlertTipPanel.transform;
+        return p.childCount == 0 ? null : p.GetChild(p.childCount - 1).GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void J12_MapShowsLevelsAndStartsOneWithStamina()
+    {
+        Boot();
+        AlertPrefab();
+        OpenMap();
+        var map = UIMapManager.instance.curMap;
+        Assert.False(map.items[0].spLock.gameObject.activeSelf);
+        Assert.True(map.items[1].spLock.gameObject.activeSelf);
+        // the map opens the current level's description; the player closes it
+        Assert.Equal(1, Panel(UI_ModelLevelShowPanel.Name).GetComponent<UI_ModelLevelShowPanel>().message.id);
+        Panel(UI_ModelLevelShowPanel.Name).SendMessage("OnClose");
+        // a locked level: its description opens, but it refuses to start
+        map.items[1].Execute();
+        Frames(60);
+        Panel(UI_ModelLevelShowPanel.Name).SendMessage("clickEnterGameButton");
+        Assert.Equal("上一关尚未通过，无法进入游戏！", LastAlert());
+        // no stamina: refused, and the stamina button opens the buy screen
+        PlayerUtils.Save("model_level_physical", 0);
+        PlayerUtils.Save("model_level_physical_time", (DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond).ToString());
+        map.items[0].Execute();
+        Frames(60);
+        var physical = Panel(UI_ModelLevelShowPanel.Name).GetComponentInChildren<UI_Physical>();
+        Assert.Equal("x0", physical.physicalPoint.text);
+        Panel(UI_ModelLevelShowPanel.Name).SendMessage("clickEnterGameButton");
+        Assert.Equal("体力不足，无法进入关卡！", LastAlert());
+        physical.OnClickBuyPhysicalButton();
+        Assert.True(Panel("ModelLeveBuyPhysicalPanel").activeSelf);
+        // with stamina the level starts
+        PlayerUtils.Save("model_level_physical", 5);
+        StartFirstLevel();
+        Assert.Equal(1, ModelLevelManager.instance.CurLevelID);
+        Assert.Equal(3, Application.loadedLevel);
+    }
+
+    // The level's end as the in-run level panel reports it: the result is scored, kept and shown.
+    static GameOverMessage EndLevel(int point)
+    {
+        var msg = ModelLevelManager.instance.gameOverAndGetReward(point, true);
+        EngineHost.Post(() => ModelLevelManager.instance.TryShowResult(msg, false));   // as the game's frame runs it
+        Frames(30);
+        return msg;
+    }
+
+    [Fact]
+    public void J13_LevelPlayedToItsGoalKeepsBestStarsUnlocksNextAndRewardsOnce()
+    {
+        Boot();
+        OpenMap();
+        Panel(UI_ModelLevelShowPanel.Name).SendMessage("OnClose");
+        int coins = ItemManager.instance.GetItem(ItemID.Coin).Count;
+        StartFirstLevel();
+        for (int i = 0; i < 900 && Master.GameState == GameState.Running; i++) Frames(1);
+        Assert.Equal(GameState.LevelComplete, Master.GameState);
+        // the level driver's report at the end: scored on the distance run (the 100 m goal: one star)
+        EngineHost.Post(() => ModelLevelManager.instance.GameFinish(DynamicData.RunDistance));
+        Frames(30);
+        Assert.True(Panel(UI_ModelLevelResultPanel.Name).activeSelf);
+        Assert.Equal(1, ModelLevelManager.instance.getLevelMessage(1).star);
+        Assert.Equal(coins + 100, ItemManager.instance.GetItem(ItemID.Coin).Count);
+        ModelLevelManager.instance.CurLevelID = 2;   // the next level opens
+        Assert.Equal(EnterGameResult.Success, ModelLevelManager.instance.CheckCanGame());
+        // a better replay gives only the new star's reward; a weaker one keeps the best and gives nothing
+        ModelLevelManager.instance.CurLevelID = 1;
+        Assert.Equal(2, EndLevel(250).starNumber);
+        Assert.Equal(coins + 300, ItemManager.instance.GetItem(ItemID.Coin).Count);
+        Assert.Equal(1, EndLevel(150).starNumber);
+        Assert.Equal(2, ModelLevelManager.instance.getLevelMessage(1).star);
+        Assert.Equal(coins + 300, ItemManager.instance.GetItem(ItemID.Coin).Count);
+        // a failed level shows the failure and costs a stamina point
+        Assert.Equal(0, EndLevel(50).starNumber);
+        Assert.Equal(ConstType.LOSE_SPRITENAME, Panel(UI_ModelLevelResultPanel.Name).GetComponent<UI_ModelLevelResultPanel>().winOrLoseLabel.spriteName);
+        Assert.Equal(ModelLevelManager.MAX_PHYSICAL - 1, ModelLevelManager.instance.getPhysicalNumber());
+    }
+
+    // A pickup level has no time limit: it still completes when the pickups reach its goal (30).
+    [Fact]
+    public void J13_APickupLevelWithoutTimeLimitCompletesAtItsGoal()
+    {
+        Boot();
+        ModelLevelManager.instance.CurLevelID = 1;
+        ModelLevelManager.instance.gameOverAndGetReward(150, true);   // level 1 passed with a star
+        OpenMap();
+        Panel(UI_ModelLevelShowPanel.Name).SendMessage("OnClose");
+        UIMapManager.instance.curMap.items[1].Execute();
+        Frames(60);
+        Panel(UI_ModelLevelShowPanel.Name).SendMessage("clickEnterGameButton");
+        Panel("GiftPushUI").SendMessage("OnClose");
+        Frames(60);
+        Assert.Equal(3, Application.loadedLevel);
+        Assert.Equal(2, LevelModelManager.Instance.levelID);
+        for (int i = 0; i < 29; i++) LevelModelManager.Instance.AddLevelTargetProgress();
+        Frames(5);
+        Assert.Equal(GameState.Running, Master.GameState);
+        LevelModelManager.Instance.AddLevelTargetProgress();
+        Frames(5);
+        Assert.Equal(GameState.LevelComplete, Master.GameState);
+    }
+
+    [Fact]
+    public void J15_FlipACardThenCollectTheRest()
+    {
+        Boot();
+        AlertPrefab();
+        ItemManager.instance.SetItemCount((int)ItemID.Diamond, 60);
+        int coins = ItemManager.instance.GetItem(ItemID.Coin).Count;
+        CardUI.Show(null, 1);
+        Frames(30);
+        var card = CardUI.instance.cards[0];
+        card.OnClickCard();
+        Frames(60);
+        Assert.Equal(coins + card.bindCard.count, ItemManager.instance.GetItem(ItemID.Coin).Count);
+        CardUI.instance.CollectionAll();
+        Frames(30);
+        Assert.Equal(10, ItemManager.instance.GetItem(ItemID.Diamond).Count);
+        Assert.Equal(coins + 600, ItemManager.instance.GetItem(ItemID.Coin).Count);
+        Assert.StartsWith("获得", LastAlert());
+    }
+
+    [Fact]
+    public void J14_PowerStartSpendsDiamondsOrAsksToBuyThem()
+    {
+        Boot();
+        OpenMap();
+        var show = Panel(UI_ModelLevelShowPanel.Name);   // the current level's description
+        show.SendMessage("OpenPowerStartGame");
+        Frames(5);
+        var power = Panel(PowerStartGame.Name);
+        Assert.True(power.activeSelf);
+        // short of diamonds: the purchase opens (billing answers unpaid), nothing is spent, the offer stays
+        ItemManager.instance.SetItemCount((int)ItemID.Diamond, 0);
+        power.SendMessage("OnClickPlayBtn");
+        Frames(5);
+        Assert.True(power.activeSelf);
+        Assert.Equal(1, Application.loadedLevel);
+        ItemManager.instance.AddItem(ItemID.Diamond, 25);
+        int diamonds = ItemManager.instance.GetItem(ItemID.Diamond).Count;
+        power.SendMessage("OnClickPlayBtn");
+        Frames(5);
+        Assert.Equal(diamonds - 20, ItemManager.instance.GetItem(ItemID.Diamond).Count);
+        Assert.Equal(1, GameDataManager.getVali(G_DataType.G_DATA_MODEL_LEVEL_EXTEND, false));   // double target
+        Assert.Contains(Application.loadedLevel, new[] { 3, 4 });
+    }
+
+    [Fact]
+    public void J16_ActivityLevelShowsRulesStartsAndEndsInItsResult()
+    {
+        Boot();
+        OpenMap();
+        Panel("SelectModelUI").SendMessage("StartActivityLevel");
+        Assert.True(Panel("ActivityLevelShowUI").activeSelf);
+        Panel("ActivityLevelShowUI").SendMessage("StartGame");
+        Assert.Equal(ModelLevelManager.instance.activityLevelId, ModelLevelManager.instance.CurLevelID);
+        Assert.Equal(1, PlayerUtils.GetInt("activity_reward_type_", 0));
+        Assert.Equal(0, EndLevel(50).starNumber);
+        Assert.True(Panel("ActivityLevelResultFailUI").activeSelf);
+        Assert.Equal(3, EndLevel(300).starNumber);
+        Assert.True(Panel("ActivityLevelResultUI").activeSelf);
+    }
+
+    [Fact]
+    public void J18_EventSignUpNeedsNicknameAndPhoneAndTheChargeRaceGivesItsPrize()
+    {
+        Boot();
+        AlertPrefab();
+        UIActivityListPanel.Show(EnterActivityListFrom.从奖励引入管道打开, -1, null);
+        Assert.True(Panel("ActivityListPanel").activeSelf);
+        UIActivityRegisterPanel.Show(null);
+        var reg = Panel("ActivityRegisterPanel").GetComponent<UIActivityRegisterPanel>();
+        reg.labNickname.text = "";
+        reg.OnConfirm();
+        Assert.Equal("请输入昵称", LastAlert());
+        reg.labNickname.text = "bear";
+        reg.labPhone.text = "";
+        reg.OnConfirm();
+        Assert.Equal("请输入手机号", LastAlert());
+        reg.labPhone.text = "1380013";
+        reg.OnConfirm();
+        Assert.Equal("手机号不合法", LastAlert());
+        // the phone-charge race: its entry, the pre-race offer force-started, then its result with the prize
+        bool? entered = null;
+        UIActivityListPanel.Show(EnterActivityListFrom.从奖励引入管道打开, -1, ok => entered = ok);
+        Panel("ActivityListPanel").SendMessage("OpenTelCharge");
+        Panel("TelChargePanel").SendMessage("OnStartGame");
+        Panel("ActivityPushPanel").SendMessage("ForceStarGame");
+        Assert.True(entered);
+        Assert.Equal(4, GameDataManager.getVali(G_DataType.CURR_MAP_ID, false));
+        int charge = ItemManager.instance.GetItem(ItemID.话费).Count;
+        GameDataManager.setVal(G_DataType.CUR_ACTIVITY_TYPE, (int)ActivityType.TelCharge);
+        // in the race the overlay shows the charge collected
+        UIActivityGamePanel.Show();
+        ActivityManager.Instance.UpdateTarget(35);
+        Assert.Equal("35", UIActivityGamePanel.instance.labTargetNum.text);
+        int max = ActivityManager.Instance.TelChargeMaxTarget;
+        GameDataManager.setVal(G_DataType.TELCHARGE, max - 1);   // the round's charge, short of the target
+        ActivityManager.Instance.ShowResult(0);
+        var over = Panel("TelChargeGameOverPanel");
+        Assert.True(over.activeSelf);
+        Assert.Equal("你单局累计话费未满" + max + "!", over.GetComponent<UITelChargeGameOverPanel>().labNote.text);
+        Assert.Equal(charge + max - 1, ItemManager.instance.GetItem(ItemID.话费).Count);
+    }
+}

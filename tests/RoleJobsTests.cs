@@ -1,0 +1,272 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>J19–J27, J32: roles, skins, pets, eggs, riders, weapons, skills, account level, VIP.</summary>
+public class RoleJobsTests : GameTest
+{
+    static int Count(ItemID id) { return ItemManager.instance.GetItem(id).Count; }
+    static int Count(int id) { return ItemManager.instance.GetItem(id).Count; }
+    static int Level(int id) { return ItemManager.instance.GetItem(id).Level; }
+
+    [Fact]
+    public void J19_RolesUnlockUpgradeToTheirMaximumAndEquip()
+    {
+        Boot();
+        MainUI.Show();
+        Frames(2);
+        MainUI main = MainUI.instance;
+        Assert.True(main.gameObject.activeInHierarchy);
+        UIAvatarChooseController.Instance.OnSelect(2);
+        Assert.Equal(102, (int)main.mCurShownRoleId);
+        ItemManager.instance.SetItemCount((int)ItemID.Coin, 500);
+        main.OnUpgrade();
+        Frames(2);
+        Assert.Equal(0, Count(102));
+        Assert.Equal(500, Count(ItemID.Coin));
+        // The purchase path is billing for the missing coins: a paid answer buys them and unlocks.
+        AndroidJavaObject.BillingAnswersPaid = true;
+        try { main.OnUpgrade(); Frames(5); }
+        finally { AndroidJavaObject.BillingAnswersPaid = false; }
+        Assert.Equal(1, Count(102));
+        Assert.Equal(1, Level(102));
+        Assert.Equal(500 + 10000 - 1000, Count(ItemID.Coin));
+        ItemManager.instance.SetItemCount((int)ItemID.Coin, 1500);
+
+        main.OnUpgrade();
+        Frames(2);
+        GameObject up = UIManager.instance.GetPanel("UpgradePanel");
+        Assert.True(up.activeSelf);
+        up.SendMessage("OnUpgrade");
+        Assert.Equal(2, Level(102));
+        Assert.Equal(500, Count(ItemID.Coin));
+        ItemManager.instance.SetItemCount((int)ItemID.Diamond, 20);
+        up.SendMessage("OnMaxUpgrade");
+        Assert.Equal(5, Level(102));
+        Assert.Equal(0, Count(ItemID.Diamond));
+        up.SendMessage("OnMaxUpgrade");
+        Assert.Equal(5, Level(102));
+
+        UIChoosePanel.instance.SendMessage("StartGame");
+        Assert.Equal(102, GameDataManager.getCurrentRoleId());
+    }
+
+    [Fact]
+    public void J32_VipStateDecidesRewardsAndRevivesAndUnpaidBillingBuysNoVip()
+    {
+        Boot();
+        SelectModelUI.instance.OnVIP();
+        Frames(2);
+        Assert.Equal("立即购买", VIPUI.instance.labButton.text);
+        Assert.False(VIPManager.canResurrect());
+        VIPUI.instance.OnClickButton();
+        Frames(5);
+        Assert.Equal(0, VIPManager.getVipLevel());
+        Assert.Equal(0, Count(ItemID.Diamond));
+
+        ItemManager.instance.UpgradeItemTo(VIPManager.vip, 1);
+        VIPUI.Show(1, PageIDs.Main);
+        Assert.Equal("领 取", VIPUI.instance.labButton.text);
+        VIPUI.instance.OnClickButton();
+        VIPUI.instance.OnClickButton();
+        Assert.Equal(10, Count(ItemID.Diamond));
+        Assert.True(VIPManager.canResurrect());
+        VIPManager.AddResurrectd();
+        Assert.False(VIPManager.canResurrect());
+    }
+
+    [Fact]
+    public void J22_APetIsBoughtUpgradedEquippedAndFed()
+    {
+        Boot();
+        MainUI.Show();
+        UIChoosePanel.instance.ChangeTo(SelectAvatarItemType.宠物, false);
+        Frames(2);
+        PetChooseUIV2 pets = UIChoosePanel.instance.mPetUI;
+        Assert.True(pets.gameObject.activeSelf);
+        ItemManager.instance.SetItemCount((int)ItemID.Diamond, 20);
+        pets.OnUpgradeClick();
+        Assert.Equal(1, Count(31));
+        Assert.Equal(1, Level(31));
+        Assert.Equal(0, Count(ItemID.Diamond));
+        ItemManager.instance.SetItemCount((int)ItemID.Coin, 1000);
+        pets.OnUpgradeClick();
+        Assert.Equal(2, Level(31));
+        Assert.Equal(0, Count(ItemID.Coin));
+        pets.Equip();
+        Assert.Equal(31, PetManager.SharedPetManager().m_OnBoatPetId);
+
+        ItemManager.instance.SetItemCount(2070, 2);
+        pets.OnClickPetFly();
+        UIPetFly fly = UIManager.instance.GetPanel(UIPetFly.Name).GetComponent<UIPetFly>();
+        fly.OnClickPetFeedBtn();
+        Assert.Equal(1, PetManager.SharedPetManager().GetHadFeedNums(31, 1, 0));
+        fly.OnClickPetFeedBtn();
+        Assert.Equal(0, Count(2070));
+        Assert.Equal(1, Count(150));
+    }
+
+    [Fact]
+    public void J24_ARiderUnlocksUpgradesAndIsEquipped()
+    {
+        Boot();
+        MainUI.Show();
+        UIChoosePanel.instance.ChangeTo(SelectAvatarItemType.坐骑, false);
+        Frames(2);
+        RiderUI riders = UIChoosePanel.instance.mRiderUI;
+        Assert.True(riders.gameObject.activeSelf);
+        riders.BuyGift();
+        Frames(5);
+        Assert.Equal(0, Count(930));
+        ItemManager.instance.SetItemCount((int)ItemID.Diamond, 20);
+        riders.OnUpgradeClick();
+        Assert.Equal(1, Count(930));
+        Assert.Equal(1, Level(930));
+        ItemManager.instance.SetItemCount((int)ItemID.Coin, 1000);
+        riders.OnUpgradeClick();
+        Assert.Equal(2, Level(930));
+        Assert.Equal(0, Count(ItemID.Coin));
+        riders.Equip();
+        Assert.Equal(930, RiderManager.instance.curRiderId);
+    }
+
+    [Fact]
+    public void J25_AWeaponUnlocksUpgradesAndIsEquipped()
+    {
+        Boot();
+        MainUI.Show();
+        MainUI.instance.OnSelectWeapon();
+        UIWeaponPanel weapons = UIManager.instance.GetPanel("WeaponUI").GetComponent<UIWeaponPanel>();
+        weapons.NextWeapon();
+        ItemManager.instance.SetItemCount((int)ItemID.Coin, 1000);
+        weapons.Equip();
+        Assert.Equal(1, Count(1100));
+        Assert.Equal(1, Level(1100));
+        Assert.Equal(0, Count(ItemID.Coin));
+        Assert.Equal(1100, WeaponManager.instance.CurrentWeaponId);
+        ItemManager.instance.SetItemCount((int)ItemID.Coin, 1000);
+        weapons.OnUpgrade();
+        Assert.Equal(2, Level(1100));
+        ItemManager.instance.SetItemCount((int)ItemID.Diamond, 20);
+        weapons.OnQuickUpgrade();
+        Assert.Equal(3, Level(1100));
+    }
+
+    [Fact]
+    public void J27_TheAccountLevelRisesWithExperienceAndTheLevelUpOfferOpens()
+    {
+        Boot();
+        var ups = new System.Collections.Generic.List<bool>();
+        PlayerLevelManager.Instance.ExpUp(50, ups.Add);
+        PlayerLevelManager.Instance.ExpUp(20, ups.Add);
+        Assert.Equal(new[] { false, true }, ups);
+        Assert.Equal(1, PlayerUtils.GetInt("player_level____", 0));
+        Assert.Equal(10, PlayerUtils.GetInt("player_experence____", 0));
+        Assert.Equal(0.1f, PlayerLevelManager.Instance.ExpProgress, 3);
+
+        ModelLevelUIController.ModelLevelImpl.GetPlayerLevel();
+        Assert.True(UIManager.instance.GetPanel("PlayerLevelUPUI").activeSelf);
+    }
+
+    [Fact]
+    public void J21_ASkinIsBoughtAndEquippedAndTheRoleShowsIt()
+    {
+        Boot();
+        ItemManager.instance.SetItemCount(100, 1);
+        MainUI.Show();
+        UIAvatarChooseController.Instance.OnSelect(0);
+        MainUI.instance.OnSelectSkin();
+        Frames(120);
+        SkinUI skins = UIManager.instance.GetPanel(SkinUI.Name).GetComponent<SkinUI>();
+        Assert.True(skins.gameObject.activeSelf);
+        Assert.Equal(1, Count(900));
+        while (skins.infoArea.spGrade.spriteName != "grade_S") skins.NextBtnClick();
+        ItemManager.instance.SetItemCount((int)ItemID.Coin, 1000);
+        skins.OnUpgradeClick();
+        Assert.Equal(1, Count(901));
+        Assert.Equal(0, Count(ItemID.Coin));
+        Assert.Equal(1, RoleManager.instance.getRoleAttr(100).SelectedSkin);
+        skins.Equip();
+        Assert.Equal(0, PlayerUtils.GetInt("select_skin_100", -1));
+        skins.Equip();
+        Assert.Equal(1, PlayerUtils.GetInt("select_skin_100", -1));
+    }
+
+    [Fact]
+    public void J23_AnEggGivesItsRewardAndAPetEvolvesOnlyWithWhatEvolvingNeeds()
+    {
+        Boot();
+        ItemManager.instance.SetItemCount((int)ItemID.Coin, 1000);
+        OpenEggUI.Show(OpenEggFrom.Normal);
+        OpenEggUI.instance.SendMessage("OnNormalEgg");
+        Assert.Equal(0, Count(ItemID.Coin));
+        Assert.Equal(3, Count(2061));
+
+        ItemManager.instance.AddItem(31, 1);
+        ItemManager.instance.UpgradeItemTo(31, 1);
+        PetManager.SharedPetManager().m_OnBoatPetId = 31;
+        UIManager.instance.ShowPanel(EvolveUI.name, 500);
+        EvolveUI.instance.OnEvolve();
+        Assert.Equal(1, PetManager.SharedPetManager().GetPetAttribute(31).m_EvoLevel);
+        Assert.True(UIManager.instance.GetPanel(EvolveTipUI.Name).activeSelf);
+        Assert.Equal(3, Count(2061));
+
+        ItemManager.instance.UpgradeItemTo(31, 2);
+        EvolveUI.instance.OnEvolve();
+        Assert.Equal(2, PetManager.SharedPetManager().GetPetAttribute(31).m_EvoLevel);
+        Assert.Equal(0, Count(2061));
+    }
+
+    [Fact]
+    public void J20_AnAttributeUpgradesOnlyWhenTheFightLevelAllowsAndHoneyAddsExperience()
+    {
+        Boot();
+        RolePropertyManager pm = RolePropertyManager.instance;
+        // One attribute row of the property page.
+        GameObject rowObj = EngineHost.Spawn("PropertyRow", go => go.SetActive(false), typeof(RolePropertyUpgradeItem));
+        RolePropertyUpgradeItem row = rowObj.GetComponent<RolePropertyUpgradeItem>();
+        row.Init(RolePropType.金币加成, PayPos.roleProperty);
+        rowObj.SetActive(true);
+        ItemManager.instance.SetItemCount((int)ItemID.Coin, 1000);
+        row.SendMessage("OnUpgrade");
+        Assert.Equal(1, pm.GetRoleAttrLevel(RolePropType.金币加成));
+        Assert.Equal(1000, Count(ItemID.Coin));
+
+        ItemManager.instance.SetItemCount((int)ItemID.Item_2050_MeLon, 1);
+        UIUseHoneyPanel.Show(PayPos.roleProperty, UseHoneyReason.战斗等级不足);
+        UIManager.instance.GetPanel("UseHoneyPanel").SendMessage("OnUse");
+        Assert.Equal(0, Count(ItemID.Item_2050_MeLon));
+        Assert.Equal(15f, pm.FightExp);
+        Assert.Equal(1, pm.FightLevel);
+        pm.FightExp += 35;
+        Assert.Equal(2, pm.FightLevel);
+
+        row.SendMessage("OnUpgrade");
+        Assert.Equal(1, pm.GetRoleAttrLevelAlreadyUpgradeTimes(RolePropType.金币加成, 1));
+        Assert.Equal(900, Count(ItemID.Coin));
+    }
+
+    [Fact]
+    public void J26_TheInRunUpgradeRaisesTheRoleAndShowsTheLevelsLeft()
+    {
+        Boot();
+        ItemManager.instance.SetItemCount(100, 1);
+        UpgradeInGame.Show(100);
+        UpgradeInGame page = UIManager.instance.GetPanel("UpgradeGaming").GetComponent<UpgradeInGame>();
+        Assert.Equal("4", page.mUI.rlPay.labNum.text);
+        ItemManager.instance.SetItemCount((int)ItemID.Coin, 1000);
+        page.OnUpgrade();
+        Assert.Equal(2, Level(100));
+        Assert.Equal(0, Count(ItemID.Coin));
+        Assert.Equal("3", page.mUI.rlPay.labNum.text);
+        page.OnClose();
+    }
+
+    [Fact]
+    public void TheRolePaymentDialogPricesAnUpgradeByTheNextLevel()
+    {
+        Boot();
+        ItemManager.instance.SetItemCount(102, 1);
+        NewPaySystemUI.Show(DealType.人物, DealReason.升级, (ItemID)102, null, 2);
+        Assert.Contains("1000金币", NewPaySystemUI.instance.labDesc.text);
+    }
+}
