@@ -6,11 +6,10 @@ using Xunit;
 /// <summary>Level mode, activity levels, fly mode and prize events (J12–J18).</summary>
 public class LevelJobsTests : GameTest
 {
-    // The level map manager of the menu scene, with its map page list as the scene holds it.
+    // The level map of the menu, as the menu's level-mode choice opens it.
     static void OpenMap()
     {
         GameDataManager.setVal(G_DataType.MODE, 2);   // the menu's level-mode choice
-        EngineHost.Spawn("UIMapManager", go => go.GetComponent<UIMapManager>().maps.Add(new MapInfo { Name = "LevelMap1", fromLevel = 0 }), typeof(UIMapManager));
         UIMapManager.instance.ShowMap();
         Frames(90);
     }
@@ -28,8 +27,7 @@ public class LevelJobsTests : GameTest
 
     static GameObject Panel(string name) { return UIManager.instance.GetPanel(name); }
 
-    // The alert prefab of the UI root (a label with AlertItem), and the text of the last alert shown.
-    static void AlertPrefab() { var a = UIManager.instance.AlertTip; a.AddComponent<UILabel>(); a.AddComponent<AlertItem>(); }
+    // The text of the last alert shown.
     static string LastAlert()
     {
         var p = UIManager.instance.AlertTipPanel.transform;
@@ -40,7 +38,6 @@ public class LevelJobsTests : GameTest
     public void J12_MapShowsLevelsAndStartsOneWithStamina()
     {
         Boot();
-        AlertPrefab();
         OpenMap();
         var map = UIMapManager.instance.curMap;
         Assert.False(map.items[0].spLock.gameObject.activeSelf);
@@ -139,7 +136,6 @@ public class LevelJobsTests : GameTest
     public void J15_FlipACardThenCollectTheRest()
     {
         Boot();
-        AlertPrefab();
         ItemManager.instance.SetItemCount((int)ItemID.Diamond, 60);
         int coins = ItemManager.instance.GetItem(ItemID.Coin).Count;
         CardUI.Show(null, 1);
@@ -200,7 +196,6 @@ public class LevelJobsTests : GameTest
     public void J18_EventSignUpNeedsNicknameAndPhoneAndTheChargeRaceGivesItsPrize()
     {
         Boot();
-        AlertPrefab();
         UIActivityListPanel.Show(EnterActivityListFrom.从奖励引入管道打开, -1, null);
         Assert.True(Panel("ActivityListPanel").activeSelf);
         UIActivityRegisterPanel.Show(null);

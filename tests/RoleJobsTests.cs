@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -192,17 +193,25 @@ public class RoleJobsTests : GameTest
     }
 
     [Fact]
-    public void J23_AnEggGivesItsRewardAndAPetEvolvesOnlyWithWhatEvolvingNeeds()
+    public void J23_AnEggGivesItsRewardFragmentsExchangeAndAPetEvolvesOnlyWithWhatEvolvingNeeds()
     {
         Boot();
+        MainUI.Show();
+        UIChoosePanel.instance.ChangeTo(SelectAvatarItemType.宠物, false);
+        Frames(2);
+        // Pet 31 unlocks for 3 evolution stones (2061); the pet screen's egg button opens the egg page for them.
+        UIChoosePanel.instance.mPetUI.ShowOpenEgg();
         ItemManager.instance.SetItemCount((int)ItemID.Coin, 1000);
-        OpenEggUI.Show(OpenEggFrom.Normal);
         OpenEggUI.instance.SendMessage("OnNormalEgg");
         Assert.Equal(0, Count(ItemID.Coin));
         Assert.Equal(3, Count(2061));
+        GameObject reward = UIManager.instance.GetPanel("EggRewardUI");
+        Assert.True(reward.activeSelf);
+        reward.SendMessage("OnClose");
+        Assert.Equal(1, Count(31));
+        Assert.Equal(0, Count(2061));
 
-        ItemManager.instance.AddItem(31, 1);
-        ItemManager.instance.UpgradeItemTo(31, 1);
+        ItemManager.instance.SetItemCount(2061, 3);
         PetManager.SharedPetManager().m_OnBoatPetId = 31;
         UIManager.instance.ShowPanel(EvolveUI.name, 500);
         EvolveUI.instance.OnEvolve();
@@ -246,7 +255,7 @@ public class RoleJobsTests : GameTest
     }
 
     [Fact]
-    public void J26_TheInRunUpgradeRaisesTheRoleAndShowsTheLevelsLeft()
+    public void J26_TheInRunUpgradeUpgradeAllAndTheMaxLevelPreviewRaiseWhatTheyShow()
     {
         Boot();
         ItemManager.instance.SetItemCount(100, 1);
@@ -259,6 +268,34 @@ public class RoleJobsTests : GameTest
         Assert.Equal(0, Count(ItemID.Coin));
         Assert.Equal("3", page.mUI.rlPay.labNum.text);
         page.OnClose();
+
+        // Upgrade-all (opened after a run) shows role 100, pet 31, rider 930 and an unmaxed skill: 171, as 170 is maxed.
+        ItemManager.instance.UpgradeItemTo(170, 2);
+        ItemManager.instance.AddItem(171, 1);
+        ItemManager.instance.UpgradeItemTo(171, 1);
+        UpgradeAllUI.Show(0);
+        UpgradeAllUI all = UIManager.instance.GetPanel("UpgradeAll").GetComponent<UpgradeAllUI>();
+        Assert.Equal(new[] { "2/5", "0/3", "0/3", "1/5" }, all.items.Select(i => i.labLevel.text));
+        ItemManager.instance.SetItemCount((int)ItemID.Coin, 2000);
+        ItemManager.instance.SetItemCount((int)ItemID.Diamond, 40);
+        all.OnUpgradeRole();
+        all.OnUpgradePet();
+        all.OnUpgradeRider();
+        all.OnUpgradeSkill();
+        Assert.Equal(new[] { "3/5", "1/3", "1/3", "2/5" }, all.items.Select(i => i.labLevel.text));
+        Assert.Equal("提升技能效果", all.items[3].labDesc.text);
+        Assert.Equal(0, Count(ItemID.Coin));
+        Assert.Equal(0, Count(ItemID.Diamond));
+        all.OnClose();
+
+        UpgradeMaxUI.Show(100);
+        GameObject max = UIManager.instance.GetPanel(UpgradeMaxUI.Name);
+        Assert.True(max.activeSelf);
+        Assert.Equal("金币+50%", UpgradeMaxUI.instance.maxCoinAttrLabel.text);
+        Assert.Equal("道具时间+5秒", UpgradeMaxUI.instance.maxPropAttrLabel.text);
+        LTUIInterface.instance.UpgradeMax(100);
+        Assert.Equal(5, Level(100));
+        Assert.False(max.activeSelf);
     }
 
     [Fact]

@@ -1,18 +1,12 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 /// <summary>The run (J04-J11): a run started as the menu starts it, played frame by frame.</summary>
 public class RunJobsTests : GameTest
 {
-    static StringWriter log;
-    static void Dump(string name) { if (System.AppContext.BaseDirectory.Contains("runjobs")) File.WriteAllText("/tmp/rj/" + name + ".txt", log.ToString()); }
-
     // Boots, starts an endless run through LTUIInterface (scene 4, then 2) and plays until the runner is Running.
     static void StartRun()
     {
-        log = new StringWriter();
-        Application.RegisterLogCallback((s, st, t) => log.WriteLine(t + ": " + s));
         Boot();
         LTUIInterface.instance.GotoGameScene();
         for (int i = 0; i < 200 && Master.GameState != GameState.Running; i++) Frames(1);
@@ -68,7 +62,6 @@ public class RunJobsTests : GameTest
 
         for (int i = 0; i < 200 && GroundManager.instance.nextMapGround == next; i++) Frames(1);
         Assert.NotEqual(next, GroundManager.instance.nextMapGround);
-        Dump("j04");
     }
 
     [Fact]
@@ -78,7 +71,6 @@ public class RunJobsTests : GameTest
         Collect(1); Collect(1);
         HitUntilDead();
         Assert.Equal(GameState.Pause, Master.GameState);
-        Assert.True(UIManager.instance.GetPanel("PushPanel").activeSelf);
         Assert.Equal(20, RankManager.instance.highestScore);
 
         LTUIInterface.instance.GotoGameScene();
@@ -87,7 +79,6 @@ public class RunJobsTests : GameTest
         HitUntilDead();
         Assert.Equal(GameState.Pause, Master.GameState);
         Assert.Equal(20, RankManager.instance.highestScore);
-        Dump("j05");
     }
 
     [Fact]
@@ -111,6 +102,35 @@ public class RunJobsTests : GameTest
         UIManager.instance.GetPanel("BackMainPanel").SendMessage("OnConfirm");
         for (int i = 0; i < 100 && Application.loadedLevel != 1; i++) Frames(1);
         Assert.Equal(1, Application.loadedLevel);
-        Dump("j07");
+    }
+
+    [Fact]
+    public void J11_AfterADeathTheReviveOfferOpens()
+    {
+        StartRun();
+        HitUntilDead();
+        Assert.True(UIManager.instance.GetPanel("PushPanel").activeSelf);
+        Assert.False(UIManager.instance.GetPanel("BearGameRunPanel").activeSelf);
+    }
+
+    [Fact]
+    public void J08_APropIsSpentAndCoolsDownAndNoneLeftOpensThePurchase()
+    {
+        StartRun();
+        // The HUD's magnet button as GameRunUI.InitPropManager builds it from the panel.
+        var prop = new PropItem { type = PropType.Magnet, itemId = (ItemID)PropType.Magnet, spLogo = new GameObject("cd").AddComponent<UISprite>(), labPropNum = new GameObject("n").AddComponent<UILabel>() };
+        PropManger.AddPropItem(prop);
+        ItemManager.instance.AddItem((int)PropType.Magnet, 1);
+        PropManger.UseProp(PropType.Magnet);
+        Assert.Equal(0, ItemManager.instance.GetItem((int)PropType.Magnet).Count);
+        Assert.True(prop.isCDing);
+        Assert.True(PlayerControl.Instance.character.isMagnet);
+        // a prop with none left: the purchase prompt opens and the run waits
+        var coin2 = new PropItem { type = PropType.DoubleCoin, itemId = (ItemID)PropType.DoubleCoin, spLogo = new GameObject("cd2").AddComponent<UISprite>(), labPropNum = new GameObject("n2").AddComponent<UILabel>() };
+        PropManger.AddPropItem(coin2);
+        PropManger.UseProp(PropType.DoubleCoin);
+        Assert.Equal(GameState.Pause, Master.GameState);
+        var notice = UIManager.instance.GetPanel("NoticeUI");
+        Assert.True(notice != null && notice.activeSelf);
     }
 }

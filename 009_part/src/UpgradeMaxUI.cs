@@ -44,11 +44,12 @@ public class UpgradeMaxUI : MonoBehaviour
             roleId += 100;
         }
         mRole = ItemManager.instance.GetItem(roleId);
+        ShowUserMaxAttr();
         Flush();
     }
 
     /// <summary>
-    /// ShowUserMaxAttr runs here, before any Show, so it reads roleId as it is at that moment.
+    /// ShowUserMaxAttr runs here with roleId 0 (role 100); ShowPage runs it again for the shown role.
     /// </summary>
     void Awake()
     {

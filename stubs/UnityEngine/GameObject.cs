@@ -10,7 +10,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool activeSelfFlag = true, inScene, keep;
+        internal bool activeSelfFlag = true, inScene, keep, declared; // declared: written in a view
         Transform tr;
         public string tag = "Untagged";
         public int layer;

@@ -56,7 +56,10 @@ namespace UnityEngine
                 foreach (Component c in go.components)
                     if (type.IsInstanceOfType(c)) r.Add(c);
             }
-            return r.ToArray();
+            // As in Unity, the array is of the type asked for, so `as T[]` works.
+            Object[] a = (Object[])Array.CreateInstance(typeof(Object).IsAssignableFrom(type) ? type : typeof(Object), r.Count);
+            r.CopyTo(a);
+            return a;
         }
     }
 

@@ -14,6 +14,7 @@ namespace UnityEngine
         public TextAsset(string text) { this.text = text; }
         public string text { get; internal set; } = "";
         public byte[] bytes { get; internal set; } = new byte[0];
+        public override string ToString() { return text; }
     }
 
     public static class Resources
@@ -106,7 +107,7 @@ namespace UnityEngine
                     foreach (string part in p.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
                     {
                         Transform t = target.transform.Find(part.Trim());
-                        if (t == null) { t = new GameObject(part.Trim()).transform; t.SetParent(target.transform, false); }
+                        if (t == null) { t = new GameObject(part.Trim()).transform; t.SetParent(target.transform, false); t.gameObject.declared = true; }
                         target = t.gameObject;
                     }
                     foreach (string tn in types.Split(',').Select(x => x.Trim()).Where(x => x.Length > 0))

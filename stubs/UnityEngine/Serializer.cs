@@ -97,8 +97,8 @@ namespace UnityEngine
         }
         static IList FromChildren(Type elem, GameObject host, string name)
         {
-            Transform c = host.transform.Find(name);
-            if (c == null || c.parent != host.transform || c.childCount == 0) return null;
+            Transform c = Named(host, name);
+            if (c == null || c.childCount == 0) return null;
             IList l = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(elem));
             for (int i = 0; i < c.childCount; i++)
             {
@@ -110,16 +110,42 @@ namespace UnityEngine
             }
             return l;
         }
+        // Records nest inside records without using up the depth of component placeholders.
+        static int plainNesting;
         static void FillPlain(object o, GameObject host, int depth)
         {
-            if (o == null || depth >= 6) return;
-            foreach (FieldInfo f in Fields(o.GetType()).ToList())
-                if (IsSerialized(f)) FillField(o, f, host, depth + 1);
+            if (o == null || plainNesting >= 6) return;
+            plainNesting++;
+            try
+            {
+                foreach (FieldInfo f in Fields(o.GetType()).ToList())
+                    if (IsSerialized(f)) FillField(o, f, host, depth);
+            }
+            finally { plainNesting--; }
+        }
+        // A field is wired by an object named after it: a direct child, else the nearest descendant
+        // that a view wrote (so a view can place it deeper, as `Buffer/spPropLogo: UISprite`).
+        static Transform Named(GameObject host, string name)
+        {
+            Queue<Transform> q = new Queue<Transform>(host.transform.children);
+            bool direct = true;
+            while (q.Count > 0)
+            {
+                int n = q.Count;
+                for (int i = 0; i < n; i++)
+                {
+                    Transform t = q.Dequeue();
+                    if (t.name == name && !t.destroyed && (direct || t.gameObject.declared)) return t;
+                    foreach (Transform c in t.children) q.Enqueue(c);
+                }
+                direct = false;
+            }
+            return null;
         }
         static GameObject Child(GameObject host, string name)
         {
-            Transform t = host.transform.Find(name);
-            if (t != null && t.parent == host.transform) return t.gameObject;
+            Transform t = Named(host, name);
+            if (t != null) return t.gameObject;
             GameObject g = new GameObject(name);
             g.transform.SetParent(host.transform, false);
             return g;
@@ -150,7 +176,7 @@ namespace UnityEngine
         static GameObject CloneTree(GameObject s, Dictionary<Object, Object> map)
         {
             GameObject g = new GameObject(s.name);
-            g.activeSelfFlag = s.activeSelfFlag; g.tag = s.tag; g.layer = s.layer;
+            g.activeSelfFlag = s.activeSelfFlag; g.tag = s.tag; g.layer = s.layer; g.declared = s.declared;
             Transform st = s.transform, gt = g.transform;
             gt.localPosition = st.localPosition; gt.localRotation = st.localRotation; gt.localScale = st.localScale;
             map[s] = g; map[st] = gt;
