@@ -52,6 +52,7 @@ public static partial class Scenes
         Spawn("GameConfig", "GameConfig");
         Spawn("RolePropertyManager", "RolePropertyManager");
         Spawn("TaskManager", "TaskManager");
+        Spawn("RandomMissionManager", "RandomMissionManager"); // kept across scenes; the run starts and feeds its mission
         Spawn("RoleModelManager", "RoleModelManager");
         Spawn("RiderModelManager", "RiderModelManager");
         Spawn("PetModelManager", "PetModelManager");

@@ -26,6 +26,8 @@ public static partial class Scenes
         Put("Player", go =>
         {
             go.tag = "Player";
+            go.GetComponent<CharacterController>().center = new Vector3(0, 1, 0); // the feet at the Player's origin
+            SetField(go, "PlayerControl", "changeCurGround", true); // the runner moves the current piece on (NPCs do not)
             SetField(go, "Character", "healthy", Put("Player/Healthy", null, "Healthy").GetComponent("Healthy"));
         }, "PlayerControl", "Character", "Running", "SplineRun", "SkillControl", "ShipsControl", "CharacterController");
         Put("GroundManager", go => SetField(go, "MapRandom", "mapContentArrList",
@@ -57,9 +59,13 @@ public static partial class Scenes
         go.SetActive(false);
     }
 
-    // A straight piece of track 100 long along z, its two track nodes as children; a road also has an obstacle set.
+    // A straight piece of track 100 long along z, its two track nodes as children, its surface a box on the
+    // Ground layer with its top at y 0 (three lanes of 3 wide); a road also has an obstacle set.
     static void MakeRoad(GameObject go, bool obstacles)
     {
+        go.layer = LayerMask.NameToLayer("Ground");
+        var box = (BoxCollider)go.AddComponent(typeof(BoxCollider));
+        box.center = new Vector3(0, -0.5f, 50); box.size = new Vector3(10, 1, 100);
         Transform a = new GameObject("Point_A").transform, b = new GameObject("Point_B").transform;
         a.SetParent(go.transform, false); b.SetParent(go.transform, false);
         b.localPosition = new Vector3(0, 0, 100);

@@ -41,7 +41,6 @@ public class RunJobsTests : GameTest
         Assert.Equal(GameState.Running, Master.GameState);
         var player = PlayerControl.Instance;
         float z = player.transform.position.z;
-        Ground next = GroundManager.instance.nextMapGround;
         Frames(30);
         Assert.True(player.transform.position.z > z + 5);
         Assert.True(DynamicData.RunDistance > 5);
@@ -59,26 +58,64 @@ public class RunJobsTests : GameTest
         Assert.Equal(1, GameDataManager.getVali(G_DataType.G_COIN));
         Assert.Equal(1, GameDataManager.getVali(PickUpType.BOX));
         Assert.True(DynamicData.RunScore >= score + 110);
+        Frames(1);
+        Assert.True(UIManager.instance.GetPanel("BearGameRunPanel").activeSelf);
+        Assert.Equal(LTUIInterface.instance.GetPlayerRunScore().ToString(), GameRunUI.instance.currentScore.text);
 
-        for (int i = 0; i < 200 && GroundManager.instance.nextMapGround == next; i++) Frames(1);
-        Assert.NotEqual(next, GroundManager.instance.nextMapGround);
+        // the runner passes onto the next piece, a new one is laid after it, and the run goes on past 10 s (no fall)
+        Ground first = GroundManager.instance.curGround;
+        for (int i = 0; i < 600 && GroundManager.instance.curGround == first; i++) Frames(1);
+        Assert.Same(first, GroundManager.instance.curGround.preGround);
+        Assert.True(GroundManager.instance.nextMapGround.transform.position.z > GroundManager.instance.curGround.transform.position.z);
+        while (Time.time < 15) Frames(10);
+        Assert.Equal(GameState.Running, Master.GameState);
+    }
+
+    // Declines the revive offer: the results flow of an endless run. Nothing on the endless path writes GameLevelType
+    // and, unset, it reads 0 (a challenge level), so the tests set the endless value -1 once the run is up.
+    static GameOverUI DeclineRevive()
+    {
+        UIManager.instance.GetPanel("PushPanel").SendMessage("OnClose");
+        Frames(2);
+        var panel = UIManager.instance.GetPanel("GameOverPanel");
+        Assert.True(panel.activeSelf);
+        return panel.GetComponent<GameOverUI>();
     }
 
     [Fact]
     public void J05_ObstacleHitsEndTheRunAndTheBestScoreRisesOnlyWhenBeaten()
     {
         StartRun();
+        GameDataManager.setVal(G_DataType.GameLevelType, -1);
         Collect(1); Collect(1);
+        Frames(120);
         HitUntilDead();
         Assert.Equal(GameState.Pause, Master.GameState);
-        Assert.Equal(20, RankManager.instance.highestScore);
+        ItemManager.instance.UpgradeItem((int)ItemID.Item_Male_1, 1); // the starter role's guide asks for its upgrade first (J10)
+        int best = int.Parse(DeclineRevive().labScore.text);
+        Assert.True(best > 20);
+        Assert.Equal(best, RankManager.instance.highestScore);
 
+        UIManager.instance.GetPanel("GameOverPanel").SendMessage("OnRestart");
         LTUIInterface.instance.GotoGameScene();
         for (int i = 0; i < 200 && Master.GameState != GameState.Running; i++) Frames(1);
-        Collect(1);
+        GameDataManager.setVal(G_DataType.GameLevelType, -1);
         HitUntilDead();
-        Assert.Equal(GameState.Pause, Master.GameState);
-        Assert.Equal(20, RankManager.instance.highestScore);
+        Assert.True(int.Parse(DeclineRevive().labScore.text) < best);
+        Assert.Equal(best, RankManager.instance.highestScore);
+    }
+
+    [Fact]
+    public void J09_ARandomMissionStartsAndItsDistanceGivesItsReward()
+    {
+        StartRun();
+        var mission = RandomMissionManager.instance;
+        Assert.Equal(RandomMissionType.Xiaobai, mission.curMissionType);
+        Assert.Equal(3000, mission.targetDistance);
+        for (int i = 0; i < 12000 && DynamicData.RunDistance < 3000; i++) Frames(1);
+        Assert.Equal(GameState.Running, Master.GameState);
+        Assert.Equal(1, ItemManager.instance.GetItem(ItemID.petXiaobai).Count);
+        Assert.Equal(RandomMissionType.None, mission.curMissionType);
     }
 
     [Fact]
@@ -105,12 +142,31 @@ public class RunJobsTests : GameTest
     }
 
     [Fact]
+    public void J10_TheReviveGuideHoldsThePageUntilTheGuidedUpgrade()
+    {
+        StartRun();
+        HitUntilDead();
+        var push = UIManager.instance.GetPanel("PushPanel");
+        var guide = push.GetComponent<GuidManager>();
+        Assert.True(guide.isGuiding()); // the starter role at level 1: the finger points at its upgrade
+        push.SendMessage("OnClose");
+        Assert.True(push.activeSelf); // closing is not the guided input
+        ItemManager.instance.UpgradeItem((int)ItemID.Item_Male_1, 1); // the upgrade the guide asks for
+        Assert.False(guide.isGuiding());
+        GameDataManager.setVal(G_DataType.GameLevelType, -1);
+        push.SendMessage("OnClose");
+        Assert.False(push.activeSelf);
+        Assert.True(UIManager.instance.GetPanel("GameOverPanel").activeSelf);
+    }
+
+    [Fact]
     public void J11_AfterADeathTheReviveOfferOpens()
     {
         StartRun();
         HitUntilDead();
-        Assert.True(UIManager.instance.GetPanel("PushPanel").activeSelf);
-        Assert.False(UIManager.instance.GetPanel("BearGameRunPanel").activeSelf);
+        var push = UIManager.instance.GetPanel("PushPanel");
+        Assert.True(push.activeSelf);
+        Assert.Equal("升级角色，跑得更远！", push.GetComponent<PushUI>().mUI.labMessage.text); // the notice of pushNoticeCfg
     }
 
     [Fact]

@@ -299,6 +299,7 @@ public class PlayerControl : CharacterControl {
 			runDis = 0;
 		}
 		DynamicData.RunDistance += runDis;
+		if (RandomMissionManager.instance != null) RandomMissionManager.instance.UpdateDistance(DynamicData.RunDistance);
 
 		//计算分数
 		DynamicData.RunScore += runDis;

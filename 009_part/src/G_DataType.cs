@@ -7,10 +7,10 @@ public enum G_DataType
     // Game mode (a GameModel value); 008 and the menus name it differently.
     GameModel = 1, GAME_MODEL = 1, G_DATA_GAME_MODEL = 1, curGameModel = 1, GAME_MODEL_TYPE = 1,
     CurGameModel = 1, GAME_MODE = 1, MODE = 1, game_mode = 1, GameMode = 1, S_GAME_MODE = 1,
-    GAME_TYPE = 1, GAME_MODE_TYPE = 1,
+    GAME_TYPE = 1, GAME_MODE_TYPE = 1, ENTER_GAME_TYPE = 1,
     // Activity type (an ActivityType value).
     ActivityType = 2, ACT_TYPE = 2, CurGameActivityType = 2, CUR_ACTIVITY_TYPE = 2,
-    ACTIVITY_TYPE = 2, RecentAcitivtyType = 2,
+    ACTIVITY_TYPE = 2, RecentAcitivtyType = 2, BIG_ROWING_ACTIVITY_TYPE = 2,
     // Role item id.
     CUR_ROLE_ID = 3, VISITED_ID = 3, CurrentEquipRoleId = 3, Choice_Role = 3, Role = 3,
     G_DataType_Shop_SelectRole = 3,
@@ -22,8 +22,8 @@ public enum G_DataType
     CURRENT_WEAPON_ID = 6, WeaponId = 6, FlyPlane = 6,
     // Role skin.
     CUR_ROLE_SKIN_ID = 7, ROLE_SKIN = 7, Costume = 7, MerryLv = 7,
-    // Coins picked up in this run (PickUpType.CashCoin).
-    SingleCoin = 8, G_COIN = 8, CoinCount = 8, GOLD = 8, S_COIN = 8, COINS = 8,
+    // Coins picked up in this run (PickUpType.CashCoin, and the shooter's coins).
+    SingleCoin = 8, G_COIN = 8, CoinCount = 8, GOLD = 8, S_COIN = 8, COINS = 8, 玩家_碟币 = 8,
     // Score of this run (PickUpType.Score).
     S_SCORE = 9, G_DATA_SCORE = 9, CurGameScore = 9, G_DATA_GAME_RUN_SCORE = 9,
     // Distance of this run.
@@ -41,14 +41,14 @@ public enum G_DataType
     // Level played; LoadGameSceneUI reads it as (G_DataType)125.
     CurLevelId = 125, CURLEVEL = 125, 当前关卡Id = 125, G_DATA_MODEL_CURRENT_LEVEL_ID = 125,
     S_CURRENT_LEVELID = 125, CurLevel = 125, MODEL_LEVEL_CUR = 125, 当前闯关模式的关卡 = 125,
-    ModelLevelID = 125, MODELLEVEL_NOW_CHOOSE_LEVEL = 125,
+    ModelLevelID = 125, MODELLEVEL_NOW_CHOOSE_LEVEL = 125, GameLevelType = 125,
+    RED_PACKET_MODEL_LEVEL_ID = 125,
     // PickUpType.BOX and PickUpType.HuiShou are 16 and 17.
 
     ACTIVITYICON = 200,
     ADVANCEBUTTONPOSITION,
     APPID,
     ArrangementLevel,
-    BIG_ROWING_ACTIVITY_TYPE,
     BIG_ROWING_TELCHARGE_TOTAL,
     BOSSACTIVITY_ISLIVED,
     BOSSACTIVITY_LEVEL,
@@ -73,7 +73,6 @@ public enum G_DataType
     DROP_LIST,
     DistanceBehind,
     DoubleCoinData,
-    ENTER_GAME_TYPE,
     EVENTLEVEL_INFO,
     EVENT_LEVEL_STAR,
     FORCE_START_EXPROP_BLOOD,
@@ -92,7 +91,6 @@ public enum G_DataType
     G_DATA_MODEL_LEVEL_EXTEND,
     G_DataType_Vip,
     GameLevelProgress,
-    GameLevelType,
     GameOverShowState,
     GameRunEvnName,
     HistoryHighestStarNumber,
@@ -120,7 +118,6 @@ public enum G_DataType
     Pet_FlyId,
     PickObstcleData,
     RANDOM_CARD_NUM,
-    RED_PACKET_MODEL_LEVEL_ID,
     RED_PAPER_DIS,
     RED_PAPER_REMAIN,
     REVIVE_COST,
@@ -156,6 +153,5 @@ public enum G_DataType
     speedUpDay,
     vip的试玩次数,
     方块模式的类型,
-    玩家_碟币,
     玩家机身,
 }

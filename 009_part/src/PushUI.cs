@@ -979,9 +979,9 @@ public class PushUI : MonoBehaviour
         UIManager.instance.HidePanel("BearGameRunPanel");
         UI_ModelLevelGamePanel.Hide(true, false);
         GameModel curModel = (GameModel)GameDataManager.getVali(G_DataType.curGameModel);
-        // In endless mode the weapon panel is shown first, and the results flow runs when it calls
+        // In fly mode the weapon panel is shown first, and the results flow runs when it calls
         // back.
-        if (curModel == GameModel.Endless)
+        if (curModel == GameModel.Fly)
         {
             WeaponFrom from = WeaponFrom.ENDLESS;
             int id = GameDataManager.getVali(G_DataType.endlessModelId);
@@ -1000,7 +1000,7 @@ public class PushUI : MonoBehaviour
     void DealClose()
     {
         // A non-negative level type means a challenge level: record the failure and show its
-        // result. Otherwise the endless or normal game-over screen is shown and the score saved.
+        // result. Otherwise the fly or normal game-over screen is shown and the score saved.
         if (GameDataManager.getVali(G_DataType.GameLevelType) >= 0)
         {
             int curModelLevel = GameDataManager.getVali(G_DataType.LevelModelChallengeId);
@@ -1012,7 +1012,7 @@ public class PushUI : MonoBehaviour
         else
         {
             GameModel curModel = (GameModel)GameDataManager.getVali(G_DataType.curGameModel);
-            if (curModel == GameModel.Endless)
+            if (curModel == GameModel.Fly)
             {
                 FlyModelGameOver.Show();
                 RankManager.instance.HandlePlayerScoreOnGameOver(LTUIInterface.instance.GetPlayerRunScoreWithAdd());

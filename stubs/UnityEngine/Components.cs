@@ -12,7 +12,18 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
     }
-    public class BoxCollider : Collider { public Vector3 size { get; set; } = Vector3.one; public Vector3 center { get; set; } }
+    public class BoxCollider : Collider
+    {
+        public Vector3 size { get; set; } = Vector3.one;
+        public Vector3 center { get; set; }
+        // World bounds, axis-aligned (rotation is not applied).
+        internal void Bounds(out Vector3 lo, out Vector3 hi)
+        {
+            Vector3 c = transform.TransformPoint(center), e = Vector3.Scale(size, transform.lossyScale) / 2;
+            e = new Vector3(Mathf.Abs(e.x), Mathf.Abs(e.y), Mathf.Abs(e.z));
+            lo = c - e; hi = c + e;
+        }
+    }
     public class SphereCollider : Collider { public float radius { get; set; } = 0.5f; public Vector3 center { get; set; } }
     public class CapsuleCollider : Collider { public float radius { get; set; } = 0.5f; public float height { get; set; } = 2f; public Vector3 center { get; set; } }
     public class MeshCollider : Collider { public Mesh sharedMesh { get; set; } }
@@ -23,12 +34,25 @@ namespace UnityEngine
         public Vector3 velocity { get; private set; }
         public float height { get; set; } = 2f;
         public float radius { get; set; } = 0.5f;
+        public float stepOffset { get; set; } = 0.3f;
         public Vector3 center { get; set; }
+        // Moves by motion; going down (or level) it stands on the top of a solid BoxCollider under it, reached or just passed.
         public CollisionFlags Move(Vector3 motion)
         {
-            transform.position += motion;
-            velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero;
-            return CollisionFlags.None;
+            Vector3 to = transform.position + motion;
+            float foot = to.y + center.y - height / 2, top = float.MinValue;
+            isGrounded = false;
+            if (motion.y <= 0)
+                foreach (BoxCollider b in Physics.Boxes(~0))
+                {
+                    Vector3 lo, hi; b.Bounds(out lo, out hi);
+                    if (b.isTrigger || b.gameObject == gameObject || to.x < lo.x || to.x > hi.x || to.z < lo.z || to.z > hi.z) continue;
+                    if (hi.y <= foot - motion.y + stepOffset && hi.y >= foot - 0.05f && hi.y > top) top = hi.y;
+                }
+            if (top > float.MinValue) { to.y += top - foot; isGrounded = true; }
+            velocity = Time.deltaTime > 0 ? (to - transform.position) / Time.deltaTime : Vector3.zero;
+            transform.position = to;
+            return isGrounded ? CollisionFlags.Below : CollisionFlags.None;
         }
     }
     public class Rigidbody : Component
@@ -38,23 +62,57 @@ namespace UnityEngine
         public bool useGravity { get; set; } = true;
         public void AddForce(Vector3 force) { }
     }
+    // Ray casts hit the enabled BoxColliders of active objects by their world bounds (slab test), nearest first.
     public static class Physics
     {
+        const int DefaultLayers = ~(1 << 2);
         public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
-        public static bool Raycast(Vector3 origin, Vector3 direction) { return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask) { hitInfo = new RaycastHit(); return false; }
-        public static bool Raycast(Ray ray) { return false; }
-        public static bool Raycast(Ray ray, float distance) { return false; }
-        public static bool Raycast(Ray ray, float distance, int layerMask) { return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { hitInfo = new RaycastHit(); return false; }
-        public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
-        public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask) { return new RaycastHit[0]; }
+        internal static IEnumerable<BoxCollider> Boxes(int layerMask)
+        {
+            return Object.FindObjectsOfType(typeof(BoxCollider)).Cast<BoxCollider>().Where(b => b.enabled && ((1 << b.gameObject.layer) & layerMask) != 0);
+        }
+        public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(origin, direction, out h, float.PositiveInfinity, DefaultLayers); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { RaycastHit h; return Raycast(origin, direction, out h, distance, DefaultLayers); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { RaycastHit h; return Raycast(origin, direction, out h, distance, layerMask); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(origin, direction, out hitInfo, float.PositiveInfinity, DefaultLayers); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { return Raycast(origin, direction, out hitInfo, distance, DefaultLayers); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
+        {
+            RaycastHit[] all = Cast(new Ray(origin, direction), distance, layerMask);
+            hitInfo = all.Length > 0 ? all[0] : new RaycastHit();
+            return all.Length > 0;
+        }
+        public static bool Raycast(Ray ray) { return Raycast(ray.origin, ray.direction); }
+        public static bool Raycast(Ray ray, float distance) { return Raycast(ray.origin, ray.direction, distance); }
+        public static bool Raycast(Ray ray, float distance, int layerMask) { return Raycast(ray.origin, ray.direction, distance, layerMask); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray.origin, ray.direction, out hitInfo); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray.origin, ray.direction, out hitInfo, distance); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { return Raycast(ray.origin, ray.direction, out hitInfo, distance, layerMask); }
+        public static RaycastHit[] RaycastAll(Ray ray) { return Cast(ray, float.PositiveInfinity, DefaultLayers); }
+        public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask) { return Cast(ray, distance, layerMask); }
+        static RaycastHit[] Cast(Ray ray, float distance, int layerMask)
+        {
+            Vector3 o = ray.origin, d = ray.direction.normalized;
+            List<RaycastHit> hits = new List<RaycastHit>();
+            foreach (BoxCollider b in Boxes(layerMask))
+            {
+                Vector3 lo, hi; b.Bounds(out lo, out hi);
+                float near = 0, far = distance; int axis = -1;
+                for (int i = 0; i < 3 && near <= far; i++)
+                {
+                    if (Mathf.Abs(d[i]) < 1e-6f) { if (o[i] < lo[i] || o[i] > hi[i]) near = far + 1; continue; }
+                    float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
+                    if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
+                    if (t1 > near) { near = t1; axis = i; }
+                    far = Mathf.Min(far, t2);
+                }
+                if (near > far) continue;
+                Vector3 n = Vector3.zero;
+                if (axis >= 0) n[axis] = -Mathf.Sign(d[axis]);
+                hits.Add(new RaycastHit { point = o + d * near, normal = n, distance = near, collider = b });
+            }
+            return hits.OrderBy(h => h.distance).ToArray();
+        }
     }
 
     // ---- camera ----

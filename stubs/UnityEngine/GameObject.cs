@@ -11,6 +11,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfFlag = true, inScene, keep, declared; // declared: written in a view
+        internal readonly HashSet<string> unset = new HashSet<string>(); // fields a view leaves unset
         Transform tr;
         public string tag = "Untagged";
         public int layer;

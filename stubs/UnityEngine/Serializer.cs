@@ -51,6 +51,7 @@ namespace UnityEngine
         static void FillField(object target, FieldInfo f, GameObject host, int depth)
         {
             object v = f.GetValue(target);
+            if (host.unset.Contains(f.Name)) return;
             if (f.DeclaringType.Assembly == typeof(Object).Assembly && !(f.FieldType == typeof(string) || f.FieldType.IsArray || IsList(f.FieldType))) return;
             object n = FillValue(v, f.FieldType, host, f.Name, depth);
             if (!ReferenceEquals(v, n)) f.SetValue(target, n);
@@ -176,7 +177,7 @@ namespace UnityEngine
         static GameObject CloneTree(GameObject s, Dictionary<Object, Object> map)
         {
             GameObject g = new GameObject(s.name);
-            g.activeSelfFlag = s.activeSelfFlag; g.tag = s.tag; g.layer = s.layer; g.declared = s.declared;
+            g.activeSelfFlag = s.activeSelfFlag; g.tag = s.tag; g.layer = s.layer; g.declared = s.declared; g.unset.UnionWith(s.unset);
             Transform st = s.transform, gt = g.transform;
             gt.localPosition = st.localPosition; gt.localRotation = st.localRotation; gt.localScale = st.localScale;
             map[s] = g; map[st] = gt;
