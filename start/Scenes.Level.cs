@@ -8,7 +8,7 @@ public static partial class Scenes
     static void BuildLevelMode()
     {
         BuildRun();
-        Spawn("LevelModelManager", "LevelModelManager");
+        Spawn("LevelModelManager", go => SetField(go, "LevelModelManager", "treaturePrefab", Resources.Load<GameObject>("Players/LevelTreasure")), "LevelModelManager");
     }
 
     // Scene 5: the shooter (notes/467.md B5) under Managers/GameManager with its preload pool, the moving box with
@@ -22,12 +22,15 @@ public static partial class Scenes
         GameObject effect = Put("Managers/GameManager/Templates/Effect", go => go.SetActive(false));
         var pool = new System.Collections.Generic.List<InitLoadAsset>
         {
-            new InitLoadAsset { prefab = enemy, type = GameObjectPoolType.敌人, id = 1, count = 3 },
+            new InitLoadAsset { prefab = enemy, type = GameObjectPoolType.敌人, id = 1, count = 8 },
             new InitLoadAsset { prefab = bullet, type = GameObjectPoolType.子弹, id = 1, count = 5 },
-            new InitLoadAsset { prefab = bullet, type = GameObjectPoolType.子弹, id = 2, count = 5 },
+            new InitLoadAsset { prefab = bullet, type = GameObjectPoolType.子弹, id = 2, count = 20 },
             new InitLoadAsset { prefab = coin, type = GameObjectPoolType.收集物, id = 1, count = 5 },
         };
         for (int i = 1; i <= 9; i++) pool.Add(new InitLoadAsset { prefab = effect, type = GameObjectPoolType.特效, id = i, count = 1 });
+        // What the prefabs hold and a view cannot: the enemy's tag, the revive offer's guide overlay hidden.
+        Resources.Load<GameObject>("BearShooter/Enemys/Enemy").tag = "Enemy";
+        Resources.Load<GameObject>("UI/PushPanel").GetComponent<GuidManager>().rlContent.SetActive(false);
         Put("Managers/GameManager", go =>
         {
             SetField(go, "ShooterAssetManager", "initLoadAssets", pool.ToArray());

@@ -87,10 +87,10 @@ public class LevelJobsTests : GameTest
         StartFirstLevel();
         for (int i = 0; i < 900 && Master.GameState == GameState.Running; i++) Frames(1);
         Assert.Equal(GameState.LevelComplete, Master.GameState);
-        // the level driver's report at the end: scored on the distance run (the 100 m goal: one star)
-        EngineHost.Post(() => ModelLevelManager.instance.GameFinish(DynamicData.RunDistance));
-        Frames(30);
-        Assert.True(Panel(UI_ModelLevelResultPanel.Name).activeSelf);
+        // the level driver ends it (the chest opens), then the result scored on the distance run (the 100 m goal: one star)
+        for (int i = 0; i < 900 && !(Panel(UI_ModelLevelResultPanel.Name) != null && Panel(UI_ModelLevelResultPanel.Name).activeSelf); i++) Frames(1);
+        var result = Panel(UI_ModelLevelResultPanel.Name).GetComponent<UI_ModelLevelResultPanel>();
+        Assert.Equal(new[] { "ye_light_1", "ye_dark_2", "ye_dark_3" }, result.starts.Select(st => st.spLogo.spriteName));
         Assert.Equal(1, ModelLevelManager.instance.getLevelMessage(1).star);
         Assert.Equal(coins + 100, ItemManager.instance.GetItem(ItemID.Coin).Count);
         ModelLevelManager.instance.CurLevelID = 2;   // the next level opens
@@ -152,7 +152,7 @@ public class LevelJobsTests : GameTest
     }
 
     [Fact]
-    public void J14_PowerStartSpendsDiamondsOrAsksToBuyThem()
+    public void J14_PowerStartSpendsDiamondsOrAsksToBuyThemAndThePropPageSellsItsItems()
     {
         Boot();
         OpenMap();
@@ -174,6 +174,22 @@ public class LevelJobsTests : GameTest
         Assert.Equal(diamonds - 20, ItemManager.instance.GetItem(ItemID.Diamond).Count);
         Assert.Equal(1, GameDataManager.getVali(G_DataType.G_DATA_MODEL_LEVEL_EXTEND, false));   // double target
         Assert.Contains(Application.loadedLevel, new[] { 3, 4 });
+        // Next session, with the prop page switched on (the server's showOriPropUI in the server-controlled
+        // pack): starting the level opens it in place of the gift push, and its purchase adds its items and enters
+        Restart();
+        Boot();
+        DataController.instance.needServereControl = true;
+        ServerData.Dynamicparams["showOriPropUI"] = "1";
+        OpenMap();
+        Panel(UI_ModelLevelShowPanel.Name).SendMessage("clickEnterGameButton");
+        Assert.True(Panel("PropUI").activeSelf);
+        ItemManager.instance.SetItemCount((int)ItemID.Coin, 1000);
+        int magnets = ItemManager.instance.GetItem(ItemID.MAGNET).Count;
+        Panel("PropUI").SendMessage("BuyItem");
+        Frames(5);
+        Assert.Equal(0, ItemManager.instance.GetItem(ItemID.Coin).Count);
+        Assert.Equal(magnets + 2, ItemManager.instance.GetItem(ItemID.MAGNET).Count);
+        Assert.Contains(Application.loadedLevel, new[] { 3, 4 });
     }
 
     [Fact]
@@ -193,7 +209,7 @@ public class LevelJobsTests : GameTest
     }
 
     [Fact]
-    public void J18_EventSignUpNeedsNicknameAndPhoneAndTheChargeRaceGivesItsPrize()
+    public void J18_EventSignUpThenEachRaceStartsShowsProgressAndGivesItsPrize()
     {
         Boot();
         UIActivityListPanel.Show(EnterActivityListFrom.从奖励引入管道打开, -1, null);
@@ -210,6 +226,11 @@ public class LevelJobsTests : GameTest
         reg.labPhone.text = "1380013";
         reg.OnConfirm();
         Assert.Equal("手机号不合法", LastAlert());
+        reg.labPhone.text = "13800138000";
+        reg.OnConfirm();
+        Frames(10);   // the SDK's answer
+        Assert.Equal("修改成功！！", LastAlert());
+        Assert.True(ActivityManager.Instance.IsResiteredActivity);
         // the phone-charge race: its entry, the pre-race offer force-started, then its result with the prize
         bool? entered = null;
         UIActivityListPanel.Show(EnterActivityListFrom.从奖励引入管道打开, -1, ok => entered = ok);
@@ -231,5 +252,94 @@ public class LevelJobsTests : GameTest
         Assert.True(over.activeSelf);
         Assert.Equal("你单局累计话费未满" + max + "!", over.GetComponent<UITelChargeGameOverPanel>().labNote.text);
         Assert.Equal(charge + max - 1, ItemManager.instance.GetItem(ItemID.话费).Count);
+        UIActivityGamePanel.Hide();   // the race ends
+        // the red-packet race: its entry and role choice start the race level; the overlay counts the red
+        // packets; first place takes them all
+        bool? red = null;
+        UIActivityListPanel.Show(EnterActivityListFrom.从奖励引入管道打开, -1, ok => red = ok);
+        Panel("ActivityListPanel").SendMessage("OpenRedPaper");
+        Panel("RedPaperPanel").SendMessage("OnStartGame");
+        Panel("RedPaperSelectRolePanel").SendMessage("OnStartGame");
+        Assert.True(red);
+        for (int i = 0; i < 300 && Application.loadedLevel != 3; i++) Frames(1);
+        Assert.Equal(DataController.instance.redPaperLevelId, ModelLevelManager.instance.CurLevelID);
+        GameDataManager.setVal(G_DataType.CUR_ACTIVITY_TYPE, (int)ActivityType.RedPaper);
+        UIActivityGamePanel.Show();
+        ActivityManager.Instance.UpdateTarget(7);
+        Assert.Equal("7", UIActivityGamePanel.instance.labRedPaperCount.text);
+        GameDataManager.setVal(G_DataType.RED_PAPER_REMAIN, 7);
+        int papers = ItemManager.instance.GetItem(ItemID.一次性红包).Count;
+        ActivityManager.Instance.ShowResult(1);
+        Assert.Equal("(第一名获得全部红包)", Panel("RedPaperGameOverPanel").GetComponent<UIRedPaperGameOverPanel>().labNotice.text);
+        Assert.Equal(papers + 7, ItemManager.instance.GetItem(ItemID.一次性红包).Count);
+        UIActivityGamePanel.Hide();
+        // the boss challenge, from the menu's event entry: its key starts the boss level; its result gives the
+        // round's red packets
+        LTUIInterface.instance.GotoMenuScene(false);
+        for (int i = 0; i < 300 && Application.loadedLevel != 1; i++) Frames(1);
+        Frames(5);
+        ItemManager.instance.SetItemCount((int)ItemID.REDPAPER_DOLL_KEY, 1);
+        SelectModelUI.instance.OnActivity();
+        Panel("ActivityListPanel").SendMessage("OpenBoss");
+        Panel("BossActivityPanel").SendMessage("OnStart");
+        for (int i = 0; i < 300 && Application.loadedLevel != 3; i++) Frames(1);
+        Assert.Equal(3, Application.loadedLevel);
+        Assert.Equal(DataController.instance.bossActvitityLevelId, ModelLevelManager.instance.CurLevelID);
+        Assert.Equal(0, ItemManager.instance.GetItem(ItemID.REDPAPER_DOLL_KEY).Count);
+        UIActivityGamePanel.Show();
+        ActivityManager.Instance.UpdateTarget(4);
+        Assert.Equal("4", UIActivityGamePanel.instance.labRedPaperCount.text);
+        GameDataManager.setVal(G_DataType.RED_PAPER, 4);
+        int rp = ItemManager.instance.GetItem(ItemID.RED_PAPER).Count;
+        UIBossActivityGameOverPanel.Show();
+        Assert.Equal(rp + 4, ItemManager.instance.GetItem(ItemID.RED_PAPER).Count);
+    }
+
+    [Fact]
+    public void J17_FlyModeShootsCollectsGetsHurtAndEndsWithTheFlyResults()
+    {
+        Boot();
+        // a player with a role (level 3: three lives) and the fly weapon starts from the role screen, which
+        // saves both and opens the map; the map's fly entry loads the fly scene
+        ItemManager.instance.SetItemCount(100, 1);
+        ItemManager.instance.UpgradeItemTo(100, 3);
+        ItemManager.instance.SetItemCount(1101, 1);
+        ItemManager.instance.UpgradeItemTo(1101, 1);
+        MainUI.Show();
+        Frames(2);
+        UIChoosePanel.instance.SendMessage("StartGame");
+        Frames(90);
+        Panel(UI_ModelLevelShowPanel.Name).SendMessage("OnClose");
+        UIMapManager.instance.curMap.EnterFlyModel();
+        for (int i = 0; i < 300 && Application.loadedLevel != 5; i++) Frames(1);
+        Assert.Equal(5, Application.loadedLevel);
+        Frames(200);   // the first flight is the tutorial; it ends after its three enemies
+        Assert.Equal(ShooterGameState.游戏中, ShooterGameManager.instance.gameState);
+        var player = ShooterPlayerControl.instance;
+        // the player's bullets hit the enemy in its lane until it is destroyed; its coins fly to the player
+        var enemy = UnityEngine.Object.FindObjectsOfType<Enemy>().Where(e => e.data.getCurrentLife() > 0)
+            .OrderBy(e => Math.Abs(e.transform.position.x - player.transform.position.x)).First();
+        for (int i = 0; i < 10 && enemy.data.getCurrentLife() > 0; i++)
+            UnityEngine.Object.FindObjectsOfType<BaseBullet>().First(b => b.caster == BulletCaster.玩家).SendMessage("OnTriggerEnter", enemy.GetComponent<Collider>());
+        Assert.True(enemy.data.getCurrentLife() <= 0);
+        for (int i = 0; i < 600 && LTUIInterface.instance.GetPlayerSingleRoundCurrency() == 0; i++) Frames(1);
+        Assert.True(LTUIInterface.instance.GetPlayerSingleRoundCurrency() > 0);
+        // enemies ram the player: a life per hit (two seconds unhurt after each), then death and the revive offer
+        Func<Collider> next = () => UnityEngine.Object.FindObjectsOfType<Enemy>().First(e => e.data.getCurrentLife() > 0).GetComponent<Collider>();
+        player.SendMessage("OnTriggerEnter", next());
+        Assert.Equal(2, player.characterData.life);
+        for (int i = 0; i < 10 && player.characterData.life > 0; i++) { Frames(150); player.SendMessage("OnTriggerEnter", next()); }
+        Frames(200);
+        Assert.True(Panel("PushPanel").activeSelf);
+        // declining it opens the weapon page, and closing that the fly results with the round's coins
+        int coins = LTUIInterface.instance.GetPlayerSingleRoundCurrencyWithAdd();
+        int owned = ItemManager.instance.GetItem(ItemID.Coin).Count;
+        Panel("PushPanel").SendMessage("OnClose");
+        Assert.True(Panel("WeaponUI").activeSelf);
+        Panel("WeaponUI").SendMessage("OnClose");
+        Assert.True(Panel(FlyModelGameOver.Name).activeSelf);
+        Assert.Equal(coins.ToString(), FlyModelGameOver.instance.m_CoinLabel.text);
+        FlyModelGameOver.instance.OnClose();
+        Assert.Equal(owned + coins, ItemManager.instance.GetItem(ItemID.Coin).Count);
     }
 }

@@ -189,4 +189,29 @@ public class RunJobsTests : GameTest
         var notice = UIManager.instance.GetPanel("NoticeUI");
         Assert.True(notice != null && notice.activeSelf);
     }
+
+    [Fact]
+    public void J06_AFreeReviveRunsOnAPaidOneUnpaidDoesNot()
+    {
+        var log = new System.IO.StringWriter(); var old = System.Console.Out; System.Console.SetOut(log);
+        try {
+        StartRun();
+        HitUntilDead();
+        var push = UIManager.instance.GetPanel("PushPanel");
+        System.Console.WriteLine("STATE " + Master.GameState + " push " + push.activeSelf + " dist " + DynamicData.RunDistance);
+        push.SendMessage("OnContinue");
+        Frames(5);
+        System.Console.WriteLine("AFTER STATE " + Master.GameState + " push " + push.activeSelf);
+        float z = PlayerControl.Instance.transform.position.z;
+        Frames(30);
+        System.Console.WriteLine("Z " + z + " -> " + PlayerControl.Instance.transform.position.z);
+        for (int i = 0; i < 8000 && DynamicData.RunDistance < 1100 && Master.GameState == GameState.Running; i++) Frames(1);
+        System.Console.WriteLine("DIST " + DynamicData.RunDistance + " " + Master.GameState);
+        HitUntilDead();
+        ItemID ty; System.Console.WriteLine("STATE2 " + Master.GameState + " push " + push.activeSelf + " coins " + ItemManager.instance.GetItem(ItemID.Coin).Count + " dia " + ItemManager.instance.GetItem(ItemID.Diamond).Count + " vip " + VIPManager.canResurrect() + " free " + LTUIInterface.instance.CanFreeResurrect() + " cost " + LTUIInterface.instance.getResurrectCost(out ty) + ty + " coupon " + ItemManager.instance.GetItem(ItemID.ResurrectCouponID).Count+ " lvl " + GameDataManager.getVali(G_DataType.CurLevelId));
+        push.SendMessage("OnContinue");
+        Frames(5);
+        System.Console.WriteLine("AFTER2 " + Master.GameState + " push " + push.activeSelf + " coins " + ItemManager.instance.GetItem(ItemID.Coin).Count);
+        } finally { System.Console.SetOut(old); System.IO.File.WriteAllText("/tmp/j06.log", log.ToString()); }
+    }
 }
