@@ -57,7 +57,8 @@ public static partial class Scenes
         Spawn("RiderModelManager", "RiderModelManager");
         Spawn("PetModelManager", "PetModelManager");
         Spawn("WeaponManager", "WeaponManager");
-        Spawn("UIMapManager", go => go.GetComponent<UIMapManager>().maps.Add(new MapInfo { Name = "LevelMap1", fromLevel = 0 }), "UIMapManager");
+        Spawn("UIMapManager", go => { go.GetComponent<UIMapManager>().maps.Add(new MapInfo { Name = "LevelMap1", fromLevel = 0 }); SetField(go, "UIMapManager", "curMap", null); },
+            "UIMapManager"); // no map page is up until ShowMap
         Spawn("DataController", "DataController", "TalkSystemManager");
         Spawn("ProjectControl", "ProjectControl");
         Spawn("MusicManager", go => BlankClips(go.GetComponent("MusicManager"), Roles), "MusicManager", "AudioSource");
