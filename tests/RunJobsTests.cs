@@ -191,27 +191,32 @@ public class RunJobsTests : GameTest
     }
 
     [Fact]
-    public void J06_AFreeReviveRunsOnAPaidOneUnpaidDoesNot()
+    public void J06_AFreeReviveRunsOnAPaidOneUnpaidStaysDead()
     {
-        var log = new System.IO.StringWriter(); var old = System.Console.Out; System.Console.SetOut(log);
-        try {
         StartRun();
         HitUntilDead();
         var push = UIManager.instance.GetPanel("PushPanel");
-        System.Console.WriteLine("STATE " + Master.GameState + " push " + push.activeSelf + " dist " + DynamicData.RunDistance);
+        var pay = push.GetComponent<PushUI>().mUI.mBottom.mPay;
+        Assert.Equal("", pay.labPrice1.text); // the first revive of the day is free: no price on the revive button
         push.SendMessage("OnContinue");
-        Frames(5);
-        System.Console.WriteLine("AFTER STATE " + Master.GameState + " push " + push.activeSelf);
+        Assert.Equal(GameState.Running, Master.GameState);
+        Assert.False(push.activeSelf);
         float z = PlayerControl.Instance.transform.position.z;
         Frames(30);
-        System.Console.WriteLine("Z " + z + " -> " + PlayerControl.Instance.transform.position.z);
-        for (int i = 0; i < 8000 && DynamicData.RunDistance < 1100 && Master.GameState == GameState.Running; i++) Frames(1);
-        System.Console.WriteLine("DIST " + DynamicData.RunDistance + " " + Master.GameState);
+        Assert.True(PlayerControl.Instance.transform.position.z > z + 5);
+
+        // past the free distance, the starter coupon pays the next revive, and after it the price is 2000 coins
+        for (int i = 0; i < 8000 && DynamicData.RunDistance < 1000; i++) Frames(1);
         HitUntilDead();
-        ItemID ty; System.Console.WriteLine("STATE2 " + Master.GameState + " push " + push.activeSelf + " coins " + ItemManager.instance.GetItem(ItemID.Coin).Count + " dia " + ItemManager.instance.GetItem(ItemID.Diamond).Count + " vip " + VIPManager.canResurrect() + " free " + LTUIInterface.instance.CanFreeResurrect() + " cost " + LTUIInterface.instance.getResurrectCost(out ty) + ty + " coupon " + ItemManager.instance.GetItem(ItemID.ResurrectCouponID).Count+ " lvl " + GameDataManager.getVali(G_DataType.CurLevelId));
         push.SendMessage("OnContinue");
-        Frames(5);
-        System.Console.WriteLine("AFTER2 " + Master.GameState + " push " + push.activeSelf + " coins " + ItemManager.instance.GetItem(ItemID.Coin).Count);
-        } finally { System.Console.SetOut(old); System.IO.File.WriteAllText("/tmp/j06.log", log.ToString()); }
+        Assert.Equal(0, ItemManager.instance.GetItem(ItemID.ResurrectCouponID).Count);
+        Assert.Equal(GameState.Running, Master.GameState);
+        HitUntilDead();
+        Assert.Equal("x2000", pay.labPrice1.text);
+        push.SendMessage("OnContinue"); // no coins: the coins are bought through billing, which answers unpaid
+        Frames(30);
+        Assert.Equal(GameState.Pause, Master.GameState);
+        Assert.True(push.activeSelf);
+        Assert.Equal(0, ItemManager.instance.GetItem(ItemID.Coin).Count);
     }
 }
