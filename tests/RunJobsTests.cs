@@ -160,6 +160,35 @@ public class RunJobsTests : GameTest
     }
 
     [Fact]
+    public void J10_TheSlingHintsAdvanceOnTheDragAndTheRelease()
+    {
+        StartRun();
+        // a sling on the track, as a road piece carries it; the Player's trigger puts the runner in it
+        var sling = new GameObject("SlingShot");
+        sling.AddComponent<Animator>();
+        var ctrl = sling.AddComponent<SlingShotControl>();
+        ctrl.playerBones = new GameObject("bones").transform;
+        Frames(1);
+        sling.SendMessage("OnTriggerEnter", PlayerControl.Instance.GetComponent<Collider>());
+        var ui = UIManager.instance.GetPanel("TutorialPanel").GetComponent<TutorialUI>();
+        Frames(2);
+        Assert.True(ui.downPanel.activeSelf); // pull back
+        Input.SetTouches(new Touch { phase = TouchPhase.Began, position = new Vector2(300, 600) });
+        Frames(1);
+        Input.SetTouches(new Touch { phase = TouchPhase.Moved, position = new Vector2(300, 100) });
+        Frames(2);
+        Assert.False(ui.downPanel.activeSelf);
+        Assert.True(ui.upPanel.activeSelf); // the drag pulled back: now release to fire
+        Frames(30);
+        Assert.True(ui.upPanel.activeSelf); // holding on is not the release
+        Input.SetTouches(new Touch { phase = TouchPhase.Ended, position = new Vector2(300, 100) });
+        Frames(2);
+        Input.SetTouches();
+        Assert.False(ui.upPanel.activeSelf);
+        Assert.Equal(Gesture.NULL, TutorialManager.instance.inputGesture);
+    }
+
+    [Fact]
     public void J11_AfterADeathTheReviveOfferOpens()
     {
         StartRun();
