@@ -61,11 +61,12 @@ public class LevelJobsTests : GameTest
         Assert.Equal("体力不足，无法进入关卡！", LastAlert());
         physical.OnClickBuyPhysicalButton();
         Assert.True(Panel("ModelLeveBuyPhysicalPanel").activeSelf);
-        // with stamina the level starts
+        // with stamina the level starts and stamina drops by one
         PlayerUtils.Save("model_level_physical", 5);
         StartFirstLevel();
         Assert.Equal(1, ModelLevelManager.instance.CurLevelID);
         Assert.Equal(3, Application.loadedLevel);
+        Assert.Equal(4, ModelLevelManager.instance.getPhysicalNumber());
     }
 
     // The level's end as the in-run level panel reports it: the result is scored, kept and shown.
@@ -102,7 +103,7 @@ public class LevelJobsTests : GameTest
         Assert.Equal(1, EndLevel(150).starNumber);
         Assert.Equal(2, ModelLevelManager.instance.getLevelMessage(1).star);
         Assert.Equal(coins + 300, ItemManager.instance.GetItem(ItemID.Coin).Count);
-        // a failed level shows the failure and costs a stamina point
+        // a failed level shows the failure; it costs no point beyond the one its start took
         Assert.Equal(0, EndLevel(50).starNumber);
         Assert.Equal(ConstType.LOSE_SPRITENAME, Panel(UI_ModelLevelResultPanel.Name).GetComponent<UI_ModelLevelResultPanel>().winOrLoseLabel.spriteName);
         Assert.Equal(ModelLevelManager.MAX_PHYSICAL - 1, ModelLevelManager.instance.getPhysicalNumber());
@@ -231,7 +232,8 @@ public class LevelJobsTests : GameTest
         Frames(10);   // the SDK's answer
         Assert.Equal("修改成功！！", LastAlert());
         Assert.True(ActivityManager.Instance.IsResiteredActivity);
-        // the phone-charge race: its entry, the pre-race offer force-started, then its result with the prize
+        // the phone-charge race: its entry, the pre-race offer force-started; the role screen's start in event mode
+        // (MainUI.StartGame, mode 4) loads the run. The entry writes no activity type: the test sets it.
         bool? entered = null;
         UIActivityListPanel.Show(EnterActivityListFrom.从奖励引入管道打开, -1, ok => entered = ok);
         Panel("ActivityListPanel").SendMessage("OpenTelCharge");
@@ -239,15 +241,31 @@ public class LevelJobsTests : GameTest
         Panel("ActivityPushPanel").SendMessage("ForceStarGame");
         Assert.True(entered);
         Assert.Equal(4, GameDataManager.getVali(G_DataType.CURR_MAP_ID, false));
-        int charge = ItemManager.instance.GetItem(ItemID.话费).Count;
         GameDataManager.setVal(G_DataType.CUR_ACTIVITY_TYPE, (int)ActivityType.TelCharge);
+        ItemManager.instance.SetItemCount(100, 1);   // a role above level 1 (who alone gets the revive tap)
+        ItemManager.instance.UpgradeItemTo(100, 2);
+        LTUIInterface.instance.GotoGameScene();
+        for (int i = 0; i < 300 && Master.GameState != GameState.Running; i++) Frames(1);
+        Assert.Equal(2, Application.loadedLevel);
         // in the race the overlay shows the charge collected
-        UIActivityGamePanel.Show();
         ActivityManager.Instance.UpdateTarget(35);
         Assert.Equal("35", UIActivityGamePanel.instance.labTargetNum.text);
+        int charge = ItemManager.instance.GetItem(ItemID.话费).Count;
         int max = ActivityManager.Instance.TelChargeMaxTarget;
         GameDataManager.setVal(G_DataType.TELCHARGE, max - 1);   // the round's charge, short of the target
-        ActivityManager.Instance.ShowResult(0);
+        // the runner dies (the server's paid revive tap is on): its time runs out, the race's own revive
+        // offer opens, and closing it ends the race with its result and prize
+        ServerData.Dynamicparams["isOpenClickResurrection"] = "1";
+        ServerData.Dynamicparams["DeadGiftBox"] = "100_5_3";
+        for (int hit = 0; hit < 5 && Master.GameState == GameState.Running; hit++)
+        {
+            var block = SpawnManager.Instance.GetSpawnObject(2);
+            block.SetActive(true);
+            PlayerControl.Instance.SendMessage("OnTriggerEnter", block.GetComponent<Collider>());
+            Frames(70);
+        }
+        for (int i = 0; i < 900 && !(Panel("TelChargeCountPanel") != null && Panel("TelChargeCountPanel").activeSelf); i++) Frames(1);
+        Panel("TelChargeCountPanel").SendMessage("OnClose");
         var over = Panel("TelChargeGameOverPanel");
         Assert.True(over.activeSelf);
         Assert.Equal("你单局累计话费未满" + max + "!", over.GetComponent<UITelChargeGameOverPanel>().labNote.text);

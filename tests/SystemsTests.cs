@@ -46,16 +46,20 @@ public class SystemsTests : GameTest
     }
 
     [Fact]
-    public void FailedLevelsUseUpStaminaAndThenTheLevelIsLocked()
+    public void StartedLevelsUseUpStaminaAndThenTheLevelIsLocked()
     {
+        Boot();
         ModelLevelManager m = Levels();
         m.CurLevelID = 1;
-        for (int i = 0; i < ModelLevelManager.MAX_PHYSICAL; i++)
+        m.gameOverAndGetReward(5, true);   // a failed result costs no point
+        Assert.Equal(ModelLevelManager.MAX_PHYSICAL, m.getPhysicalNumber());
+        for (int i = 1; i <= ModelLevelManager.MAX_PHYSICAL; i++)
         {
             Assert.Equal(EnterGameResult.Success, m.CheckCanGame());
-            m.gameOverAndGetReward(5, true);
+            ModelLevelUIController.ModelLevelImpl.EnterModelLevel();   // each start loads the level scene and costs a point
+            for (int f = 0; f < 300 && m.getPhysicalNumber() > ModelLevelManager.MAX_PHYSICAL - i; f++) Frames(1);
+            Assert.Equal(ModelLevelManager.MAX_PHYSICAL - i, m.getPhysicalNumber());
         }
-        Assert.Equal(0, m.getPhysicalNumber());
         Assert.Equal(EnterGameResult.Lock_Physical, m.CheckCanGame());
     }
 

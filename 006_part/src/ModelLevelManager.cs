@@ -4,8 +4,9 @@ using System.Collections.Generic;
 /// <summary>
 /// The level mode: the levels of "modelLevelCfg", the current level, stamina, and what a result
 /// earns. A win (1..3 stars) keeps the best stars, grants the rewards of stars not reached before
-/// and opens the next level (the passed-level items are raised to the level id); a fail costs one
-/// stamina. Stamina recovers one point per RECOVER_SECONDS up to MAX_PHYSICAL.
+/// and opens the next level (the passed-level items are raised to the level id); a level that starts
+/// costs one stamina (UsePhysical, from the level scene's load). Stamina recovers one point per
+/// RECOVER_SECONDS up to MAX_PHYSICAL.
 /// </summary>
 public class ModelLevelManager
 {
@@ -164,11 +165,7 @@ public class ModelLevelManager
 
         lastStars = msg.starNumber;
         vipRewardGiven = false;
-        if (msg.starNumber <= 0)
-        {
-            UsePhysical();
-            return msg;
-        }
+        if (msg.starNumber <= 0) return msg;
         if (m.levelID != activityLevelId)
         {
             for (int i = msg.bestStarNum; i < msg.starNumber; i++)
@@ -263,7 +260,7 @@ public class ModelLevelManager
         return num;
     }
 
-    void UsePhysical()
+    public void UsePhysical()
     {
         if (isPermanent()) return;
         int num = getPhysicalNumber();

@@ -357,6 +357,7 @@ public class LTUIInterface : MonoBehaviour
             loadScene = 5;
         }
         ModelLevelManager.instance.CurLevelID = levelID;
+        ModelLevelManager.instance.UsePhysical();
 		async = Application.LoadLevelAsync(loadScene);
 		yield return async;
 
