@@ -61,6 +61,7 @@ public class RunJobsTests : GameTest
         Frames(1);
         Assert.True(UIManager.instance.GetPanel("BearGameRunPanel").activeSelf);
         Assert.Equal(LTUIInterface.instance.GetPlayerRunScore().ToString(), GameRunUI.instance.currentScore.text);
+        Assert.Equal("1", GameRunUI.instance.currentCoin.text);
 
         // the runner passes onto the next piece, a new one is laid after it, and the run goes on past 10 s (no fall)
         Ground first = GroundManager.instance.curGround;

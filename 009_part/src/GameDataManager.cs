@@ -50,6 +50,8 @@ public class GameDataManager
     public static void setVal(G_DataType key, int value)
     {
         PlayerUtils.Save(Key(key), value);
+        // The run's collected coins: the run screen refreshes its coin label on this event.
+        if (key == G_DataType.SingleCoin) GameEventDispatcher.dispatcherEvent(new GameEvent("G_CollectionCoinEvent"));
     }
 
     public static void setVal(G_DataType key, double value)
