@@ -79,9 +79,10 @@ public static partial class Scenes
         return beforeAwake == null ? EngineHost.Spawn(path, found.ToArray()) : EngineHost.Spawn(path, beforeAwake, found.ToArray());
     }
 
+    static readonly System.Reflection.Assembly Game = System.Reflection.Assembly.Load("Game");
     static Type FindType(string name)
     {
-        return System.Reflection.Assembly.Load("Game").GetType(name, false) ?? typeof(GameObject).Assembly.GetType(name, false)
+        return Game.GetType(name, false) ?? typeof(GameObject).Assembly.GetType(name, false)
             ?? typeof(GameObject).Assembly.GetType("UnityEngine." + name, false);
     }
 
@@ -104,6 +105,11 @@ public static partial class Scenes
     {
         var c = go.GetComponent(type);
         if (c != null) c.GetType().GetField(field).SetValue(c, value);
+        DropPlaceholder(go, field);
+    }
+
+    static void DropPlaceholder(GameObject go, string field)
+    {
         var placeholder = go.transform.Find(field);
         if (placeholder != null) UnityEngine.Object.DestroyImmediate(placeholder.gameObject);
     }

@@ -7,15 +7,15 @@ public static partial class Scenes
     static void BuildRun()
     {
         Put("Main Camera", go => go.tag = "MainCamera", "Camera", "CameraFollow", "CameraShakeEffects", "CameraDollyZoomFx");
-        Put("Control", null, "GameControl", "Master");
+        GameObject control = Put("Control", null, "GameControl", "Master");
         // The first piece of track, and the templates the managers hand out: road 1 of theme 1, a coin and a block.
         Put("Grounds/Ground_0", go => MakeRoad(go, false), "Ground");
-        Put("Managers/AssetManager", null, "AssetManager");
+        GameObject assets = Put("Managers/AssetManager", null, "AssetManager");
         GameObject road = Put("Managers/AssetManager/Templates/Road_1_1", go => { MakeRoad(go, true); go.SetActive(false); }, "Ground", "Obstacles");
         GameObject coin = Put("Managers/SpawnManager/Templates/Coin", go => Pickup(go, 1, new PickupData { type = PickUpType.CashCoin, num = 1 }, new PickupData { type = PickUpType.Score, num = 10 }), "PickupSpawn", "BoxCollider");
         GameObject box = Put("Managers/SpawnManager/Templates/Box", go => Pickup(go, 5, new PickupData { type = PickUpType.BOX, num = 1 }, new PickupData { type = PickUpType.Score, num = 100 }), "PickupSpawn", "BoxCollider");
         GameObject block = Put("Managers/SpawnManager/Templates/Block", go => { go.tag = "Obstacle"; SetField(go, "ObstacleComponent", "triggerResult", TriggerResult.角色受伤); go.SetActive(false); }, "ObstacleComponent", "BoxCollider");
-        SetField(GameObject.Find("Managers/AssetManager"), "AssetManager", "LoadingRoadList", new[] { road });
+        SetField(assets, "AssetManager", "LoadingRoadList", new[] { road });
         Put("Managers/SpawnManager", go =>
         {
             SetField(go, "SpawnManager", "pickups", new[] { coin, null, null, null, box });
@@ -34,13 +34,13 @@ public static partial class Scenes
             new[] { new MapContentArr { SceneID = 1, mapContents = new[] { new MapContent(MapType.Common, 1, 1, 20f) } } }), "GroundManager", "MapRandom");
         Put("TutorialManager", null, "TutorialManager");
         Put("SkillManager", null, "SkillManager");
-        Put("PlayerFlags", go => SetField(GameObject.Find("Control"), "GameControl", "playerFlags", go.GetComponent("PlayerFlags")), "PlayerFlags");
+        Put("PlayerFlags", go => SetField(control, "GameControl", "playerFlags", go.GetComponent("PlayerFlags")), "PlayerFlags");
         Put("RainbowManger", null, "RainbowManger");
         Put("CharacterEventReceiver", null, "CharacterEventReceiver");
         Put("StartCG", go =>
         {
             SetField(go, "StartCGCtrl", "isPlayCG", false);
-            SetField(GameObject.Find("Control"), "GameControl", "startCGCtrl", go.GetComponent("StartCGCtrl"));
+            SetField(control, "GameControl", "startCGCtrl", go.GetComponent("StartCGCtrl"));
         }, "StartCGCtrl");
     }
 
@@ -80,7 +80,6 @@ public static partial class Scenes
 
     // Plays the scene's own links: a field that the deserializer filled with a blank placeholder of a game type gets the
     // component of that type on the same object (the Player's parts refer to each other), or stays unset as in the scene.
-    static readonly System.Reflection.Assembly Game = System.Reflection.Assembly.Load("Game");
     static void Settle(GameObject go)
     {
         foreach (var c in go.GetComponents<Component>()) Settle(c, go, 0);
@@ -93,7 +92,7 @@ public static partial class Scenes
             {
                 object v = f.GetValue(o);
                 if (v is Component p && typeof(Component).IsAssignableFrom(f.FieldType) && f.FieldType.Assembly == Game && p.gameObject != null && p.gameObject.name == f.Name && p.transform.parent == go.transform)
-                { Object.DestroyImmediate(p.gameObject); f.SetValue(o, go.GetComponent(f.FieldType)); }
+                { DropPlaceholder(go, f.Name); f.SetValue(o, go.GetComponent(f.FieldType)); }
                 else if (v != null && depth < 2 && f.FieldType.IsClass && f.FieldType.Assembly == Game && !(v is Object)) Settle(v, go, depth + 1);
             }
     }
