@@ -63,20 +63,12 @@ public class ModelLevelManager
     public int CurBearStandAt
     {
         get { return ItemManager.instance.GetItem(ItemID.CURBEARSTANDAT).Count; }
-        set { SetCount(ItemID.CURBEARSTANDAT, value); }
-    }
-
-    static void SetCount(ItemID id, int value)
-    {
-        int count = ItemManager.instance.GetItem(id).Count;
-        if (value > count) ItemManager.instance.AddItem(id, value - count);
-        else if (value < count) ItemManager.instance.UseItem(id, count - value);
+        set { if (value != CurBearStandAt) ItemManager.instance.SetItemCount((int)ItemID.CURBEARSTANDAT, value); }
     }
 
     static void RaiseCount(ItemID id, int value)
     {
-        int count = ItemManager.instance.GetItem(id).Count;
-        if (value > count) ItemManager.instance.AddItem(id, value - count);
+        if (value > ItemManager.instance.GetItem(id).Count) ItemManager.instance.SetItemCount((int)id, value);
     }
 
     public int getLevelCount()

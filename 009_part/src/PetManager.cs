@@ -56,7 +56,7 @@ public class PetManager
         mPetInf = inf;
     }
 
-    static int ToPetId(int id)
+    public static int ToPetId(int id)
     {
         return id < FIRST_PET_ID ? id + FIRST_PET_ID : id;
     }

@@ -49,14 +49,9 @@ public class PetModelManager : MonoBehaviour
         }
     }
 
-    static int ToPetId(int id)
-    {
-        return id < PetManager.FIRST_PET_ID ? id + PetManager.FIRST_PET_ID : id;
-    }
-
     public bool HasPetModel(int petId)
     {
-        petId = ToPetId(petId);
+        petId = PetManager.ToPetId(petId);
         return petId < m_PetModels.Length && m_PetModels[petId] != null;
     }
 
@@ -67,13 +62,13 @@ public class PetModelManager : MonoBehaviour
 
     int GetPetVersion(int petId)
     {
-        return PlayerUtils.GetInt("petId_asset_version_" + ToPetId(petId), 1);
+        return PlayerUtils.GetInt("petId_asset_version_" + PetManager.ToPetId(petId), 1);
     }
 
     /// <summary>Downloads one pet's bundle; started by name by the pet screens.</summary>
     IEnumerator LoadPetAsset(int petId)
     {
-        petId = ToPetId(petId);
+        petId = PetManager.ToPetId(petId);
         int index = petId - PetManager.FIRST_PET_ID;
         m_PetAssetFromWWW = WWW.LoadFromCacheOrDownload(m_ServerURL + "K_Resource_Pet_" + (index + 1) + ".unity3d", GetPetVersion(petId));
         yield return m_PetAssetFromWWW;
@@ -95,7 +90,7 @@ public class PetModelManager : MonoBehaviour
     public PetModelItem loadPetModel(int petId, bool isGame = true)
     {
         PetModelItem item = new PetModelItem();
-        petId = ToPetId(petId);
+        petId = PetManager.ToPetId(petId);
         if (HasPetModel(petId))
         {
             item.isPrefab = true;

@@ -15,14 +15,7 @@ public class VipMessage
     /// <summary>A fresh list of the daily rewards (callers may change it).</summary>
     public List<Item> getRewards()
     {
-        List<Item> items = new List<Item>();
-        if (string.IsNullOrEmpty(rewards)) return items;
-        foreach (string term in rewards.Split(','))
-        {
-            string[] sp = term.Split('_');
-            items.Add(ItemManager.instance.CloneItem(int.Parse(sp[0]), int.Parse(sp[1])));
-        }
-        return items;
+        return ModelLevelUtil.ChangeStringToItems(rewards);
     }
 }
 

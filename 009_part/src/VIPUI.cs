@@ -89,10 +89,7 @@ public class VIPUI : MonoBehaviour
             UIManager.instance.showAlertTip("今日奖励已领取!");
             return;
         }
-        foreach (Item item in VIPManager.getMessage(showLevel).getRewards())
-        {
-            ItemManager.instance.AddItem(item.itemId, item.Count);
-        }
+        PayTools.AddItems(VIPManager.getMessage(showLevel).getRewards());
         VIPManager.setTodayHasCollected(showLevel, true);
         UIManager.instance.showAlertTip("领取成功");
     }
