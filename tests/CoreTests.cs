@@ -9,9 +9,9 @@ public class CoreTests : GameTest
     {
         ItemManager.instance.SetItemCount((int)ItemID.Coin, 5);
         Assert.False(ItemManager.instance.UseItem(ItemID.Coin, 6));
-        Assert.Equal(5, ItemManager.instance.GetItem(ItemID.Coin).Count);
+        Assert.Equal(5, Count(ItemID.Coin));
         Assert.True(ItemManager.instance.UseItem(ItemID.Coin, 5));
-        Assert.Equal(0, ItemManager.instance.GetItem(ItemID.Coin).Count);
+        Assert.Equal(0, Count(ItemID.Coin));
     }
 
     [Fact]
@@ -115,7 +115,7 @@ public class CoreTests : GameTest
         GameObject panel = NoticePanel();
         var answers = new List<bool>();
         NoticeUI.Show(NoticeUIParam.CreateParam("Buy?", "OK", "", 0, b => answers.Add(b)));
-        panel = UIManager.instance.GetPanel(NoticeUI.Name) ?? panel;
+        panel = Panel(NoticeUI.Name) ?? panel;
         panel.SendMessage("OnConfirm");
         panel.SendMessage("OnClose");
         Assert.Equal(new[] { true }, answers);

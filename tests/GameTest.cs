@@ -50,12 +50,35 @@ public abstract class GameTest
     protected static void Boot()
     {
         EngineHost.LoadScene(0);
-        for (int i = 0; i < 300 && Application.loadedLevel != 1; i++) EngineHost.Step();
+        FramesUntil(() => Application.loadedLevel == 1, 300);
         Frames(5);
     }
 
     protected static void Frames(int n)
     {
         for (int i = 0; i < n; i++) EngineHost.Step();
+    }
+
+    /// <summary>Steps frames until done holds, at most n.</summary>
+    protected static void FramesUntil(Func<bool> done, int n)
+    {
+        for (int i = 0; i < n && !done(); i++) EngineHost.Step();
+    }
+
+    protected static GameObject Panel(string name) { return UIManager.instance.GetPanel(name); }
+    protected static int Count(ItemID id) { return ItemManager.instance.GetItem(id).Count; }
+    protected static int Count(int id) { return ItemManager.instance.GetItem(id).Count; }
+    protected static int Level(int id) { return ItemManager.instance.GetItem(id).Level; }
+
+    /// <summary>Runs into pooled blocks (obstacle 2) until the runner dies, as the Player's trigger would report them.</summary>
+    protected static void HitUntilDead()
+    {
+        for (int hit = 0; hit < 5 && Master.GameState == GameState.Running; hit++)
+        {
+            var block = SpawnManager.Instance.GetSpawnObject(2);
+            block.SetActive(true);
+            PlayerControl.Instance.SendMessage("OnTriggerEnter", block.GetComponent<Collider>());
+            Frames(70);
+        }
     }
 }

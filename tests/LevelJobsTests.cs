@@ -14,18 +14,16 @@ public class LevelJobsTests : GameTest
         Frames(90);
     }
 
-    // Taps level 1 on the open map and starts it from its description; this pack pushes a gift first,
-    // and closing it enters the level scene.
-    static void StartFirstLevel()
+    // Taps a level (item 0 is level 1) on the open map and starts it from its description; this pack pushes
+    // a gift first, and closing it enters the level scene.
+    static void StartLevel(int item)
     {
-        UIMapManager.instance.curMap.items[0].Execute();
+        UIMapManager.instance.curMap.items[item].Execute();
         Frames(60);
         Panel(UI_ModelLevelShowPanel.Name).SendMessage("clickEnterGameButton");
         Panel("GiftPushUI").SendMessage("OnClose");
         Frames(60);
     }
-
-    static GameObject Panel(string name) { return UIManager.instance.GetPanel(name); }
 
     // The text of the last alert shown.
     static string LastAlert()
@@ -63,7 +61,7 @@ public class LevelJobsTests : GameTest
         Assert.True(Panel("ModelLeveBuyPhysicalPanel").activeSelf);
         // with stamina the level starts and stamina drops by one
         PlayerUtils.Save("model_level_physical", 5);
-        StartFirstLevel();
+        StartLevel(0);
         Assert.Equal(1, ModelLevelManager.instance.CurLevelID);
         Assert.Equal(3, Application.loadedLevel);
         Assert.Equal(4, ModelLevelManager.instance.getPhysicalNumber());
@@ -84,25 +82,25 @@ public class LevelJobsTests : GameTest
         Boot();
         OpenMap();
         Panel(UI_ModelLevelShowPanel.Name).SendMessage("OnClose");
-        int coins = ItemManager.instance.GetItem(ItemID.Coin).Count;
-        StartFirstLevel();
-        for (int i = 0; i < 900 && Master.GameState == GameState.Running; i++) Frames(1);
+        int coins = Count(ItemID.Coin);
+        StartLevel(0);
+        FramesUntil(() => Master.GameState != GameState.Running, 900);
         Assert.Equal(GameState.LevelComplete, Master.GameState);
         // the level driver ends it (the chest opens), then the result scored on the distance run (the 100 m goal: one star)
-        for (int i = 0; i < 900 && !(Panel(UI_ModelLevelResultPanel.Name) != null && Panel(UI_ModelLevelResultPanel.Name).activeSelf); i++) Frames(1);
+        FramesUntil(() => Panel(UI_ModelLevelResultPanel.Name) != null && Panel(UI_ModelLevelResultPanel.Name).activeSelf, 900);
         var result = Panel(UI_ModelLevelResultPanel.Name).GetComponent<UI_ModelLevelResultPanel>();
         Assert.Equal(new[] { "ye_light_1", "ye_dark_2", "ye_dark_3" }, result.starts.Select(st => st.spLogo.spriteName));
         Assert.Equal(1, ModelLevelManager.instance.getLevelMessage(1).star);
-        Assert.Equal(coins + 100, ItemManager.instance.GetItem(ItemID.Coin).Count);
+        Assert.Equal(coins + 100, Count(ItemID.Coin));
         ModelLevelManager.instance.CurLevelID = 2;   // the next level opens
         Assert.Equal(EnterGameResult.Success, ModelLevelManager.instance.CheckCanGame());
         // a better replay gives only the new star's reward; a weaker one keeps the best and gives nothing
         ModelLevelManager.instance.CurLevelID = 1;
         Assert.Equal(2, EndLevel(250).starNumber);
-        Assert.Equal(coins + 300, ItemManager.instance.GetItem(ItemID.Coin).Count);
+        Assert.Equal(coins + 300, Count(ItemID.Coin));
         Assert.Equal(1, EndLevel(150).starNumber);
         Assert.Equal(2, ModelLevelManager.instance.getLevelMessage(1).star);
-        Assert.Equal(coins + 300, ItemManager.instance.GetItem(ItemID.Coin).Count);
+        Assert.Equal(coins + 300, Count(ItemID.Coin));
         // a failed level shows the failure; it costs no point beyond the one its start took
         Assert.Equal(0, EndLevel(50).starNumber);
         Assert.Equal(ConstType.LOSE_SPRITENAME, Panel(UI_ModelLevelResultPanel.Name).GetComponent<UI_ModelLevelResultPanel>().winOrLoseLabel.spriteName);
@@ -118,11 +116,7 @@ public class LevelJobsTests : GameTest
         ModelLevelManager.instance.gameOverAndGetReward(150, true);   // level 1 passed with a star
         OpenMap();
         Panel(UI_ModelLevelShowPanel.Name).SendMessage("OnClose");
-        UIMapManager.instance.curMap.items[1].Execute();
-        Frames(60);
-        Panel(UI_ModelLevelShowPanel.Name).SendMessage("clickEnterGameButton");
-        Panel("GiftPushUI").SendMessage("OnClose");
-        Frames(60);
+        StartLevel(1);
         Assert.Equal(3, Application.loadedLevel);
         Assert.Equal(2, LevelModelManager.Instance.levelID);
         for (int i = 0; i < 29; i++) LevelModelManager.Instance.AddLevelTargetProgress();
@@ -138,17 +132,17 @@ public class LevelJobsTests : GameTest
     {
         Boot();
         ItemManager.instance.SetItemCount((int)ItemID.Diamond, 60);
-        int coins = ItemManager.instance.GetItem(ItemID.Coin).Count;
+        int coins = Count(ItemID.Coin);
         CardUI.Show(null, 1);
         Frames(30);
         var card = CardUI.instance.cards[0];
         card.OnClickCard();
         Frames(60);
-        Assert.Equal(coins + card.bindCard.count, ItemManager.instance.GetItem(ItemID.Coin).Count);
+        Assert.Equal(coins + card.bindCard.count, Count(ItemID.Coin));
         CardUI.instance.CollectionAll();
         Frames(30);
-        Assert.Equal(10, ItemManager.instance.GetItem(ItemID.Diamond).Count);
-        Assert.Equal(coins + 600, ItemManager.instance.GetItem(ItemID.Coin).Count);
+        Assert.Equal(10, Count(ItemID.Diamond));
+        Assert.Equal(coins + 600, Count(ItemID.Coin));
         Assert.StartsWith("获得", LastAlert());
     }
 
@@ -169,10 +163,10 @@ public class LevelJobsTests : GameTest
         Assert.True(power.activeSelf);
         Assert.Equal(1, Application.loadedLevel);
         ItemManager.instance.AddItem(ItemID.Diamond, 25);
-        int diamonds = ItemManager.instance.GetItem(ItemID.Diamond).Count;
+        int diamonds = Count(ItemID.Diamond);
         power.SendMessage("OnClickPlayBtn");
         Frames(5);
-        Assert.Equal(diamonds - 20, ItemManager.instance.GetItem(ItemID.Diamond).Count);
+        Assert.Equal(diamonds - 20, Count(ItemID.Diamond));
         Assert.Equal(1, GameDataManager.getVali(G_DataType.G_DATA_MODEL_LEVEL_EXTEND, false));   // double target
         Assert.Contains(Application.loadedLevel, new[] { 3, 4 });
         // Next session, with the prop page switched on (the server's showOriPropUI in the server-controlled
@@ -185,11 +179,11 @@ public class LevelJobsTests : GameTest
         Panel(UI_ModelLevelShowPanel.Name).SendMessage("clickEnterGameButton");
         Assert.True(Panel("PropUI").activeSelf);
         ItemManager.instance.SetItemCount((int)ItemID.Coin, 1000);
-        int magnets = ItemManager.instance.GetItem(ItemID.MAGNET).Count;
+        int magnets = Count(ItemID.MAGNET);
         Panel("PropUI").SendMessage("BuyItem");
         Frames(5);
-        Assert.Equal(0, ItemManager.instance.GetItem(ItemID.Coin).Count);
-        Assert.Equal(magnets + 2, ItemManager.instance.GetItem(ItemID.MAGNET).Count);
+        Assert.Equal(0, Count(ItemID.Coin));
+        Assert.Equal(magnets + 2, Count(ItemID.MAGNET));
         Assert.Contains(Application.loadedLevel, new[] { 3, 4 });
     }
 
@@ -245,31 +239,25 @@ public class LevelJobsTests : GameTest
         ItemManager.instance.SetItemCount(100, 1);   // a role above level 1 (who alone gets the revive tap)
         ItemManager.instance.UpgradeItemTo(100, 2);
         LTUIInterface.instance.GotoGameScene();
-        for (int i = 0; i < 300 && Master.GameState != GameState.Running; i++) Frames(1);
+        FramesUntil(() => Master.GameState == GameState.Running, 300);
         Assert.Equal(2, Application.loadedLevel);
         // in the race the overlay shows the charge collected
         ActivityManager.Instance.UpdateTarget(35);
         Assert.Equal("35", UIActivityGamePanel.instance.labTargetNum.text);
-        int charge = ItemManager.instance.GetItem(ItemID.话费).Count;
+        int charge = Count(ItemID.话费);
         int max = ActivityManager.Instance.TelChargeMaxTarget;
         GameDataManager.setVal(G_DataType.TELCHARGE, max - 1);   // the round's charge, short of the target
         // the runner dies (the server's paid revive tap is on): its time runs out, the race's own revive
         // offer opens, and closing it ends the race with its result and prize
         ServerData.Dynamicparams["isOpenClickResurrection"] = "1";
         ServerData.Dynamicparams["DeadGiftBox"] = "100_5_3";
-        for (int hit = 0; hit < 5 && Master.GameState == GameState.Running; hit++)
-        {
-            var block = SpawnManager.Instance.GetSpawnObject(2);
-            block.SetActive(true);
-            PlayerControl.Instance.SendMessage("OnTriggerEnter", block.GetComponent<Collider>());
-            Frames(70);
-        }
-        for (int i = 0; i < 900 && !(Panel("TelChargeCountPanel") != null && Panel("TelChargeCountPanel").activeSelf); i++) Frames(1);
+        HitUntilDead();
+        FramesUntil(() => Panel("TelChargeCountPanel") != null && Panel("TelChargeCountPanel").activeSelf, 900);
         Panel("TelChargeCountPanel").SendMessage("OnClose");
         var over = Panel("TelChargeGameOverPanel");
         Assert.True(over.activeSelf);
         Assert.Equal("你单局累计话费未满" + max + "!", over.GetComponent<UITelChargeGameOverPanel>().labNote.text);
-        Assert.Equal(charge + max - 1, ItemManager.instance.GetItem(ItemID.话费).Count);
+        Assert.Equal(charge + max - 1, Count(ItemID.话费));
         UIActivityGamePanel.Hide();   // the race ends
         // the red-packet race: its entry and role choice start the race level; the overlay counts the red
         // packets; first place takes them all
@@ -279,38 +267,38 @@ public class LevelJobsTests : GameTest
         Panel("RedPaperPanel").SendMessage("OnStartGame");
         Panel("RedPaperSelectRolePanel").SendMessage("OnStartGame");
         Assert.True(red);
-        for (int i = 0; i < 300 && Application.loadedLevel != 3; i++) Frames(1);
+        FramesUntil(() => Application.loadedLevel == 3, 300);
         Assert.Equal(DataController.instance.redPaperLevelId, ModelLevelManager.instance.CurLevelID);
         GameDataManager.setVal(G_DataType.CUR_ACTIVITY_TYPE, (int)ActivityType.RedPaper);
         UIActivityGamePanel.Show();
         ActivityManager.Instance.UpdateTarget(7);
         Assert.Equal("7", UIActivityGamePanel.instance.labRedPaperCount.text);
         GameDataManager.setVal(G_DataType.RED_PAPER_REMAIN, 7);
-        int papers = ItemManager.instance.GetItem(ItemID.一次性红包).Count;
+        int papers = Count(ItemID.一次性红包);
         ActivityManager.Instance.ShowResult(1);
         Assert.Equal("(第一名获得全部红包)", Panel("RedPaperGameOverPanel").GetComponent<UIRedPaperGameOverPanel>().labNotice.text);
-        Assert.Equal(papers + 7, ItemManager.instance.GetItem(ItemID.一次性红包).Count);
+        Assert.Equal(papers + 7, Count(ItemID.一次性红包));
         UIActivityGamePanel.Hide();
         // the boss challenge, from the menu's event entry: its key starts the boss level; its result gives the
         // round's red packets
         LTUIInterface.instance.GotoMenuScene(false);
-        for (int i = 0; i < 300 && Application.loadedLevel != 1; i++) Frames(1);
+        FramesUntil(() => Application.loadedLevel == 1, 300);
         Frames(5);
         ItemManager.instance.SetItemCount((int)ItemID.REDPAPER_DOLL_KEY, 1);
         SelectModelUI.instance.OnActivity();
         Panel("ActivityListPanel").SendMessage("OpenBoss");
         Panel("BossActivityPanel").SendMessage("OnStart");
-        for (int i = 0; i < 300 && Application.loadedLevel != 3; i++) Frames(1);
+        FramesUntil(() => Application.loadedLevel == 3, 300);
         Assert.Equal(3, Application.loadedLevel);
         Assert.Equal(DataController.instance.bossActvitityLevelId, ModelLevelManager.instance.CurLevelID);
-        Assert.Equal(0, ItemManager.instance.GetItem(ItemID.REDPAPER_DOLL_KEY).Count);
+        Assert.Equal(0, Count(ItemID.REDPAPER_DOLL_KEY));
         UIActivityGamePanel.Show();
         ActivityManager.Instance.UpdateTarget(4);
         Assert.Equal("4", UIActivityGamePanel.instance.labRedPaperCount.text);
         GameDataManager.setVal(G_DataType.RED_PAPER, 4);
-        int rp = ItemManager.instance.GetItem(ItemID.RED_PAPER).Count;
+        int rp = Count(ItemID.RED_PAPER);
         UIBossActivityGameOverPanel.Show();
-        Assert.Equal(rp + 4, ItemManager.instance.GetItem(ItemID.RED_PAPER).Count);
+        Assert.Equal(rp + 4, Count(ItemID.RED_PAPER));
     }
 
     [Fact]
@@ -329,7 +317,7 @@ public class LevelJobsTests : GameTest
         Frames(90);
         Panel(UI_ModelLevelShowPanel.Name).SendMessage("OnClose");
         UIMapManager.instance.curMap.EnterFlyModel();
-        for (int i = 0; i < 300 && Application.loadedLevel != 5; i++) Frames(1);
+        FramesUntil(() => Application.loadedLevel == 5, 300);
         Assert.Equal(5, Application.loadedLevel);
         Frames(200);   // the first flight is the tutorial; it ends after its three enemies
         Assert.Equal(ShooterGameState.游戏中, ShooterGameManager.instance.gameState);
@@ -340,7 +328,7 @@ public class LevelJobsTests : GameTest
         for (int i = 0; i < 10 && enemy.data.getCurrentLife() > 0; i++)
             UnityEngine.Object.FindObjectsOfType<BaseBullet>().First(b => b.caster == BulletCaster.玩家).SendMessage("OnTriggerEnter", enemy.GetComponent<Collider>());
         Assert.True(enemy.data.getCurrentLife() <= 0);
-        for (int i = 0; i < 600 && LTUIInterface.instance.GetPlayerSingleRoundCurrency() == 0; i++) Frames(1);
+        FramesUntil(() => LTUIInterface.instance.GetPlayerSingleRoundCurrency() > 0, 600);
         Assert.True(LTUIInterface.instance.GetPlayerSingleRoundCurrency() > 0);
         // enemies ram the player: a life per hit (two seconds unhurt after each), then death and the revive offer
         Func<Collider> next = () => UnityEngine.Object.FindObjectsOfType<Enemy>().First(e => e.data.getCurrentLife() > 0).GetComponent<Collider>();
@@ -351,13 +339,13 @@ public class LevelJobsTests : GameTest
         Assert.True(Panel("PushPanel").activeSelf);
         // declining it opens the weapon page, and closing that the fly results with the round's coins
         int coins = LTUIInterface.instance.GetPlayerSingleRoundCurrencyWithAdd();
-        int owned = ItemManager.instance.GetItem(ItemID.Coin).Count;
+        int owned = Count(ItemID.Coin);
         Panel("PushPanel").SendMessage("OnClose");
         Assert.True(Panel("WeaponUI").activeSelf);
         Panel("WeaponUI").SendMessage("OnClose");
         Assert.True(Panel(FlyModelGameOver.Name).activeSelf);
         Assert.Equal(coins.ToString(), FlyModelGameOver.instance.m_CoinLabel.text);
         FlyModelGameOver.instance.OnClose();
-        Assert.Equal(owned + coins, ItemManager.instance.GetItem(ItemID.Coin).Count);
+        Assert.Equal(owned + coins, Count(ItemID.Coin));
     }
 }

@@ -5,9 +5,14 @@ using Xunit;
 /// <summary>J19–J27, J32: roles, skins, pets, eggs, riders, weapons, skills, account level, VIP.</summary>
 public class RoleJobsTests : GameTest
 {
-    static int Count(ItemID id) { return ItemManager.instance.GetItem(id).Count; }
-    static int Count(int id) { return ItemManager.instance.GetItem(id).Count; }
-    static int Level(int id) { return ItemManager.instance.GetItem(id).Level; }
+    // The role screen's pet or rider page, as its tab opens it.
+    static void ChoosePage(SelectAvatarItemType page)
+    {
+        Boot();
+        MainUI.Show();
+        UIChoosePanel.instance.ChangeTo(page, false);
+        Frames(2);
+    }
 
     [Fact]
     public void J19_RolesUnlockUpgradeToTheirMaximumAndEquip()
@@ -35,7 +40,7 @@ public class RoleJobsTests : GameTest
 
         main.OnUpgrade();
         Frames(2);
-        GameObject up = UIManager.instance.GetPanel("UpgradePanel");
+        GameObject up = Panel("UpgradePanel");
         Assert.True(up.activeSelf);
         up.SendMessage("OnUpgrade");
         Assert.Equal(2, Level(102));
@@ -78,10 +83,7 @@ public class RoleJobsTests : GameTest
     [Fact]
     public void J22_APetIsBoughtUpgradedEquippedAndFed()
     {
-        Boot();
-        MainUI.Show();
-        UIChoosePanel.instance.ChangeTo(SelectAvatarItemType.宠物, false);
-        Frames(2);
+        ChoosePage(SelectAvatarItemType.宠物);
         PetChooseUIV2 pets = UIChoosePanel.instance.mPetUI;
         Assert.True(pets.gameObject.activeSelf);
         ItemManager.instance.SetItemCount((int)ItemID.Diamond, 20);
@@ -98,7 +100,7 @@ public class RoleJobsTests : GameTest
 
         ItemManager.instance.SetItemCount(2070, 2);
         pets.OnClickPetFly();
-        UIPetFly fly = UIManager.instance.GetPanel(UIPetFly.Name).GetComponent<UIPetFly>();
+        UIPetFly fly = Panel(UIPetFly.Name).GetComponent<UIPetFly>();
         fly.OnClickPetFeedBtn();
         Assert.Equal(1, PetManager.SharedPetManager().GetHadFeedNums(31, 1, 0));
         fly.OnClickPetFeedBtn();
@@ -109,10 +111,7 @@ public class RoleJobsTests : GameTest
     [Fact]
     public void J24_ARiderUnlocksUpgradesAndIsEquipped()
     {
-        Boot();
-        MainUI.Show();
-        UIChoosePanel.instance.ChangeTo(SelectAvatarItemType.坐骑, false);
-        Frames(2);
+        ChoosePage(SelectAvatarItemType.坐骑);
         RiderUI riders = UIChoosePanel.instance.mRiderUI;
         Assert.True(riders.gameObject.activeSelf);
         riders.BuyGift();
@@ -136,7 +135,7 @@ public class RoleJobsTests : GameTest
         Boot();
         MainUI.Show();
         MainUI.instance.OnSelectWeapon();
-        UIWeaponPanel weapons = UIManager.instance.GetPanel("WeaponUI").GetComponent<UIWeaponPanel>();
+        UIWeaponPanel weapons = Panel("WeaponUI").GetComponent<UIWeaponPanel>();
         weapons.NextWeapon();
         ItemManager.instance.SetItemCount((int)ItemID.Coin, 1000);
         weapons.Equip();
@@ -165,7 +164,7 @@ public class RoleJobsTests : GameTest
         Assert.Equal(0.1f, PlayerLevelManager.Instance.ExpProgress, 3);
 
         ModelLevelUIController.ModelLevelImpl.GetPlayerLevel();
-        Assert.True(UIManager.instance.GetPanel("PlayerLevelUPUI").activeSelf);
+        Assert.True(Panel("PlayerLevelUPUI").activeSelf);
     }
 
     [Fact]
@@ -177,7 +176,7 @@ public class RoleJobsTests : GameTest
         UIAvatarChooseController.Instance.OnSelect(0);
         MainUI.instance.OnSelectSkin();
         Frames(120);
-        SkinUI skins = UIManager.instance.GetPanel(SkinUI.Name).GetComponent<SkinUI>();
+        SkinUI skins = Panel(SkinUI.Name).GetComponent<SkinUI>();
         Assert.True(skins.gameObject.activeSelf);
         Assert.Equal(1, Count(900));
         while (skins.infoArea.spGrade.spriteName != "grade_S") skins.NextBtnClick();
@@ -195,17 +194,14 @@ public class RoleJobsTests : GameTest
     [Fact]
     public void J23_AnEggGivesItsRewardFragmentsExchangeAndAPetEvolvesOnlyWithWhatEvolvingNeeds()
     {
-        Boot();
-        MainUI.Show();
-        UIChoosePanel.instance.ChangeTo(SelectAvatarItemType.宠物, false);
-        Frames(2);
+        ChoosePage(SelectAvatarItemType.宠物);
         // Pet 31 unlocks for 3 evolution stones (2061); the pet screen's egg button opens the egg page for them.
         UIChoosePanel.instance.mPetUI.ShowOpenEgg();
         ItemManager.instance.SetItemCount((int)ItemID.Coin, 1000);
         OpenEggUI.instance.SendMessage("OnNormalEgg");
         Assert.Equal(0, Count(ItemID.Coin));
         Assert.Equal(3, Count(2061));
-        GameObject reward = UIManager.instance.GetPanel("EggRewardUI");
+        GameObject reward = Panel("EggRewardUI");
         Assert.True(reward.activeSelf);
         reward.SendMessage("OnClose");
         Assert.Equal(1, Count(31));
@@ -216,7 +212,7 @@ public class RoleJobsTests : GameTest
         UIManager.instance.ShowPanel(EvolveUI.name, 500);
         EvolveUI.instance.OnEvolve();
         Assert.Equal(1, PetManager.SharedPetManager().GetPetAttribute(31).m_EvoLevel);
-        Assert.True(UIManager.instance.GetPanel(EvolveTipUI.Name).activeSelf);
+        Assert.True(Panel(EvolveTipUI.Name).activeSelf);
         Assert.Equal(3, Count(2061));
 
         ItemManager.instance.UpgradeItemTo(31, 2);
@@ -242,7 +238,7 @@ public class RoleJobsTests : GameTest
 
         ItemManager.instance.SetItemCount((int)ItemID.Item_2050_MeLon, 1);
         UIUseHoneyPanel.Show(PayPos.roleProperty, UseHoneyReason.战斗等级不足);
-        UIManager.instance.GetPanel("UseHoneyPanel").SendMessage("OnUse");
+        Panel("UseHoneyPanel").SendMessage("OnUse");
         Assert.Equal(0, Count(ItemID.Item_2050_MeLon));
         Assert.Equal(15f, pm.FightExp);
         Assert.Equal(1, pm.FightLevel);
@@ -260,7 +256,7 @@ public class RoleJobsTests : GameTest
         Boot();
         ItemManager.instance.SetItemCount(100, 1);
         UpgradeInGame.Show(100);
-        UpgradeInGame page = UIManager.instance.GetPanel("UpgradeGaming").GetComponent<UpgradeInGame>();
+        UpgradeInGame page = Panel("UpgradeGaming").GetComponent<UpgradeInGame>();
         Assert.Equal("4", page.mUI.rlPay.labNum.text);
         ItemManager.instance.SetItemCount((int)ItemID.Coin, 1000);
         page.OnUpgrade();
@@ -274,7 +270,7 @@ public class RoleJobsTests : GameTest
         ItemManager.instance.AddItem(171, 1);
         ItemManager.instance.UpgradeItemTo(171, 1);
         UpgradeAllUI.Show(0);
-        UpgradeAllUI all = UIManager.instance.GetPanel("UpgradeAll").GetComponent<UpgradeAllUI>();
+        UpgradeAllUI all = Panel("UpgradeAll").GetComponent<UpgradeAllUI>();
         Assert.Equal(new[] { "2/5", "0/3", "0/3", "1/5" }, all.items.Select(i => i.labLevel.text));
         ItemManager.instance.SetItemCount((int)ItemID.Coin, 2000);
         ItemManager.instance.SetItemCount((int)ItemID.Diamond, 40);
@@ -289,7 +285,7 @@ public class RoleJobsTests : GameTest
         all.OnClose();
 
         UpgradeMaxUI.Show(100);
-        GameObject max = UIManager.instance.GetPanel(UpgradeMaxUI.Name);
+        GameObject max = Panel(UpgradeMaxUI.Name);
         Assert.True(max.activeSelf);
         Assert.Equal("金币+50%", UpgradeMaxUI.instance.maxCoinAttrLabel.text);
         Assert.Equal("道具时间+5秒", UpgradeMaxUI.instance.maxPropAttrLabel.text);

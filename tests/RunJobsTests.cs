@@ -9,7 +9,7 @@ public class RunJobsTests : GameTest
     {
         Boot();
         LTUIInterface.instance.GotoGameScene();
-        for (int i = 0; i < 200 && Master.GameState != GameState.Running; i++) Frames(1);
+        FramesUntil(() => Master.GameState == GameState.Running, 200);
         Frames(2);
     }
 
@@ -19,18 +19,6 @@ public class RunJobsTests : GameTest
         var pickup = SpawnManager.Instance.GetSpawnObject(SpawnType.收集物, spawnID);
         pickup.SetActive(true);
         pickup.SendMessage("OnTriggerEnter", PlayerControl.Instance.GetComponent<Collider>());
-    }
-
-    // Runs into pooled blocks (obstacle 2) until the runner dies, as the Player's trigger would report them.
-    static void HitUntilDead()
-    {
-        for (int hit = 0; hit < 5 && Master.GameState == GameState.Running; hit++)
-        {
-            var block = SpawnManager.Instance.GetSpawnObject(2);
-            block.SetActive(true);
-            PlayerControl.Instance.SendMessage("OnTriggerEnter", block.GetComponent<Collider>());
-            Frames(70);
-        }
     }
 
     [Fact]
@@ -59,13 +47,13 @@ public class RunJobsTests : GameTest
         Assert.Equal(1, GameDataManager.getVali(PickUpType.BOX));
         Assert.True(DynamicData.RunScore >= score + 110);
         Frames(1);
-        Assert.True(UIManager.instance.GetPanel("BearGameRunPanel").activeSelf);
+        Assert.True(Panel("BearGameRunPanel").activeSelf);
         Assert.Equal(LTUIInterface.instance.GetPlayerRunScore().ToString(), GameRunUI.instance.currentScore.text);
         Assert.Equal("1", GameRunUI.instance.currentCoin.text);
 
         // the runner passes onto the next piece, a new one is laid after it, and the run goes on past 10 s (no fall)
         Ground first = GroundManager.instance.curGround;
-        for (int i = 0; i < 600 && GroundManager.instance.curGround == first; i++) Frames(1);
+        FramesUntil(() => GroundManager.instance.curGround != first, 600);
         Assert.Same(first, GroundManager.instance.curGround.preGround);
         Assert.True(GroundManager.instance.nextMapGround.transform.position.z > GroundManager.instance.curGround.transform.position.z);
         while (Time.time < 15) Frames(10);
@@ -76,9 +64,9 @@ public class RunJobsTests : GameTest
     // and, unset, it reads 0 (a challenge level), so the tests set the endless value -1 once the run is up.
     static GameOverUI DeclineRevive()
     {
-        UIManager.instance.GetPanel("PushPanel").SendMessage("OnClose");
+        Panel("PushPanel").SendMessage("OnClose");
         Frames(2);
-        var panel = UIManager.instance.GetPanel("GameOverPanel");
+        var panel = Panel("GameOverPanel");
         Assert.True(panel.activeSelf);
         return panel.GetComponent<GameOverUI>();
     }
@@ -97,9 +85,9 @@ public class RunJobsTests : GameTest
         Assert.True(best > 20);
         Assert.Equal(best, RankManager.instance.highestScore);
 
-        UIManager.instance.GetPanel("GameOverPanel").SendMessage("OnRestart");
+        Panel("GameOverPanel").SendMessage("OnRestart");
         LTUIInterface.instance.GotoGameScene();
-        for (int i = 0; i < 200 && Master.GameState != GameState.Running; i++) Frames(1);
+        FramesUntil(() => Master.GameState == GameState.Running, 200);
         GameDataManager.setVal(G_DataType.GameLevelType, -1);
         HitUntilDead();
         Assert.True(int.Parse(DeclineRevive().labScore.text) < best);
@@ -113,9 +101,9 @@ public class RunJobsTests : GameTest
         var mission = RandomMissionManager.instance;
         Assert.Equal(RandomMissionType.Xiaobai, mission.curMissionType);
         Assert.Equal(3000, mission.targetDistance);
-        for (int i = 0; i < 12000 && DynamicData.RunDistance < 3000; i++) Frames(1);
+        FramesUntil(() => DynamicData.RunDistance >= 3000, 12000);
         Assert.Equal(GameState.Running, Master.GameState);
-        Assert.Equal(1, ItemManager.instance.GetItem(ItemID.petXiaobai).Count);
+        Assert.Equal(1, Count(ItemID.petXiaobai));
         Assert.Equal(RandomMissionType.None, mission.curMissionType);
     }
 
@@ -137,8 +125,8 @@ public class RunJobsTests : GameTest
 
         GameRunUI.instance.OnPause();
         BackMenuUI.Show(null);
-        UIManager.instance.GetPanel("BackMainPanel").SendMessage("OnConfirm");
-        for (int i = 0; i < 100 && Application.loadedLevel != 1; i++) Frames(1);
+        Panel("BackMainPanel").SendMessage("OnConfirm");
+        FramesUntil(() => Application.loadedLevel == 1, 100);
         Assert.Equal(1, Application.loadedLevel);
     }
 
@@ -147,7 +135,7 @@ public class RunJobsTests : GameTest
     {
         StartRun();
         HitUntilDead();
-        var push = UIManager.instance.GetPanel("PushPanel");
+        var push = Panel("PushPanel");
         var guide = push.GetComponent<GuidManager>();
         Assert.True(guide.isGuiding()); // the starter role at level 1: the finger points at its upgrade
         push.SendMessage("OnClose");
@@ -157,7 +145,7 @@ public class RunJobsTests : GameTest
         GameDataManager.setVal(G_DataType.GameLevelType, -1);
         push.SendMessage("OnClose");
         Assert.False(push.activeSelf);
-        Assert.True(UIManager.instance.GetPanel("GameOverPanel").activeSelf);
+        Assert.True(Panel("GameOverPanel").activeSelf);
     }
 
     [Fact]
@@ -171,7 +159,7 @@ public class RunJobsTests : GameTest
         ctrl.playerBones = new GameObject("bones").transform;
         Frames(1);
         sling.SendMessage("OnTriggerEnter", PlayerControl.Instance.GetComponent<Collider>());
-        var ui = UIManager.instance.GetPanel("TutorialPanel").GetComponent<TutorialUI>();
+        var ui = Panel("TutorialPanel").GetComponent<TutorialUI>();
         Frames(2);
         Assert.True(ui.downPanel.activeSelf); // pull back
         Input.SetTouches(new Touch { phase = TouchPhase.Began, position = new Vector2(300, 600) });
@@ -194,29 +182,34 @@ public class RunJobsTests : GameTest
     {
         StartRun();
         HitUntilDead();
-        var push = UIManager.instance.GetPanel("PushPanel");
+        var push = Panel("PushPanel");
         Assert.True(push.activeSelf);
         Assert.Equal("升级角色，跑得更远！", push.GetComponent<PushUI>().mUI.labMessage.text); // the notice of pushNoticeCfg
+    }
+
+    // A HUD prop button as GameRunUI.InitPropManager builds it from the panel.
+    static PropItem HudProp(PropType type)
+    {
+        var prop = new PropItem { type = type, itemId = (ItemID)type, spLogo = new GameObject("cd").AddComponent<UISprite>(), labPropNum = new GameObject("n").AddComponent<UILabel>() };
+        PropManger.AddPropItem(prop);
+        return prop;
     }
 
     [Fact]
     public void J08_APropIsSpentAndCoolsDownAndNoneLeftOpensThePurchase()
     {
         StartRun();
-        // The HUD's magnet button as GameRunUI.InitPropManager builds it from the panel.
-        var prop = new PropItem { type = PropType.Magnet, itemId = (ItemID)PropType.Magnet, spLogo = new GameObject("cd").AddComponent<UISprite>(), labPropNum = new GameObject("n").AddComponent<UILabel>() };
-        PropManger.AddPropItem(prop);
+        var prop = HudProp(PropType.Magnet);
         ItemManager.instance.AddItem((int)PropType.Magnet, 1);
         PropManger.UseProp(PropType.Magnet);
-        Assert.Equal(0, ItemManager.instance.GetItem((int)PropType.Magnet).Count);
+        Assert.Equal(0, Count((int)PropType.Magnet));
         Assert.True(prop.isCDing);
         Assert.True(PlayerControl.Instance.character.isMagnet);
         // a prop with none left: the purchase prompt opens and the run waits
-        var coin2 = new PropItem { type = PropType.DoubleCoin, itemId = (ItemID)PropType.DoubleCoin, spLogo = new GameObject("cd2").AddComponent<UISprite>(), labPropNum = new GameObject("n2").AddComponent<UILabel>() };
-        PropManger.AddPropItem(coin2);
+        HudProp(PropType.DoubleCoin);
         PropManger.UseProp(PropType.DoubleCoin);
         Assert.Equal(GameState.Pause, Master.GameState);
-        var notice = UIManager.instance.GetPanel("NoticeUI");
+        var notice = Panel("NoticeUI");
         Assert.True(notice != null && notice.activeSelf);
     }
 
@@ -225,7 +218,7 @@ public class RunJobsTests : GameTest
     {
         StartRun();
         HitUntilDead();
-        var push = UIManager.instance.GetPanel("PushPanel");
+        var push = Panel("PushPanel");
         var pay = push.GetComponent<PushUI>().mUI.mBottom.mPay;
         Assert.Equal("", pay.labPrice1.text); // the first revive of the day is free: no price on the revive button
         push.SendMessage("OnContinue");
@@ -236,10 +229,10 @@ public class RunJobsTests : GameTest
         Assert.True(PlayerControl.Instance.transform.position.z > z + 5);
 
         // past the free distance, the starter coupon pays the next revive, and after it the price is 2000 coins
-        for (int i = 0; i < 8000 && DynamicData.RunDistance < 1000; i++) Frames(1);
+        FramesUntil(() => DynamicData.RunDistance >= 1000, 8000);
         HitUntilDead();
         push.SendMessage("OnContinue");
-        Assert.Equal(0, ItemManager.instance.GetItem(ItemID.ResurrectCouponID).Count);
+        Assert.Equal(0, Count(ItemID.ResurrectCouponID));
         Assert.Equal(GameState.Running, Master.GameState);
         HitUntilDead();
         Assert.Equal("x2000", pay.labPrice1.text);
@@ -247,6 +240,6 @@ public class RunJobsTests : GameTest
         Frames(30);
         Assert.Equal(GameState.Pause, Master.GameState);
         Assert.True(push.activeSelf);
-        Assert.Equal(0, ItemManager.instance.GetItem(ItemID.Coin).Count);
+        Assert.Equal(0, Count(ItemID.Coin));
     }
 }

@@ -24,7 +24,6 @@ public class ShopJobsTests : GameTest, IDisposable
         public override void WriteLine(string value) { a.WriteLine(value); b.WriteLine(value); }
     }
 
-    static int Count(ItemID id) { return ItemManager.instance.GetItem(id).Count; }
     static string Top() { return UIManager.instance.GetTopPanel().name.Replace("(Clone)", ""); }
 
     [Fact]
@@ -42,14 +41,14 @@ public class ShopJobsTests : GameTest, IDisposable
         bool? bought = null;
         UIPropPayManager.StartBuy(PropType.Shield, PayPos.Pos_InGame, r => bought = r);
         Assert.Equal("NoticeUI", Top());
-        UIManager.instance.GetPanel("NoticeUI").SendMessage("OnConfirm");
+        Panel("NoticeUI").SendMessage("OnConfirm");
         Assert.True(bought);
         Assert.Equal(1000, Count(ItemID.Coin));
         Assert.Equal(5, Count(ItemID.盾牌));
 
         bought = null;
         UIPropPayManager.StartBuy(PropType.Shield, PayPos.Pos_InGame, r => bought = r);
-        UIManager.instance.GetPanel("NoticeUI").SendMessage("OnConfirm");
+        Panel("NoticeUI").SendMessage("OnConfirm");
         Assert.Contains("startPayment__3", console.ToString());
         Frames(3);
         Assert.False(bought);
@@ -110,8 +109,7 @@ public class ShopJobsTests : GameTest, IDisposable
         TaskManager.instance.getTaskAward(daily);
         PlayerPrefs.SetString("lastLoginData", MD5Code.Encode("0-0-0"));
         PlayerPrefs.Save();
-        EngineHost.Reset();
-        Scenes.Register();
+        Restart();
         Boot();
         daily = TaskManager.instance.curDailyTaskList.Single(t => t.taskId == 1);
         Assert.Equal(0, daily.taskProgressValue);
@@ -186,7 +184,7 @@ public class ShopJobsTests : GameTest, IDisposable
     {
         wheel.OnBigWheelStartClick();
         Assert.Equal(BigWheelState.Wheeling, wheel.bigWheelState);
-        for (int i = 0; i < 1000 && wheel.bigWheelState != BigWheelState.Wheelstart; i++) EngineHost.Step();
+        FramesUntil(() => wheel.bigWheelState == BigWheelState.Wheelstart, 1000);
         Frames(80);
     }
 
@@ -240,13 +238,13 @@ public class ShopJobsTests : GameTest, IDisposable
         Boot();
         ItemManager.instance.SetItemCount((int)ItemID.card_2, 3);
         UIManager.instance.ShowPanel("ToyExchangePanel");
-        ToyExchangeUI toys = UIManager.instance.GetPanel("ToyExchangePanel").GetComponent<ToyExchangeUI>();
+        ToyExchangeUI toys = Panel("ToyExchangePanel").GetComponent<ToyExchangeUI>();
         Assert.Equal("3", toys.toyCard2Num.text);
         toys.OnExchange();
         Assert.Equal(3, Count(ItemID.card_2));
 
         UIManager.instance.ShowPanel("InputCodeView");
-        InputCodeUI code = UIManager.instance.GetPanel("InputCodeView").GetComponent<InputCodeUI>();
+        InputCodeUI code = Panel("InputCodeView").GetComponent<InputCodeUI>();
         code.OnSure();
         Assert.Contains("请输入兑换码！", Tips());
         Assert.Equal("InputCodeView", Top());
@@ -264,23 +262,23 @@ public class ShopJobsTests : GameTest, IDisposable
         Boot();
         SelectModelUI.instance.ShowAboud();
         Assert.Equal("AboutPanel", Top());
-        Assert.Equal(PaymentManager.instance.paymentSdk.getAbout(), UIManager.instance.GetPanel("AboutPanel").GetComponent<AboutUI>().other.text);
-        UIManager.instance.GetPanel("AboutPanel").SendMessage("OnClose");
+        Assert.Equal(PaymentManager.instance.paymentSdk.getAbout(), Panel("AboutPanel").GetComponent<AboutUI>().other.text);
+        Panel("AboutPanel").SendMessage("OnClose");
         SelectModelUI.instance.ShowHelp();
         Assert.Equal("HelpPanel", Top());
-        UIManager.instance.GetPanel("HelpPanel").SendMessage("OnClose");
+        Panel("HelpPanel").SendMessage("OnClose");
 
         KefuView.Show();
         Assert.Equal("KefuView", Top());
-        UIManager.instance.GetPanel("KefuView").SendMessage("OnClickClose");
+        Panel("KefuView").SendMessage("OnClickClose");
 
         UIManager.instance.ShowPanel("NoNetworkAlertView", 0);
-        UIManager.instance.GetPanel("NoNetworkAlertView").SendMessage("OnConfirm");
-        Assert.False(UIManager.instance.GetPanel("NoNetworkAlertView").activeSelf);
+        Panel("NoNetworkAlertView").SendMessage("OnConfirm");
+        Assert.False(Panel("NoNetworkAlertView").activeSelf);
 
         SDKManager.instance.sdkInstance.ShowRank(RankUI.Name);
         UIManager.instance.ShowPanel("UpdateNicknamePanel");
-        UpdateNicknameUI nick = UIManager.instance.GetPanel("UpdateNicknamePanel").GetComponent<UpdateNicknameUI>();
+        UpdateNicknameUI nick = Panel("UpdateNicknamePanel").GetComponent<UpdateNicknameUI>();
         nick.OnConfirm();
         Assert.Contains("昵称不能为空", Tips());
         nick.OnEditor();
@@ -291,7 +289,7 @@ public class ShopJobsTests : GameTest, IDisposable
         Assert.Equal("RankPanel", Top());
 
         UIManager.instance.ShowPanel("ExitGamePanel");
-        UIManager.instance.GetPanel("ExitGamePanel").SendMessage("OnSure");
+        Panel("ExitGamePanel").SendMessage("OnSure");
         Assert.True(EngineHost.QuitRequested);
     }
 

@@ -36,12 +36,12 @@ public class SystemsTests : GameTest
         ModelLevelManager m = Levels();
         m.CurLevelID = 1;
         m.gameOverAndGetReward(15, true);
-        Assert.Equal(5, ItemManager.instance.GetItem(ItemID.Coin).Count);
+        Assert.Equal(5, Count(ItemID.Coin));
         m.gameOverAndGetReward(35, true);
         m.gameOverAndGetReward(35, true);
         m.gameOverAndGetReward(15, true);
-        Assert.Equal(15, ItemManager.instance.GetItem(ItemID.Coin).Count);
-        Assert.Equal(1, ItemManager.instance.GetItem(ItemID.Diamond).Count);
+        Assert.Equal(15, Count(ItemID.Coin));
+        Assert.Equal(1, Count(ItemID.Diamond));
         Assert.Equal(3, m.getLevelMessage(1).star);
     }
 
@@ -57,7 +57,7 @@ public class SystemsTests : GameTest
         {
             Assert.Equal(EnterGameResult.Success, m.CheckCanGame());
             ModelLevelUIController.ModelLevelImpl.EnterModelLevel();   // each start loads the level scene and costs a point
-            for (int f = 0; f < 300 && m.getPhysicalNumber() > ModelLevelManager.MAX_PHYSICAL - i; f++) Frames(1);
+            FramesUntil(() => m.getPhysicalNumber() <= ModelLevelManager.MAX_PHYSICAL - i, 300);
             Assert.Equal(ModelLevelManager.MAX_PHYSICAL - i, m.getPhysicalNumber());
         }
         Assert.Equal(EnterGameResult.Lock_Physical, m.CheckCanGame());
@@ -111,11 +111,11 @@ public class SystemsTests : GameTest
         ItemManager.instance.UpgradeItemTo(31, 2);
         ItemManager.instance.SetItemCount(9500, 2);
         Assert.Equal(EvoResult.InsufficientPet, pets.PetEvolve(31, EvoMode.Normal));
-        Assert.Equal(2, ItemManager.instance.GetItem(9500).Count);
+        Assert.Equal(2, Count(9500));
         Assert.Equal(1, pets.GetPetAttribute(31).m_EvoLevel);
         ItemManager.instance.SetItemCount(9500, 3);
         Assert.Equal(EvoResult.Success, pets.PetEvolve(31, EvoMode.Normal));
-        Assert.Equal(0, ItemManager.instance.GetItem(9500).Count);
+        Assert.Equal(0, Count(9500));
         Assert.Equal(2, pets.GetPetAttribute(31).m_EvoLevel);
     }
 
