@@ -8,7 +8,6 @@ namespace UnityEngine
 {
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
     public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -17,11 +16,8 @@ namespace UnityEngine
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return true; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         public static string version { get { return "1.0"; } }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static int loadedLevel { get; internal set; }
         public static string loadedLevelName { get; internal set; } = "";
         public static string persistentDataPath
@@ -34,9 +30,6 @@ namespace UnityEngine
                 return d;
             }
         }
-        public static string temporaryCachePath { get { return persistentDataPath; } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string streamingAssetsPath { get { return EngineHost.ResourcesRoot; } }
         public static void LoadLevel(int index) { EngineHost.QueueLoad(index); }
         public static void LoadLevel(string name) { EngineHost.QueueLoad(EngineHost.SceneIndex(name)); }
         public static AsyncOperation LoadLevelAsync(int index) { return EngineHost.QueueLoad(index); }
@@ -48,7 +41,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return false; } }
         static void Write(LogType type, object message)
         {
             string s = message == null ? "Null" : message.ToString();
@@ -62,15 +54,12 @@ namespace UnityEngine
         public static void LogError(object message) { Write(LogType.Error, message); }
         public static void LogError(object message, Object context) { Write(LogType.Error, message); }
         public static void LogException(Exception e) { Write(LogType.Exception, e); }
-        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void Break() { }
     }
 
     public static class PlayerPrefs
@@ -118,15 +107,12 @@ namespace UnityEngine
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { object v; return Prefs.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
         public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-        public static void DeleteKey(string key) { Prefs.Remove(key); }
-        public static void DeleteAll() { Prefs.Clear(); }
     }
 
     public static class Screen
     {
         public static int width { get; set; } = 720;
         public static int height { get; set; } = 1280;
-        public static float dpi { get { return 320f; } }
         public static int sleepTimeout { get; set; }
     }
     public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
@@ -135,20 +121,15 @@ namespace UnityEngine
     public static class SystemInfo
     {
         public static string deviceModel { get { return "Headless"; } }
-        public static string deviceName { get { return "Headless"; } }
         public static string deviceUniqueIdentifier { get { return "0000000000000000"; } }
-        public static string operatingSystem { get { return "Android OS"; } }
         public static int systemMemorySize { get { return 2048; } }
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
     public enum KeyCode
@@ -172,15 +153,12 @@ namespace UnityEngine
         public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
         public static Touch GetTouch(int index) { return touchList[index]; }
         public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
         public static bool GetKey(KeyCode key) { return frameHeld.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return frameHeld.Contains(key) && !prevHeld.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return !frameHeld.Contains(key) && prevHeld.Contains(key); }
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-        public static bool anyKey { get { return frameHeld.Count > 0; } }
-        public static bool anyKeyDown { get { return frameHeld.Any(k => !prevHeld.Contains(k)); } }
 
         // Host API: what is held from the next frame on.
         public static void SetKey(KeyCode key, bool down) { if (down) held.Add(key); else held.Remove(key); }
@@ -202,7 +180,6 @@ namespace UnityEngine
     public sealed class SerializeField : Attribute { }
     public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]

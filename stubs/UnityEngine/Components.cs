@@ -25,7 +25,6 @@ namespace UnityEngine
         }
     }
     public class SphereCollider : Collider { public float radius { get; set; } = 0.5f; public Vector3 center { get; set; } }
-    public class CapsuleCollider : Collider { public float radius { get; set; } = 0.5f; public float height { get; set; } = 2f; public Vector3 center { get; set; } }
     public class MeshCollider : Collider { public Mesh sharedMesh { get; set; } }
     public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
     public class CharacterController : Collider
@@ -58,9 +57,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
-        public void AddForce(Vector3 force) { }
     }
     // Ray casts hit the enabled BoxColliders of active objects by their world bounds (slab test), nearest first.
     public static class Physics
@@ -127,11 +123,9 @@ namespace UnityEngine
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public float aspect { get { return (float)Screen.width / Screen.height; } set { } }
         public int pixelWidth { get { return Screen.width; } }
@@ -156,13 +150,11 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 p) { Vector3 v = WorldToViewportPoint(p); return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z); }
         public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(ScreenToViewportPoint(s)); }
         public Vector3 ScreenToViewportPoint(Vector3 s) { return new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z); }
-        public Vector3 ViewportToScreenPoint(Vector3 v) { return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z); }
         public Ray ScreenPointToRay(Vector3 s)
         {
             Vector3 a = ScreenToWorldPoint(new Vector3(s.x, s.y, nearClipPlane)), b = ScreenToWorldPoint(new Vector3(s.x, s.y, nearClipPlane + 1));
             return new Ray(a, b - a);
         }
-        public Ray ViewportPointToRay(Vector3 v) { return ScreenPointToRay(ViewportToScreenPoint(v)); }
     }
 
     // ---- rendering ----
@@ -170,10 +162,6 @@ namespace UnityEngine
     {
         Material[] mats = new Material[0];
         public bool enabled { get; set; } = true;
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-        public bool castShadows { get; set; }
-        public bool receiveShadows { get; set; }
-        public int sortingOrder { get; set; }
         public Material sharedMaterial { get { return mats.Length > 0 ? mats[0] : null; } set { mats = new[] { value }; } }
         public Material[] sharedMaterials { get { return mats; } set { mats = value ?? new Material[0]; } }
         public Material material
@@ -181,17 +169,14 @@ namespace UnityEngine
             get { if (mats.Length == 0) mats = new[] { new Material((Shader)null) { name = name } }; return mats[0]; }
             set { sharedMaterial = value; }
         }
-        public Material[] materials { get { return mats; } set { sharedMaterials = value; } }
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh { get; set; } }
     public class TrailRenderer : Renderer { public float time { get; set; } = 5f; }
-    public class LineRenderer : Renderer { }
     public class SpriteRenderer : Renderer { public Sprite sprite { get; set; } public Color color { get; set; } = Color.white; }
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
-        public bool isStopped { get { return !isPlaying; } }
         public bool loop { get; set; }
         public void Play() { isPlaying = true; }
         public void Play(bool withChildren) { isPlaying = true; }
@@ -210,7 +195,6 @@ namespace UnityEngine
         public Mesh sharedMesh { get { return m; } set { m = value; } }
     }
     public class TextMesh : Component { public string text { get; set; } = ""; public Color color { get; set; } = Color.white; }
-    public class RectTransform : Transform { }
 
     public class Shader : Object
     {
@@ -226,24 +210,19 @@ namespace UnityEngine
         public int renderQueue { get; set; } = 2000;
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Vector2 mainTextureOffset { get; set; }
-        public Vector2 mainTextureScale { get; set; } = Vector2.one;
         public void SetTexture(string propertyName, Texture texture) { props[propertyName] = texture; }
         public Texture GetTexture(string propertyName) { object v; return props.TryGetValue(propertyName, out v) ? (Texture)v : null; }
         public void SetColor(string propertyName, Color c) { props[propertyName] = c; }
         public Color GetColor(string propertyName) { object v; return props.TryGetValue(propertyName, out v) ? (Color)v : Color.white; }
         public void SetFloat(string propertyName, float f) { props[propertyName] = f; }
         public float GetFloat(string propertyName) { object v; return props.TryGetValue(propertyName, out v) ? (float)v : 0f; }
-        public bool HasProperty(string propertyName) { return props.ContainsKey(propertyName); }
     }
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
     public enum TextureWrapMode { Repeat, Clamp }
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; }
         public TextureWrapMode wrapMode { get; set; }
     }
     public class Texture2D : Texture
@@ -253,8 +232,6 @@ namespace UnityEngine
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
         public byte[] EncodeToPNG() { return new byte[0]; }
         public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
-        public void SetPixel(int x, int y, Color c) { }
-        public Color GetPixel(int x, int y) { return Color.clear; }
         public void Apply() { }
     }
     public class Sprite : Object
@@ -272,8 +249,6 @@ namespace UnityEngine
         public int[] triangles { get; set; } = new int[0];
         public Color[] colors { get; set; } = new Color[0];
         public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; colors = new Color[0]; }
-        public void RecalculateNormals() { }
-        public void RecalculateBounds() { }
     }
     public static class StaticBatchingUtility { public static void Combine(GameObject staticBatchRoot) { } }
     public static class RenderSettings
@@ -281,9 +256,6 @@ namespace UnityEngine
         public static bool fog { get; set; }
         public static Color fogColor { get; set; }
         public static float fogStartDistance { get; set; }
-        public static float fogEndDistance { get; set; } = 300f;
-        public static float fogDensity { get; set; }
-        public static Color ambientLight { get; set; }
     }
 
     // ---- animation ----
@@ -333,7 +305,6 @@ namespace UnityEngine
         readonly List<AnimationState> states = new List<AnimationState>();
         AnimationClip defaultClip;
         public WrapMode wrapMode { get; set; }
-        public bool playAutomatically { get; set; } = true;
         public AnimationClip clip { get { return defaultClip; } set { defaultClip = value; if (value != null) State(value.name, value); } }
         AnimationState State(string n, AnimationClip c)
         {
@@ -363,16 +334,12 @@ namespace UnityEngine
             if (queue == QueueMode.PlayNow || !isPlaying) Play(animation);
             return State(animation, null);
         }
-        public AnimationState CrossFadeQueued(string animation) { return PlayQueued(animation); }
         public void Stop() { foreach (AnimationState s in states) s.Halt(); }
         public void Stop(string name) { AnimationState s = states.FirstOrDefault(x => x.name == name); if (s != null) s.Halt(); }
         public void Sample() { }
         public void Rewind() { foreach (AnimationState s in states) s.time = 0; }
         public void Rewind(string name) { this[name].time = 0; }
         public AnimationClip GetClip(string name) { AnimationState s = states.FirstOrDefault(x => x.name == name); return s != null ? s.clip : null; }
-        public void AddClip(AnimationClip clip, string newName) { State(newName, clip); }
-        public void RemoveClip(string clipName) { states.RemoveAll(s => s.name == clipName); }
-        public int GetClipCount() { return states.Count; }
         public IEnumerator GetEnumerator() { return states.ToList().GetEnumerator(); }
     }
     public class RuntimeAnimatorController : Object { }
@@ -395,11 +362,8 @@ namespace UnityEngine
         public void Play(string stateName, int layer, float normalizedTime) { state = stateName; }
         public void CrossFade(string stateName, float transitionDuration) { state = stateName; }
         public void SetTrigger(string name) { parameters[name] = true; }
-        public void ResetTrigger(string name) { parameters.Remove(name); }
         public void SetBool(string name, bool value) { parameters[name] = value; }
-        public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
-        public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { stateName = state }; }
@@ -410,12 +374,6 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public float length { get; set; }
-        public int frequency { get; set; } = 44100;
-    }
-    public class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
     public class AudioSource : Behaviour
     {
@@ -427,7 +385,6 @@ namespace UnityEngine
         public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public float maxDistance { get; set; } = 500f;
-        public float minDistance { get; set; } = 1f;
         public AudioRolloffMode rolloffMode { get; set; }
         public float time { get { return playing ? (float)(Time.timeD - started) : 0f; } set { } }
         public bool isPlaying { get { return playing && clip != null && (loop || Time.timeD - started < clip.length); } }
@@ -461,8 +418,6 @@ namespace UnityEngine
     {
         public static void BeginHorizontal(params GUILayoutOption[] options) { }
         public static void EndHorizontal() { }
-        public static void BeginVertical(params GUILayoutOption[] options) { }
-        public static void EndVertical() { }
         public static bool Button(string text, params GUILayoutOption[] options) { return false; }
         public static void Label(string text, params GUILayoutOption[] options) { }
         public static string TextField(string text, params GUILayoutOption[] options) { return text; }
@@ -480,9 +435,5 @@ namespace UnityEngine
         public static void DrawLine(Vector3 from, Vector3 to) { }
         public static void DrawIcon(Vector3 center, string name) { }
         public static void DrawIcon(Vector3 center, string name, bool allowScaling) { }
-        public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawCube(Vector3 center, Vector3 size) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
     }
 }

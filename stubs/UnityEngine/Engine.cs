@@ -170,12 +170,13 @@ namespace UnityEngine
                 }
             return ms.FirstOrDefault(m => m.GetParameters().Length == 0) ?? ms.FirstOrDefault();
         }
-        static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> lifeCache = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
+        // Keyed by a tuple: a KeyValuePair key would compare by reflection on every call, every frame.
+        static readonly Dictionary<(Type, string), MethodInfo> lifeCache = new Dictionary<(Type, string), MethodInfo>();
         static void CallLife(MonoBehaviour mb, string name)
         {
-            KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(mb.GetType(), name);
+            (Type, string) key = (mb.GetType(), name);
             MethodInfo m;
-            if (!lifeCache.TryGetValue(key, out m)) lifeCache[key] = m = Methods(key.Key, name).FirstOrDefault(x => x.GetParameters().Length == 0);
+            if (!lifeCache.TryGetValue(key, out m)) lifeCache[key] = m = Methods(key.Item1, name).FirstOrDefault(x => x.GetParameters().Length == 0);
             if (m == null) return;
             Guard(() =>
             {
@@ -388,11 +389,8 @@ namespace UnityEngine
         static float scale = 1f;
         public static float timeScale { get { return scale; } set { scale = value; } }
         public static float deltaTime { get { return frame * scale; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static float unscaledDeltaTime { get { return frame; } }
-        public static float fixedDeltaTime { get; set; } = frame;
         public static float time { get { return (float)timeD; } }
-        public static float unscaledTime { get { return (float)realD; } }
         public static float realtimeSinceStartup { get { return (float)realD; } }
         public static float timeSinceLevelLoad { get { return (float)sinceLevelLoad; } }
         public static int frameCount { get; private set; }

@@ -31,7 +31,6 @@ namespace UnityEngine
         public bool activeSelf { get { return activeSelfFlag; } }
         public bool activeInHierarchy { get { return activeSelfFlag && (tr.parent == null || tr.parent.gameObject.activeInHierarchy); } }
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-        public bool isStatic { get; set; }
         internal bool Live { get { return inScene && !destroyed && activeInHierarchy; } }
 
         public void SetActive(bool value)
@@ -159,21 +158,7 @@ namespace UnityEngine
                 }
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return EngineHost.AllSceneObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-        }
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            GameObject g = new GameObject(type.ToString());
-            g.AddComponent<MeshFilter>(); g.AddComponent<MeshRenderer>(); g.AddComponent<BoxCollider>();
-            return g;
-        }
     }
-
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
     public class Component : Object
     {
@@ -236,6 +221,5 @@ namespace UnityEngine
                 if (mb != null && mb.awoken && go != null && go.Live) { if (value) EngineHost.Enable(mb); else EngineHost.Disable(mb); }
             }
         }
-        public bool isActiveAndEnabled { get { return enabledFlag && go != null && go.activeInHierarchy; } }
     }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
         internal bool destroyed;
         string objName = "";
         public virtual string name { get { return objName; } set { objName = value ?? ""; } }
-        public HideFlags hideFlags { get; set; }
         public int GetInstanceID() { return id; }
         internal Object CloneAsset() { Object o = (Object)MemberwiseClone(); o.id = ++nextId; return o; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
@@ -63,5 +62,4 @@ namespace UnityEngine
         }
     }
 
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, NotEditable = 8, HideAndDontSave = 61 }
 }

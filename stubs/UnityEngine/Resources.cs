@@ -82,7 +82,6 @@ namespace UnityEngine
                 .Where(o => o != null).Distinct().ToArray();
         }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { done = true }; }
-        public static void UnloadAsset(Object assetToUnload) { }
 
         static TextAsset LoadText(string file)
         {
@@ -179,6 +178,5 @@ namespace UnityEngine
     public static class Caching
     {
         public static bool IsVersionCached(string url, int version) { return false; }
-        public static bool CleanCache() { return true; }
     }
 }

@@ -104,7 +104,7 @@ namespace UnityEngine
             for (int i = 0; i < c.childCount; i++)
             {
                 GameObject g = c.GetChild(i).gameObject;
-                object e = elem == typeof(GameObject) ? g : elem == typeof(string) ? g.name : typeof(Component).IsAssignableFrom(elem) ? g.GetComponent(elem) : null;
+                object e = elem == typeof(GameObject) ? (object)g : elem == typeof(string) ? (object)g.name : typeof(Component).IsAssignableFrom(elem) ? g.GetComponent(elem) : null;
                 if (PlainClass(elem)) { e = New(elem); FillPlain(e, g, 1); }
                 if (e == null) return null;
                 l.Add(e);
