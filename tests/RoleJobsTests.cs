@@ -97,6 +97,7 @@ public class RoleJobsTests : GameTest
         Assert.Equal(0, Count(ItemID.Coin));
         pets.Equip();
         Assert.Equal(31, PetManager.SharedPetManager().m_OnBoatPetId);
+        Assert.Equal(31, GameDataManager.getCurrentPetId()); // the pet the run and its bonuses take
 
         ItemManager.instance.SetItemCount(2070, 2);
         pets.OnClickPetFly();

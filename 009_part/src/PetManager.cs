@@ -66,15 +66,16 @@ public class PetManager
         get { return configMap.Count; }
     }
 
-    /// <summary>The equipped pet's item id, -1 for none.</summary>
+    /// <summary>The equipped pet's item id, -1 for none: the game's current pet (CUR_PET_ID, which
+    /// PropUI sets and the run and its bonuses read).</summary>
     public int m_OnBoatPetId
     {
-        get { return PlayerUtils.GetInt("equip_pet", -1); }
+        get { int id = GameDataManager.getVali(G_DataType.CUR_PET_ID); return id > 0 ? id : -1; }
         set
         {
             int pre = m_OnBoatPetId;
             if (pre == value) return;
-            PlayerUtils.Save("equip_pet", value);
+            GameDataManager.setVal(G_DataType.CUR_PET_ID, value);
             SetOnBoat(pre, false);
             SetOnBoat(value, true);
             mOnEquipChangeEvent.prePetId = pre;
