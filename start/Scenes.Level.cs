@@ -37,10 +37,11 @@ public static partial class Scenes
             SetField(go, "ShooterGameManager", "gameModel", ShooterGameModel.无尽模式);
         }, "ShooterGameManager", "ShooterAssetManager", "CoinDroper");
         foreach (string m in new[] { "BulletManager", "EnemyManager", "LevelManager", "ShooterMusicManager", "SpawnManager" }) Put("Managers/" + m, null, m);
-        // The endless levels 1..3 (level 1 is the tutorial): a few enemies, one lane after another.
+        // The endless levels 1..3: a few enemies, one lane after another; level 1 is the tutorial, whose
+        // spawns 1..4 show the fly hint steps and the 5th hides them.
         var levels = new System.Collections.Generic.List<LevelData>();
         for (int l = 1; l <= 3; l++)
-            levels.Add(new LevelData { id = l, enemySpawnList = new[] { 1, 2, 3 }.Select(b => new EnemySpawnData { enemyId = 1, posBlock = b, nextEnemyDis = 10 }).ToArray() });
+            levels.Add(new LevelData { id = l, enemySpawnList = (l == 1 ? new[] { 1, 2, 3, 1, 2 } : new[] { 1, 2, 3 }).Select(b => new EnemySpawnData { enemyId = 1, posBlock = b, nextEnemyDis = 10 }).ToArray() });
         Put("Managers/EndlessManager", go => SetField(go, "EndlessManager", "levelDatas", levels), "EndlessManager");
         Put("GameMoveBox", null, "GameMoveBoxControl");
         Put("GameMoveBox/Player", go => go.tag = "Player", "ShooterPlayerControl", "AttackControl", "BoxCollider");

@@ -39,7 +39,9 @@ public static partial class Scenes
         Put("CharacterEventReceiver", null, "CharacterEventReceiver");
         Put("StartCG", go =>
         {
-            SetField(go, "StartCGCtrl", "isPlayCG", false);
+            var clip = new AnimationClip { name = "CG", length = 3f }; // the intro's clip: blank, of a few seconds
+            SetField(go, "StartCGCtrl", "CGAnim", clip);
+            go.transform.Find("anim").GetComponent<Animation>().clip = clip;
             SetField(control, "GameControl", "startCGCtrl", go.GetComponent("StartCGCtrl"));
         }, "StartCGCtrl");
     }

@@ -65,6 +65,12 @@ public abstract class GameTest
         for (int i = 0; i < n && !done(); i++) EngineHost.Step();
     }
 
+    /// <summary>Steps through a run's start and its intro cut-scene until the run's HUD is up.</summary>
+    protected static void UntilHud()
+    {
+        FramesUntil(() => Panel("BearGameRunPanel") != null && Panel("BearGameRunPanel").activeSelf, 300);
+    }
+
     protected static GameObject Panel(string name) { return UIManager.instance.GetPanel(name); }
     protected static int Count(ItemID id) { return ItemManager.instance.GetItem(id).Count; }
     protected static int Count(int id) { return ItemManager.instance.GetItem(id).Count; }

@@ -1,9 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Level mode, activity levels, fly mode and prize events (J12–J18).</summary>
+/// <summary>Level mode, activity levels, fly mode with its tutorial (J10) and prize events (J12–J18).</summary>
 public class LevelJobsTests : GameTest
 {
     // The level map of the menu, as the menu's level-mode choice opens it.
@@ -22,7 +23,7 @@ public class LevelJobsTests : GameTest
         Frames(60);
         Panel(UI_ModelLevelShowPanel.Name).SendMessage("clickEnterGameButton");
         Panel("GiftPushUI").SendMessage("OnClose");
-        Frames(60);
+        UntilHud();
     }
 
     // The text of the last alert shown.
@@ -239,7 +240,7 @@ public class LevelJobsTests : GameTest
         ItemManager.instance.SetItemCount(100, 1);   // a role above level 1 (who alone gets the revive tap)
         ItemManager.instance.UpgradeItemTo(100, 2);
         LTUIInterface.instance.GotoGameScene();
-        FramesUntil(() => Master.GameState == GameState.Running, 300);
+        UntilHud();
         Assert.Equal(2, Application.loadedLevel);
         // in the race the overlay shows the charge collected
         ActivityManager.Instance.UpdateTarget(35);
@@ -301,12 +302,11 @@ public class LevelJobsTests : GameTest
         Assert.Equal(rp + 4, Count(ItemID.RED_PAPER));
     }
 
-    [Fact]
-    public void J17_FlyModeShootsCollectsGetsHurtAndEndsWithTheFlyResults()
+    // A player with a role (level 3: three lives) and the fly weapon starts from the role screen, which saves both
+    // and opens the map; the map's fly entry loads the fly scene.
+    static void EnterFly()
     {
         Boot();
-        // a player with a role (level 3: three lives) and the fly weapon starts from the role screen, which
-        // saves both and opens the map; the map's fly entry loads the fly scene
         ItemManager.instance.SetItemCount(100, 1);
         ItemManager.instance.UpgradeItemTo(100, 3);
         ItemManager.instance.SetItemCount(1101, 1);
@@ -319,7 +319,33 @@ public class LevelJobsTests : GameTest
         UIMapManager.instance.curMap.EnterFlyModel();
         FramesUntil(() => Application.loadedLevel == 5, 300);
         Assert.Equal(5, Application.loadedLevel);
-        Frames(200);   // the first flight is the tutorial; it ends after its three enemies
+    }
+
+    [Fact]
+    public void J10_TheFlyTutorialStepsAdvanceAndEnd()
+    {
+        EnterFly();
+        // the first flight is the tutorial: each spawn of its level shows the next hint step
+        FramesUntil(() => UIFlyTutorialPanel.instance != null, 300);
+        Assert.True(Panel("FlyTutorialUI").activeSelf);
+        var seen = new List<FlyTutorialStep>();
+        FramesUntil(() =>
+        {
+            if (UIFlyTutorialPanel.instance != null && !seen.Contains(UIFlyTutorialPanel.instance.CurrentStep)) seen.Add(UIFlyTutorialPanel.instance.CurrentStep);
+            return LevelManager.instance.curLevelId > 1;
+        }, 600);
+        Assert.Equal(new[] { FlyTutorialStep.Start, FlyTutorialStep.Slide, FlyTutorialStep.Prop, FlyTutorialStep.End }, seen);
+        // the 5th spawn closes the panel and reports the tutorial over: it is not shown again
+        Assert.Null(Panel("FlyTutorialUI"));
+        Assert.False(ShooterGameManager.instance.isTurials);
+        Assert.Equal(0, PlayerPrefs.GetInt("IsFirstFlyModel", 1));
+    }
+
+    [Fact]
+    public void J17_FlyModeShootsCollectsGetsHurtAndEndsWithTheFlyResults()
+    {
+        EnterFly();
+        Frames(200);   // the first flight is the tutorial; it ends after its five enemies
         Assert.Equal(ShooterGameState.游戏中, ShooterGameManager.instance.gameState);
         var player = ShooterPlayerControl.instance;
         // the player's bullets hit the enemy in its lane until it is destroyed; its coins fly to the player

@@ -9,7 +9,7 @@ public class RunJobsTests : GameTest
     {
         Boot();
         LTUIInterface.instance.GotoGameScene();
-        FramesUntil(() => Master.GameState == GameState.Running, 200);
+        UntilHud();
         Frames(2);
     }
 
@@ -87,7 +87,7 @@ public class RunJobsTests : GameTest
 
         Panel("GameOverPanel").SendMessage("OnRestart");
         LTUIInterface.instance.GotoGameScene();
-        FramesUntil(() => Master.GameState == GameState.Running, 200);
+        UntilHud();
         GameDataManager.setVal(G_DataType.GameLevelType, -1);
         HitUntilDead();
         Assert.True(int.Parse(DeclineRevive().labScore.text) < best);
@@ -146,6 +146,22 @@ public class RunJobsTests : GameTest
         push.SendMessage("OnClose");
         Assert.False(push.activeSelf);
         Assert.True(Panel("GameOverPanel").activeSelf);
+    }
+
+    [Fact]
+    public void J10_TheIntroHoldsTheRaceUntilItsSkip()
+    {
+        Boot();
+        LTUIInterface.instance.GotoGameScene();
+        FramesUntil(() => Panel("SkipCGPanel") != null && Panel("SkipCGPanel").activeSelf, 200);
+        Frames(30);
+        Assert.Equal(GameState.Start, Master.GameState); // the intro plays, the race waits
+        Panel("SkipCGPanel").SendMessage("SkipCG");
+        Assert.Equal(GameState.Running, Master.GameState);
+        Frames(31); // the camera eases back onto the runner
+        Assert.False(Panel("SkipCGPanel").activeSelf);
+        Assert.True(Panel("BearGameRunPanel").activeSelf);
+        Assert.Same(Camera.main, CameraFollow.Instance.GetComponent<Camera>());
     }
 
     [Fact]

@@ -137,6 +137,13 @@ public class GameControl : MonoBehaviour
 		StartCG();
     }
 
+    // The skip button sends "OverCG" to this object; the intro controller ends its cutscene.
+    void OverCG()
+    {
+        if (startCGCtrl != null)
+            startCGCtrl.OverCG();
+    }
+
     void onShipInit()
     {
         

@@ -149,6 +149,7 @@ public class StartCGCtrl : MonoBehaviour
                 // The main camera stays off while the cutscene camera renders. Update turns it
                 // back on when the ease-back ends.
                 mainCamera.enabled = false;
+                UIManager.instance.ShowPanel("SkipCGPanel");
                 if(PlayerControl.Instance.shipsContrl != null) PlayerControl.Instance.shipsContrl.hideShadow();
 
                 palyerAnimator = PlayerControl.Instance.characterModelCtrl.modelTrans.GetComponent<Animator>();
@@ -172,6 +173,7 @@ public class StartCGCtrl : MonoBehaviour
 		m_MainCameraRot = mainCamera.transform.rotation;
 		
 		mainCamera.enabled = false;
+		UIManager.instance.ShowPanel("SkipCGPanel");
 		
 		// Xiongda is loaded only for roleType 0, hence the null check before destroying it.
 		if(cur_roleType == 0)
@@ -262,6 +264,29 @@ public class StartCGCtrl : MonoBehaviour
 		}
 	}
 	
+	/// <summary>
+	/// The skip button (SkipCGUI, through GameControl on "Control"): the cutscene stops and the
+	/// race starts as when it runs out. Once the camera eases back, the race has started already.
+	/// </summary>
+	public void OverCG()
+	{
+		if (tweenCamera || tweenCG1Camera)
+			return;
+		StopAllCoroutines();
+		if (CGNew_1Obj.activeSelf)
+		{
+			if (m_XiondaPrefab != null)
+				Destroy(m_XiondaPrefab);
+			Destroy(m_XiongerPrefab);
+			tweenCG1Camera = true;
+			return;
+		}
+		anim.Stop();
+		sceneAni.Stop();
+		if (PlayerControl.Instance.shipsContrl != null) PlayerControl.Instance.shipsContrl.showShadow();
+		gameStart();
+	}
+
 	void gameStart()
 	{
 		GameControl.instance.StartGame();
