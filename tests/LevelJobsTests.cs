@@ -109,15 +109,53 @@ public class LevelJobsTests : GameTest
     }
 
     // A pickup level has no time limit: it still completes when the pickups reach its goal (30).
-    [Fact]
-    public void J13_APickupLevelWithoutTimeLimitCompletesAtItsGoal()
+    // Boots with level 1 passed (a star) and starts level 2 from the map.
+    static void StartLevel2()
     {
         Boot();
         ModelLevelManager.instance.CurLevelID = 1;
-        ModelLevelManager.instance.gameOverAndGetReward(150, true);   // level 1 passed with a star
+        ModelLevelManager.instance.gameOverAndGetReward(150, true);
         OpenMap();
         Panel(UI_ModelLevelShowPanel.Name).SendMessage("OnClose");
         StartLevel(1);
+    }
+
+    static bool Shown(string name) { return Panel(name) != null && Panel(name).activeSelf; }
+
+    // Level 2's dialogue shows as the level starts, with the game paused; each click moves to the next
+    // speaker, the last closes it and the level goes on; it is kept as seen, so it does not come back.
+    [Fact]
+    public void J10_LevelDialogueShowsOnceAtItsLevelStartAndAdvancesOnClick()
+    {
+        StartLevel2();
+        Frames(10);
+        Assert.True(Shown(UITalkPanel.Name));
+        Assert.Equal(0f, Time.timeScale);
+        Frames(30);
+        Assert.False(Shown("ModelLevelGamePanel"));   // the level's panel waits for the dialogue
+        var talk = Panel(UITalkPanel.Name).GetComponent<UITalkPanel>();
+        Assert.True(talk.m_LeftNameLab.gameObject.activeSelf);
+        Assert.False(talk.m_RightNameLab.gameObject.activeSelf);
+        talk.SendMessage("OnClickNext");
+        Assert.True(talk.m_RightNameLab.gameObject.activeSelf);
+        Assert.False(talk.m_LeftNameLab.gameObject.activeSelf);
+        talk.SendMessage("OnClickNext");
+        Assert.False(Shown(UITalkPanel.Name));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(1, PlayerPrefs.GetInt("TALK_PROGRESS"));
+        Frames(30);
+        Assert.True(Shown("ModelLevelGamePanel"));
+        Restart();
+        StartLevel2();
+        Frames(10);
+        Assert.False(Shown(UITalkPanel.Name));
+        Assert.True(Shown("ModelLevelGamePanel"));
+    }
+
+    [Fact]
+    public void J13_APickupLevelWithoutTimeLimitCompletesAtItsGoal()
+    {
+        StartLevel2();
         Assert.Equal(3, Application.loadedLevel);
         Assert.Equal(2, LevelModelManager.Instance.levelID);
         for (int i = 0; i < 29; i++) LevelModelManager.Instance.AddLevelTargetProgress();
