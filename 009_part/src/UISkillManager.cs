@@ -140,8 +140,7 @@ public class UISkillManager  {
     }
     /// <summary>
     /// Round-robin search that starts just after the saved index and wraps around. It saves and
-    /// returns the first unowned mount, or -1 when all are owned. An empty list with a saved index
-    /// of 0 would index past the end in the second loop.
+    /// returns the first unowned mount, or -1 when all are owned.
     /// </summary>
     int GetShowPushRiderId()
     {
@@ -160,7 +159,7 @@ public class UISkillManager  {
         }
         // The wrap-around pass includes the last shown index, so a single unowned mount can be
         // offered again.
-        for (int i = 0; i <= lastShowedIndex; i++)
+        for (int i = 0; i <= lastShowedIndex && i < n; i++)
         {
             item = ItemManager.instance.GetItem(m_PushRiderList[i]);
             if (item.Count <= 0)
