@@ -11,11 +11,11 @@ public class RunRulesTests : GameTest
         GameControl game = new GameObject("GameControl").AddComponent<GameControl>();
         game.tutorialManager = new GameObject("TutorialManager").AddComponent<TutorialManager>();
         new GameObject("Camera") { tag = "MainCamera" }.AddComponent<Camera>();
-        GameObject go = new GameObject("Runner");
-        Character character = go.AddComponent<Character>();
-        Running running = go.AddComponent<Running>();
-        SplineRun splineRun = go.AddComponent<SplineRun>();
-        CharacterControl ctrl = go.AddComponent<CharacterControl>();
+        GameObject go = EngineHost.Spawn("Runner", typeof(Character), typeof(Running), typeof(SplineRun), typeof(CharacterControl));
+        Character character = go.GetComponent<Character>();
+        Running running = go.GetComponent<Running>();
+        SplineRun splineRun = go.GetComponent<SplineRun>();
+        CharacterControl ctrl = go.GetComponent<CharacterControl>();
         ctrl.character = character;
         ctrl.running = running;
         ctrl.splineRun = splineRun;
