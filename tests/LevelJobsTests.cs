@@ -266,7 +266,7 @@ public class LevelJobsTests : GameTest
         Assert.Equal("修改成功！！", LastAlert());
         Assert.True(ActivityManager.Instance.IsResiteredActivity);
         // the phone-charge race: its entry, the pre-race offer force-started; the role screen's start in event mode
-        // (MainUI.StartGame, mode 4) loads the run. The entry writes no activity type: the test sets it.
+        // (MainUI.StartGame, mode 4) loads the run.
         bool? entered = null;
         UIActivityListPanel.Show(EnterActivityListFrom.从奖励引入管道打开, -1, ok => entered = ok);
         Panel("ActivityListPanel").SendMessage("OpenTelCharge");
@@ -274,7 +274,7 @@ public class LevelJobsTests : GameTest
         Panel("ActivityPushPanel").SendMessage("ForceStarGame");
         Assert.True(entered);
         Assert.Equal(4, GameDataManager.getVali(G_DataType.CURR_MAP_ID, false));
-        GameDataManager.setVal(G_DataType.CUR_ACTIVITY_TYPE, (int)ActivityType.TelCharge);
+        Assert.Equal(ActivityType.TelCharge, (ActivityType)GameDataManager.getVali(G_DataType.CUR_ACTIVITY_TYPE, false));
         ItemManager.instance.SetItemCount(100, 1);   // a role above level 1 (who alone gets the revive tap)
         ItemManager.instance.UpgradeItemTo(100, 2);
         LTUIInterface.instance.GotoGameScene();
@@ -308,7 +308,7 @@ public class LevelJobsTests : GameTest
         Assert.True(red);
         FramesUntil(() => Application.loadedLevel == 3, 300);
         Assert.Equal(DataController.instance.redPaperLevelId, ModelLevelManager.instance.CurLevelID);
-        GameDataManager.setVal(G_DataType.CUR_ACTIVITY_TYPE, (int)ActivityType.RedPaper);
+        Assert.Equal(ActivityType.RedPaper, (ActivityType)GameDataManager.getVali(G_DataType.CUR_ACTIVITY_TYPE, false));
         UIActivityGamePanel.Show();
         ActivityManager.Instance.UpdateTarget(7);
         Assert.Equal("7", UIActivityGamePanel.instance.labRedPaperCount.text);

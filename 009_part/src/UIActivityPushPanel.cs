@@ -350,8 +350,9 @@ public class UIActivityPushPanel : MonoBehaviour {
 	
 	private void OnStartGame(ActivityPushPageFeedBackCode code)
 	{
-		// Both a purchase and a forced start set game mode 4 before closing.
+		// Both a purchase and a forced start set game mode 4 and this page's activity type before closing.
 		GameDataManager.setVal(G_DataType.GAME_MODE, 4);
+		GameDataManager.setVal(G_DataType.BIG_ROWING_ACTIVITY_TYPE, (int)mActType);
 		ClosePage(code);
 	}
 	

@@ -377,6 +377,7 @@ public class UIRedPaperSelectRolePanel : MonoBehaviour
         GameDataManager.setVal(G_DataType.CURR_MAP_ID, 4);
         GameDataManager.setVal(G_DataType.GUID_MODEL, GotoGameGuidConfig.GUID_SHOW);
         GameDataManager.setVal(G_DataType.RED_PACKET_MODEL_LEVEL_ID, DataController.instance.redPaperLevelId);
+        GameDataManager.setVal(G_DataType.BIG_ROWING_ACTIVITY_TYPE, (int)ActivityType.RedPaper);
 
         ModelLevelUIController.ModelLevelImpl.EnterModelLevel(false, false, false);
         ModelChoosePanel.SetRecord(ModelChoose.红包赛, 0);
