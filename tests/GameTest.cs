@@ -68,10 +68,11 @@ public abstract class GameTest
     /// <summary>Steps through a run's start and its intro cut-scene until the run's HUD is up.</summary>
     protected static void UntilHud()
     {
-        FramesUntil(() => Panel("BearGameRunPanel") != null && Panel("BearGameRunPanel").activeSelf, 300);
+        FramesUntil(() => Shown("BearGameRunPanel"), 300);
     }
 
     protected static GameObject Panel(string name) { return UIManager.instance.GetPanel(name); }
+    protected static bool Shown(string name) { return Panel(name) != null && Panel(name).activeSelf; }
     protected static int Count(ItemID id) { return ItemManager.instance.GetItem(id).Count; }
     protected static int Count(int id) { return ItemManager.instance.GetItem(id).Count; }
     protected static int Level(int id) { return ItemManager.instance.GetItem(id).Level; }

@@ -88,7 +88,7 @@ public class LevelJobsTests : GameTest
         FramesUntil(() => Master.GameState != GameState.Running, 900);
         Assert.Equal(GameState.LevelComplete, Master.GameState);
         // the level driver ends it (the chest opens), then the result scored on the distance run (the 100 m goal: one star)
-        FramesUntil(() => Panel(UI_ModelLevelResultPanel.Name) != null && Panel(UI_ModelLevelResultPanel.Name).activeSelf, 900);
+        FramesUntil(() => Shown(UI_ModelLevelResultPanel.Name), 900);
         var result = Panel(UI_ModelLevelResultPanel.Name).GetComponent<UI_ModelLevelResultPanel>();
         Assert.Equal(new[] { "ye_light_1", "ye_dark_2", "ye_dark_3" }, result.starts.Select(st => st.spLogo.spriteName));
         Assert.Equal(1, ModelLevelManager.instance.getLevelMessage(1).star);
@@ -119,8 +119,6 @@ public class LevelJobsTests : GameTest
         Panel(UI_ModelLevelShowPanel.Name).SendMessage("OnClose");
         StartLevel(1);
     }
-
-    static bool Shown(string name) { return Panel(name) != null && Panel(name).activeSelf; }
 
     // Level 2's dialogue shows as the level starts, with the game paused; each click moves to the next
     // speaker, the last closes it and the level goes on; it is kept as seen, so it does not come back.
@@ -291,7 +289,7 @@ public class LevelJobsTests : GameTest
         ServerData.Dynamicparams["isOpenClickResurrection"] = "1";
         ServerData.Dynamicparams["DeadGiftBox"] = "100_5_3";
         HitUntilDead();
-        FramesUntil(() => Panel("TelChargeCountPanel") != null && Panel("TelChargeCountPanel").activeSelf, 900);
+        FramesUntil(() => Shown("TelChargeCountPanel"), 900);
         Panel("TelChargeCountPanel").SendMessage("OnClose");
         var over = Panel("TelChargeGameOverPanel");
         Assert.True(over.activeSelf);

@@ -153,7 +153,7 @@ public class RunJobsTests : GameTest
     {
         Boot();
         LTUIInterface.instance.GotoGameScene();
-        FramesUntil(() => Panel("SkipCGPanel") != null && Panel("SkipCGPanel").activeSelf, 200);
+        FramesUntil(() => Shown("SkipCGPanel"), 200);
         Frames(30);
         Assert.Equal(GameState.Start, Master.GameState); // the intro plays, the race waits
         Panel("SkipCGPanel").SendMessage("SkipCG");
