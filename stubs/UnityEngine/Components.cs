@@ -17,12 +17,7 @@ namespace UnityEngine
         public Vector3 size { get; set; } = Vector3.one;
         public Vector3 center { get; set; }
         // World bounds, axis-aligned (rotation is not applied).
-        internal void Bounds(out Vector3 lo, out Vector3 hi)
-        {
-            Vector3 c = transform.TransformPoint(center), e = Vector3.Scale(size, transform.lossyScale) / 2;
-            e = new Vector3(Mathf.Abs(e.x), Mathf.Abs(e.y), Mathf.Abs(e.z));
-            lo = c - e; hi = c + e;
-        }
+        internal void Bounds(out Vector3 lo, out Vector3 hi) { Physics.Box(transform, center, size, out lo, out hi); }
     }
     public class SphereCollider : Collider { public float radius { get; set; } = 0.5f; public Vector3 center { get; set; } }
     public class MeshCollider : Collider { public Mesh sharedMesh { get; set; } }
@@ -59,8 +54,73 @@ namespace UnityEngine
         public Vector3 velocity { get; set; }
     }
     // Ray casts hit the enabled BoxColliders of active objects by their world bounds (slab test), nearest first.
+    // Triggers: after the fixed step, two colliders of active objects that overlap by their world bounds, one of them
+    // a trigger and one of them moving (a CharacterController or a Rigidbody), send OnTriggerEnter to both objects
+    // when they start to overlap and OnTriggerExit when they stop.
     public static class Physics
     {
+        internal static void Box(Transform t, Vector3 center, Vector3 size, out Vector3 lo, out Vector3 hi)
+        {
+            Vector3 c = t.TransformPoint(center), e = Vector3.Scale(size, t.lossyScale) / 2;
+            e = new Vector3(Mathf.Abs(e.x), Mathf.Abs(e.y), Mathf.Abs(e.z));
+            lo = c - e; hi = c + e;
+        }
+        static Vector3[] Bounds(Collider c)
+        {
+            Vector3 lo, hi;
+            if (c is BoxCollider) ((BoxCollider)c).Bounds(out lo, out hi);
+            else if (c is CharacterController) { CharacterController cc = (CharacterController)c; Box(c.transform, cc.center, new Vector3(cc.radius * 2, cc.height, cc.radius * 2), out lo, out hi); }
+            else { SphereCollider sc = (SphereCollider)c; Box(c.transform, sc.center, Vector3.one * sc.radius * 2, out lo, out hi); }
+            return new[] { lo, hi };
+        }
+        static readonly HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
+        internal static void ResetTriggers() { touching.Clear(); }
+        internal static void Triggers()
+        {
+            // The colliders of active objects with their bounds and whether they move (a Rigidbody here or above).
+            List<Collider> all = new List<Collider>(); List<Vector3[]> box = new List<Vector3[]>(); List<bool> moves = new List<bool>();
+            Stack<KeyValuePair<Transform, bool>> open = new Stack<KeyValuePair<Transform, bool>>();
+            foreach (GameObject r in EngineHost.roots) if (!r.destroyed && r.activeSelf) open.Push(new KeyValuePair<Transform, bool>(r.transform, false));
+            while (open.Count > 0)
+            {
+                KeyValuePair<Transform, bool> top = open.Pop();
+                List<Component> cs = top.Key.gameObject.components;
+                bool body = top.Value || cs.Exists(c => c is Rigidbody && !c.destroyed);
+                foreach (Component c in cs)
+                {
+                    Collider k = c as Collider;
+                    if (k == null || k.destroyed || !k.enabled || !(k is BoxCollider || k is CharacterController || k is SphereCollider)) continue;
+                    all.Add(k); box.Add(null); moves.Add(body || k is CharacterController);
+                }
+                foreach (Transform ch in top.Key.children) if (!ch.destroyed && ch.gameObject.activeSelf) open.Push(new KeyValuePair<Transform, bool>(ch, body));
+            }
+            HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
+            for (int i = 0; i < all.Count; i++)
+            {
+                if (!all[i].isTrigger) continue;
+                for (int j = 0; j < all.Count; j++)
+                {
+                    Collider a = all[i], b = all[j];
+                    if (!(moves[i] || moves[j]) || a.gameObject == b.gameObject || b.isTrigger && j < i) continue;
+                    Vector3[] x = box[i] ?? (box[i] = Bounds(a)), y = box[j] ?? (box[j] = Bounds(b));
+                    if (x[0].x > y[1].x || y[0].x > x[1].x || x[0].y > y[1].y || y[0].y > x[1].y || x[0].z > y[1].z || y[0].z > x[1].z) continue;
+                    if (a.GetInstanceID() > b.GetInstanceID()) { Collider t = a; a = b; b = t; }
+                    now.Add(new KeyValuePair<Collider, Collider>(a, b));
+                }
+            }
+            List<KeyValuePair<Collider, Collider>> gone = touching.Where(p => !now.Contains(p)).ToList();
+            List<KeyValuePair<Collider, Collider>> came = now.Where(p => !touching.Contains(p)).ToList();
+            touching.Clear(); touching.UnionWith(now);
+            foreach (KeyValuePair<Collider, Collider> p in gone)
+                if (p.Key != null && p.Value != null && p.Key.gameObject.activeInHierarchy && p.Value.gameObject.activeInHierarchy && p.Key.enabled && p.Value.enabled)
+                    Send(p, "OnTriggerExit");
+            foreach (KeyValuePair<Collider, Collider> p in came) Send(p, "OnTriggerEnter");
+        }
+        static void Send(KeyValuePair<Collider, Collider> p, string message)
+        {
+            if (p.Key.gameObject.activeInHierarchy) EngineHost.Deliver(p.Key.gameObject, message, p.Value);
+            if (p.Value != null && p.Value.gameObject.activeInHierarchy) EngineHost.Deliver(p.Value.gameObject, message, p.Key);
+        }
         const int DefaultLayers = ~(1 << 2);
         public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
         internal static IEnumerable<BoxCollider> Boxes(int layerMask)

@@ -98,6 +98,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in behaviours.ToArray())
                 if (mb.live && !mb.started && !mb.destroyed) { mb.started = true; CallLife(mb, "Start"); }
             EachStarted("FixedUpdate");
+            Physics.Triggers();
             EachStarted("Update");
             RunCoroutines(false);
             foreach (InvokeEntry e in invokes.ToArray())
@@ -129,7 +130,7 @@ namespace UnityEngine
             roots.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); lock (posted) posted.Clear();
             pendingLevel = -1; pendingOp = null; templateDepth = holdActivation = 0; held.Clear();
             QuitRequested = false;
-            Time.ResetClock(); Input.Clear(); Resources.ClearCache(); Random.rng = new System.Random(12345);
+            Time.ResetClock(); Input.Clear(); Physics.ResetTriggers(); Resources.ClearCache(); Random.rng = new System.Random(12345);
             Application.loadedLevel = 0; Application.loadedLevelName = "";
             PlayerPrefs.Reload();
         }

@@ -89,7 +89,8 @@ namespace UnityEngine
             return new TextAsset(File.ReadAllText(file)) { bytes = b, name = Path.GetFileNameWithoutExtension(file) };
         }
         // A view: lines "child/path: TypeName, TypeName"; ":" alone names the root; '#' starts a comment;
-        // "-field" among the types leaves that field of the object's components unset, as a prefab may.
+        // "-field" among the types leaves that field of the object's components unset, as a prefab may;
+        // "field=value" gives that field (or property) of the object's components the value that the inspector would.
         static GameObject BuildView(string file)
         {
             EngineHost.templateDepth++;
@@ -113,6 +114,7 @@ namespace UnityEngine
                     foreach (string tn in types.Split(',').Select(x => x.Trim()).Where(x => x.Length > 0))
                     {
                         if (tn.StartsWith("-")) { target.unset.Add(tn.Substring(1)); continue; }
+                        if (tn.Contains("=")) { Serializer.SetValue(target, tn.Substring(0, tn.IndexOf('=')).Trim(), tn.Substring(tn.IndexOf('=') + 1).Trim()); continue; }
                         Type type = EngineHost.FindType(tn);
                         added.Add(type == typeof(Transform) ? target.transform : target.GetComponent(type) ?? target.AddComponent(type));
                     }

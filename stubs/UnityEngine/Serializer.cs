@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -150,6 +151,40 @@ namespace UnityEngine
             GameObject g = new GameObject(name);
             g.transform.SetParent(host.transform, false);
             return g;
+        }
+
+        // ---- values that the inspector sets (a view's "field=value") ----
+        // A number, a word (a string, an enum's name, true/false), a list of them separated by spaces,
+        // or a curve as "time:value" keys separated by spaces.
+        internal static void SetValue(GameObject g, string name, string text)
+        {
+            bool set = false;
+            foreach (Component c in g.components)
+            {
+                MemberInfo m = (MemberInfo)c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                    ?? c.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.Public);
+                if (m is FieldInfo) ((FieldInfo)m).SetValue(c, Parse(((FieldInfo)m).FieldType, text));
+                else if (m is PropertyInfo) ((PropertyInfo)m).SetValue(c, Parse(((PropertyInfo)m).PropertyType, text));
+                set |= m != null;
+            }
+            if (!set) throw new ArgumentException("No component of '" + g.name + "' has a field '" + name + "'");
+        }
+        static object Parse(Type t, string text)
+        {
+            string[] words = text.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (t == typeof(AnimationCurve))
+                return new AnimationCurve(words.Select(w => w.Split(':')).Select(k => new Keyframe(Convert.ToSingle(k[0], CultureInfo.InvariantCulture), Convert.ToSingle(k[1], CultureInfo.InvariantCulture))).ToArray());
+            if (t.IsArray || IsList(t))
+            {
+                Type e = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
+                IList l = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(e));
+                foreach (string w in words) l.Add(Parse(e, w));
+                if (!t.IsArray) return l;
+                Array a = Array.CreateInstance(e, l.Count); l.CopyTo(a, 0); return a;
+            }
+            if (t == typeof(string)) return text;
+            if (t.IsEnum) return Enum.Parse(t, text);
+            return Convert.ChangeType(text, t, CultureInfo.InvariantCulture);
         }
 
         // ---- Instantiate ----
