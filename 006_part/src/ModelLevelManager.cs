@@ -219,6 +219,12 @@ public class ModelLevelManager
         return PlayerUtils.GetInt("model_level_physical_permanent", 0) == 1;
     }
 
+    /// <summary>Stamina bought for good (the buy-stamina screen).</summary>
+    public void setPermanent()
+    {
+        PlayerUtils.Save("model_level_physical_permanent", 1);
+    }
+
     public int getMaxPhysicalNumber()
     {
         return MAX_PHYSICAL;
