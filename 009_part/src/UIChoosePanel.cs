@@ -210,7 +210,9 @@ public class UIChoosePanel : MonoBehaviour
     {
         //先普通地显示出来
         ChangeTo(SelectAvatarItemType.人物, true);
-        GameDataManager.setVal(G_DataType.GameMode, (int)GameModel.LevelMode);
+        // An event's race chosen from the event list (mode 4) keeps its mode; any other entry is level mode.
+        if (GameDataManager.getVali(G_DataType.GameMode, false) != (int)GameModel.活动模式)
+            GameDataManager.setVal(G_DataType.GameMode, (int)GameModel.LevelMode);
         Debug.LogError("gamemodel" + GameDataManager.getVali(G_DataType.GameMode, false));
 
         ShowPushGift(0);
@@ -307,9 +309,9 @@ public class UIChoosePanel : MonoBehaviour
 
     public void StartGame()
     {
-        // The mode is reset to LevelMode here, so the RushMode restore below only happens if
-        // something changes the mode again before it is checked.
-        GameDataManager.setVal(G_DataType.GameMode, (int)GameModel.LevelMode);
+        // The mode is reset to LevelMode here, except for an event's race (mode 4), which GotoGame starts.
+        if (GameDataManager.getVali(G_DataType.GameMode, false) != (int)GameModel.活动模式)
+            GameDataManager.setVal(G_DataType.GameMode, (int)GameModel.LevelMode);
 
         DebugLog.SendButtonLog(ButtonID.选人界面开始游戏, "");
         bool gotoGame = true;

@@ -378,6 +378,7 @@ public class UIRedPaperSelectRolePanel : MonoBehaviour
         GameDataManager.setVal(G_DataType.GUID_MODEL, GotoGameGuidConfig.GUID_SHOW);
         GameDataManager.setVal(G_DataType.RED_PACKET_MODEL_LEVEL_ID, DataController.instance.redPaperLevelId);
         GameDataManager.setVal(G_DataType.BIG_ROWING_ACTIVITY_TYPE, (int)ActivityType.RedPaper);
+        GameDataManager.setVal(G_DataType.GAME_MODE, 4);   // the race is an event's, as its replay sets it
 
         ModelLevelUIController.ModelLevelImpl.EnterModelLevel(false, false, false);
         ModelChoosePanel.SetRecord(ModelChoose.红包赛, 0);
