@@ -17,7 +17,8 @@ public static partial class Scenes
     {
         Put("Main Camera", go => go.tag = "MainCamera", "Camera");
         GameObject enemy = Put("Managers/GameManager/Templates/Enemy_1", go => go.SetActive(false), "ModelControl");
-        GameObject bullet = Put("Managers/GameManager/Templates/Bullet_1", go => go.SetActive(false), "BaseBullet", "BoxCollider");
+        // A bullet is a moving trigger (its Rigidbody): it meets the enemies and the player by the engine's triggers.
+        GameObject bullet = Put("Managers/GameManager/Templates/Bullet_1", go => { go.GetComponent<BoxCollider>().isTrigger = true; go.SetActive(false); }, "BaseBullet", "BoxCollider", "Rigidbody");
         GameObject coin = Put("Managers/GameManager/Templates/Coin", go => go.SetActive(false), "CoinItem", "BoxCollider");
         GameObject effect = Put("Managers/GameManager/Templates/Effect", go => go.SetActive(false));
         var pool = new System.Collections.Generic.List<InitLoadAsset>
