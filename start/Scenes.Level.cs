@@ -8,7 +8,14 @@ public static partial class Scenes
     static void BuildLevelMode()
     {
         BuildRun();
+        HideReviveGuide();
         Spawn("LevelModelManager", go => SetField(go, "LevelModelManager", "treaturePrefab", Resources.Load<GameObject>("Players/LevelTreasure")), "LevelModelManager");
+    }
+
+    // The revive offer's guide overlay starts hidden, as in its prefab (a view cannot say so); ShowNextStep shows it.
+    static void HideReviveGuide()
+    {
+        Resources.Load<GameObject>("UI/PushPanel").GetComponent<GuidManager>().rlContent.SetActive(false);
     }
 
     // Scene 5: the shooter (notes/467.md B5) under Managers/GameManager with its preload pool, the moving box with
@@ -31,7 +38,7 @@ public static partial class Scenes
         for (int i = 1; i <= 9; i++) pool.Add(new InitLoadAsset { prefab = effect, type = GameObjectPoolType.特效, id = i, count = 1 });
         // What the prefabs hold and a view cannot: the enemy's tag, the revive offer's guide overlay hidden.
         Resources.Load<GameObject>("BearShooter/Enemys/Enemy").tag = "Enemy";
-        Resources.Load<GameObject>("UI/PushPanel").GetComponent<GuidManager>().rlContent.SetActive(false);
+        HideReviveGuide();
         Put("Managers/GameManager", go =>
         {
             SetField(go, "ShooterAssetManager", "initLoadAssets", pool.ToArray());

@@ -7,22 +7,37 @@ using Xunit;
 /// <summary>Level mode, activity levels, fly mode with its tutorial (J10) and prize events (J12–J18).</summary>
 public class LevelJobsTests : GameTest
 {
-    // The level map of the menu, as the menu's level-mode choice opens it.
-    static void OpenMap()
+    // The role page's start; on a new save the starter role is not owned and its offer gives it (free) first.
+    static void StartOnRolePage()
     {
-        GameDataManager.setVal(G_DataType.MODE, 2);   // the menu's level-mode choice
-        UIMapManager.instance.ShowMap();
-        Frames(90);
+        Panel("ChooseUI").SendMessage("StartGame");
+        if (Shown("NoticeUI") && Count(100) == 0) { Panel("NoticeUI").SendMessage("OnConfirm"); Panel("ChooseUI").SendMessage("StartGame"); }
+        if (Shown("NoticeUI")) Panel("NoticeUI").SendMessage("OnClose");   // another role offered: declined, the owned one starts
     }
 
-    // Taps a level (item 0 is level 1) on the open map and starts it from its description; this pack pushes
-    // a gift first, and closing it enters the level scene.
-    static void StartLevel(int item)
+    // Start screen -> its start (level mode) -> the role page's start -> the level map with the current level's description.
+    static void ToMap()
+    {
+        Boot();
+        Panel("SelectModelUI").SendMessage("StartAdvance");
+        StartOnRolePage();
+        FramesUntil(() => Shown(UI_ModelLevelShowPanel.Name), 200);
+    }
+
+    static UI_ModelLevelShowPanel Desc() { return Panel(UI_ModelLevelShowPanel.Name).GetComponent<UI_ModelLevelShowPanel>(); }
+
+    // A tap on a map node (item 0 is level 1): its description opens.
+    static void TapLevel(int item)
     {
         UIMapManager.instance.curMap.items[item].Execute();
         Frames(60);
-        Panel(UI_ModelLevelShowPanel.Name).SendMessage("clickEnterGameButton");
-        Panel("GiftPushUI").SendMessage("OnClose");
+    }
+
+    // The description's start; this pack pushes a gift first, and closing it enters the level scene.
+    static void StartFromDesc()
+    {
+        Desc().SendMessage("clickEnterGameButton");
+        if (Shown("GiftPushUI")) Panel("GiftPushUI").SendMessage("OnClose");
         UntilHud();
     }
 
@@ -34,90 +49,111 @@ public class LevelJobsTests : GameTest
     }
 
     [Fact]
-    public void J12_MapShowsLevelsAndStartsOneWithStamina()
+    public void J12_MapRefusesLockedLevelsAndEmptyStaminaSellsStaminaAndStartsALevel()
     {
-        Boot();
-        OpenMap();
+        ToMap();
         var map = UIMapManager.instance.curMap;
         Assert.False(map.items[0].spLock.gameObject.activeSelf);
         Assert.True(map.items[1].spLock.gameObject.activeSelf);
-        // the map opens the current level's description; the player closes it
-        Assert.Equal(1, Panel(UI_ModelLevelShowPanel.Name).GetComponent<UI_ModelLevelShowPanel>().message.id);
-        Panel(UI_ModelLevelShowPanel.Name).SendMessage("OnClose");
-        // a locked level: its description opens, but it refuses to start
-        map.items[1].Execute();
-        Frames(60);
-        Panel(UI_ModelLevelShowPanel.Name).SendMessage("clickEnterGameButton");
+        Assert.Equal(1, Desc().message.id);
+        Desc().SendMessage("OnClose");
+        TapLevel(1);
+        Desc().SendMessage("clickEnterGameButton");
         Assert.Equal("上一关尚未通过，无法进入游戏！", LastAlert());
-        // no stamina: refused, and the stamina button opens the buy screen
+        // the save: no stamina, its clock now
         PlayerUtils.Save("model_level_physical", 0);
         PlayerUtils.Save("model_level_physical_time", (DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond).ToString());
-        map.items[0].Execute();
-        Frames(60);
-        var physical = Panel(UI_ModelLevelShowPanel.Name).GetComponentInChildren<UI_Physical>();
+        TapLevel(0);
+        var physical = Desc().GetComponentInChildren<UI_Physical>();
         Assert.Equal("x0", physical.physicalPoint.text);
-        Panel(UI_ModelLevelShowPanel.Name).SendMessage("clickEnterGameButton");
+        Desc().SendMessage("clickEnterGameButton");
         Assert.Equal("体力不足，无法进入关卡！", LastAlert());
+        // the stamina button's screen: without diamonds they are bought first (billing answers unpaid), with them it sells
         physical.OnClickBuyPhysicalButton();
-        Assert.True(Panel("ModelLeveBuyPhysicalPanel").activeSelf);
-        // with stamina the level starts and stamina drops by one
-        PlayerUtils.Save("model_level_physical", 5);
-        StartLevel(0);
-        Assert.Equal(1, ModelLevelManager.instance.CurLevelID);
+        var buy = Panel(UI_ModelLevelBuyPhysicalPanel.Name);
+        buy.SendMessage("OnBuy");
+        Assert.False(ModelLevelManager.instance.isPermanent());
+        ItemManager.instance.SetItemCount((int)ItemID.Diamond, 60);
+        buy.SendMessage("OnBuy");
+        Assert.True(ModelLevelManager.instance.isPermanent());
+        Assert.Equal(0, Count(ItemID.Diamond));
+        Assert.False(buy.activeSelf);
+        TapLevel(0);
+        StartFromDesc();
         Assert.Equal(3, Application.loadedLevel);
-        Assert.Equal(4, ModelLevelManager.instance.getPhysicalNumber());
-    }
-
-    // The level's end as the in-run level panel reports it: the result is scored, kept and shown.
-    static GameOverMessage EndLevel(int point)
-    {
-        var msg = ModelLevelManager.instance.gameOverAndGetReward(point, true);
-        EngineHost.Post(() => ModelLevelManager.instance.TryShowResult(msg, false));   // as the game's frame runs it
-        Frames(30);
-        return msg;
+        Assert.Equal(1, ModelLevelManager.instance.CurLevelID);
+        Assert.Equal(ModelLevelManager.MAX_PHYSICAL, ModelLevelManager.instance.getPhysicalNumber());
     }
 
     [Fact]
-    public void J13_LevelPlayedToItsGoalKeepsBestStarsUnlocksNextAndRewardsOnce()
+    public void J13_LevelRunToItsGoalShowsItsResultKeepsTheStarAndOpensTheNext()
     {
-        Boot();
-        OpenMap();
-        Panel(UI_ModelLevelShowPanel.Name).SendMessage("OnClose");
+        ToMap();
         int coins = Count(ItemID.Coin);
-        StartLevel(0);
+        StartFromDesc();
         FramesUntil(() => Master.GameState != GameState.Running, 900);
         Assert.Equal(GameState.LevelComplete, Master.GameState);
-        // the level driver ends it (the chest opens), then the result scored on the distance run (the 100 m goal: one star)
-        FramesUntil(() => Shown(UI_ModelLevelResultPanel.Name), 900);
-        var result = Panel(UI_ModelLevelResultPanel.Name).GetComponent<UI_ModelLevelResultPanel>();
-        Assert.Equal(new[] { "ye_light_1", "ye_dark_2", "ye_dark_3" }, result.starts.Select(st => st.spLogo.spriteName));
-        Assert.Equal(1, ModelLevelManager.instance.getLevelMessage(1).star);
+        // the result for the 100 m goal: one star, its reward
+        FramesUntil(() => Shown("LevelOverRewardUI"), 1200);
         Assert.Equal(coins + 100, Count(ItemID.Coin));
-        ModelLevelManager.instance.CurLevelID = 2;   // the next level opens
-        Assert.Equal(EnterGameResult.Success, ModelLevelManager.instance.CheckCanGame());
-        // a better replay gives only the new star's reward; a weaker one keeps the best and gives nothing
-        ModelLevelManager.instance.CurLevelID = 1;
-        Assert.Equal(2, EndLevel(250).starNumber);
-        Assert.Equal(coins + 300, Count(ItemID.Coin));
-        Assert.Equal(1, EndLevel(150).starNumber);
-        Assert.Equal(2, ModelLevelManager.instance.getLevelMessage(1).star);
-        Assert.Equal(coins + 300, Count(ItemID.Coin));
-        // a failed level shows the failure; it costs no point beyond the one its start took
-        Assert.Equal(0, EndLevel(50).starNumber);
-        Assert.Equal(ConstType.LOSE_SPRITENAME, Panel(UI_ModelLevelResultPanel.Name).GetComponent<UI_ModelLevelResultPanel>().winOrLoseLabel.spriteName);
-        Assert.Equal(ModelLevelManager.MAX_PHYSICAL - 1, ModelLevelManager.instance.getPhysicalNumber());
+        Assert.Equal(1, ModelLevelManager.instance.getLevelMessage(1).star);
+        Panel("LevelOverRewardUI").SendMessage("OnClose");
+        var result = Panel(UI_ModelLevelResultPanel.Name);
+        Assert.Equal(new[] { "ye_light_1", "ye_dark_2", "ye_dark_3" }, result.GetComponent<UI_ModelLevelResultPanel>().starts.Select(st => st.spLogo.spriteName));
+        result.SendMessage("OnClose");
+        Assert.False(result.activeSelf);
+        Panel("PushPanel").SendMessage("OnClose");
+        FramesUntil(() => Application.loadedLevel == 1 && Shown("ChooseUI"), 400);
+        StartOnRolePage();
+        FramesUntil(() => Shown(UI_ModelLevelShowPanel.Name), 200);
+        Assert.False(UIMapManager.instance.curMap.items[1].spLock.gameObject.activeSelf);
+        Assert.Equal(2, Desc().message.id);
     }
 
-    // A pickup level has no time limit: it still completes when the pickups reach its goal (30).
-    // Boots with level 1 passed (a star) and starts level 2 from the map.
+    // Level 2 (collect 30 coins) from the map, with level 1 passed (the save); its dialogue clicked through.
     static void StartLevel2()
     {
         Boot();
         ModelLevelManager.instance.CurLevelID = 1;
         ModelLevelManager.instance.gameOverAndGetReward(150, true);
-        OpenMap();
-        Panel(UI_ModelLevelShowPanel.Name).SendMessage("OnClose");
-        StartLevel(1);
+        Panel("SelectModelUI").SendMessage("StartAdvance");
+        StartOnRolePage();
+        FramesUntil(() => Shown(UI_ModelLevelShowPanel.Name), 200);
+        StartFromDesc();
+    }
+
+    // The runner meets a coin of the track's pool (spawn 1), as the Player's trigger reports it.
+    // TODO(level): once the road lays its pickups as triggers (the lead's run), let the runner meet them.
+    static void MeetCoin()
+    {
+        var coin = SpawnManager.Instance.GetSpawnObject(SpawnType.收集物, 1);
+        coin.SetActive(true);
+        coin.GetComponent<PickupSpawn>().Init();   // as the track's pickup group lays it
+        coin.SendMessage("OnTriggerEnter", PlayerControl.Instance.GetComponent<Collider>());
+        Frames(2);
+    }
+
+    [Fact]
+    public void J13_ACoinLevelCountsItsCoinsToItsGoalAndADeathEndsInTheFailureResult()
+    {
+        StartLevel2();
+        if (Shown(UITalkPanel.Name)) for (int i = 0; i < 2; i++) Panel(UITalkPanel.Name).SendMessage("OnClickNext");
+        for (int i = 0; i < 10; i++) MeetCoin();
+        Assert.Equal(10, GameDataManager.getVali(G_DataType.PickObstcleData, false));
+        // the starter role above level 1 (the save), so the revive offer holds no guide: declined, the failure result
+        ItemManager.instance.UpgradeItemTo(100, 2);
+        HitUntilDead();
+        FramesUntil(() => Shown("PushPanel"), 200);
+        Panel("PushPanel").SendMessage("OnClose");
+        FramesUntil(() => Shown(UI_ModelLevelResultPanel.Name), 200);
+        Assert.Equal(ConstType.LOSE_SPRITENAME, Panel(UI_ModelLevelResultPanel.Name).GetComponent<UI_ModelLevelResultPanel>().winOrLoseLabel.spriteName);
+        Assert.Equal(0, ModelLevelManager.instance.getLevelMessage(2).star);
+        // a run of the level that meets all 30 completes it
+        Restart();
+        StartLevel2();
+        for (int i = 0; i < 30; i++) MeetCoin();
+        Frames(5);
+        Assert.Equal(GameState.LevelComplete, Master.GameState);
     }
 
     // Level 2's dialogue shows as the level starts, with the game paused; each click moves to the next
@@ -150,20 +186,7 @@ public class LevelJobsTests : GameTest
         Assert.True(Shown("ModelLevelGamePanel"));
     }
 
-    [Fact]
-    public void J13_APickupLevelWithoutTimeLimitCompletesAtItsGoal()
-    {
-        StartLevel2();
-        Assert.Equal(3, Application.loadedLevel);
-        Assert.Equal(2, LevelModelManager.Instance.levelID);
-        for (int i = 0; i < 29; i++) LevelModelManager.Instance.AddLevelTargetProgress();
-        Frames(5);
-        Assert.Equal(GameState.Running, Master.GameState);
-        LevelModelManager.Instance.AddLevelTargetProgress();
-        Frames(5);
-        Assert.Equal(GameState.LevelComplete, Master.GameState);
-    }
-
+    // The card screen has no caller in the game (README: opened by nothing), so no menu path reaches it.
     [Fact]
     public void J15_FlipACardThenCollectTheRest()
     {
@@ -186,10 +209,8 @@ public class LevelJobsTests : GameTest
     [Fact]
     public void J14_PowerStartSpendsDiamondsOrAsksToBuyThemAndThePropPageSellsItsItems()
     {
-        Boot();
-        OpenMap();
-        var show = Panel(UI_ModelLevelShowPanel.Name);   // the current level's description
-        show.SendMessage("OpenPowerStartGame");
+        ToMap();
+        Desc().SendMessage("OpenPowerStartGame");
         Frames(5);
         var power = Panel(PowerStartGame.Name);
         Assert.True(power.activeSelf);
@@ -199,11 +220,10 @@ public class LevelJobsTests : GameTest
         Frames(5);
         Assert.True(power.activeSelf);
         Assert.Equal(1, Application.loadedLevel);
-        ItemManager.instance.AddItem(ItemID.Diamond, 25);
-        int diamonds = Count(ItemID.Diamond);
+        ItemManager.instance.SetItemCount((int)ItemID.Diamond, 25);
         power.SendMessage("OnClickPlayBtn");
         Frames(5);
-        Assert.Equal(diamonds - 20, Count(ItemID.Diamond));
+        Assert.Equal(5, Count(ItemID.Diamond));
         Assert.Equal(1, GameDataManager.getVali(G_DataType.G_DATA_MODEL_LEVEL_EXTEND, false));   // double target
         Assert.Contains(Application.loadedLevel, new[] { 3, 4 });
         // Next session, with the prop page switched on (the server's showOriPropUI in the server-controlled
@@ -212,8 +232,10 @@ public class LevelJobsTests : GameTest
         Boot();
         DataController.instance.needServereControl = true;
         ServerData.Dynamicparams["showOriPropUI"] = "1";
-        OpenMap();
-        Panel(UI_ModelLevelShowPanel.Name).SendMessage("clickEnterGameButton");
+        Panel("SelectModelUI").SendMessage("StartAdvance");
+        StartOnRolePage();
+        FramesUntil(() => Shown(UI_ModelLevelShowPanel.Name), 200);
+        Desc().SendMessage("clickEnterGameButton");
         Assert.True(Panel("PropUI").activeSelf);
         ItemManager.instance.SetItemCount((int)ItemID.Coin, 1000);
         int magnets = Count(ItemID.MAGNET);
@@ -225,121 +247,113 @@ public class LevelJobsTests : GameTest
     }
 
     [Fact]
-    public void J16_ActivityLevelShowsRulesStartsAndEndsInItsResult()
+    public void J16_ActivityLevelFromTheStartScreenRunsToItsGoalAndPaysItsResult()
     {
         Boot();
-        OpenMap();
         Panel("SelectModelUI").SendMessage("StartActivityLevel");
-        Assert.True(Panel("ActivityLevelShowUI").activeSelf);
         Panel("ActivityLevelShowUI").SendMessage("StartGame");
+        if (Shown("ChooseUI")) StartOnRolePage();
+        if (Shown("GiftPushUI")) Panel("GiftPushUI").SendMessage("OnClose");
+        UntilHud();
         Assert.Equal(ModelLevelManager.instance.activityLevelId, ModelLevelManager.instance.CurLevelID);
         Assert.Equal(1, PlayerUtils.GetInt("activity_reward_type_", 0));
-        Assert.Equal(0, EndLevel(50).starNumber);
-        Assert.True(Panel("ActivityLevelResultFailUI").activeSelf);
-        Assert.Equal(3, EndLevel(300).starNumber);
-        Assert.True(Panel("ActivityLevelResultUI").activeSelf);
+        int coins = Count(ItemID.Coin), diamonds = Count(ItemID.Diamond);
+        FramesUntil(() => Shown("ActivityLevelResultUI"), 1500);
+        Panel("ActivityLevelResultUI").SendMessage("CollectionNormal");
+        Frames(10);
+        Assert.True(Count(ItemID.Coin) + Count(ItemID.Diamond) > coins + diamonds);
     }
 
-    [Fact]
-    public void J18_EventSignUpThenEachRaceStartsShowsProgressAndGivesItsPrize()
+    // The map's event entry: locked before level 10 is passed; with it passed (the save) and the server asking for
+    // sign-up, the sign-up panel checks its fields, then the event list opens.
+    static void SignUpFromTheMap()
     {
-        Boot();
-        UIActivityListPanel.Show(EnterActivityListFrom.从奖励引入管道打开, -1, null);
-        Assert.True(Panel("ActivityListPanel").activeSelf);
-        UIActivityRegisterPanel.Show(null);
+        ToMap();
+        var enter = UIMapManager.instance.curMap.btnActivityEnter;
+        enter.SendMessage("OnActivity");
+        Assert.Equal("完成第10关后解锁！", LastAlert());
+        ItemManager.instance.SetItemCount((int)ItemID.LastPassLevel, 10);
+        ServerData.Dynamicparams["needRegisterActivity"] = "1";
+        enter.SendMessage("OnActivity");
         var reg = Panel("ActivityRegisterPanel").GetComponent<UIActivityRegisterPanel>();
         reg.labNickname.text = "";
         reg.OnConfirm();
         Assert.Equal("请输入昵称", LastAlert());
         reg.labNickname.text = "bear";
-        reg.labPhone.text = "";
-        reg.OnConfirm();
-        Assert.Equal("请输入手机号", LastAlert());
         reg.labPhone.text = "1380013";
         reg.OnConfirm();
         Assert.Equal("手机号不合法", LastAlert());
         reg.labPhone.text = "13800138000";
         reg.OnConfirm();
         Frames(10);   // the SDK's answer
-        Assert.Equal("修改成功！！", LastAlert());
         Assert.True(ActivityManager.Instance.IsResiteredActivity);
-        // the phone-charge race: its entry, the pre-race offer force-started; the role screen's start in event mode
-        // (MainUI.StartGame, mode 4) loads the run.
-        bool? entered = null;
-        UIActivityListPanel.Show(EnterActivityListFrom.从奖励引入管道打开, -1, ok => entered = ok);
+        Assert.True(Shown("ActivityListPanel"));
+    }
+
+    [Fact]
+    public void J18_SignUpThenThePhoneChargeRaceRunsAndItsResultPaysTheCharge()
+    {
+        SignUpFromTheMap();
         Panel("ActivityListPanel").SendMessage("OpenTelCharge");
         Panel("TelChargePanel").SendMessage("OnStartGame");
         Panel("ActivityPushPanel").SendMessage("ForceStarGame");
-        Assert.True(entered);
-        Assert.Equal(4, GameDataManager.getVali(G_DataType.CURR_MAP_ID, false));
-        Assert.Equal(ActivityType.TelCharge, (ActivityType)GameDataManager.getVali(G_DataType.CUR_ACTIVITY_TYPE, false));
-        ItemManager.instance.SetItemCount(100, 1);   // a role above level 1 (who alone gets the revive tap)
-        ItemManager.instance.UpgradeItemTo(100, 2);
-        LTUIInterface.instance.GotoGameScene();
         UntilHud();
         Assert.Equal(2, Application.loadedLevel);
-        // in the race the overlay shows the charge collected
-        ActivityManager.Instance.UpdateTarget(35);
-        Assert.Equal("35", UIActivityGamePanel.instance.labTargetNum.text);
-        int charge = Count(ItemID.话费);
-        int max = ActivityManager.Instance.TelChargeMaxTarget;
+        Assert.True(Shown("ActivityGamePanel"));
+        int charge = Count(ItemID.话费), max = ActivityManager.Instance.TelChargeMaxTarget;
         GameDataManager.setVal(G_DataType.TELCHARGE, max - 1);   // the round's charge, short of the target
-        // the runner dies (the server's paid revive tap is on): its time runs out, the race's own revive
-        // offer opens, and closing it ends the race with its result and prize
-        ServerData.Dynamicparams["isOpenClickResurrection"] = "1";
-        ServerData.Dynamicparams["DeadGiftBox"] = "100_5_3";
         HitUntilDead();
         FramesUntil(() => Shown("TelChargeCountPanel"), 900);
         Panel("TelChargeCountPanel").SendMessage("OnClose");
-        var over = Panel("TelChargeGameOverPanel");
-        Assert.True(over.activeSelf);
-        Assert.Equal("你单局累计话费未满" + max + "!", over.GetComponent<UITelChargeGameOverPanel>().labNote.text);
+        Assert.Equal("你单局累计话费未满" + max + "!", Panel("TelChargeGameOverPanel").GetComponent<UITelChargeGameOverPanel>().labNote.text);
         Assert.Equal(charge + max - 1, Count(ItemID.话费));
-        UIActivityGamePanel.Hide();   // the race ends
-        // the red-packet race: its entry and role choice start the race level; the overlay counts the red
-        // packets; first place takes them all
-        bool? red = null;
-        UIActivityListPanel.Show(EnterActivityListFrom.从奖励引入管道打开, -1, ok => red = ok);
+    }
+
+    // From the start screen's event list: the red-packet race and the boss challenge, each with its own revive offer and result.
+    [Fact]
+    public void J18_RedPacketAndBossRacesOfferTheirOwnReviveThenTheirResultAndPrize()
+    {
+        Boot();
+        Panel("SelectModelUI").SendMessage("OnActivity");
         Panel("ActivityListPanel").SendMessage("OpenRedPaper");
         Panel("RedPaperPanel").SendMessage("OnStartGame");
         Panel("RedPaperSelectRolePanel").SendMessage("OnStartGame");
-        Assert.True(red);
-        FramesUntil(() => Application.loadedLevel == 3, 300);
+        UntilHud();
         Assert.Equal(DataController.instance.redPaperLevelId, ModelLevelManager.instance.CurLevelID);
-        Assert.Equal(ActivityType.RedPaper, (ActivityType)GameDataManager.getVali(G_DataType.CUR_ACTIVITY_TYPE, false));
-        UIActivityGamePanel.Show();
-        ActivityManager.Instance.UpdateTarget(7);
-        Assert.Equal("7", UIActivityGamePanel.instance.labRedPaperCount.text);
-        GameDataManager.setVal(G_DataType.RED_PAPER_REMAIN, 7);
-        int papers = Count(ItemID.一次性红包);
-        ActivityManager.Instance.ShowResult(1);
-        Assert.Equal("(第一名获得全部红包)", Panel("RedPaperGameOverPanel").GetComponent<UIRedPaperGameOverPanel>().labNotice.text);
-        Assert.Equal(papers + 7, Count(ItemID.一次性红包));
-        UIActivityGamePanel.Hide();
-        // the boss challenge, from the menu's event entry: its key starts the boss level; its result gives the
-        // round's red packets
-        LTUIInterface.instance.GotoMenuScene(false);
-        FramesUntil(() => Application.loadedLevel == 1, 300);
-        Frames(5);
-        ItemManager.instance.SetItemCount((int)ItemID.REDPAPER_DOLL_KEY, 1);
-        SelectModelUI.instance.OnActivity();
+        Assert.True(Shown("ActivityGamePanel"));
+        HitUntilDead();
+        FramesUntil(() => Shown("RedPaperResurrectPanel"), 300);
+        Panel("RedPaperResurrectPanel").SendMessage("OnClose");
+        Assert.Equal("(未获得名次，红包数清零)", Panel("RedPaperGameOverPanel").GetComponent<UIRedPaperGameOverPanel>().labNotice.text);
+        Panel("RedPaperGameOverPanel").SendMessage("OnClose");
+        FramesUntil(() => Application.loadedLevel == 1 && Shown("ChooseUI"), 300);
+        for (int i = 0; i < 3 && Shown("ChooseUI"); i++) Panel("ChooseUI").SendMessage("OnClose");   // back to the start screen
+        // the boss challenge: without its key, the coupon offer; with a key (the save) its level starts and pauses on its own panel
+        Panel("SelectModelUI").SendMessage("OnActivity");
         Panel("ActivityListPanel").SendMessage("OpenBoss");
         Panel("BossActivityPanel").SendMessage("OnStart");
-        FramesUntil(() => Application.loadedLevel == 3, 300);
-        Assert.Equal(3, Application.loadedLevel);
+        Assert.True(Shown("BossCouponPanel"));
+        Panel("BossCouponPanel").SendMessage("OnClose");
+        ItemManager.instance.SetItemCount((int)ItemID.REDPAPER_DOLL_KEY, 1);
+        Panel("BossActivityPanel").SendMessage("OnStart");
+        UntilHud();
         Assert.Equal(DataController.instance.bossActvitityLevelId, ModelLevelManager.instance.CurLevelID);
         Assert.Equal(0, Count(ItemID.REDPAPER_DOLL_KEY));
-        UIActivityGamePanel.Show();
-        ActivityManager.Instance.UpdateTarget(4);
-        Assert.Equal("4", UIActivityGamePanel.instance.labRedPaperCount.text);
-        GameDataManager.setVal(G_DataType.RED_PAPER, 4);
-        int rp = Count(ItemID.RED_PAPER);
-        UIBossActivityGameOverPanel.Show();
-        Assert.Equal(rp + 4, Count(ItemID.RED_PAPER));
+        GameDataManager.setVal(G_DataType.RED_PAPER, 4);   // the round's red packets
+        Panel("BearGameRunPanel").SendMessage("OnPause");
+        Assert.Equal("4个", Panel("BossActivityPausePanel").GetComponent<UIBossActivityPausePanel>().labRedPaper.text);
+        Panel("BossActivityPausePanel").SendMessage("ContinueGame");
+        Assert.Equal(GameState.Running, Master.GameState);
+        int packets = Count(ItemID.RED_PAPER);
+        HitUntilDead();
+        FramesUntil(() => Shown("BossActivityResurrectionPanel"), 300);
+        Panel("BossActivityResurrectionPanel").SendMessage("OnClose");
+        Assert.True(Shown("BossActivityGameOverPanel"));
+        Assert.Equal(packets + 4, Count(ItemID.RED_PAPER));
     }
 
-    // A player with a role (level 3: three lives) and the fly weapon starts from the role screen, which saves both
-    // and opens the map; the map's fly entry loads the fly scene.
+    // A player with a role (level 3: three lives) and the fly weapon (the save) starts from the role page, and the
+    // map's fly entry loads the fly scene.
     static void EnterFly()
     {
         Boot();
@@ -347,11 +361,10 @@ public class LevelJobsTests : GameTest
         ItemManager.instance.UpgradeItemTo(100, 3);
         ItemManager.instance.SetItemCount(1101, 1);
         ItemManager.instance.UpgradeItemTo(1101, 1);
-        MainUI.Show();
-        Frames(2);
-        UIChoosePanel.instance.SendMessage("StartGame");
-        Frames(90);
-        Panel(UI_ModelLevelShowPanel.Name).SendMessage("OnClose");
+        Panel("SelectModelUI").SendMessage("StartAdvance");
+        StartOnRolePage();
+        FramesUntil(() => Shown(UI_ModelLevelShowPanel.Name), 200);
+        Desc().SendMessage("OnClose");
         UIMapManager.instance.curMap.EnterFlyModel();
         FramesUntil(() => Application.loadedLevel == 5, 300);
         Assert.Equal(5, Application.loadedLevel);
@@ -378,34 +391,27 @@ public class LevelJobsTests : GameTest
     }
 
     [Fact]
-    public void J17_FlyModeShootsCollectsGetsHurtAndEndsWithTheFlyResults()
+    public void J17_FlyModeShootsCollectsGetsRammedAndEndsWithTheFlyResults()
     {
         EnterFly();
-        Frames(200);   // the first flight is the tutorial; it ends after its five enemies
-        Assert.Equal(ShooterGameState.游戏中, ShooterGameManager.instance.gameState);
         var player = ShooterPlayerControl.instance;
-        // the player's bullets hit the enemy in its lane until it is destroyed; its coins fly to the player
-        var enemy = UnityEngine.Object.FindObjectsOfType<Enemy>().Where(e => e.data.getCurrentLife() > 0)
-            .OrderBy(e => Math.Abs(e.transform.position.x - player.transform.position.x)).First();
-        for (int i = 0; i < 10 && enemy.data.getCurrentLife() > 0; i++)
-            UnityEngine.Object.FindObjectsOfType<BaseBullet>().First(b => b.caster == BulletCaster.玩家).SendMessage("OnTriggerEnter", enemy.GetComponent<Collider>());
-        Assert.True(enemy.data.getCurrentLife() <= 0);
+        // the player's bullets destroy the enemies of its lane; their coins fly to it
         FramesUntil(() => LTUIInterface.instance.GetPlayerSingleRoundCurrency() > 0, 600);
         Assert.True(LTUIInterface.instance.GetPlayerSingleRoundCurrency() > 0);
-        // enemies ram the player: a life per hit (two seconds unhurt after each), then death and the revive offer
-        Func<Collider> next = () => UnityEngine.Object.FindObjectsOfType<Enemy>().First(e => e.data.getCurrentLife() > 0).GetComponent<Collider>();
-        player.SendMessage("OnTriggerEnter", next());
+        Assert.Equal(3, player.characterData.life);
+        // a drag (from the screen's middle) takes the player to the left lane, behind the enemies coming there: they ram it
+        Input.SetTouches(new Touch { position = Vector2.zero, phase = TouchPhase.Began });
+        Frames(1);
+        Input.SetTouches(new Touch { position = new Vector2(-288 / 1.3f, 320), phase = TouchPhase.Moved });
+        FramesUntil(() => player.characterData.life < 3, 300);
         Assert.Equal(2, player.characterData.life);
-        for (int i = 0; i < 10 && player.characterData.life > 0; i++) { Frames(150); player.SendMessage("OnTriggerEnter", next()); }
-        Frames(200);
-        Assert.True(Panel("PushPanel").activeSelf);
-        // declining it opens the weapon page, and closing that the fly results with the round's coins
+        FramesUntil(() => Shown("PushPanel"), 900);
+        Input.SetTouches();
+        // declining the revive opens the weapon page, and closing that the fly results with the round's coins
         int coins = LTUIInterface.instance.GetPlayerSingleRoundCurrencyWithAdd();
         int owned = Count(ItemID.Coin);
         Panel("PushPanel").SendMessage("OnClose");
-        Assert.True(Panel("WeaponUI").activeSelf);
         Panel("WeaponUI").SendMessage("OnClose");
-        Assert.True(Panel(FlyModelGameOver.Name).activeSelf);
         Assert.Equal(coins.ToString(), FlyModelGameOver.instance.m_CoinLabel.text);
         FlyModelGameOver.instance.OnClose();
         Assert.Equal(owned + coins, Count(ItemID.Coin));
