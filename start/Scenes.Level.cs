@@ -9,6 +9,20 @@ public static partial class Scenes
     {
         BuildRun();
         HideReviveGuide();
+        // Level 3 (catch the NPC): its road and NPC settings under the GroundManager, with the runner that CharacterManager
+        // spawns (its template under an inactive holder, so that the template stays still and its copies run).
+        Put("Managers/CharacterManager/Templates", go => go.SetActive(false));
+        GameObject npc = Put("Managers/CharacterManager/Templates/NPC", go =>
+        {
+            go.GetComponent<CharacterController>().center = new Vector3(0, 1, 0);
+            SetField(go, "NPCControl", "characterState", go.GetComponent("Running"));
+        },
+            "NPCControl", "Character", "Running", "SplineRun", "SkillControl", "ShipsControl", "CharacterController");
+        Put("GroundManager/Level3", go =>
+        {
+            SetField(go, "NpcLevelInfo", "prefab", npc);
+            SetField(go, "MapRandom", "mapContentArrList", new[] { new MapContentArr { SceneID = 1, mapContents = new[] { new MapContent(MapType.Common, 1, 1, 20f) } } });
+        }, "NpcLevelInfo", "MapRandom");
         Spawn("LevelModelManager", go => SetField(go, "LevelModelManager", "treaturePrefab", Resources.Load<GameObject>("Players/LevelTreasure")), "LevelModelManager");
     }
 

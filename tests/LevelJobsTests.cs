@@ -156,6 +156,27 @@ public class LevelJobsTests : GameTest
         Assert.Equal(GameState.LevelComplete, Master.GameState);
     }
 
+    [Fact]
+    public void J13_TheCatchLevelEndsWonWhenTheRunnerPassesItsNpc()
+    {
+        Boot();
+        for (int level = 1; level <= 2; level++) { ModelLevelManager.instance.CurLevelID = level; ModelLevelManager.instance.gameOverAndGetReward(300, true); }   // the save: levels 1, 2 passed
+        Panel("SelectModelUI").SendMessage("StartAdvance");
+        int coins = Count(ItemID.Coin);
+        Panel(FreeLevelReward.Name).SendMessage("Collection");   // two levels passed: the role page pushes the free reward
+        Assert.Equal(coins + 200, Count(ItemID.Coin));
+        StartOnRolePage();
+        FramesUntil(() => Shown(UI_ModelLevelShowPanel.Name), 200);
+        Assert.Equal(3, Desc().message.id);
+        StartFromDesc();
+        FramesUntil(() => UnityEngine.Object.FindObjectOfType<NPCControl>() != null, 900);   // it shows behind the runner and overtakes it
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<NPCControl>());
+        FramesUntil(() => Master.GameState == GameState.LevelComplete, 1500);
+        Assert.Equal(1, GameDataManager.getVali(G_DataType.UserKillBossNumber, false));
+        FramesUntil(() => Shown(UI_ModelLevelResultPanel.Name), 1500);
+        Assert.Equal(3, ModelLevelManager.instance.getLevelMessage(3).star);
+    }
+
     // Level 2's dialogue shows as the level starts, with the game paused; each click moves to the next
     // speaker, the last closes it and the level goes on; it is kept as seen, so it does not come back.
     [Fact]
