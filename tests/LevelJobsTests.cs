@@ -57,6 +57,11 @@ public class LevelJobsTests : GameTest
         Assert.True(map.items[1].spLock.gameObject.activeSelf);
         Assert.Equal(1, Desc().message.id);
         Desc().SendMessage("OnClose");
+        // the map's level gift: taken once its level is passed
+        Panel("LevelMap1").SendMessage("ShowLevelGift");
+        Panel(LevelGiftUI.Name).SendMessage("OnCollect");
+        Assert.Equal("完成第3关后领取", LastAlert());
+        Panel(LevelGiftUI.Name).SendMessage("OnClose");
         TapLevel(1);
         Desc().SendMessage("clickEnterGameButton");
         Assert.Equal("上一关尚未通过，无法进入游戏！", LastAlert());
@@ -342,6 +347,11 @@ public class LevelJobsTests : GameTest
         UntilHud();
         Assert.Equal(DataController.instance.redPaperLevelId, ModelLevelManager.instance.CurLevelID);
         Assert.True(Shown("ActivityGamePanel"));
+        for (int bombs = Count((int)ItemID.RedPaper); bombs >= 0; bombs--) Panel("ActivityGamePanel").SendMessage("UseRedPaperBoomb");
+        Assert.Equal(0, Count((int)ItemID.RedPaper));   // the bombs used up, the next tap offers more, the race paused
+        Assert.Equal(GameState.Pause, Master.GameState);
+        Panel("BuyRedPaperBoombPanel").SendMessage("OnClose");
+        Assert.Equal(GameState.Running, Master.GameState);
         HitUntilDead();
         FramesUntil(() => Shown("RedPaperResurrectPanel"), 300);
         Panel("RedPaperResurrectPanel").SendMessage("OnClose");
