@@ -1,4 +1,5 @@
 // Scenes 2 (the run) and 4 (the loader between the menu and a run).
+using System.Linq;
 using UnityEngine;
 
 public static partial class Scenes
@@ -14,7 +15,7 @@ public static partial class Scenes
         GameObject road = Put("Managers/AssetManager/Templates/Road_1_1", go => { MakeRoad(go, true); go.SetActive(false); }, "Ground", "Obstacles");
         GameObject coin = Put("Managers/SpawnManager/Templates/Coin", go => Pickup(go, 1, new PickupData { type = PickUpType.CashCoin, num = 1 }, new PickupData { type = PickUpType.Score, num = 10 }), "PickupSpawn", "BoxCollider");
         GameObject box = Put("Managers/SpawnManager/Templates/Box", go => Pickup(go, 5, new PickupData { type = PickUpType.BOX, num = 1 }, new PickupData { type = PickUpType.Score, num = 100 }), "PickupSpawn", "BoxCollider");
-        GameObject block = Put("Managers/SpawnManager/Templates/Block", go => { go.tag = "Obstacle"; SetField(go, "ObstacleComponent", "triggerResult", TriggerResult.角色受伤); go.SetActive(false); }, "ObstacleComponent", "BoxCollider");
+        GameObject block = Put("Managers/SpawnManager/Templates/Block", go => { go.tag = "Obstacle"; go.GetComponent<Collider>().isTrigger = true; SetField(go, "ObstacleComponent", "triggerResult", TriggerResult.角色受伤); go.SetActive(false); }, "ObstacleComponent", "BoxCollider");
         SetField(assets, "AssetManager", "LoadingRoadList", new[] { road });
         Put("Managers/SpawnManager", go =>
         {
@@ -27,6 +28,9 @@ public static partial class Scenes
         {
             go.tag = "Player";
             go.GetComponent<CharacterController>().center = new Vector3(0, 1, 0); // the feet at the Player's origin
+            SetField(go, "Running", "shiftCurve", new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 1))); // a lane change at full shift speed
+            SetField(go, "PlayerControl", "verticalSpeed", 10f); // a jump of about 1.7 high
+            SetField(go, "PlayerControl", "gravity", 30f);
             SetField(go, "PlayerControl", "changeCurGround", true); // the runner moves the current piece on (NPCs do not)
             SetField(go, "Character", "healthy", Put("Player/Healthy", null, "Healthy").GetComponent("Healthy"));
         }, "PlayerControl", "Character", "Running", "SplineRun", "SkillControl", "ShipsControl", "CharacterController");
@@ -58,25 +62,32 @@ public static partial class Scenes
     {
         SetField(go, "PickupSpawn", "spawnID", spawnID);
         SetField(go, "PickupSpawn", "pickupDatas", data);
+        go.GetComponent<Collider>().isTrigger = true;
         go.SetActive(false);
     }
 
-    // A straight piece of track 100 long along z, its two track nodes as children, its surface a box on the
-    // Ground layer with its top at y 0 (three lanes of 3 wide); a road also has an obstacle set.
+    // A straight piece of track 200 long along z (longer than the 110 ahead at which GroundManager lays the next), its two track nodes as children, its surface a box on the
+    // Ground layer with its top at y 0 (three lanes of 3 wide); a road also has an obstacle set: a row of coins
+    // and a block in the middle lane.
     static void MakeRoad(GameObject go, bool obstacles)
     {
         go.layer = LayerMask.NameToLayer("Ground");
         var box = (BoxCollider)go.AddComponent(typeof(BoxCollider));
-        box.center = new Vector3(0, -0.5f, 50); box.size = new Vector3(10, 1, 100);
+        box.center = new Vector3(0, -0.5f, 100); box.size = new Vector3(10, 1, 200);
         Transform a = new GameObject("Point_A").transform, b = new GameObject("Point_B").transform;
         a.SetParent(go.transform, false); b.SetParent(go.transform, false);
-        b.localPosition = new Vector3(0, 0, 100);
+        b.localPosition = new Vector3(0, 0, 200);
         SetField(go, "Ground", "trackNode", new[] { a, b });
         if (!obstacles) return;
         Transform set = new GameObject("Obstacle_1").transform;
         set.SetParent(go.transform, false);
         var group = (ObstacleGroup)set.gameObject.AddComponent(typeof(ObstacleGroup));
         group.obstacleInfoList = new[] { new ObstacleComponentFieldInfo { obstacleID = 2, localPosition = new Vector3(0, 0, 60), localRotation = Quaternion.identity, localScale = Vector3.one } };
+        var coins = (PickupSpawnGroup)new GameObject("Pickups").AddComponent(typeof(PickupSpawnGroup));
+        coins.transform.SetParent(set, false);
+        coins.spawnType = SpawnType.收集物; coins.spawnID = 1;
+        coins.position = new[] { 10, 15, 20, 25, 30 }.Select(z => new Vector3(0, 1, z)).ToArray();
+        group.pickupGroups = new[] { coins };
         SetField(go, "Obstacles", "obstacle", new[] { set.gameObject });
     }
 

@@ -77,15 +77,9 @@ public abstract class GameTest
     protected static int Count(int id) { return ItemManager.instance.GetItem(id).Count; }
     protected static int Level(int id) { return ItemManager.instance.GetItem(id).Level; }
 
-    /// <summary>Runs into pooled blocks (obstacle 2) until the runner dies, as the Player's trigger would report them.</summary>
+    /// <summary>Runs on down the middle lane, into the blocks that the track lays there, until the runner dies and the game waits.</summary>
     protected static void HitUntilDead()
     {
-        for (int hit = 0; hit < 5 && Master.GameState == GameState.Running; hit++)
-        {
-            var block = SpawnManager.Instance.GetSpawnObject(2);
-            block.SetActive(true);
-            PlayerControl.Instance.SendMessage("OnTriggerEnter", block.GetComponent<Collider>());
-            Frames(70);
-        }
+        FramesUntil(() => Master.GameState == GameState.Pause, 3000);
     }
 }

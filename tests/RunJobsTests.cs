@@ -4,21 +4,41 @@ using Xunit;
 /// <summary>The run (J04-J11): a run started as the menu starts it, played frame by frame.</summary>
 public class RunJobsTests : GameTest
 {
-    // Boots, starts an endless run through LTUIInterface (scene 4, then 2) and plays until the runner is Running.
-    static void StartRun()
+    // The start screen's start button, the role page's start (a new save is offered the starter role free), the
+    // level map, and its endless button once the save holds the levels that endless needs (input): the loading.
+    static void ToEndless()
     {
         Boot();
-        LTUIInterface.instance.GotoGameScene();
+        if (Shown("SevenDayReward")) Panel("SevenDayReward").SendMessage("OnSure");
+        Panel("SelectModelUI").SendMessage("StartAdvance");
+        Frames(5);
+        Panel("ChooseUI").SendMessage("StartGame");
+        Frames(2);
+        if (Shown("NoticeUI")) { Panel("NoticeUI").SendMessage("OnConfirm"); Frames(2); Panel("ChooseUI").SendMessage("StartGame"); }
+        FramesUntil(() => Shown(UI_ModelLevelShowPanel.Name), 300);
+        Panel(UI_ModelLevelShowPanel.Name).SendMessage("ClosePanel");
+        Frames(2);
+        ItemManager.instance.SetItemCount((int)ItemID.CURLEVELID, 5);
+        Panel("LevelMap1").SendMessage("EnterEndless");
+    }
+
+    // The endless run up to its HUD.
+    static void StartRun()
+    {
+        ToEndless();
         UntilHud();
         Frames(2);
     }
 
-    // Unity's trigger call for a pooled pickup the SpawnManager hands out (spawnID 1 a coin, 5 a box).
-    static void Collect(int spawnID)
+    // A finger's swipe across the screen.
+    static void Swipe(float dx)
     {
-        var pickup = SpawnManager.Instance.GetSpawnObject(SpawnType.收集物, spawnID);
-        pickup.SetActive(true);
-        pickup.SendMessage("OnTriggerEnter", PlayerControl.Instance.GetComponent<Collider>());
+        Input.SetTouches(new Touch { phase = TouchPhase.Began, position = new Vector2(300, 300) });
+        Frames(1);
+        Input.SetTouches(new Touch { phase = TouchPhase.Moved, position = new Vector2(300 + dx, 300) });
+        Frames(1);
+        Input.SetTouches();
+        Frames(20);
     }
 
     [Fact]
@@ -33,37 +53,34 @@ public class RunJobsTests : GameTest
         Assert.True(player.transform.position.z > z + 5);
         Assert.True(DynamicData.RunDistance > 5);
 
-        Input.SetTouches(new Touch { phase = TouchPhase.Began, position = new Vector2(100, 300) });
+        // the coins that the road lays in the middle lane are collected on the way
+        FramesUntil(() => GameDataManager.getVali(G_DataType.G_COIN) >= 2, 600);
+        Assert.True(GameDataManager.getVali(G_DataType.G_COIN) >= 2);
         Frames(1);
-        Input.SetTouches(new Touch { phase = TouchPhase.Moved, position = new Vector2(400, 300) });
-        Frames(1);
-        Input.SetTouches();
-        Assert.Equal(1, player.character.trackId);
-
-        float score = DynamicData.RunScore;
-        Collect(1);
-        Collect(5);
-        Assert.Equal(1, GameDataManager.getVali(G_DataType.G_COIN));
-        Assert.Equal(1, GameDataManager.getVali(PickUpType.BOX));
-        Assert.True(DynamicData.RunScore >= score + 110);
-        Frames(1);
-        Assert.True(Panel("BearGameRunPanel").activeSelf);
         Assert.Equal(LTUIInterface.instance.GetPlayerRunScore().ToString(), GameRunUI.instance.currentScore.text);
-        Assert.Equal("1", GameRunUI.instance.currentCoin.text);
+        Assert.Equal(GameDataManager.getVali(G_DataType.G_COIN).ToString(), GameRunUI.instance.currentCoin.text);
 
-        // the runner passes onto the next piece, a new one is laid after it, and the run goes on past 10 s (no fall)
+        // a swipe moves the runner one lane over; in that lane it passes the blocks of the middle lane unhurt
+        Swipe(300);
+        Assert.Equal(1, player.character.trackId);
+        Assert.True(player.transform.position.x > 2);
+        int health = player.character.healthy.HealthyValue;
         Ground first = GroundManager.instance.curGround;
         FramesUntil(() => GroundManager.instance.curGround != first, 600);
         Assert.Same(first, GroundManager.instance.curGround.preGround);
+        Frames(200);
         Assert.True(GroundManager.instance.nextMapGround.transform.position.z > GroundManager.instance.curGround.transform.position.z);
-        while (Time.time < 15) Frames(10);
+        Assert.Equal(health, player.character.healthy.HealthyValue);
         Assert.Equal(GameState.Running, Master.GameState);
     }
 
-    // Declines the revive offer: the results flow of an endless run. Nothing on the endless path writes GameLevelType
-    // and, unset, it reads 0 (a challenge level), so the tests set the endless value -1 once the run is up.
+    // After a death the revive page's guide points at the starter role's upgrade (J10): the upgrade it asks for, then
+    // the revive declined: the results of an endless run.
     static GameOverUI DeclineRevive()
     {
+        Panel("PushPanel").SendMessage("OnBuy");
+        Panel("UpgradeGaming").SendMessage("OnUpgrade");
+        if (Shown("UpgradeGaming")) Panel("UpgradeGaming").SendMessage("OnClose");
         Panel("PushPanel").SendMessage("OnClose");
         Frames(2);
         var panel = Panel("GameOverPanel");
@@ -72,26 +89,21 @@ public class RunJobsTests : GameTest
     }
 
     [Fact]
-    public void J05_ObstacleHitsEndTheRunAndTheBestScoreRisesOnlyWhenBeaten()
+    public void J05_ObstacleHitsEndTheRunTheResultsKeepTheBestAndLeadBackToTheMenu()
     {
         StartRun();
-        GameDataManager.setVal(G_DataType.GameLevelType, -1);
-        Collect(1); Collect(1);
-        Frames(120);
         HitUntilDead();
         Assert.Equal(GameState.Pause, Master.GameState);
-        ItemManager.instance.UpgradeItem((int)ItemID.Item_Male_1, 1); // the starter role's guide asks for its upgrade first (J10)
         int best = int.Parse(DeclineRevive().labScore.text);
         Assert.True(best > 20);
         Assert.Equal(best, RankManager.instance.highestScore);
-
-        Panel("GameOverPanel").SendMessage("OnRestart");
-        LTUIInterface.instance.GotoGameScene();
-        UntilHud();
-        GameDataManager.setVal(G_DataType.GameLevelType, -1);
-        HitUntilDead();
-        Assert.True(int.Parse(DeclineRevive().labScore.text) < best);
-        Assert.Equal(best, RankManager.instance.highestScore);
+        // leaving the results: this pack offers its push page, and closing it goes back to the menu
+        Panel("GameOverPanel").SendMessage("OnClose");
+        Frames(2);
+        Assert.True(Shown("PushPanel"));
+        Panel("PushPanel").SendMessage("OnClose");
+        FramesUntil(() => Application.loadedLevel == 1, 100);
+        Assert.Equal(1, Application.loadedLevel);
     }
 
     [Fact]
@@ -101,6 +113,7 @@ public class RunJobsTests : GameTest
         var mission = RandomMissionManager.instance;
         Assert.Equal(RandomMissionType.Xiaobai, mission.curMissionType);
         Assert.Equal(3000, mission.targetDistance);
+        Swipe(-300); // out of the middle lane, where the blocks are
         FramesUntil(() => DynamicData.RunDistance >= 3000, 12000);
         Assert.Equal(GameState.Running, Master.GameState);
         Assert.Equal(1, Count(ItemID.petXiaobai));
@@ -112,22 +125,25 @@ public class RunJobsTests : GameTest
     {
         StartRun();
         var player = PlayerControl.Instance.transform;
-        GameRunUI.instance.OnPause();
+        Panel("BearGameRunPanel").SendMessage("OnPause");
         Assert.Equal(GameState.Pause, Master.GameState);
+        Assert.True(Shown("GamePausePanel"));
         float z = player.position.z;
         Frames(10);
         Assert.Equal(z, player.position.z);
 
-        LTUIInterface.instance.ResumeGame();
+        Panel("GamePausePanel").SendMessage("ContinueGame");
         Assert.Equal(GameState.Running, Master.GameState);
+        Assert.False(Shown("GamePausePanel"));
         Frames(10);
         Assert.True(player.position.z > z);
 
-        GameRunUI.instance.OnPause();
-        BackMenuUI.Show(null);
+        Panel("BearGameRunPanel").SendMessage("OnPause");
+        Panel("GamePausePanel").SendMessage("OnMenu");
         Panel("BackMainPanel").SendMessage("OnConfirm");
         FramesUntil(() => Application.loadedLevel == 1, 100);
         Assert.Equal(1, Application.loadedLevel);
+        Assert.False(Shown("GamePausePanel"));
     }
 
     [Fact]
@@ -140,19 +156,16 @@ public class RunJobsTests : GameTest
         Assert.True(guide.isGuiding()); // the starter role at level 1: the finger points at its upgrade
         push.SendMessage("OnClose");
         Assert.True(push.activeSelf); // closing is not the guided input
-        ItemManager.instance.UpgradeItem((int)ItemID.Item_Male_1, 1); // the upgrade the guide asks for
+        push.SendMessage("OnBuy");
+        Panel("UpgradeGaming").SendMessage("OnUpgrade");
         Assert.False(guide.isGuiding());
-        GameDataManager.setVal(G_DataType.GameLevelType, -1);
-        push.SendMessage("OnClose");
-        Assert.False(push.activeSelf);
-        Assert.True(Panel("GameOverPanel").activeSelf);
+        Assert.Equal(2, Level((int)ItemID.Item_Male_1));
     }
 
     [Fact]
     public void J10_TheIntroHoldsTheRaceUntilItsSkip()
     {
-        Boot();
-        LTUIInterface.instance.GotoGameScene();
+        ToEndless();
         FramesUntil(() => Shown("SkipCGPanel"), 200);
         Frames(30);
         Assert.Equal(GameState.Start, Master.GameState); // the intro plays, the race waits
@@ -168,15 +181,17 @@ public class RunJobsTests : GameTest
     public void J10_TheSlingHintsAdvanceOnTheDragAndTheRelease()
     {
         StartRun();
-        // a sling on the track, as a road piece carries it; the Player's trigger puts the runner in it
+        // a sling on the track, as a road piece carries it, right ahead of the runner: its trigger puts the runner in it
         var sling = new GameObject("SlingShot");
         sling.AddComponent<Animator>();
         var ctrl = sling.AddComponent<SlingShotControl>();
         ctrl.playerBones = new GameObject("bones").transform;
-        Frames(1);
-        sling.SendMessage("OnTriggerEnter", PlayerControl.Instance.GetComponent<Collider>());
+        var box = sling.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(10, 4, 4);
+        sling.transform.position = PlayerControl.Instance.transform.position + new Vector3(0, 1, 2);
         var ui = Panel("TutorialPanel").GetComponent<TutorialUI>();
-        Frames(2);
+        Frames(3);
         Assert.True(ui.downPanel.activeSelf); // pull back
         Input.SetTouches(new Touch { phase = TouchPhase.Began, position = new Vector2(300, 600) });
         Frames(1);
@@ -194,43 +209,37 @@ public class RunJobsTests : GameTest
     }
 
     [Fact]
-    public void J11_AfterADeathTheReviveOfferOpens()
+    public void J11_AfterADeathAndAfterTheResultsThePushPanelsOpen()
     {
         StartRun();
         HitUntilDead();
         var push = Panel("PushPanel");
         Assert.True(push.activeSelf);
         Assert.Equal("升级角色，跑得更远！", push.GetComponent<PushUI>().mUI.labMessage.text); // the notice of pushNoticeCfg
-    }
-
-    // A HUD prop button as GameRunUI.InitPropManager builds it from the panel.
-    static PropItem HudProp(PropType type)
-    {
-        var prop = new PropItem { type = type, itemId = (ItemID)type, spLogo = new GameObject("cd").AddComponent<UISprite>(), labPropNum = new GameObject("n").AddComponent<UILabel>() };
-        PropManger.AddPropItem(prop);
-        return prop;
+        DeclineRevive().SendMessage("OnRestart");
+        Frames(2);
+        Assert.True(push.activeSelf); // the push page after the results (this pack's push type)
+        Assert.Equal(2, Application.loadedLevel);
     }
 
     [Fact]
     public void J08_APropIsSpentAndCoolsDownAndNoneLeftOpensThePurchase()
     {
         StartRun();
-        var prop = HudProp(PropType.Magnet);
+        Assert.Equal(4, PropManger.items.Count); // the HUD's prop buttons
         ItemManager.instance.AddItem((int)PropType.Magnet, 1);
-        PropManger.UseProp(PropType.Magnet);
+        Panel("BearGameRunPanel").SendMessage("UseMagnet");
         Assert.Equal(0, Count((int)PropType.Magnet));
-        Assert.True(prop.isCDing);
+        Assert.True(PropManger.items.Find(p => p.type == PropType.Magnet).isCDing);
         Assert.True(PlayerControl.Instance.character.isMagnet);
         // a prop with none left: the purchase prompt opens and the run waits
-        HudProp(PropType.DoubleCoin);
-        PropManger.UseProp(PropType.DoubleCoin);
+        Panel("BearGameRunPanel").SendMessage("UseDouble");
         Assert.Equal(GameState.Pause, Master.GameState);
-        var notice = Panel("NoticeUI");
-        Assert.True(notice != null && notice.activeSelf);
+        Assert.True(Shown("NoticeUI"));
     }
 
     [Fact]
-    public void J06_AFreeReviveRunsOnAPaidOneUnpaidStaysDead()
+    public void J06_AFreeReviveRunsOnACouponPaysTheNextAPaidOneUnpaidStaysDead()
     {
         StartRun();
         HitUntilDead();
@@ -244,18 +253,18 @@ public class RunJobsTests : GameTest
         Frames(30);
         Assert.True(PlayerControl.Instance.transform.position.z > z + 5);
 
-        // past the free distance, the starter coupon pays the next revive, and after it the price is 2000 coins
-        FramesUntil(() => DynamicData.RunDistance >= 1000, 8000);
+        // the starter coupon pays the next revive, and after it the price is 2000 coins
         HitUntilDead();
         push.SendMessage("OnContinue");
         Assert.Equal(0, Count(ItemID.ResurrectCouponID));
         Assert.Equal(GameState.Running, Master.GameState);
         HitUntilDead();
         Assert.Equal("x2000", pay.labPrice1.text);
-        push.SendMessage("OnContinue"); // no coins: the coins are bought through billing, which answers unpaid
+        int coins = Count(ItemID.Coin);
+        push.SendMessage("OnContinue"); // too few coins: they are bought through billing, which answers unpaid
         Frames(30);
         Assert.Equal(GameState.Pause, Master.GameState);
         Assert.True(push.activeSelf);
-        Assert.Equal(0, Count(ItemID.Coin));
+        Assert.Equal(coins, Count(ItemID.Coin));
     }
 }

@@ -17,6 +17,13 @@ public class GameDataManager
         G_DataType.PickObstcleData, G_DataType.DistanceBehind, G_DataType.GameLevelProgress,
         G_DataType.FishMonsterChaseScore, G_DataType.UserKillBossNumber,
     };
+    // Keys whose readers take a negative value for "none" (a normal run and not a level, no last game code,
+    // no pop-up queued, no pet egg held, no rider chosen): unset, they read -1.
+    private static readonly G_DataType[] NoneKeys =
+    {
+        G_DataType.CURLEVEL, G_DataType.KEY_MODEL_LEVEL_NEXT, G_DataType.LAST_GAME_CODE,
+        G_DataType.FrontPopupPanel, G_DataType.PetEggIndex, G_DataType.CUR_RIDER_ID,
+    };
     private static readonly Dictionary<int, Item> costItems = new Dictionary<int, Item>();
     private static GameChannel currentChannel = GameChannel.Pure;
 
@@ -64,7 +71,8 @@ public class GameDataManager
         PlayerUtils.Save(Key(key), value);
     }
 
-    /// <summary>The value as int (0 when unset, a fraction cut off). fromSave is kept for callers: there is one store.</summary>
+    /// <summary>The value as int (a fraction cut off; unset, 0, or -1 for a key whose "none" is negative).
+    /// fromSave is kept for callers: there is one store, the save.</summary>
     public static int getVali(G_DataType key, bool fromSave = true)
     {
         return (int)getVal(key);
@@ -83,7 +91,7 @@ public class GameDataManager
     private static double getVal(G_DataType key)
     {
         double d;
-        string s = PlayerUtils.GetString(Key(key), "0");
+        string s = PlayerUtils.GetString(Key(key), System.Array.IndexOf(NoneKeys, key) >= 0 ? "-1" : "0");
         return double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? d : 0;
     }
 

@@ -95,8 +95,7 @@ namespace UnityEngine
             List<Action> acts;
             lock (posted) { acts = new List<Action>(posted); posted.Clear(); }
             foreach (Action a in acts) Guard(a);
-            foreach (MonoBehaviour mb in behaviours.ToArray())
-                if (mb.live && !mb.started && !mb.destroyed) { mb.started = true; CallLife(mb, "Start"); }
+            StartNew();
             EachStarted("FixedUpdate");
             Physics.Triggers();
             EachStarted("Update");
@@ -109,6 +108,7 @@ namespace UnityEngine
                 MethodInfo m = FindMethod(e.owner.GetType(), e.method, null);
                 if (m != null) Guard(() => m.Invoke(e.owner, m.GetParameters().Length == 0 ? null : new object[1]));
             }
+            StartNew(); // as Unity's player loop, what Update made gets its Start before LateUpdate
             EachStarted("LateUpdate");
             inEndOfFrame = true; RunCoroutines(true); inEndOfFrame = false;
             double now = Time.timeD + 1e-6;
@@ -117,6 +117,11 @@ namespace UnityEngine
             foreach (var d in due) DestroyNow(d.Key);
             behaviours.RemoveAll(b => b.destroyed);
             Time.Advance();
+        }
+        static void StartNew()
+        {
+            foreach (MonoBehaviour mb in behaviours.ToArray())
+                if (mb.live && !mb.started && !mb.destroyed) { mb.started = true; CallLife(mb, "Start"); }
         }
         static void EachStarted(string method)
         {

@@ -12,6 +12,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfFlag = true, inScene, keep, declared; // declared: written in a view
         internal readonly HashSet<string> unset = new HashSet<string>(); // fields a view leaves unset
+        internal readonly Dictionary<string, string> values = new Dictionary<string, string>(); // fields a view gives a value
         Transform tr;
         public string tag = "Untagged";
         public int layer;

@@ -90,7 +90,8 @@ namespace UnityEngine
         }
         // A view: lines "child/path: TypeName, TypeName"; ":" alone names the root; '#' starts a comment;
         // "-field" among the types leaves that field of the object's components unset, as a prefab may;
-        // "field=value" gives that field (or property) of the object's components the value that the inspector would.
+        // "field=value" gives that field (or property) of the object's components, or of the record that the object
+        // stands for in a list, the value that the inspector would.
         static GameObject BuildView(string file)
         {
             EngineHost.templateDepth++;

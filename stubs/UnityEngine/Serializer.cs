@@ -53,6 +53,8 @@ namespace UnityEngine
         {
             object v = f.GetValue(target);
             if (host.unset.Contains(f.Name)) return;
+            string text;
+            if (host.values.TryGetValue(f.Name, out text)) { f.SetValue(target, Parse(f.FieldType, text)); return; }
             if (f.DeclaringType.Assembly == typeof(Object).Assembly && !(f.FieldType == typeof(string) || f.FieldType.IsArray || IsList(f.FieldType))) return;
             object n = FillValue(v, f.FieldType, host, f.Name, depth);
             if (!ReferenceEquals(v, n)) f.SetValue(target, n);
@@ -156,18 +158,16 @@ namespace UnityEngine
         // ---- values that the inspector sets (a view's "field=value") ----
         // A number, a word (a string, an enum's name, true/false), a list of them separated by spaces,
         // or a curve as "time:value" keys separated by spaces.
+        // A field takes it when the object's components (or the record that the object stands for) are filled;
+        // a property of a component takes it at once.
         internal static void SetValue(GameObject g, string name, string text)
         {
-            bool set = false;
+            g.values[name] = text;
             foreach (Component c in g.components)
             {
-                MemberInfo m = (MemberInfo)c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    ?? c.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.Public);
-                if (m is FieldInfo) ((FieldInfo)m).SetValue(c, Parse(((FieldInfo)m).FieldType, text));
-                else if (m is PropertyInfo) ((PropertyInfo)m).SetValue(c, Parse(((PropertyInfo)m).PropertyType, text));
-                set |= m != null;
+                PropertyInfo p = c.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.Public);
+                if (p != null && p.CanWrite) p.SetValue(c, Parse(p.PropertyType, text));
             }
-            if (!set) throw new ArgumentException("No component of '" + g.name + "' has a field '" + name + "'");
         }
         static object Parse(Type t, string text)
         {
