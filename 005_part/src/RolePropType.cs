@@ -19,7 +19,7 @@ public enum RolePropType {
     GunAttack = 攻击加成,
     GunGold = 金币加成,
     Speed = 速度加成,
-    property = 总计,
+    property = END,
 }
 
 public enum LevelExpType {
