@@ -569,6 +569,7 @@ public class GameOverUI : MonoBehaviour, IOpenTresureBox
             ss = 100;
         }
         float f = PlayerLevelManager.Instance.ExpProgress;
+        PlayerLevelManager.Instance.ExpUp(ss, null);
         OnRestart();
 	}
 
