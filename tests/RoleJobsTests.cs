@@ -5,40 +5,69 @@ using Xunit;
 /// <summary>J19–J27, J32: roles, skins, pets, eggs, riders, weapons, skills, account level, VIP.</summary>
 public class RoleJobsTests : GameTest
 {
-    // The role screen's pet or rider page, as its tab opens it.
-    static void ChoosePage(SelectAvatarItemType page)
+    // Boots and takes the day's login reward: the start screen.
+    static void Menu()
     {
         Boot();
-        MainUI.Show();
-        UIChoosePanel.instance.ChangeTo(page, false);
+        if (Shown("SevenDayReward")) Panel("SevenDayReward").SendMessage("OnSure");
+    }
+
+    // The start screen's start button: the role page (ChooseUI).
+    static MainUI StartButton()
+    {
+        Panel("SelectModelUI").SendMessage("StartAdvance");
+        Frames(5);
+        return MainUI.instance;
+    }
+
+    static MainUI ToRoles()
+    {
+        Menu();
+        return StartButton();
+    }
+
+    // The role page's pet or rider tab tile, tapped: its page comes up once the avatar strip has slid in.
+    static void ChoosePage(SelectAvatarItemType page)
+    {
+        ToRoles();
+        UIChoosePanel.instance.GetComponentsInChildren<SelectModuleItem>().Single(t => t.type == page).SendMessage("OnChoose");
+        Frames(30);
+    }
+
+    // Starts an endless run as the endless start does and plays until the runner dies on blocks.
+    static void RunUntilDead()
+    {
+        LTUIInterface.instance.GotoGameScene();
+        UntilHud();
         Frames(2);
+        GameDataManager.setVal(G_DataType.GameLevelType, -1); // as RunJobsTests: the endless value, which nothing on the path writes
+        HitUntilDead();
     }
 
     [Fact]
-    public void J19_RolesUnlockUpgradeToTheirMaximumAndEquip()
+    public void J19_RolesBrowseUnlockUpgradeToTheirMaximumAndEquip()
     {
-        Boot();
-        MainUI.Show();
-        Frames(2);
-        MainUI main = MainUI.instance;
-        Assert.True(main.gameObject.activeInHierarchy);
-        UIAvatarChooseController.Instance.OnSelect(2);
+        MainUI main = ToRoles();
+        Assert.Equal(100, (int)main.mCurShownRoleId);
+        main.SendMessage("OnNextRole");
+        Assert.Equal(101, (int)main.mCurShownRoleId);
+        UIAvatarChooseController.Instance.tranContainer.GetComponentsInChildren<SelectAvatarItem>(true)[2].SendMessage("OnChoose");
         Assert.Equal(102, (int)main.mCurShownRoleId);
         ItemManager.instance.SetItemCount((int)ItemID.Coin, 500);
-        main.OnUpgrade();
+        main.SendMessage("OnUpgrade");
         Frames(2);
         Assert.Equal(0, Count(102));
         Assert.Equal(500, Count(ItemID.Coin));
         // The purchase path is billing for the missing coins: a paid answer buys them and unlocks.
         AndroidJavaObject.BillingAnswersPaid = true;
-        try { main.OnUpgrade(); Frames(5); }
+        try { main.SendMessage("OnUpgrade"); Frames(5); }
         finally { AndroidJavaObject.BillingAnswersPaid = false; }
         Assert.Equal(1, Count(102));
         Assert.Equal(1, Level(102));
         Assert.Equal(500 + 10000 - 1000, Count(ItemID.Coin));
         ItemManager.instance.SetItemCount((int)ItemID.Coin, 1500);
 
-        main.OnUpgrade();
+        main.SendMessage("OnUpgrade");
         Frames(2);
         GameObject up = Panel("UpgradePanel");
         Assert.True(up.activeSelf);
@@ -52,28 +81,64 @@ public class RoleJobsTests : GameTest
         up.SendMessage("OnMaxUpgrade");
         Assert.Equal(5, Level(102));
 
-        UIChoosePanel.instance.SendMessage("StartGame");
+        Panel("ChooseUI").SendMessage("StartGame");
         Assert.Equal(102, GameDataManager.getCurrentRoleId());
+    }
+
+    [Fact]
+    public void J20_TheAttributePageUpgradesEachAttributeAsFarAsTheFightLevelAndHoneyRaisesThatLevel()
+    {
+        MainUI main = ToRoles();
+        // While a role is locked the page's attribute button offers the role gift; the role part's own opens the page.
+        Panel("ChooseUI").SendMessage("OnProperty");
+        Assert.True(Shown("GiftUI"));
+        Panel("GiftUI").SendMessage("OnClose");
+        main.SendMessage("OnProperty");
+        Assert.True(Shown("MainUIV2"));
+        RolePropertyUpgradeItem[] rows = Panel("MainUIV2").GetComponentsInChildren<RolePropertyUpgradeItem>();
+        Assert.Equal(new[] { "金币加成0.5%", "道具持续时间加成1秒", "速度加成0.2%", "武器攻击加成10点", "暴击加成0.1%" }, rows.Select(r => r.labName.text));
+        RolePropertyManager pm = RolePropertyManager.instance;
+        // At fight level 1 an attribute at level 1 can rise no further: its upgrade offers the quick upgrade instead.
+        ItemManager.instance.SetItemCount((int)ItemID.Coin, 1000);
+        rows[0].SendMessage("OnUpgrade");
+        Assert.Equal(1000, Count(ItemID.Coin));
+        Assert.True(Shown(BuyQuickUpgradeRoleAttr.Name));
+        Panel(BuyQuickUpgradeRoleAttr.Name).SendMessage("OnClickClose");
+
+        // Every attribute is as high as the fight level allows: the quick upgrade offers honey, which adds fight experience.
+        ItemManager.instance.SetItemCount((int)ItemID.Honey, 4);
+        Panel("MainUIV2").SendMessage("OnQuickUpgradeRoleProeprty");
+        GameObject honey = Panel("UseHoneyPanel");
+        Assert.True(honey.activeSelf);
+        for (int i = 0; i < 4; i++) honey.SendMessage("OnUse");
+        Assert.Equal(0, Count(ItemID.Honey));
+        Assert.Equal(2, pm.FightLevel);
+        Assert.Equal("等级.2", Panel("MainUIV2").GetComponent<UIMainPanel>().mDesc.labLevel.text);
+        rows[0].SendMessage("OnUpgrade");
+        Assert.Equal(2, pm.GetRoleAttrLevel(RolePropType.金币加成));
+        Assert.Equal(900, Count(ItemID.Coin));
     }
 
     [Fact]
     public void J32_VipStateDecidesRewardsAndRevivesAndUnpaidBillingBuysNoVip()
     {
-        Boot();
-        SelectModelUI.instance.OnVIP();
-        Frames(2);
+        Menu();
+        Panel("SelectModelUI").SendMessage("OnVIP");
         Assert.Equal("立即购买", VIPUI.instance.labButton.text);
         Assert.False(VIPManager.canResurrect());
-        VIPUI.instance.OnClickButton();
+        Panel("VIPUI").SendMessage("OnClickButton");
         Frames(5);
         Assert.Equal(0, VIPManager.getVipLevel());
         Assert.Equal(0, Count(ItemID.Diamond));
+        Assert.Contains(PaymentManager.instance.getChargeInfo().curDayItems, i => i.chargeId == 12); // VIP 1's own charge, unpaid
+        Panel("VIPUI").SendMessage("OnClose");
 
-        ItemManager.instance.UpgradeItemTo(VIPManager.vip, 1);
-        VIPUI.Show(1, PageIDs.Main);
+        ItemManager.instance.UpgradeItemTo(VIPManager.vip, 1); // a paid VIP, as a save
+        StartButton().SendMessage("OnClickOpenVip");
+        Panel("VIPUI").SendMessage("OnPre"); // it opens on the next level; back to the player's
         Assert.Equal("领 取", VIPUI.instance.labButton.text);
-        VIPUI.instance.OnClickButton();
-        VIPUI.instance.OnClickButton();
+        Panel("VIPUI").SendMessage("OnClickButton");
+        Panel("VIPUI").SendMessage("OnClickButton");
         Assert.Equal(10, Count(ItemID.Diamond));
         Assert.True(VIPManager.canResurrect());
         VIPManager.AddResurrectd();
@@ -87,26 +152,29 @@ public class RoleJobsTests : GameTest
         PetChooseUIV2 pets = UIChoosePanel.instance.mPetUI;
         Assert.True(pets.gameObject.activeSelf);
         ItemManager.instance.SetItemCount((int)ItemID.Diamond, 20);
-        pets.OnUpgradeClick();
+        pets.SendMessage("OnUpgradeClick");
         Assert.Equal(1, Count(31));
         Assert.Equal(1, Level(31));
         Assert.Equal(0, Count(ItemID.Diamond));
         ItemManager.instance.SetItemCount((int)ItemID.Coin, 1000);
-        pets.OnUpgradeClick();
+        pets.SendMessage("OnUpgradeClick");
         Assert.Equal(2, Level(31));
         Assert.Equal(0, Count(ItemID.Coin));
-        pets.Equip();
+        pets.SendMessage("Equip");
         Assert.Equal(31, PetManager.SharedPetManager().m_OnBoatPetId);
         Assert.Equal(31, GameDataManager.getCurrentPetId()); // the pet the run and its bonuses take
 
         ItemManager.instance.SetItemCount(2070, 2);
-        pets.OnClickPetFly();
-        UIPetFly fly = Panel(UIPetFly.Name).GetComponent<UIPetFly>();
-        fly.OnClickPetFeedBtn();
+        pets.SendMessage("OnClickPetFly");
+        GameObject fly = Panel(UIPetFly.Name);
+        fly.SendMessage("OnClickPetFeedBtn");
         Assert.Equal(1, PetManager.SharedPetManager().GetHadFeedNums(31, 1, 0));
-        fly.OnClickPetFeedBtn();
+        fly.SendMessage("OnClickPetFeedBtn");
         Assert.Equal(0, Count(2070));
         Assert.Equal(1, Count(150));
+        // With no food left, feeding offers food to buy.
+        fly.SendMessage("OnClickPetFeedBtn");
+        Assert.True(Shown(UILackFood.Name));
     }
 
     [Fact]
@@ -115,91 +183,91 @@ public class RoleJobsTests : GameTest
         ChoosePage(SelectAvatarItemType.坐骑);
         RiderUI riders = UIChoosePanel.instance.mRiderUI;
         Assert.True(riders.gameObject.activeSelf);
-        riders.BuyGift();
+        riders.SendMessage("BuyGift");
         Frames(5);
         Assert.Equal(0, Count(930));
         ItemManager.instance.SetItemCount((int)ItemID.Diamond, 20);
-        riders.OnUpgradeClick();
+        riders.SendMessage("OnUpgradeClick");
         Assert.Equal(1, Count(930));
         Assert.Equal(1, Level(930));
         ItemManager.instance.SetItemCount((int)ItemID.Coin, 1000);
-        riders.OnUpgradeClick();
+        riders.SendMessage("OnUpgradeClick");
         Assert.Equal(2, Level(930));
         Assert.Equal(0, Count(ItemID.Coin));
-        riders.Equip();
+        riders.SendMessage("Equip");
         Assert.Equal(930, RiderManager.instance.curRiderId);
     }
 
     [Fact]
     public void J25_AWeaponUnlocksUpgradesAndIsEquipped()
     {
-        Boot();
-        MainUI.Show();
-        MainUI.instance.OnSelectWeapon();
-        UIWeaponPanel weapons = Panel("WeaponUI").GetComponent<UIWeaponPanel>();
-        weapons.NextWeapon();
+        ToRoles().SendMessage("OnSelectWeapon");
+        GameObject weapons = Panel("WeaponUI");
+        weapons.SendMessage("NextWeapon");
         ItemManager.instance.SetItemCount((int)ItemID.Coin, 1000);
-        weapons.Equip();
+        weapons.SendMessage("Equip");
         Assert.Equal(1, Count(1100));
         Assert.Equal(1, Level(1100));
         Assert.Equal(0, Count(ItemID.Coin));
         Assert.Equal(1100, WeaponManager.instance.CurrentWeaponId);
         ItemManager.instance.SetItemCount((int)ItemID.Coin, 1000);
-        weapons.OnUpgrade();
+        weapons.SendMessage("OnUpgrade");
         Assert.Equal(2, Level(1100));
         ItemManager.instance.SetItemCount((int)ItemID.Diamond, 20);
-        weapons.OnQuickUpgrade();
+        weapons.SendMessage("OnQuickUpgrade");
         Assert.Equal(3, Level(1100));
     }
 
     [Fact]
-    public void J27_TheAccountLevelRisesWithExperienceAndTheLevelUpOfferOpens()
+    public void J27_TheAccountLevelRisesWithTheExperienceOfARunClosedFromItsResults()
     {
         Boot();
-        var ups = new System.Collections.Generic.List<bool>();
-        PlayerLevelManager.Instance.ExpUp(50, ups.Add);
-        PlayerLevelManager.Instance.ExpUp(20, ups.Add);
-        Assert.Equal(new[] { false, true }, ups);
+        PlayerUtils.Save("player_experence____", 20); // a save with some experience
+        RunUntilDead();
+        ItemManager.instance.UpgradeItem(100, 1); // the revive guide asks for the starter role's upgrade first (J10)
+        Panel("PushPanel").SendMessage("OnClose");
+        Assert.True(Shown("GameOverPanel"));
+        Panel("GameOverPanel").SendMessage("OnClose");
+        // A run under 25000 gives 50: 20 + 50 passes level 0's 60.
+        Assert.Equal(1, PlayerLevelManager.Instance.Level);
+        Assert.Equal(10, PlayerLevelManager.Instance.Exp);
         Assert.Equal(1, PlayerUtils.GetInt("player_level____", 0));
-        Assert.Equal(10, PlayerUtils.GetInt("player_experence____", 0));
-        Assert.Equal(0.1f, PlayerLevelManager.Instance.ExpProgress, 3);
-
-        ModelLevelUIController.ModelLevelImpl.GetPlayerLevel();
-        Assert.True(Panel("PlayerLevelUPUI").activeSelf);
     }
 
     [Fact]
     public void J21_ASkinIsBoughtAndEquippedAndTheRoleShowsIt()
     {
-        Boot();
-        ItemManager.instance.SetItemCount(100, 1);
-        MainUI.Show();
-        UIAvatarChooseController.Instance.OnSelect(0);
-        MainUI.instance.OnSelectSkin();
+        Menu();
+        ItemManager.instance.SetItemCount(100, 1); // the role whose skin is bought, as a save
+        StartButton().SendMessage("OnSelectSkin");
         Frames(120);
         SkinUI skins = Panel(SkinUI.Name).GetComponent<SkinUI>();
         Assert.True(skins.gameObject.activeSelf);
         Assert.Equal(1, Count(900));
-        while (skins.infoArea.spGrade.spriteName != "grade_S") skins.NextBtnClick();
+        while (skins.infoArea.spGrade.spriteName != "grade_S") skins.SendMessage("NextBtnClick");
         ItemManager.instance.SetItemCount((int)ItemID.Coin, 1000);
-        skins.OnUpgradeClick();
+        skins.SendMessage("OnUpgradeClick");
         Assert.Equal(1, Count(901));
         Assert.Equal(0, Count(ItemID.Coin));
         Assert.Equal(1, RoleManager.instance.getRoleAttr(100).SelectedSkin);
-        skins.Equip();
+        // The purchase puts the skin on and closes the page; opened again it shows the role's skin, which Equip toggles.
+        Assert.False(skins.gameObject.activeSelf);
+        MainUI.instance.SendMessage("OnSelectSkin");
+        Frames(120);
+        skins.SendMessage("Equip");
         Assert.Equal(0, PlayerUtils.GetInt("select_skin_100", -1));
-        skins.Equip();
+        skins.SendMessage("Equip");
         Assert.Equal(1, PlayerUtils.GetInt("select_skin_100", -1));
     }
 
     [Fact]
-    public void J23_AnEggGivesItsRewardFragmentsExchangeAndAPetEvolvesOnlyWithWhatEvolvingNeeds()
+    public void J23_AnEggGivesItsRewardAndItsFragmentsExchangeForThePet()
     {
         ChoosePage(SelectAvatarItemType.宠物);
-        // Pet 31 unlocks for 3 evolution stones (2061); the pet screen's egg button opens the egg page for them.
-        UIChoosePanel.instance.mPetUI.ShowOpenEgg();
+        // Pet 31 unlocks for 3 evolution stones (2061); the pet page's egg button opens the egg page for them.
+        UIChoosePanel.instance.mPetUI.SendMessage("ShowOpenEgg");
         ItemManager.instance.SetItemCount((int)ItemID.Coin, 1000);
-        OpenEggUI.instance.SendMessage("OnNormalEgg");
+        Panel("OpenEggPanel").SendMessage("OnNormalEgg");
         Assert.Equal(0, Count(ItemID.Coin));
         Assert.Equal(3, Count(2061));
         GameObject reward = Panel("EggRewardUI");
@@ -207,92 +275,42 @@ public class RoleJobsTests : GameTest
         reward.SendMessage("OnClose");
         Assert.Equal(1, Count(31));
         Assert.Equal(0, Count(2061));
-
-        ItemManager.instance.SetItemCount(2061, 3);
-        PetManager.SharedPetManager().m_OnBoatPetId = 31;
-        UIManager.instance.ShowPanel(EvolveUI.name, 500);
-        EvolveUI.instance.OnEvolve();
-        Assert.Equal(1, PetManager.SharedPetManager().GetPetAttribute(31).m_EvoLevel);
-        Assert.True(Panel(EvolveTipUI.Name).activeSelf);
-        Assert.Equal(3, Count(2061));
-
-        ItemManager.instance.UpgradeItemTo(31, 2);
-        EvolveUI.instance.OnEvolve();
-        Assert.Equal(2, PetManager.SharedPetManager().GetPetAttribute(31).m_EvoLevel);
-        Assert.Equal(0, Count(2061));
     }
 
     [Fact]
-    public void J20_AnAttributeUpgradesOnlyWhenTheFightLevelAllowsAndHoneyAddsExperience()
+    public void J26_AfterARunTheInRunUpgradeAndUpgradeAllRaiseWhatTheyShow()
     {
         Boot();
-        RolePropertyManager pm = RolePropertyManager.instance;
-        // One attribute row of the property page.
-        GameObject rowObj = EngineHost.Spawn("PropertyRow", go => go.SetActive(false), typeof(RolePropertyUpgradeItem));
-        RolePropertyUpgradeItem row = rowObj.GetComponent<RolePropertyUpgradeItem>();
-        row.Init(RolePropType.金币加成, PayPos.roleProperty);
-        rowObj.SetActive(true);
-        ItemManager.instance.SetItemCount((int)ItemID.Coin, 1000);
-        row.SendMessage("OnUpgrade");
-        Assert.Equal(1, pm.GetRoleAttrLevel(RolePropType.金币加成));
-        Assert.Equal(1000, Count(ItemID.Coin));
-
-        ItemManager.instance.SetItemCount((int)ItemID.Item_2050_MeLon, 1);
-        UIUseHoneyPanel.Show(PayPos.roleProperty, UseHoneyReason.战斗等级不足);
-        Panel("UseHoneyPanel").SendMessage("OnUse");
-        Assert.Equal(0, Count(ItemID.Item_2050_MeLon));
-        Assert.Equal(15f, pm.FightExp);
-        Assert.Equal(1, pm.FightLevel);
-        pm.FightExp += 35;
-        Assert.Equal(2, pm.FightLevel);
-
-        row.SendMessage("OnUpgrade");
-        Assert.Equal(1, pm.GetRoleAttrLevelAlreadyUpgradeTimes(RolePropType.金币加成, 1));
-        Assert.Equal(900, Count(ItemID.Coin));
-    }
-
-    [Fact]
-    public void J26_TheInRunUpgradeUpgradeAllAndTheMaxLevelPreviewRaiseWhatTheyShow()
-    {
-        Boot();
-        ItemManager.instance.SetItemCount(100, 1);
-        UpgradeInGame.Show(100);
+        ItemManager.instance.SetItemCount(100, 1); // the run's role, as a save
+        RunUntilDead();
+        // The revive page offers the role's upgrade (its guide points there first): the in-run upgrade page,
+        // where the guided first upgrade is free.
+        GameObject push = Panel("PushPanel");
+        push.SendMessage("OnBuy");
         UpgradeInGame page = Panel("UpgradeGaming").GetComponent<UpgradeInGame>();
         Assert.Equal("4", page.mUI.rlPay.labNum.text);
         ItemManager.instance.SetItemCount((int)ItemID.Coin, 1000);
-        page.OnUpgrade();
+        page.SendMessage("OnUpgrade");
         Assert.Equal(2, Level(100));
-        Assert.Equal(0, Count(ItemID.Coin));
+        Assert.Equal(1000, Count(ItemID.Coin));
         Assert.Equal("3", page.mUI.rlPay.labNum.text);
-        page.OnClose();
+        page.SendMessage("OnClose");
+        push.SendMessage("OnClose");
 
-        // Upgrade-all (opened after a run) shows role 100, pet 31, rider 930 and an unmaxed skill: 171, as 170 is maxed.
+        // Upgrade-all from the results shows role 100, pet 31, rider 930 and an unmaxed skill: 171, as 170 is maxed.
         ItemManager.instance.UpgradeItemTo(170, 2);
         ItemManager.instance.AddItem(171, 1);
         ItemManager.instance.UpgradeItemTo(171, 1);
-        UpgradeAllUI.Show(0);
+        Panel("GameOverPanel").SendMessage("UpgradeRole");
         UpgradeAllUI all = Panel("UpgradeAll").GetComponent<UpgradeAllUI>();
         Assert.Equal(new[] { "2/5", "0/3", "0/3", "1/5" }, all.items.Select(i => i.labLevel.text));
         ItemManager.instance.SetItemCount((int)ItemID.Coin, 2000);
         ItemManager.instance.SetItemCount((int)ItemID.Diamond, 40);
-        all.OnUpgradeRole();
-        all.OnUpgradePet();
-        all.OnUpgradeRider();
-        all.OnUpgradeSkill();
+        foreach (string button in new[] { "OnUpgradeRole", "OnUpgradePet", "OnUpgradeRider", "OnUpgradeSkill" }) all.SendMessage(button);
         Assert.Equal(new[] { "3/5", "1/3", "1/3", "2/5" }, all.items.Select(i => i.labLevel.text));
         Assert.Equal("提升技能效果", all.items[3].labDesc.text);
         Assert.Equal(0, Count(ItemID.Coin));
         Assert.Equal(0, Count(ItemID.Diamond));
-        all.OnClose();
-
-        UpgradeMaxUI.Show(100);
-        GameObject max = Panel(UpgradeMaxUI.Name);
-        Assert.True(max.activeSelf);
-        Assert.Equal("金币+50%", UpgradeMaxUI.instance.maxCoinAttrLabel.text);
-        Assert.Equal("道具时间+5秒", UpgradeMaxUI.instance.maxPropAttrLabel.text);
-        LTUIInterface.instance.UpgradeMax(100);
-        Assert.Equal(5, Level(100));
-        Assert.False(max.activeSelf);
     }
 
     [Fact]

@@ -296,37 +296,51 @@ public class ShopJobsTests : GameTest, IDisposable
     [Fact]
     public void J30_GiftPopUpsOpenPayingEndsUnpaidAndABoughtGiftIsGivenOnce()
     {
+        // The operator's server pushes the starter gift on the menu and the one-cent gift on the role page.
+        ServerData.Dynamicparams["ShowGiftsbox"] = "5_1_100_1";
+        ServerData.Dynamicparams["DoubleGiftBox"] = "2_8_100_1";
         Boot();
-        ShowGiftsBoxManager.OpenGiftUIByType(GiftType.一分钱礼包, true);
-        Assert.Equal("OneCentGift", Top());
-        OneCentGift.instance.OnBuy();
-        Frames(3);
-        Assert.Equal("OneCentGift", Top());
-        Assert.Equal(0, PlayerUtils.GetInt("onecentgift", 0));
-        OneCentGift.instance.OnClose();
-
+        Assert.True(Shown("NewGiftUI"));
         int diamonds = Count(ItemID.Diamond), coins = Count(ItemID.Coin);
-        ShowGiftsBoxManager.OpenGiftUIByType(GiftType.新手礼包, true);
-        Assert.Equal("NewGiftUI", Top());
-        NewGiftUI.instance.OnBuy();
+        Panel("NewGiftUI").SendMessage("OnBuy");
         Frames(3);
-        Assert.Equal("NewGiftUI", Top());
+        Assert.True(Shown("NewGiftUI"));
         Assert.Equal(diamonds, Count(ItemID.Diamond));
         try
         {
             AndroidJavaObject.BillingAnswersPaid = true;
-            NewGiftUI.instance.OnBuy();
+            Panel("NewGiftUI").SendMessage("OnBuy");
             Frames(3);
         }
         finally { AndroidJavaObject.BillingAnswersPaid = false; }
         Assert.Equal(diamonds + 20, Count(ItemID.Diamond));
         Assert.Equal(coins + 1000, Count(ItemID.Coin));
         Assert.Equal(1, PlayerUtils.GetInt("activitygift", 0));
-        Assert.NotEqual("NewGiftUI", Top());
+        Assert.False(Shown("NewGiftUI"));
 
-        ShowGiftsBoxManager.OpenGiftUIByType(GiftType.新手礼包, true);
-        Assert.NotEqual("NewGiftUI", Top());
-        Assert.Contains("该礼包已购买", Tips());
+        if (Shown("SevenDayReward")) Panel("SevenDayReward").SendMessage("OnSure");
+        Panel("SelectModelUI").SendMessage("StartAdvance");
+        Frames(10);
+        Assert.Equal("OneCentGift", Top());
+        Panel("OneCentGift").SendMessage("OnBuy");
+        Frames(3);
+        Assert.Equal("OneCentGift", Top());
+        Assert.Equal(0, PlayerUtils.GetInt("onecentgift", 0));
+        Panel("OneCentGift").SendMessage("OnClose");
+        // Left of the first role sits the all-roles gift: it offers its pack (GiftUI), and unpaid it gives no role.
+        Panel("ChooseUI").GetComponentInChildren<MainUI>().SendMessage("OnPreRole");
+        Frames(60);
+        Assert.Equal("GiftUI", Top());
+        Panel("GiftUI").SendMessage("OnBuy");
+        Frames(3);
+        Assert.Equal("GiftUI", Top());
+        Assert.Equal(0, Count(100));
+
+        // The bought starter gift is not offered again.
+        Restart();
+        ServerData.Dynamicparams["ShowGiftsbox"] = "5_1_100_1";
+        Boot();
+        Assert.False(Shown("NewGiftUI"));
     }
 
     [Fact]
