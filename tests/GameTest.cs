@@ -77,6 +77,23 @@ public abstract class GameTest
     protected static int Count(int id) { return ItemManager.instance.GetItem(id).Count; }
     protected static int Level(int id) { return ItemManager.instance.GetItem(id).Level; }
 
+    /// <summary>From the menu: the start screen's start button, the role page's start (a new save is offered the starter
+    /// role free), the level map, and its endless button once the save holds the levels that endless needs (input).</summary>
+    protected static void ToEndless()
+    {
+        if (Shown("SevenDayReward")) Panel("SevenDayReward").SendMessage("OnSure");
+        Panel("SelectModelUI").SendMessage("StartAdvance");
+        Frames(5);
+        Panel("ChooseUI").SendMessage("StartGame");
+        Frames(2);
+        if (Shown("NoticeUI")) { Panel("NoticeUI").SendMessage("OnConfirm"); Frames(2); Panel("ChooseUI").SendMessage("StartGame"); }
+        FramesUntil(() => Shown(UI_ModelLevelShowPanel.Name), 300);
+        Panel(UI_ModelLevelShowPanel.Name).SendMessage("ClosePanel");
+        Frames(2);
+        ItemManager.instance.SetItemCount((int)ItemID.CURLEVELID, 5);
+        Panel("LevelMap1").SendMessage("EnterEndless");
+    }
+
     /// <summary>Runs on down the middle lane, into the blocks that the track lays there, until the runner dies and the game waits.</summary>
     protected static void HitUntilDead()
     {

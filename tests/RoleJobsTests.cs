@@ -34,13 +34,11 @@ public class RoleJobsTests : GameTest
         Frames(30);
     }
 
-    // Starts an endless run as the endless start does and plays until the runner dies on blocks.
+    // Starts an endless run from the menu and plays until the runner dies on the track's blocks.
     static void RunUntilDead()
     {
-        LTUIInterface.instance.GotoGameScene();
+        ToEndless();
         UntilHud();
-        Frames(2);
-        GameDataManager.setVal(G_DataType.GameLevelType, -1); // as RunJobsTests: the endless value, which nothing on the path writes
         HitUntilDead();
     }
 

@@ -4,27 +4,10 @@ using Xunit;
 /// <summary>The run (J04-J11): a run started as the menu starts it, played frame by frame.</summary>
 public class RunJobsTests : GameTest
 {
-    // The start screen's start button, the role page's start (a new save is offered the starter role free), the
-    // level map, and its endless button once the save holds the levels that endless needs (input): the loading.
-    static void ToEndless()
-    {
-        Boot();
-        if (Shown("SevenDayReward")) Panel("SevenDayReward").SendMessage("OnSure");
-        Panel("SelectModelUI").SendMessage("StartAdvance");
-        Frames(5);
-        Panel("ChooseUI").SendMessage("StartGame");
-        Frames(2);
-        if (Shown("NoticeUI")) { Panel("NoticeUI").SendMessage("OnConfirm"); Frames(2); Panel("ChooseUI").SendMessage("StartGame"); }
-        FramesUntil(() => Shown(UI_ModelLevelShowPanel.Name), 300);
-        Panel(UI_ModelLevelShowPanel.Name).SendMessage("ClosePanel");
-        Frames(2);
-        ItemManager.instance.SetItemCount((int)ItemID.CURLEVELID, 5);
-        Panel("LevelMap1").SendMessage("EnterEndless");
-    }
-
     // The endless run up to its HUD.
     static void StartRun()
     {
+        Boot();
         ToEndless();
         UntilHud();
         Frames(2);
@@ -165,6 +148,7 @@ public class RunJobsTests : GameTest
     [Fact]
     public void J10_TheIntroHoldsTheRaceUntilItsSkip()
     {
+        Boot();
         ToEndless();
         FramesUntil(() => Shown("SkipCGPanel"), 200);
         Frames(30);
