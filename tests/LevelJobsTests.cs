@@ -127,15 +127,27 @@ public class LevelJobsTests : GameTest
         StartFromDesc();
     }
 
-    // The runner meets a coin of the track's pool (spawn 1), as the Player's trigger reports it.
-    // TODO(level): once the road lays its pickups as triggers (the lead's run), let the runner meet them.
-    static void MeetCoin()
+    // A finger's swipe across the screen: the runner changes lane.
+    static void Swipe(float dx)
     {
-        var coin = SpawnManager.Instance.GetSpawnObject(SpawnType.收集物, 1);
-        coin.SetActive(true);
-        coin.GetComponent<PickupSpawn>().Init();   // as the track's pickup group lays it
-        coin.SendMessage("OnTriggerEnter", PlayerControl.Instance.GetComponent<Collider>());
-        Frames(2);
+        Input.SetTouches(new Touch { phase = TouchPhase.Began, position = new Vector2(300, 300) });
+        Frames(1);
+        Input.SetTouches(new Touch { phase = TouchPhase.Moved, position = new Vector2(300 + dx, 300) });
+        Frames(1);
+        Input.SetTouches();
+    }
+
+    // The runner takes the coins of each piece's middle lane and steps aside for the block that follows them.
+    static void RunForCoins(int coins)
+    {
+        for (int f = 0; f < 9000 && Master.GameState == GameState.Running && GameDataManager.getVali(G_DataType.PickObstcleData, false) < coins; f++)
+        {
+            float z = PlayerControl.Instance.transform.position.z - GroundManager.instance.curGround.transform.position.z;
+            int lane = PlayerControl.Instance.character.trackId;
+            if (lane == 0 && z > 35 && z < 55) Swipe(-300);
+            else if (lane != 0 && z > 75) Swipe(300);
+            else Frames(1);
+        }
     }
 
     [Fact]
@@ -143,12 +155,12 @@ public class LevelJobsTests : GameTest
     {
         StartLevel2();
         if (Shown(UITalkPanel.Name)) for (int i = 0; i < 2; i++) Panel(UITalkPanel.Name).SendMessage("OnClickNext");
-        for (int i = 0; i < 10; i++) MeetCoin();
-        Assert.Equal(10, GameDataManager.getVali(G_DataType.PickObstcleData, false));
+        // the runner meets the first piece's coins, then stays in the middle lane and dies on its blocks
+        FramesUntil(() => GameDataManager.getVali(G_DataType.PickObstcleData, false) >= 5, 600);
+        Assert.Equal(5, GameDataManager.getVali(G_DataType.PickObstcleData, false));
         // the starter role above level 1 (the save), so the revive offer holds no guide: declined, the failure result
         ItemManager.instance.UpgradeItemTo(100, 2);
         HitUntilDead();
-        FramesUntil(() => Shown("PushPanel"), 200);
         Panel("PushPanel").SendMessage("OnClose");
         FramesUntil(() => Shown(UI_ModelLevelResultPanel.Name), 200);
         Assert.Equal(ConstType.LOSE_SPRITENAME, Panel(UI_ModelLevelResultPanel.Name).GetComponent<UI_ModelLevelResultPanel>().winOrLoseLabel.spriteName);
@@ -156,7 +168,7 @@ public class LevelJobsTests : GameTest
         // a run of the level that meets all 30 completes it
         Restart();
         StartLevel2();
-        for (int i = 0; i < 30; i++) MeetCoin();
+        RunForCoins(30);
         Frames(5);
         Assert.Equal(GameState.LevelComplete, Master.GameState);
     }
