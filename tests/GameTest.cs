@@ -94,6 +94,16 @@ public abstract class GameTest
         Panel("LevelMap1").SendMessage("EnterEndless");
     }
 
+    /// <summary>A finger's swipe across the screen (the runner changes lane).</summary>
+    protected static void Swipe(float dx)
+    {
+        Input.SetTouches(new Touch { phase = TouchPhase.Began, position = new Vector2(300, 300) });
+        Frames(1);
+        Input.SetTouches(new Touch { phase = TouchPhase.Moved, position = new Vector2(300 + dx, 300) });
+        Frames(1);
+        Input.SetTouches();
+    }
+
     /// <summary>Runs on down the middle lane, into the blocks that the track lays there, until the runner dies and the game waits.</summary>
     protected static void HitUntilDead()
     {

@@ -127,16 +127,6 @@ public class LevelJobsTests : GameTest
         StartFromDesc();
     }
 
-    // A finger's swipe across the screen: the runner changes lane.
-    static void Swipe(float dx)
-    {
-        Input.SetTouches(new Touch { phase = TouchPhase.Began, position = new Vector2(300, 300) });
-        Frames(1);
-        Input.SetTouches(new Touch { phase = TouchPhase.Moved, position = new Vector2(300 + dx, 300) });
-        Frames(1);
-        Input.SetTouches();
-    }
-
     // The runner takes the coins of each piece's middle lane and steps aside for the block that follows them.
     static void RunForCoins(int coins)
     {
