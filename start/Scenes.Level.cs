@@ -8,7 +8,6 @@ public static partial class Scenes
     static void BuildLevelMode()
     {
         BuildRun();
-        HideReviveGuide();
         // Level 3 (catch the NPC): its road and NPC settings under the GroundManager, with the runner that CharacterManager
         // spawns (its template under an inactive holder, so that the template stays still and its copies run).
         Put("Managers/CharacterManager/Templates", go => go.SetActive(false));
@@ -24,12 +23,6 @@ public static partial class Scenes
             SetField(go, "MapRandom", "mapContentArrList", new[] { new MapContentArr { SceneID = 1, mapContents = new[] { new MapContent(MapType.Common, 1, 1, 20f) } } });
         }, "NpcLevelInfo", "MapRandom");
         Spawn("LevelModelManager", go => SetField(go, "LevelModelManager", "treaturePrefab", Resources.Load<GameObject>("Players/LevelTreasure")), "LevelModelManager");
-    }
-
-    // The revive offer's guide overlay starts hidden, as in its prefab (a view cannot say so); ShowNextStep shows it.
-    static void HideReviveGuide()
-    {
-        Resources.Load<GameObject>("UI/PushPanel").GetComponent<GuidManager>().rlContent.SetActive(false);
     }
 
     // Scene 5: the shooter (notes/467.md B5) under Managers/GameManager with its preload pool, the moving box with
@@ -50,9 +43,6 @@ public static partial class Scenes
             new InitLoadAsset { prefab = coin, type = GameObjectPoolType.收集物, id = 1, count = 5 },
         };
         for (int i = 1; i <= 9; i++) pool.Add(new InitLoadAsset { prefab = effect, type = GameObjectPoolType.特效, id = i, count = 1 });
-        // What the prefabs hold and a view cannot: the enemy's tag, the revive offer's guide overlay hidden.
-        Resources.Load<GameObject>("BearShooter/Enemys/Enemy").tag = "Enemy";
-        HideReviveGuide();
         Put("Managers/GameManager", go =>
         {
             SetField(go, "ShooterAssetManager", "initLoadAssets", pool.ToArray());

@@ -13,17 +13,6 @@ public class RunJobsTests : GameTest
         Frames(2);
     }
 
-    // A finger's swipe across the screen.
-    static void Swipe(float dx)
-    {
-        Input.SetTouches(new Touch { phase = TouchPhase.Began, position = new Vector2(300, 300) });
-        Frames(1);
-        Input.SetTouches(new Touch { phase = TouchPhase.Moved, position = new Vector2(300 + dx, 300) });
-        Frames(1);
-        Input.SetTouches();
-        Frames(20);
-    }
-
     [Fact]
     public void J04_TheRunnerRunsSteersAndCollects()
     {
@@ -45,6 +34,7 @@ public class RunJobsTests : GameTest
 
         // a swipe moves the runner one lane over; in that lane it passes the blocks of the middle lane unhurt
         Swipe(300);
+        Frames(20);
         Assert.Equal(1, player.character.trackId);
         Assert.True(player.transform.position.x > 2);
         int health = player.character.healthy.HealthyValue;
@@ -97,6 +87,7 @@ public class RunJobsTests : GameTest
         Assert.Equal(RandomMissionType.Xiaobai, mission.curMissionType);
         Assert.Equal(3000, mission.targetDistance);
         Swipe(-300); // out of the middle lane, where the blocks are
+        Frames(20);
         FramesUntil(() => DynamicData.RunDistance >= 3000, 12000);
         Assert.Equal(GameState.Running, Master.GameState);
         Assert.Equal(1, Count(ItemID.petXiaobai));
