@@ -154,8 +154,8 @@ namespace UnityEngine
         }
 
         // ---- values that the inspector sets (a view's "field=value") ----
-        // A number, a word (a string, an enum's name, true/false), a list of them separated by spaces,
-        // or a curve as "time:value" keys separated by spaces.
+        // A number, a word (a string, an enum's name, true/false), a vector as "x:y:z", a list of them
+        // separated by spaces, or a curve as "time:value" keys separated by spaces.
         internal static void SetValue(GameObject g, string name, string text)
         {
             bool set = false;
@@ -174,6 +174,11 @@ namespace UnityEngine
             string[] words = text.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             if (t == typeof(AnimationCurve))
                 return new AnimationCurve(words.Select(w => w.Split(':')).Select(k => new Keyframe(Convert.ToSingle(k[0], CultureInfo.InvariantCulture), Convert.ToSingle(k[1], CultureInfo.InvariantCulture))).ToArray());
+            if (t == typeof(Vector3))
+            {
+                float[] v = text.Split(':').Select(x => Convert.ToSingle(x, CultureInfo.InvariantCulture)).ToArray();
+                return new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0);
+            }
             if (t.IsArray || IsList(t))
             {
                 Type e = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
