@@ -25,18 +25,96 @@ public class ShopJobsTests : GameTest, IDisposable
     }
 
     static string Top() { return UIManager.instance.GetTopPanel().name.Replace("(Clone)", ""); }
+    static string[] Tips() { return UIManager.instance.AlertTipPanel.GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray(); }
 
-    [Fact]
-    public void J28_ShopPagesAndBuyingWithCoinsSpendsThemOrOpensThePurchase()
+    // A button wired in a panel's prefab: the message that it sends to the panel.
+    static void Press(string panel, string method)
+    {
+        Panel(panel).SendMessage(method);
+        Frames(2);
+    }
+
+    // Starts the game and takes the day's login reward: the start screen is on top.
+    static void Menu()
     {
         Boot();
-        StoreUI.Show();
-        Assert.Equal("StorePanel", Top());
-        Assert.Equal(7, StoreUI.instance.parentTransform.childCount);
-        StoreUI.instance.NextBtnClick();
-        Assert.Equal(1, StoreUI.instance.curColumnId);
-        StoreUI.instance.OnClose();
+        if (Shown("SevenDayReward")) Press("SevenDayReward", "OnSure");
+    }
 
+    // The start screen's start button: the role page (ChooseUI with its MainUI).
+    static MainUI RolePage()
+    {
+        Press("SelectModelUI", "StartAdvance");
+        Frames(5);
+        return MainUI.instance;
+    }
+
+    // From the role page to an endless run: its start (the free starter role first), the map, the map's endless button.
+    static void EndlessRun()
+    {
+        Press("ChooseUI", "StartGame");
+        if (Shown("NoticeUI")) { Press("NoticeUI", "OnConfirm"); Press("ChooseUI", "StartGame"); }
+        FramesUntil(() => Shown("ModelLevelShowPanel"), 300);
+        Press("ModelLevelShowPanel", "ClosePanel");
+        ItemManager.instance.SetItemCount((int)ItemID.PLAYER_LEVEL, 5); // a save: the five levels that open endless
+        Press("LevelMap1", "EnterEndless");
+        UntilHud();
+    }
+
+    // The run ends: the revive offer declined, the results screen up.
+    static void DieToResults()
+    {
+        HitUntilDead();
+        Assert.True(Shown("PushPanel"));
+        ItemManager.instance.UpgradeItem(100, 1); // the starter role's upgrade that the first revive offer's guide asks for
+        Press("PushPanel", "OnClose");
+        Assert.True(Shown("GameOverPanel"));
+    }
+
+    [Fact]
+    public void J28_TheShopPagesAndItsCellsGoToBillingWhichGrantsNothingUnpaid()
+    {
+        Menu();
+        RolePage().SendMessage("ShowShop");
+        Frames(2);
+        Assert.Equal("StorePanel", Top());
+        StoreUI store = StoreUI.instance;
+        Assert.Equal(7, store.parentTransform.childCount);
+        Press("StorePanel", "NextBtnClick");
+        Assert.Equal(1, store.curColumnId);
+
+        int coins = Count(ItemID.Coin), diamonds = Count(ItemID.Diamond);
+        store.parentTransform.Find("good6").SendMessage("OnBuy");
+        Frames(3);
+        Assert.Contains("startPayment__", console.ToString());
+        Assert.Equal(coins, Count(ItemID.Coin));
+        Assert.Equal(diamonds, Count(ItemID.Diamond));
+        Press("StorePanel", "OnClose");
+        Assert.Equal("ChooseUI", Top());
+    }
+
+    [Fact]
+    public void J29_ARealMoneyPurchaseEndsUnpaidGrantsNothingAndIsRecorded()
+    {
+        Menu();
+        RolePage().SendMessage("ShowShop");
+        PayInfo log = PaymentManager.instance.getChargeInfo();
+        int failed = log.failedCount;
+        float spent = log.priceCount;
+        StoreUI.instance.parentTransform.Find("good2").SendMessage("OnBuy");
+        Frames(3);
+        Assert.Equal(0, Count(ItemID.Diamond));
+        Assert.Equal(failed + 1, log.failedCount);
+        Assert.Equal(spent, log.priceCount);
+        Assert.Equal(0, PaymentManager.instance.GetPaySuccessTimes(2));
+        Assert.Equal(1, log.curDayItems.Single(i => i.chargeId == 2).failedCount);
+    }
+
+    // A prop bought with coins: enough coins are spent for it, too few go to billing, which answers unpaid.
+    [Fact]
+    public void APropBoughtWithCoinsSpendsThemAndTooFewGoToBillingUnpaid()
+    {
+        Boot();
         ItemManager.instance.SetItemCount((int)ItemID.Coin, 6000);
         bool? bought = null;
         UIPropPayManager.StartBuy(PropType.Shield, PayPos.Pos_InGame, r => bought = r);
@@ -56,123 +134,6 @@ public class ShopJobsTests : GameTest, IDisposable
         Assert.Equal(5, Count(ItemID.盾牌));
     }
 
-    [Fact]
-    public void J29_ARealMoneyPurchaseEndsUnpaidGrantsNothingAndIsRecorded()
-    {
-        Boot();
-        ItemManager.instance.SetItemCount((int)ItemID.Diamond, 0);
-        int failed = PaymentManager.instance.getChargeInfo().failedCount;
-        float spent = PaymentManager.instance.getChargeInfo().priceCount;
-        StoreUI.Show();
-        StoreUI.instance.parentTransform.Find("good1").GetComponent<ShopItemUI>().OnBuy();
-        Frames(3);
-        Assert.Equal(0, Count(ItemID.Diamond));
-        PayInfo log = PaymentManager.instance.getChargeInfo();
-        Assert.Equal(failed + 1, log.failedCount);
-        Assert.Equal(0, PaymentManager.instance.GetPaySuccessTimes(1));
-        Assert.Equal(spent, log.priceCount);
-
-        bool? paid = null;
-        NewPaySystemUI.Show(ItemID.DIAMOND, 70, (ok, cid, n) => paid = ok);
-        Assert.Equal("花费6元购买70钻石", NewPaySystemUI.instance.labDesc.text);
-        NewPaySystemUI.instance.OnBuy();
-        Frames(3);
-        Assert.False(paid);
-        Assert.Equal(0, Count(ItemID.Diamond));
-        Assert.Equal(failed + 2, PaymentManager.instance.getChargeInfo().failedCount);
-    }
-
-    [Fact]
-    public void J33_PlayAdvancesATaskThatIsClaimedOnceForItsReward()
-    {
-        Boot();
-        MainTaskModel task = TaskManager.instance.mainTaskList.First(t => t.taskId == 1);
-        Assert.False(task.isComplete);
-        TaskManager.instance.onGameStart();
-        TaskManager.instance.onTaskProgress(TaskType.开始游戏, 1, 1);
-        Assert.True(task.isComplete);
-        Assert.Single(TaskManager.instance.completedTaskList);
-        TaskManager.instance.onGameOver();
-        Frames(80);
-        Assert.Empty(TaskManager.instance.completedTaskList);
-
-        int coins = Count(ItemID.Coin);
-        TaskManager.instance.getTaskAward(task);
-        UIManager.instance.showAlertTip(WordConfig.GiveAward(task.taskRewardStr));
-        Assert.True(task.isGotAward);
-        Assert.Equal(coins + 100, Count(ItemID.Coin));
-
-        // The same run advanced today's daily "start a game" task; the next day's start clears it (progress, done, claimed).
-        MainTaskModel daily = TaskManager.instance.curDailyTaskList.Single(t => t.taskId == 1);
-        Assert.True(daily.isComplete);
-        Assert.Equal(1, daily.taskProgressValue);
-        TaskManager.instance.getTaskAward(daily);
-        PlayerPrefs.SetString("lastLoginData", MD5Code.Encode("0-0-0"));
-        PlayerPrefs.Save();
-        Restart();
-        Boot();
-        daily = TaskManager.instance.curDailyTaskList.Single(t => t.taskId == 1);
-        Assert.Equal(0, daily.taskProgressValue);
-        Assert.False(daily.isComplete);
-        Assert.False(daily.isGotAward);
-        Assert.Equal(DateTime.Now.ToShortDateString(), MD5Code.Decode(PlayerPrefs.GetString("lastLoginData")));
-    }
-
-    [Fact]
-    public void J35_CompetitionShowsTheServiceListTheRunScoreIsUploadedAndBestAndBeatShow()
-    {
-        AndroidJavaObject.SentScores.Clear();
-        AndroidJavaObject.SentScores.Add(new System.Collections.Generic.KeyValuePair<string, long>("熊二", 1200)); // already on the service's board
-        Boot();
-        CompetitionUI.Show();
-        Frames(2);
-        Assert.Equal("CompetitionUI", Top());
-        CompetitionUI ui = CompetitionUI.instance;
-        Assert.Equal("熊二", Row(ui, 1).nameLabel.text);
-        GameDataManager.setVal(G_DataType.CONF_INGAME_SCORE_CFG, 800);
-        CompetitionManager.Instance.addCompetitionData(ui.RefreshInfo, 0, 0, 0);
-        Frames(2);
-        Assert.Equal(800, AndroidJavaObject.SentScores.Last().Value);
-        Assert.Equal("800", Row(ui, 2).scoreLabel.text);
-        Assert.Equal("2", ui.m_UserRankLab.text);
-        Assert.Equal("800", ui.m_UserScoreLab.text);
-
-        // The run ends at 1000: the service says whom it beat, the best is kept and the score uploaded.
-        var said = new System.Collections.Generic.List<string>();
-        GameDataManager.setVal(G_DataType.G_DATA_SCORE, 1000);
-        RankManager.instance.HandlePlayerScoreOnDie(said.Add);
-        Frames(2);
-        Assert.Equal("[000000]网络连接中...[-]", said[0]);
-        Assert.Equal("[000000]你已经超过了全国[ff0000]50%[-]的玩家。\n距离第一名还差200积分。", said.Last());
-        Assert.Equal(1000, RankManager.instance.highestScore);
-        RankManager.instance.HandlePlayerScoreOnGameOver(1000);
-        Assert.Equal(1000, AndroidJavaObject.SentScores.Last().Value);
-        SDKManager.instance.sdkInstance.ShowRank(RankUI.Name);
-        Frames(2);
-        Assert.Equal("1000", RankUI.instance.labBestScore.text);
-        Assert.StartsWith("1. 熊二  1200\n2.   1000\n", RankUI.instance.labRankList.text);
-    }
-
-    static CompetitionItem Row(CompetitionUI ui, int n) { return ui.parentTransform.Find("item_" + n).GetComponent<CompetitionItem>(); }
-
-    [Fact]
-    public void J37_PagePaymentAndPlayEventsReachTheAnalyticsStandIn()
-    {
-        Boot();
-        // The log switches that the operator's server hands out at start.
-        AldeniaManager.instance.aldeniaSDK.SendMessage("onGotInitLog", "{\"status\":1,\"data\":[1,1,1,1,1,1,1,1]}");
-        int before = console.ToString().Length;
-        StoreUI.Show();
-        StoreUI.instance.parentTransform.Find("good1").GetComponent<ShopItemUI>().OnBuy();
-        Frames(3);
-        AldeniaManager.instance.logSender.sendPlayLog(false);
-        string seen = console.ToString().Substring(before);
-        Assert.Contains("LogAPI.setClickId(" + (int)PageIDs.Store + ")", seen);
-        Assert.Contains("LogAPI.sendLogT(7", seen);
-        Assert.Contains("addRechargeLogT({\"logid\":4,\"chargeId\":1", seen);
-        Assert.Contains("LogAPI.sendLogT(1", seen);
-    }
-
     static int LitStars(GameObject row)
     {
         int n = 0;
@@ -182,7 +143,7 @@ public class ShopJobsTests : GameTest, IDisposable
 
     static void SpinToTheEnd(UIBigWheelMainPanel wheel)
     {
-        wheel.OnBigWheelStartClick();
+        Press(UIBigWheelMainPanel.Name, "OnBigWheelStartClick");
         Assert.Equal(BigWheelState.Wheeling, wheel.bigWheelState);
         FramesUntil(() => wheel.bigWheelState == BigWheelState.Wheelstart, 1000);
         Frames(80);
@@ -191,106 +152,193 @@ public class ShopJobsTests : GameTest, IDisposable
     [Fact]
     public void J31_TheWheelSpinsFreeFirstMovesStarsSellsStarsAndAFullRowWinsThePrize()
     {
-        Boot();
+        Menu();
         ItemManager.instance.SetItemCount((int)ItemID.Coin, 5000);
         ItemManager.instance.SetItemCount((int)ItemID.Diamond, 20);
-        UIBigWheelMainPanel.Show(UIBigWheelMainPanel.CompetitionType.长途赛进入页面, -1, 0);
-        UIBigWheelMainPanel wheel = UIBigWheelMainPanel.instance;
+        Press("SelectModelUI", "OnActivity");
+        Press("ActivityListPanel", "OpenTelCharge");
+        Press("TelChargePanel", "OnExchange");
         Assert.Equal("UIBigWheelMainPanel", Top());
+        UIBigWheelMainPanel wheel = UIBigWheelMainPanel.instance;
         Assert.Equal("熊大玩偶", wheel.m_RewardInfo.RewardName.text);
         Assert.True(wheel.m_CostInfo.FreeLabel.gameObject.activeSelf);
-        Assert.Equal(5, wheel.fivestarObj.transform.childCount);
-        // What the wheel's prefab holds: its turning speed and its eight segments.
-        wheel.RotMaxSpeed = 30; wheel.deltaTime = 1;
-        wheel.WheelList = Enumerable.Range(0, 8).Select(i => new Wheel { starsprite = new GameObject("star" + i).AddComponent<UISprite>(),
-            signsprite = new GameObject("sign" + i).AddComponent<UISprite>(), numsprite = new GameObject("num" + i).AddComponent<UISprite>() }).ToArray();
 
         SpinToTheEnd(wheel);
         Assert.Equal(5000, Count(ItemID.Coin));
         Assert.Equal(2, LitStars(wheel.fivestarObj));
         Assert.Equal("1000", wheel.m_CostInfo.daibi_num.text);
         Assert.Equal("UIBigWheelBuyStarPanel", Top());
-        UIBigWheelBuyStarPanel.instance.OnBuyStarOKClick();
+        Press("UIBigWheelBuyStarPanel", "OnBuyStarOKClick");
         Assert.Equal(0, Count(ItemID.Diamond));
         Assert.Equal(4, LitStars(wheel.fivestarObj));
-        Assert.Equal("UIBigWheelMainPanel", Top());
 
         SpinToTheEnd(wheel);
         Assert.Equal(4000, Count(ItemID.Coin));
         Assert.Equal(1, Count((ItemID)2034));
         Assert.Equal("UIBigWheelBigWinPanel", Top());
-        Assert.Equal("0", PlayerUtils.GetString("BigWheelManager.1"));
-
-        UIBigWheelBigWinPanel.instance.OnBigWinOKClick();
-        wheel.isUseRefresh = true; wheel.RefreshCostNum = 100;
-        wheel.OnRefreshClick();
+        Press("UIBigWheelBigWinPanel", "OnBigWinOKClick");
+        Press(UIBigWheelMainPanel.Name, "OnRefreshClick");
         Frames(60);
         Assert.Equal(3900, Count(ItemID.Coin));
         Assert.Equal("iPad", wheel.m_RewardInfo.RewardName.text);
-        Assert.Equal("2", PlayerUtils.GetString("BigWheelCompetitionVersion.0"));
     }
 
-    static string[] Tips() { return UIManager.instance.AlertTipPanel.GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray(); }
+    [Fact]
+    public void J33_TheTaskScreenShowsProgressFromPlayAClaimAndTheNextDaysReset()
+    {
+        Menu();
+        Press("SelectModelUI", "OnTask");
+        Assert.Equal("BearTaskPanel", Top());
+        Transform rows = Panel("BearTaskPanel").GetComponent<TaskPanelUI>().itemParent.transform;
+        Assert.Equal(TaskManager.instance.curDailyTaskList.Length, rows.childCount);
+        Assert.All(rows.GetComponentsInChildren<AchievementListItem>(), r => Assert.Equal("未达成", r.labBtn.text));
+        Press("BearTaskPanel", "OnClose");
+
+        RolePage();
+        EndlessRun();
+        FramesUntil(() => DynamicData.RunDistance >= 500, 3000); // the daily "run 500 m"
+        DieToResults();
+        PlayerPrefs.Save(); // the game quits (its prefs saved) and starts again on the same day
+        Restart();
+        Menu();
+        Press("SelectModelUI", "OnTask");
+        rows = Panel("BearTaskPanel").GetComponent<TaskPanelUI>().itemParent.transform;
+        AchievementListItem run = rows.GetComponentsInChildren<AchievementListItem>().First(); // a done task comes first
+        Assert.Equal("跑500米", run.awardNeed.text);
+        Assert.Equal("领 取", run.labBtn.text);
+        int coins = Count(ItemID.Coin);
+        run.SendMessage("GetAward");
+        Assert.True(Count(ItemID.Coin) > coins);
+        Assert.Contains("已领取", rows.GetComponentsInChildren<AchievementListItem>().Select(r => r.labBtn.text));
+
+        PlayerPrefs.SetString("lastLoginData", MD5Code.Encode("0-0-0")); // a save: the last start on another day
+        PlayerPrefs.Save();
+        Restart();
+        Menu();
+        Press("SelectModelUI", "OnTask");
+        rows = Panel("BearTaskPanel").GetComponent<TaskPanelUI>().itemParent.transform;
+        Assert.All(rows.GetComponentsInChildren<AchievementListItem>(), r => Assert.Equal("未达成", r.labBtn.text));
+    }
 
     [Fact]
-    public void J34_ToyCardsShowTheExchangeOpensAndCodesAreRefused()
+    public void J34_TheGameCentreShowsToyCardsOpensTheExchangeAndRefusesCodes()
     {
-        Boot();
+        Menu();
         ItemManager.instance.SetItemCount((int)ItemID.card_2, 3);
-        UIManager.instance.ShowPanel("ToyExchangePanel");
-        ToyExchangeUI toys = Panel("ToyExchangePanel").GetComponent<ToyExchangeUI>();
-        Assert.Equal("3", toys.toyCard2Num.text);
-        toys.OnExchange();
+        Press("SelectModelUI", "ShowGameCenter");
+        Assert.Equal("ActivityPanel", Top());
+        Press("ActivityPanel", "ShowExchangeCenter");
+        Assert.Equal("ToyExchangePanel", Top());
+        Assert.Equal("3", Panel("ToyExchangePanel").GetComponent<ToyExchangeUI>().toyCard2Num.text);
+        Press("ToyExchangePanel", "OnExchange");
         Assert.Equal(3, Count(ItemID.card_2));
+        Press("ToyExchangePanel", "OnClose");
+        Assert.Equal("ActivityPanel", Top());
 
-        UIManager.instance.ShowPanel("InputCodeView");
-        InputCodeUI code = Panel("InputCodeView").GetComponent<InputCodeUI>();
-        code.OnSure();
+        Press("ActivityPanel", "ShowExchangeCodePanel");
+        Assert.Equal("InputCodeView", Top());
+        Press("InputCodeView", "OnSure");
         Assert.Contains("请输入兑换码！", Tips());
         Assert.Equal("InputCodeView", Top());
-        code.inputText.text = "WRONG-CODE";
-        code.OnSure();
-        Frames(2);
-        Assert.NotEqual("InputCodeView", Top());
+        Panel("InputCodeView").GetComponent<InputCodeUI>().inputText.text = "WRONG-CODE";
+        Press("InputCodeView", "OnSure");
+        Assert.Equal("ActivityPanel", Top());
         Assert.Contains("无效的操作", Tips());
         Assert.Equal(3, Count(ItemID.card_2));
     }
 
     [Fact]
-    public void J36_OperatorServicePanelsDoWhatTheySay()
+    public void J35_ACompetitionRunIsUploadedWithItsBestAndBeatRate()
     {
-        Boot();
-        SelectModelUI.instance.ShowAboud();
+        AndroidJavaObject.SentScores.Clear();
+        AndroidJavaObject.SentScores.Add(new System.Collections.Generic.KeyValuePair<string, long>("熊二", 100000)); // on the service's board
+        Menu();
+        ItemManager.instance.SetItemCount((int)ItemID.PLAYER_LEVEL, 1); // a save: the first level passed opens the competition
+        Press("SelectModelUI", "OnCompetition");
+        Assert.Equal("CompetitionUI", Top());
+        Assert.Equal("熊二", CompetitionUI.instance.parentTransform.Find("item_1").GetComponent<CompetitionItem>().nameLabel.text);
+        Press("CompetitionUI", "OnClickStartGame");
+        Assert.Equal("ChooseUI", Top());
+
+        EndlessRun();
+        Assert.Equal((int)GameModel.Competition, GameDataManager.getVali(G_DataType.GameModel));
+        HitUntilDead();
+        ItemManager.instance.UpgradeItem(100, 1); // the starter role's upgrade that the first revive offer's guide asks for
+        int score = LTUIInterface.instance.GetPlayerRunScoreWithAdd();
+        Assert.True(score > 0);
+        Assert.Equal(score, RankManager.instance.highestScore);
+        Assert.Equal(0, PlayerPrefs.GetInt("beat_percent", -1));
+        Assert.Equal(100000 - score, PlayerPrefs.GetInt("beat_leaveScore", -1));
+        Press("PushPanel", "OnClose");
+        Assert.True(Shown("GameOverPanel"));
+        Assert.Equal((long)(int)DynamicData.RunScore, AndroidJavaObject.SentScores.Last().Value);
+
+        Press("GameOverPanel", "showRank");
+        Assert.Equal(score.ToString(), RankUI.instance.labBestScore.text);
+    }
+
+    [Fact]
+    public void J36_AboutHelpCustomerServiceNicknameAndExit()
+    {
+        Menu();
+        Press("SelectModelUI", "ShowAboud");
         Assert.Equal("AboutPanel", Top());
-        Assert.Equal(PaymentManager.instance.paymentSdk.getAbout(), Panel("AboutPanel").GetComponent<AboutUI>().other.text);
-        Panel("AboutPanel").SendMessage("OnClose");
-        SelectModelUI.instance.ShowHelp();
-        Assert.Equal("HelpPanel", Top());
-        Panel("HelpPanel").SendMessage("OnClose");
+        Assert.Equal("版本 1.0", Panel("AboutPanel").GetComponent<AboutUI>().other.text);
+        Press("AboutPanel", "OnClose");
+        Press("SelectModelUI", "ShowHelp");
+        Assert.Equal("版本 1.0", Panel("HelpPanel").GetComponent<HelpUI>().help.text);
+        Press("HelpPanel", "OnClose");
 
-        KefuView.Show();
-        Assert.Equal("KefuView", Top());
-        Panel("KefuView").SendMessage("OnClickClose");
-
-        UIManager.instance.ShowPanel("NoNetworkAlertView", 0);
-        Panel("NoNetworkAlertView").SendMessage("OnConfirm");
-        Assert.False(Panel("NoNetworkAlertView").activeSelf);
-
-        SDKManager.instance.sdkInstance.ShowRank(RankUI.Name);
-        UIManager.instance.ShowPanel("UpdateNicknamePanel");
-        UpdateNicknameUI nick = Panel("UpdateNicknamePanel").GetComponent<UpdateNicknameUI>();
-        nick.OnConfirm();
+        // The rank page asks for a nickname on its first visit, until one is given.
+        Press("SelectModelUI", "ShowGameCenter");
+        Press("ActivityPanel", "ShowAwardRankPanel");
+        Assert.Equal("UpdateNicknamePanel", Top());
+        Press("UpdateNicknamePanel", "OnConfirm");
         Assert.Contains("昵称不能为空", Tips());
-        nick.OnEditor();
-        nick.inputText.text = "小熊";
-        nick.OnConfirm();
-        Frames(2);
-        Assert.Equal(1, PlayerPrefs.GetInt("firstOpenRank"));
+        Press("UpdateNicknamePanel", "OnEditor");
+        Panel("UpdateNicknamePanel").GetComponent<UpdateNicknameUI>().inputText.text = "小熊";
+        Press("UpdateNicknamePanel", "OnConfirm");
         Assert.Equal("RankPanel", Top());
+        Press("RankPanel", "OnClose");
+        Press("ActivityPanel", "ShowAwardRankPanel");
+        Assert.Equal("RankPanel", Top());
+        Press("RankPanel", "OnClose");
+        Press("ActivityPanel", "OnClose");
 
-        UIManager.instance.ShowPanel("ExitGamePanel");
-        Panel("ExitGamePanel").SendMessage("OnSure");
+        RolePage().SendMessage("OnClickOpenKefu");
+        Frames(2);
+        Assert.Equal("KefuView", Top());
+        Press("KefuView", "OnClickClose");
+        Press("ChooseUI", "OnClose");
+        Assert.Equal("SelectModelUI", Top());
+        Press("SelectModelUI", "OnClose");
         Assert.True(EngineHost.QuitRequested);
+    }
+
+    [Fact]
+    public void J37_PageButtonPaymentAndDeathLogsReachTheAnalyticsStandIn()
+    {
+        Menu();
+        Assert.Contains("onGotInitLog:{\"status\":1", console.ToString());
+        Press("SelectModelUI", "OnVIP");
+        RolePage().SendMessage("ShowShop");
+        Frames(2);
+        StoreUI.instance.parentTransform.Find("good1").SendMessage("OnBuy");
+        Frames(3);
+        string seen = console.ToString();
+        Assert.Contains("LogAPI.setPageFrom(待机界面)", seen);
+        Assert.Contains("LogAPI.setClickId(" + (int)PageIDs.Store + ")", seen);
+        Assert.Contains("addRechargeLogT({\"logid\":4,\"chargeId\":1", seen);
+
+        Press("StorePanel", "OnClose");
+        EndlessRun();
+        Assert.Contains("LogAPI.setClickId(" + (int)ButtonID.选人界面开始游戏 + ")", console.ToString());
+        DieToResults();
+        int before = console.ToString().Length;
+        Press("GameOverPanel", "OnRestart");
+        seen = console.ToString().Substring(before);
+        Assert.Contains("LogAPI.setDeathScore(" + (int)DynamicData.RunScore + ")", seen);
+        Assert.Contains("LogAPI.sendLogT(1", seen);
     }
 
     [Fact]

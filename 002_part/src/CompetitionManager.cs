@@ -131,7 +131,7 @@ public class CompetitionManager : MonoBehaviour {
         onCallbackForUpload = _comptitionCallback;
 
         float distance = DynamicData.RunDistance;
-        float baseScore = GameDataManager.getVali(G_DataType.CONF_INGAME_SCORE_CFG);
+        float baseScore = (int)DynamicData.RunScore;
         // Bonuses add to the base multiplier, e.g. base 100 with 0.1, 0.2 and 0.05 gives
         // floor(135) = 135.
         int totalScore = Mathf.FloorToInt(baseScore * (1f + expAdd + petAdd + vipAdd));

@@ -778,7 +778,8 @@ public class LevelMapUI : MonoBehaviour {
 
 			UIMapManager.instance.Hide(false);
 			
-			ModelLevelUIController.ModelLevelImpl.EndEndless(GameModel.无尽模式);
+			// An endless run started from the competition page is the competition's run.
+			ModelLevelUIController.ModelLevelImpl.EndEndless(CompetitionUI.Is_Competiton ? GameModel.争霸赛 : GameModel.无尽模式);
 		}
 	}
 

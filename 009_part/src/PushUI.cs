@@ -147,6 +147,7 @@ public class PushUI : MonoBehaviour
         {
             DebugLog.SendPageLog(PageIDs.Relive);
             UIManager.instance.HidePanel("GamePausePanel");
+            GameDataManager.setVal(G_DataType.G_DATA_SCORE, LTUIInterface.instance.GetPlayerRunScoreWithAdd());
             RankManager.instance.HandlePlayerScoreOnDie(null);
             BuyDiamondUI.Hide();
             BuyCoinUI.Hide();

@@ -16,6 +16,13 @@ public class RankUI : MonoBehaviour
     void OnEnable()
     {
         GetGameRank();
+        if (PlayerPrefs.GetInt("firstOpenRank", 0) == 0) Invoke("AskNickname", 0f);
+    }
+
+    // Until a nickname is given (UpdateNicknameUI sets firstOpenRank), the page asks for one on top of itself.
+    void AskNickname()
+    {
+        UIManager.instance.ShowPanel("UpdateNicknamePanel", (int)-transform.localPosition.z + 1);
     }
 
     public void GetGameRank()

@@ -31,12 +31,13 @@ namespace UnityEngine
 
         public override string ToString() { return "AndroidJavaObject(" + className + ")"; }
 
-        // The device has a network and its sound on; everything else is empty, 0, false or a blank object.
+        // The device has a network and its sound on; the operator's about and help pages name the game's version;
+        // everything else is empty, 0, false or a blank object.
         static T Default<T>(string name)
         {
             Type t = typeof(T);
             if (t == typeof(bool)) return (T)(object)(name == "IsHaveInternet" || name == "isMusicon");
-            if (t == typeof(string)) return (T)(object)"";
+            if (t == typeof(string)) return (T)(object)(name == "getaboutstr" || name == "gethelpstr" ? "版本 " + Application.version : "");
             if (t.IsArray) return (T)(object)Array.CreateInstance(t.GetElementType(), 0);
             if (typeof(AndroidJavaObject).IsAssignableFrom(t)) return (T)(object)new AndroidJavaObject("java.lang.Object");
             return default(T);
@@ -56,6 +57,8 @@ namespace UnityEngine
                 case "getZhengBaiSaiT":
                 case "getAddRankT": Reply(SdkReceiver, Arg(a, 1), RankJson()); break;
                 case "getRateT": Reply(SdkReceiver, Arg(a, 1), BeatRate(Arg(a, 0))); break;
+                case "getLogInitT": Reply(SdkReceiver, Arg(a, 0), "{\"status\":1,\"data\":[1,1,1,1,1,1,1]}"); break; // the seven log kinds on
+                case "exitGame": Application.Quit(); break;   // the operator's exit, confirmed
             }
         }
 
