@@ -59,7 +59,7 @@ public static partial class Scenes
         Spawn("WeaponManager", "WeaponManager");
         Spawn("UIMapManager", go => { go.GetComponent<UIMapManager>().maps.Add(new MapInfo { Name = "LevelMap1", fromLevel = 0 }); SetField(go, "UIMapManager", "curMap", null); },
             "UIMapManager"); // no map page is up until ShowMap
-        Spawn("DataController", "DataController", "TalkSystemManager");
+        Spawn("DataController", go => SetField(go, "DataController", "bossActvitityLevelId", 101), "DataController", "TalkSystemManager"); // the boss race's own level
         Spawn("ProjectControl", "ProjectControl");
         Spawn("MusicManager", go => BlankClips(go.GetComponent("MusicManager"), Roles), "MusicManager", "AudioSource");
         Spawn("LoadingGameUI", go => UnityEngine.Object.DontDestroyOnLoad(go), "LoadingGameUI");

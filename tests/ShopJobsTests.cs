@@ -196,6 +196,7 @@ public class ShopJobsTests : GameTest, IDisposable
 
         ToEndless();
         UntilHud();
+        Assert.Contains(TaskManager.instance.curDailyTaskList, t => t.taskType == (int)TaskType.开始游戏 && t.taskProgressValue > 0); // a game started
         FramesUntil(() => DynamicData.RunDistance >= 500, 3000); // the daily "run 500 m"
         DieToResults();
         PlayerPrefs.Save(); // the game quits (its prefs saved) and starts again on the same day
@@ -203,8 +204,7 @@ public class ShopJobsTests : GameTest, IDisposable
         Menu();
         Press("SelectModelUI", "OnTask");
         rows = Panel("BearTaskPanel").GetComponent<TaskPanelUI>().itemParent.transform;
-        AchievementListItem run = rows.GetComponentsInChildren<AchievementListItem>().First(); // a done task comes first
-        Assert.Equal("跑500米", run.awardNeed.text);
+        AchievementListItem run = rows.GetComponentsInChildren<AchievementListItem>().First(r => r.awardNeed.text == "跑500米");
         Assert.Equal("领 取", run.labBtn.text);
         int coins = Count(ItemID.Coin);
         run.SendMessage("GetAward");

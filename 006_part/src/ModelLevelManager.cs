@@ -74,7 +74,7 @@ public class ModelLevelManager
     public int getLevelCount()
     {
         int count = 0;
-        foreach (ModelLevelMessage m in levels) if (m.levelID != activityLevelId) count++;
+        foreach (ModelLevelMessage m in levels) if (!m.isActivity) count++;
         return count;
     }
 

@@ -208,6 +208,7 @@ public class GameControl : MonoBehaviour
 
 
 		TaskManager.instance.onGameStart();
+		onTaskProgress(TaskType.开始游戏, isLevelMode ? LevelModelManager.Instance.levelID : 0);
 		if(GameDataManager.getVali(G_DataType.GAME_MODEL_TYPE) == (int)GameModel.MODEL_SHOOTER)
 		{
 			onTaskProgress(TaskType.shootingLevel,LevelModelManager.Instance.levelID);
