@@ -21,7 +21,17 @@ public class RunRulesTests : GameTest
         ctrl.splineRun = splineRun;
         ctrl.swipe = new CharacterControl.SwipeInfo();
         ctrl.Init();
+        if (go.GetComponent<CharacterController>() == null) go.AddComponent<CharacterController>();
         return ctrl;
+    }
+
+    // The object's trigger box put where the runner stands: the engine's trigger reaches the runner on the next frame.
+    static void Meet(CharacterControl ctrl, GameObject thing)
+    {
+        BoxCollider box = thing.GetComponent<BoxCollider>() ?? thing.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        thing.transform.position = ctrl.transform.position;
+        Frames(1);
     }
 
     static void Swipe(CharacterControl ctrl, float dx)
@@ -51,22 +61,21 @@ public class RunRulesTests : GameTest
     public void FallingOffTheRoadIsAFallDeath()
     {
         CharacterControl ctrl = Runner();
-        Collider edge = new GameObject("Edge") { tag = "DeathCollider" }.AddComponent<BoxCollider>();
         var deaths = new List<DeathType>();
         OnGameEvent listener = (s, e) => deaths.Add(((CharacterGetDeathEvent)e).deathType);
         GameEventDispatcher.addListener(GameEvents.CHARACTER_GET_DEATH_EVT, listener);
-        ctrl.SendMessage("OnTriggerEnter", edge);
+        Meet(ctrl, new GameObject("Edge") { tag = "DeathCollider" });
         GameEventDispatcher.removeListener(GameEvents.CHARACTER_GET_DEATH_EVT, listener);
         Assert.Equal(new[] { DeathType.掉落死亡 }, deaths);
     }
 
-    static Collider Obstacle(string name, TriggerType type)
+    static GameObject Obstacle(string name, TriggerType type)
     {
         GameObject go = new GameObject(name) { tag = "Obstacle" };
         ObstacleComponent obstacle = go.AddComponent<ObstacleComponent>();
         obstacle.triggerType = type;
         obstacle.triggerResult = TriggerResult.角色受伤;
-        return go.AddComponent<BoxCollider>();
+        return go;
     }
 
     [Fact]
@@ -77,10 +86,10 @@ public class RunRulesTests : GameTest
         OnGameEvent listener = (s, e) => hits++;
         GameEventDispatcher.addListener(GameEvents.CHARACTER_GET_OBSTACLE_EVT, listener);
         ctrl.character.isJump = true;
-        ctrl.SendMessage("OnTriggerEnter", Obstacle("Fence1", TriggerType.上跳));
+        Meet(ctrl, Obstacle("Fence1", TriggerType.上跳));
         int whileJumping = hits;
         ctrl.character.isJump = false;
-        ctrl.SendMessage("OnTriggerEnter", Obstacle("Fence2", TriggerType.上跳));
+        Meet(ctrl, Obstacle("Fence2", TriggerType.上跳));
         GameEventDispatcher.removeListener(GameEvents.CHARACTER_GET_OBSTACLE_EVT, listener);
         Assert.Equal(0, whileJumping);
         Assert.Equal(1, hits);
