@@ -20,7 +20,7 @@ public static partial class Scenes
         Put("GroundManager/Level3", go =>
         {
             SetField(go, "NpcLevelInfo", "prefab", npc);
-            SetField(go, "MapRandom", "mapContentArrList", new[] { new MapContentArr { SceneID = 1, mapContents = new[] { new MapContent(MapType.Common, 1, 1, 20f) } } });
+            SetField(go, "MapRandom", "mapContentArrList", RoadList());
         }, "NpcLevelInfo", "MapRandom");
         Spawn("LevelModelManager", go => SetField(go, "LevelModelManager", "treaturePrefab", Resources.Load<GameObject>("Players/LevelTreasure")), "LevelModelManager");
     }

@@ -34,8 +34,7 @@ public static partial class Scenes
             SetField(go, "PlayerControl", "changeCurGround", true); // the runner moves the current piece on (NPCs do not)
             SetField(go, "Character", "healthy", Put("Player/Healthy", null, "Healthy").GetComponent("Healthy"));
         }, "PlayerControl", "Character", "Running", "SplineRun", "SkillControl", "ShipsControl", "CharacterController");
-        Put("GroundManager", go => SetField(go, "MapRandom", "mapContentArrList",
-            new[] { new MapContentArr { SceneID = 1, mapContents = new[] { new MapContent(MapType.Common, 1, 1, 20f) } } }), "GroundManager", "MapRandom");
+        Put("GroundManager", go => SetField(go, "MapRandom", "mapContentArrList", RoadList()), "GroundManager", "MapRandom");
         Put("TutorialManager", null, "TutorialManager");
         Put("SkillManager", null, "SkillManager");
         Put("PlayerFlags", go => SetField(control, "GameControl", "playerFlags", go.GetComponent("PlayerFlags")), "PlayerFlags");
@@ -66,9 +65,15 @@ public static partial class Scenes
         go.SetActive(false);
     }
 
-    // A straight piece of track 200 long along z (longer than the 110 ahead at which GroundManager lays the next), its two track nodes as children, its surface a box on the
-    // Ground layer with its top at y 0 (three lanes of 3 wide); a road also has an obstacle set: a row of coins
-    // and a block in the middle lane.
+    // The track list that a MapRandom plays: road 1 of theme 1 over and over, at speed 20.
+    static MapContentArr[] RoadList()
+    {
+        return new[] { new MapContentArr { SceneID = 1, mapContents = new[] { new MapContent(MapType.Common, 1, 1, 20f) } } };
+    }
+
+    // A straight piece of track 200 long along z (longer than the 110 ahead at which GroundManager lays the next),
+    // its two track nodes as children, its surface a box on the Ground layer with its top at y 0 (three lanes of 3
+    // wide); a road also has an obstacle set: a row of coins and a block in the middle lane.
     static void MakeRoad(GameObject go, bool obstacles)
     {
         go.layer = LayerMask.NameToLayer("Ground");
