@@ -178,9 +178,9 @@ public class RoleJobsTests : GameTest
     [Fact]
     public void J24_ARiderUnlocksUpgradesAndIsEquipped()
     {
-        ChoosePage(SelectAvatarItemType.坐骑);
-        RiderUI riders = UIChoosePanel.instance.mRiderUI;
-        Assert.True(riders.gameObject.activeSelf);
+        ToRoles().SendMessage("OnSelectRide"); // the role page's rider button
+        Frames(5);
+        GameObject riders = Panel(RiderUI.Name);
         riders.SendMessage("BuyGift");
         Frames(5);
         Assert.Equal(0, Count(930));
@@ -188,6 +188,7 @@ public class RoleJobsTests : GameTest
         riders.SendMessage("OnUpgradeClick");
         Assert.Equal(1, Count(930));
         Assert.Equal(1, Level(930));
+        Assert.Equal(930, GameDataManager.getCurrentRiderId()); // the first rider got is equipped for the run
         ItemManager.instance.SetItemCount((int)ItemID.Coin, 1000);
         riders.SendMessage("OnUpgradeClick");
         Assert.Equal(2, Level(930));

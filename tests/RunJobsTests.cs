@@ -198,9 +198,22 @@ public class RunJobsTests : GameTest
     }
 
     [Fact]
-    public void J08_APropIsSpentAndCoolsDownAndNoneLeftOpensThePurchase()
+    public void J08_APropIsSpentAndCoolsDownNoneLeftOpensThePurchaseAndTheRidersSkillMountsIt()
     {
-        StartRun();
+        Boot();
+        // the role page's rider button and the rider's unlock (a save's 20 diamonds): the first rider got is equipped
+        if (Shown("SevenDayReward")) Panel("SevenDayReward").SendMessage("OnSure");
+        Panel("SelectModelUI").SendMessage("StartAdvance");
+        Frames(5);
+        MainUI.instance.SendMessage("OnSelectRide");
+        Frames(5);
+        ItemManager.instance.SetItemCount((int)ItemID.Diamond, 20);
+        Panel(RiderUI.Name).SendMessage("OnUpgradeClick");
+        Assert.Equal(930, GameDataManager.getCurrentRiderId());
+        Panel(RiderUI.Name).SendMessage("OnClose");
+        ToEndless();
+        UntilHud();
+        Frames(2);
         Assert.Equal(4, PropManger.items.Count); // the HUD's prop buttons
         ItemManager.instance.AddItem((int)PropType.Magnet, 1);
         Panel("BearGameRunPanel").SendMessage("UseMagnet");
@@ -211,6 +224,15 @@ public class RunJobsTests : GameTest
         Panel("BearGameRunPanel").SendMessage("UseDouble");
         Assert.Equal(GameState.Pause, Master.GameState);
         Assert.True(Shown("NoticeUI"));
+        Panel("NoticeUI").SendMessage("OnClose");
+
+        // the rider's skill button shows on the track's later pieces (in a side lane, out of the blocks); it mounts the rider
+        Swipe(300);
+        GameObject skill = GameRunUI.instance.mUISkillManager.button.gameObject;
+        FramesUntil(() => skill.activeInHierarchy, 3000);
+        Panel("BearGameRunPanel").SendMessage("UseSkill");
+        Frames(10);
+        Assert.True(PlayerControl.Instance.character.isRide);
     }
 
     [Fact]
