@@ -214,6 +214,18 @@ public class RunJobsTests : GameTest
     }
 
     [Fact]
+    public void J08_ADoubleCoinWithNoneLeftIsPricedInDiamondsAndRefusedWithoutThem()
+    {
+        StartRun();
+        Panel("BearGameRunPanel").SendMessage("UseDouble");
+        Assert.Equal("是否确定花费100钻石购买5个双倍金币?", Panel("NoticeUI").GetComponent<NoticeUI>().labMessage.text);
+        Panel("NoticeUI").SendMessage("OnConfirm"); // no diamonds: billing is asked for them and answers unpaid
+        Frames(5);
+        Assert.Equal(0, Count((int)PropType.DoubleCoin));
+        Assert.Equal(GameState.Running, Master.GameState);
+    }
+
+    [Fact]
     public void J06_AFreeReviveRunsOnACouponPaysTheNextAPaidOneUnpaidStaysDead()
     {
         StartRun();
