@@ -276,6 +276,12 @@ public class ShopJobsTests : GameTest, IDisposable
 
         Press("GameOverPanel", "showRank");
         Assert.Equal(score.ToString(), RankUI.instance.labBestScore.text);
+        // the nickname that the rank page asks for names the player's one row, at the best score sent
+        Press("UpdateNicknamePanel", "OnEditor");
+        Panel("UpdateNicknamePanel").GetComponent<UpdateNicknameUI>().inputText.text = "小熊";
+        Press("UpdateNicknamePanel", "OnConfirm");
+        Frames(2);
+        Assert.Equal("1. 熊二  100000\n2. 小熊  " + (int)DynamicData.RunScore + "\n", RankUI.instance.labRankList.text);
     }
 
     [Fact]

@@ -11,8 +11,10 @@ namespace UnityEngine
         public static bool BillingAnswersPaid;
         // Objects that the Java side sends its replies to (UnitySendMessage targets).
         public static string SdkReceiver = "AldeniaManager", PayReceiver = "JavaInterface";
-        // Scores sent to the rank services, best first in replies.
+        // The rank service's board: one row a player (nickname, best score sent), best first in replies.
         public static readonly List<KeyValuePair<string, long>> SentScores = new List<KeyValuePair<string, long>>();
+        // This device's player on the service: the nickname given (updateUserT, accepted), "" until then.
+        public static string NickName = "";
 
         protected readonly string className;
 
@@ -32,12 +34,12 @@ namespace UnityEngine
         public override string ToString() { return "AndroidJavaObject(" + className + ")"; }
 
         // The device has a network and its sound on; the operator's about and help pages name the game's version;
-        // everything else is empty, 0, false or a blank object.
+        // the nickname is the one given; everything else is empty, 0, false or a blank object.
         static T Default<T>(string name)
         {
             Type t = typeof(T);
             if (t == typeof(bool)) return (T)(object)(name == "IsHaveInternet" || name == "isMusicon");
-            if (t == typeof(string)) return (T)(object)(name == "getaboutstr" || name == "gethelpstr" ? "版本 " + Application.version : "");
+            if (t == typeof(string)) return (T)(object)(name == "getaboutstr" || name == "gethelpstr" ? "版本 " + Application.version : name == "getNickNameT" ? NickName : "");
             if (t.IsArray) return (T)(object)Array.CreateInstance(t.GetElementType(), 0);
             if (typeof(AndroidJavaObject).IsAssignableFrom(t)) return (T)(object)new AndroidJavaObject("java.lang.Object");
             return default(T);
@@ -50,7 +52,7 @@ namespace UnityEngine
             switch (m)
             {
                 case "doCharge": Reply(PayReceiver, "handleResult", BillingAnswersPaid ? "1" : "2"); break;
-                case "updateUserT": Reply(SdkReceiver, Arg(a, 2), "{\"status\":1}"); break;   // nickname accepted
+                case "updateUserT": Rename(Arg(a, 0)); Reply(SdkReceiver, Arg(a, 2), "{\"status\":1}"); break;   // nickname accepted
                 case "getCDKeyT": Reply(SdkReceiver, Arg(a, 1), "{\"status\":0}"); break;     // code refused
                 case "addRankDataT": Keep(Arg(a, 0), "score"); break;
                 case "addScoreT": Keep(Arg(a, 0), "totalScore"); Reply(SdkReceiver, Arg(a, 2), RankJson()); break;
@@ -69,14 +71,27 @@ namespace UnityEngine
             if (method.Length > 0) EngineHost.Post(() => EngineHost.SendMessageTo(target, method, data));
         }
 
+        // A score sent: this player's row keeps the best one.
         static void Keep(string json, string key)
         {
             Dictionary<string, object> d = MiniJSON.Json.Deserialize(json) as Dictionary<string, object>;
-            object s, n;
+            object s;
             if (d == null || !d.TryGetValue(key, out s)) return;
-            d.TryGetValue("nickname", out n);
-            SentScores.Add(new KeyValuePair<string, long>(n + "", Convert.ToInt64(s)));
+            long score = Convert.ToInt64(s);
+            int i = Mine();
+            if (i < 0) SentScores.Add(new KeyValuePair<string, long>(NickName, score));
+            else if (score > SentScores[i].Value) SentScores[i] = new KeyValuePair<string, long>(NickName, score);
         }
+
+        // A nickname accepted: this player's row takes it.
+        static void Rename(string name)
+        {
+            int i = Mine();
+            if (i >= 0) SentScores[i] = new KeyValuePair<string, long>(name, SentScores[i].Value);
+            NickName = name;
+        }
+
+        static int Mine() { return SentScores.FindIndex(p => p.Key == NickName); }
 
         // {"status":1,"data":{time,count,id,images,title,myrank:{score,rank}|false,rank:[{uid,nickname,score,rank}]}}; myrank is this device's best.
         static string RankJson()
@@ -85,7 +100,7 @@ namespace UnityEngine
             List<object> rank = new List<object>();
             for (int i = 0; i < sorted.Count; i++)
                 rank.Add(new Dictionary<string, object> { { "uid", "" }, { "nickname", sorted[i].Key }, { "score", sorted[i].Value }, { "rank", i + 1 } });
-            int me = sorted.FindIndex(p => p.Key == "");   // this device's own scores carry no nickname (getNickNameT answers "")
+            int me = sorted.FindIndex(p => p.Key == NickName);   // this device's player
             object my = me < 0 ? (object)false : new Dictionary<string, object> { { "score", sorted[me].Value }, { "rank", me + 1 } };
             Dictionary<string, object> data = new Dictionary<string, object> {
                 { "time", 0 }, { "count", sorted.Count }, { "id", "1" }, { "images", "" }, { "title", "" }, { "myrank", my }, { "rank", rank } };
