@@ -198,7 +198,7 @@ public class RunJobsTests : GameTest
     }
 
     [Fact]
-    public void J08_APropIsSpentAndCoolsDownNoneLeftOpensThePurchaseAndTheRidersSkillMountsIt()
+    public void J08_APropIsSpentAndCoolsDownNoneLeftIsPricedAndRefusedUnpaidAndTheRidersSkillMountsIt()
     {
         Boot();
         // the role page's rider button and the rider's unlock (a save's 20 diamonds): the first rider got is equipped
@@ -220,11 +220,15 @@ public class RunJobsTests : GameTest
         Assert.Equal(0, Count((int)PropType.Magnet));
         Assert.True(PropManger.items.Find(p => p.type == PropType.Magnet).isCDing);
         Assert.True(PlayerControl.Instance.character.isMagnet);
-        // a prop with none left: the purchase prompt opens and the run waits
+        // a prop with none left: the purchase prompt names and prices it and the run waits; with no diamonds, billing is
+        // asked for them and answers unpaid
         Panel("BearGameRunPanel").SendMessage("UseDouble");
         Assert.Equal(GameState.Pause, Master.GameState);
-        Assert.True(Shown("NoticeUI"));
-        Panel("NoticeUI").SendMessage("OnClose");
+        Assert.Equal("是否确定花费100钻石购买5个双倍金币?", Panel("NoticeUI").GetComponent<NoticeUI>().labMessage.text);
+        Panel("NoticeUI").SendMessage("OnConfirm");
+        Frames(5);
+        Assert.Equal(0, Count((int)PropType.DoubleCoin));
+        Assert.Equal(GameState.Running, Master.GameState);
 
         // the rider's skill button shows on the track's later pieces (in a side lane, out of the blocks); it mounts the rider
         Swipe(300);
@@ -233,18 +237,6 @@ public class RunJobsTests : GameTest
         Panel("BearGameRunPanel").SendMessage("UseSkill");
         Frames(10);
         Assert.True(PlayerControl.Instance.character.isRide);
-    }
-
-    [Fact]
-    public void J08_ADoubleCoinWithNoneLeftIsPricedInDiamondsAndRefusedWithoutThem()
-    {
-        StartRun();
-        Panel("BearGameRunPanel").SendMessage("UseDouble");
-        Assert.Equal("是否确定花费100钻石购买5个双倍金币?", Panel("NoticeUI").GetComponent<NoticeUI>().labMessage.text);
-        Panel("NoticeUI").SendMessage("OnConfirm"); // no diamonds: billing is asked for them and answers unpaid
-        Frames(5);
-        Assert.Equal(0, Count((int)PropType.DoubleCoin));
-        Assert.Equal(GameState.Running, Master.GameState);
     }
 
     [Fact]
