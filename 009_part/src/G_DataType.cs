@@ -36,14 +36,16 @@ public enum G_DataType
     CHANNEL = 13, CHANNEL_ID = 13, ChannelCode = 13, CURRENT_SDK_CHANNEL = 13, AldeniaChannel = 13,
     // Stars of the level just played.
     S_GAME_STAR = 14, G_LEVEL_STAR = 14,
-    // Red papers of this run.
-    RED_PAPER = 15, RedPaper = 15,
+    // Red papers of this run (the race's panel keeps them, or ActivityManager while it is closed).
+    RED_PAPER = 15, RedPaper = 15, RedPaperActivity = 15, RED_PAPER_DIS = 15,
     // Level played; LoadGameSceneUI reads it as (G_DataType)125.
     CurLevelId = 125, CURLEVEL = 125, 当前关卡Id = 125, G_DATA_MODEL_CURRENT_LEVEL_ID = 125,
     S_CURRENT_LEVELID = 125, CurLevel = 125, MODEL_LEVEL_CUR = 125, 当前闯关模式的关卡 = 125,
     ModelLevelID = 125, MODELLEVEL_NOW_CHOOSE_LEVEL = 125, GameLevelType = 125,
     RED_PACKET_MODEL_LEVEL_ID = 125,
     // PickUpType.BOX and PickUpType.HuiShou are 16 and 17.
+    // Charge collected in this phone-charge race (the race's panel keeps it, or ActivityManager while it is closed).
+    TelChargeActivity = 18, TELCHARGE = 18, TEL_CHARGE_DIS = 18,
 
     ACTIVITYICON = 200,
     ADVANCEBUTTONPOSITION,
@@ -118,13 +120,11 @@ public enum G_DataType
     Pet_FlyId,
     PickObstcleData,
     RANDOM_CARD_NUM,
-    RED_PAPER_DIS,
     RED_PAPER_REMAIN,
     REVIVE_COST,
     REVIVE_COST_TYPE,
     ROLE_BLOOD,
     ROLE_DEFENSE,
-    RedPaperActivity,
     RiderIndex,
     S6PATH,
     SCRIPTSYMBOL,
@@ -139,10 +139,7 @@ public enum G_DataType
     S_LEVEL_NAME,
     S_SRC_PET_ID,
     Scene_Select_Tag,
-    TELCHARGE,
-    TEL_CHARGE_DIS,
     TUTORIAL_FINISHED,
-    TelChargeActivity,
     USERID,
     UserKillBossNumber,
     VIPBTNSHOWASCOLLECTION,

@@ -15,7 +15,7 @@ public class GameDataManager
         G_DataType.SingleCoin, G_DataType.S_SCORE, G_DataType.D_DISTANCE, G_DataType.CurResurrectionCount,
         G_DataType.RED_PAPER, (G_DataType)PickUpType.BOX, (G_DataType)PickUpType.HuiShou,
         G_DataType.PickObstcleData, G_DataType.DistanceBehind, G_DataType.GameLevelProgress,
-        G_DataType.FishMonsterChaseScore, G_DataType.UserKillBossNumber,
+        G_DataType.FishMonsterChaseScore, G_DataType.UserKillBossNumber, G_DataType.TelChargeActivity,
     };
     // Keys whose readers take a negative value for "none" (a normal run and not a level, no last game code,
     // no pop-up queued, no pet egg held, no rider chosen): unset, they read -1.
