@@ -9,8 +9,7 @@ public static partial class Scenes
     {
         BuildRun();
         // Level 3 (catch the NPC): its road and NPC settings under the GroundManager, with the runner that CharacterManager
-        // spawns (its template under an inactive holder, so that the template stays still and its copies run).
-        Put("Managers/CharacterManager/Templates", go => go.SetActive(false));
+        // spawns (its template under the run's inactive holder, so that the template stays still and its copies run).
         GameObject npc = Put("Managers/CharacterManager/Templates/NPC", go =>
         {
             go.GetComponent<CharacterController>().center = new Vector3(0, 1, 0);
@@ -22,7 +21,20 @@ public static partial class Scenes
             SetField(go, "NpcLevelInfo", "prefab", npc);
             SetField(go, "MapRandom", "mapContentArrList", RoadList());
         }, "NpcLevelInfo", "MapRandom");
-        Spawn("LevelModelManager", go => SetField(go, "LevelModelManager", "treaturePrefab", Resources.Load<GameObject>("Players/LevelTreasure")), "LevelModelManager");
+        // The event races (red packets, the boss challenge) play here outside level mode, as the scene's prop match (level
+        // mode gives each level its own type): the runner is the scene's racer, handed its red packets as the race starts
+        // under its rank label, with the bomb that its red-packet button fires.
+        Spawn("LevelModelManager", go =>
+        {
+            SetField(go, "LevelModelManager", "treaturePrefab", Resources.Load<GameObject>("Players/LevelTreasure"));
+            SetField(go, "LevelModelManager", "type", LevelType.BuffPropMatch);
+        }, "LevelModelManager");
+        Put("Managers/CharacterManager", go =>
+        {
+            SetField(go, "CharacterManager", "characters", new CharacterControl[] { GameObject.Find("Player").GetComponent<PlayerControl>() });
+            SetField(go, "CharacterManager", "buffPropBombPrefab", Put("Managers/CharacterManager/Templates/SeekerBomb", null, "SeekerBombObj"));
+        });
+        Put("Managers/AssetManager", go => SetField(go, "AssetManager", "rankLablePreafab", Put("Managers/AssetManager/Templates/RankLabel", label => label.SetActive(false), "TextMesh")));
     }
 
     // Scene 5: the shooter (notes/467.md B5) under Managers/GameManager with its preload pool, the moving box with

@@ -23,7 +23,22 @@ public static partial class Scenes
             SetField(go, "SpawnManager", "prefabs", new[] { coin, block });
             SetField(go, "SpawnManager", "CoinNum", 10);
         }, "SpawnManager");
-        Put("Managers/CharacterManager", null, "CharacterManager");
+        // The phone-charge race's charge NPC, which CharacterManager places ahead of the runner that meets the track's
+        // trigger: its template under an inactive holder (so that it stays still and its copies run), slower than the runner.
+        Put("Managers/CharacterManager/Templates", go => go.SetActive(false));
+        GameObject telNpc = Put("Managers/CharacterManager/Templates/TelChargeNPC", go =>
+        {
+            go.GetComponent<CharacterController>().center = new Vector3(0, 1, 0);
+            SetField(go, "NPCControl", "characterState", go.GetComponent("Running"));
+            SetField(go, "NPCControl", "currentSpeed", 10f);
+        },
+            "NPCControl", "Character", "Running", "SplineRun", "SkillControl", "ShipsControl", "CharacterController");
+        GameObject drop = Put("Managers/CharacterManager/Templates/DieDropItem", null, "DieDropActivityItem"); // the charge that a death scatters
+        Put("Managers/CharacterManager", go =>
+        {
+            SetField(go, "CharacterManager", "redPaperNPCPrefab", telNpc);
+            SetField(go, "CharacterManager", "dieDropItem", drop);
+        }, "CharacterManager");
         Put("Player", go =>
         {
             go.tag = "Player";
@@ -94,6 +109,12 @@ public static partial class Scenes
         coins.position = new[] { 10, 15, 20, 25, 30 }.Select(z => new Vector3(0, 1, z)).ToArray();
         group.pickupGroups = new[] { coins };
         SetField(go, "Obstacles", "obstacle", new[] { set.gameObject });
+        // The trigger across the three lanes, past the block, that calls the phone-charge race's NPC.
+        var npcTrigger = new GameObject("ActNPCTrigger");
+        npcTrigger.transform.SetParent(go.transform, false);
+        npcTrigger.AddComponent(typeof(ActNPCTrigger));
+        var area = (BoxCollider)npcTrigger.AddComponent(typeof(BoxCollider));
+        area.isTrigger = true; area.center = new Vector3(0, 1, 100); area.size = new Vector3(10, 2, 1);
     }
 
     // Plays the scene's own links: a field that the deserializer filled with a blank placeholder of a game type gets the

@@ -329,12 +329,14 @@ public class LevelJobsTests : GameTest
         Assert.Equal(2, Application.loadedLevel);
         Assert.True(Shown("ActivityGamePanel"));
         int charge = Count(ItemID.话费), max = ActivityManager.Instance.TelChargeMaxTarget;
-        GameDataManager.setVal(G_DataType.TELCHARGE, max - 1);   // the round's charge, short of the target
+        // down the middle lane: each road's trigger calls a charge NPC ahead, which the runner catches, before its block
         HitUntilDead();
         FramesUntil(() => Shown("TelChargeCountPanel"), 900);
+        int collected = GameDataManager.getVali(G_DataType.TelChargeActivity, false);
+        Assert.Equal(40, collected);   // two NPCs of 20 before the third block
         Panel("TelChargeCountPanel").SendMessage("OnClose");
         Assert.Equal("你单局累计话费未满" + max + "!", Panel("TelChargeGameOverPanel").GetComponent<UITelChargeGameOverPanel>().labNote.text);
-        Assert.Equal(charge + max - 1, Count(ItemID.话费));
+        Assert.Equal(charge + collected, Count(ItemID.话费));
     }
 
     // From the start screen's event list: the red-packet race and the boss challenge, each with its own revive offer and result.
@@ -356,6 +358,7 @@ public class LevelJobsTests : GameTest
         Assert.Equal(GameState.Running, Master.GameState);
         HitUntilDead();
         FramesUntil(() => Shown("RedPaperResurrectPanel"), 300);
+        Assert.Equal("10个", Panel("RedPaperResurrectPanel").GetComponent<UIRedPaperResurrectPanel>().labRedPaperCount.text);   // handed out as the race started
         Panel("RedPaperResurrectPanel").SendMessage("OnClose");
         Assert.Equal("(未获得名次，红包数清零)", Panel("RedPaperGameOverPanel").GetComponent<UIRedPaperGameOverPanel>().labNotice.text);
         Panel("RedPaperGameOverPanel").SendMessage("OnClose");
@@ -372,9 +375,8 @@ public class LevelJobsTests : GameTest
         UntilHud();
         Assert.Equal(DataController.instance.bossActvitityLevelId, ModelLevelManager.instance.CurLevelID);
         Assert.Equal(0, Count(ItemID.REDPAPER_DOLL_KEY));
-        GameDataManager.setVal(G_DataType.RED_PAPER, 4);   // the round's red packets
         Panel("BearGameRunPanel").SendMessage("OnPause");
-        Assert.Equal("4个", Panel("BossActivityPausePanel").GetComponent<UIBossActivityPausePanel>().labRedPaper.text);
+        Assert.Equal("10个", Panel("BossActivityPausePanel").GetComponent<UIBossActivityPausePanel>().labRedPaper.text);   // the race's start hands out 10
         Panel("BossActivityPausePanel").SendMessage("ContinueGame");
         Assert.Equal(GameState.Running, Master.GameState);
         int packets = Count(ItemID.RED_PAPER);
@@ -382,7 +384,7 @@ public class LevelJobsTests : GameTest
         FramesUntil(() => Shown("BossActivityResurrectionPanel"), 300);
         Panel("BossActivityResurrectionPanel").SendMessage("OnClose");
         Assert.True(Shown("BossActivityGameOverPanel"));
-        Assert.Equal(packets + 4, Count(ItemID.RED_PAPER));
+        Assert.Equal(packets + 10, Count(ItemID.RED_PAPER));
     }
 
     // A player with a role (level 3: three lives) and the fly weapon (the save) starts from the role page, and the
