@@ -274,22 +274,39 @@ public class LevelJobsTests : GameTest
         Assert.Contains(Application.loadedLevel, new[] { 3, 4 });
     }
 
-    [Fact]
-    public void J16_ActivityLevelFromTheStartScreenRunsToItsGoalAndPaysItsResult()
+    // From the start screen: the activity level's entry, its rules and their start, then the role page's start, until the run's HUD.
+    static void StartActivityLevel()
     {
-        Boot();
         Panel("SelectModelUI").SendMessage("StartActivityLevel");
         Panel("ActivityLevelShowUI").SendMessage("StartGame");
         if (Shown("ChooseUI")) StartOnRolePage();
         if (Shown("GiftPushUI")) Panel("GiftPushUI").SendMessage("OnClose");
         UntilHud();
+    }
+
+    [Fact]
+    public void J16_ActivityLevelIsWonByARunnerWhoSteersClearOfTheBlocksAndLostByOneWhoDoesNot()
+    {
+        Boot();
+        StartActivityLevel();
         Assert.Equal(ModelLevelManager.instance.activityLevelId, ModelLevelManager.instance.CurLevelID);
         Assert.Equal(1, PlayerUtils.GetInt("activity_reward_type_", 0));
         int coins = Count(ItemID.Coin), diamonds = Count(ItemID.Diamond);
-        FramesUntil(() => Shown("ActivityLevelResultUI"), 1500);
+        Swipe(-300);   // the left lane, clear of the middle lane's blocks
+        FramesUntil(() => Shown("ActivityLevelResultUI"), 3000);
         Panel("ActivityLevelResultUI").SendMessage("CollectionNormal");
         Frames(10);
         Assert.True(Count(ItemID.Coin) + Count(ItemID.Diamond) > coins + diamonds);
+        // started again, the runner stays in the middle lane and dies on its blocks before the goal
+        Restart();
+        Boot();
+        StartActivityLevel();
+        ItemManager.instance.UpgradeItemTo(100, 2);   // the save: the starter role above level 1, so the revive offer holds no guide
+        HitUntilDead();
+        Assert.InRange(DynamicData.RunDistance, 1f, 999f);
+        Panel("PushPanel").SendMessage("OnClose");
+        FramesUntil(() => Shown("ActivityLevelResultFailUI"), 200);
+        Assert.True(Shown("ActivityLevelResultFailUI"));
     }
 
     // The map's event entry: locked before level 10 is passed; with it passed (the save) and the server asking for
