@@ -274,22 +274,39 @@ public class LevelJobsTests : GameTest
         Assert.Contains(Application.loadedLevel, new[] { 3, 4 });
     }
 
-    [Fact]
-    public void J16_ActivityLevelFromTheStartScreenRunsToItsGoalAndPaysItsResult()
+    // From the start screen: the activity level's entry, its rules and their start, then the role page's start, until the run's HUD.
+    static void StartActivityLevel()
     {
-        Boot();
         Panel("SelectModelUI").SendMessage("StartActivityLevel");
         Panel("ActivityLevelShowUI").SendMessage("StartGame");
         if (Shown("ChooseUI")) StartOnRolePage();
         if (Shown("GiftPushUI")) Panel("GiftPushUI").SendMessage("OnClose");
         UntilHud();
+    }
+
+    [Fact]
+    public void J16_ActivityLevelIsWonByARunnerWhoSteersClearOfTheBlocksAndLostByOneWhoDoesNot()
+    {
+        Boot();
+        StartActivityLevel();
         Assert.Equal(ModelLevelManager.instance.activityLevelId, ModelLevelManager.instance.CurLevelID);
         Assert.Equal(1, PlayerUtils.GetInt("activity_reward_type_", 0));
         int coins = Count(ItemID.Coin), diamonds = Count(ItemID.Diamond);
-        FramesUntil(() => Shown("ActivityLevelResultUI"), 1500);
+        Swipe(-300);   // the left lane, clear of the middle lane's blocks
+        FramesUntil(() => Shown("ActivityLevelResultUI"), 3000);
         Panel("ActivityLevelResultUI").SendMessage("CollectionNormal");
         Frames(10);
         Assert.True(Count(ItemID.Coin) + Count(ItemID.Diamond) > coins + diamonds);
+        // started again, the runner stays in the middle lane and dies on its blocks before the goal
+        Restart();
+        Boot();
+        StartActivityLevel();
+        ItemManager.instance.UpgradeItemTo(100, 2);   // the save: the starter role above level 1, so the revive offer holds no guide
+        HitUntilDead();
+        Assert.InRange(DynamicData.RunDistance, 1f, 999f);
+        Panel("PushPanel").SendMessage("OnClose");
+        FramesUntil(() => Shown("ActivityLevelResultFailUI"), 200);
+        Assert.True(Shown("ActivityLevelResultFailUI"));
     }
 
     // The map's event entry: locked before level 10 is passed; with it passed (the save) and the server asking for
@@ -329,12 +346,14 @@ public class LevelJobsTests : GameTest
         Assert.Equal(2, Application.loadedLevel);
         Assert.True(Shown("ActivityGamePanel"));
         int charge = Count(ItemID.话费), max = ActivityManager.Instance.TelChargeMaxTarget;
-        GameDataManager.setVal(G_DataType.TELCHARGE, max - 1);   // the round's charge, short of the target
+        // down the middle lane: each road's trigger calls a charge NPC ahead, which the runner catches, before its block
         HitUntilDead();
         FramesUntil(() => Shown("TelChargeCountPanel"), 900);
+        int collected = GameDataManager.getVali(G_DataType.TelChargeActivity, false);
+        Assert.Equal(40, collected);   // two NPCs of 20 before the third block
         Panel("TelChargeCountPanel").SendMessage("OnClose");
         Assert.Equal("你单局累计话费未满" + max + "!", Panel("TelChargeGameOverPanel").GetComponent<UITelChargeGameOverPanel>().labNote.text);
-        Assert.Equal(charge + max - 1, Count(ItemID.话费));
+        Assert.Equal(charge + collected, Count(ItemID.话费));
     }
 
     // From the start screen's event list: the red-packet race and the boss challenge, each with its own revive offer and result.
@@ -356,6 +375,7 @@ public class LevelJobsTests : GameTest
         Assert.Equal(GameState.Running, Master.GameState);
         HitUntilDead();
         FramesUntil(() => Shown("RedPaperResurrectPanel"), 300);
+        Assert.Equal("10个", Panel("RedPaperResurrectPanel").GetComponent<UIRedPaperResurrectPanel>().labRedPaperCount.text);   // handed out as the race started
         Panel("RedPaperResurrectPanel").SendMessage("OnClose");
         Assert.Equal("(未获得名次，红包数清零)", Panel("RedPaperGameOverPanel").GetComponent<UIRedPaperGameOverPanel>().labNotice.text);
         Panel("RedPaperGameOverPanel").SendMessage("OnClose");
@@ -372,9 +392,8 @@ public class LevelJobsTests : GameTest
         UntilHud();
         Assert.Equal(DataController.instance.bossActvitityLevelId, ModelLevelManager.instance.CurLevelID);
         Assert.Equal(0, Count(ItemID.REDPAPER_DOLL_KEY));
-        GameDataManager.setVal(G_DataType.RED_PAPER, 4);   // the round's red packets
         Panel("BearGameRunPanel").SendMessage("OnPause");
-        Assert.Equal("4个", Panel("BossActivityPausePanel").GetComponent<UIBossActivityPausePanel>().labRedPaper.text);
+        Assert.Equal("10个", Panel("BossActivityPausePanel").GetComponent<UIBossActivityPausePanel>().labRedPaper.text);   // the race's start hands out 10
         Panel("BossActivityPausePanel").SendMessage("ContinueGame");
         Assert.Equal(GameState.Running, Master.GameState);
         int packets = Count(ItemID.RED_PAPER);
@@ -382,7 +401,7 @@ public class LevelJobsTests : GameTest
         FramesUntil(() => Shown("BossActivityResurrectionPanel"), 300);
         Panel("BossActivityResurrectionPanel").SendMessage("OnClose");
         Assert.True(Shown("BossActivityGameOverPanel"));
-        Assert.Equal(packets + 4, Count(ItemID.RED_PAPER));
+        Assert.Equal(packets + 10, Count(ItemID.RED_PAPER));
     }
 
     // A player with a role (level 3: three lives) and the fly weapon (the save) starts from the role page, and the
