@@ -371,6 +371,7 @@ public class LevelJobsTests : GameTest
         for (int bombs = Count((int)ItemID.RedPaper); bombs >= 0; bombs--) Panel("ActivityGamePanel").SendMessage("UseRedPaperBoomb");
         Assert.Equal(0, Count((int)ItemID.RedPaper));   // the bombs used up, the next tap offers more, the race paused
         Assert.Equal(GameState.Pause, Master.GameState);
+        Assert.Equal("1元", Panel("BuyRedPaperBoombPanel").GetComponent<UIBuyRedPaperBoombPanel>().labNotePrice.text);   // 5 bombs, billed
         Panel("BuyRedPaperBoombPanel").SendMessage("OnClose");
         Assert.Equal(GameState.Running, Master.GameState);
         HitUntilDead();
