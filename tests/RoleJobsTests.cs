@@ -173,6 +173,7 @@ public class RoleJobsTests : GameTest
         // With no food left, feeding offers food to buy.
         fly.SendMessage("OnClickPetFeedBtn");
         Assert.True(Shown(UILackFood.Name));
+        Assert.Equal("饲料", Panel(UILackFood.Name).GetComponent<UILackFood>().m_Food1.m_FoodNameLab.text);
     }
 
     [Fact]

@@ -95,7 +95,8 @@ namespace UnityEngine
             if (PlainClass(t) && depth < 6)
             {
                 if (v == null) v = New(t);
-                FillPlain(v, host, depth);
+                Transform own = Named(host, name);   // a record's own object, where the view wrote one
+                FillPlain(v, own != null && own.gameObject.declared ? own.gameObject : host, depth);
             }
             return v;
         }
