@@ -59,7 +59,8 @@ public static partial class Scenes
         Spawn("WeaponManager", "WeaponManager");
         Spawn("UIMapManager", go => { go.GetComponent<UIMapManager>().maps.Add(new MapInfo { Name = "LevelMap1", fromLevel = 0 }); SetField(go, "UIMapManager", "curMap", null); },
             "UIMapManager"); // no map page is up until ShowMap
-        Spawn("DataController", go => SetField(go, "DataController", "bossActvitityLevelId", 101), "DataController", "TalkSystemManager"); // the boss race's own level
+        Spawn("DataController", go => { SetField(go, "DataController", "bossActvitityLevelId", 101); SetField(go, "DataController", "redPaperLevelId", 102); },
+            "DataController", "TalkSystemManager"); // the boss race's and the red-packet race's own levels
         Spawn("ProjectControl", "ProjectControl");
         Spawn("MusicManager", go => BlankClips(go.GetComponent("MusicManager"), Roles), "MusicManager", "AudioSource");
         Spawn("LoadingGameUI", go => UnityEngine.Object.DontDestroyOnLoad(go), "LoadingGameUI");

@@ -21,9 +21,25 @@ public static partial class Scenes
             SetField(go, "NpcLevelInfo", "prefab", npc);
             SetField(go, "MapRandom", "mapContentArrList", RoadList());
         }, "NpcLevelInfo", "MapRandom");
-        // The event races (red packets, the boss challenge) play here outside level mode, as the scene's prop match (level
-        // mode gives each level its own type): the runner is the scene's racer, handed its red packets as the race starts
-        // under its rank label, with the bomb that its red-packet button fires.
+        // The red-packet race's level (DataController.redPaperLevelId): three racers that CharacterManager lines up ahead of
+        // the runner, each with a role model (in the model container, as the runner's) and the NPCs' starting speed.
+        GameObject racer = Put("Managers/CharacterManager/Templates/Racer", go =>
+        {
+            go.GetComponent<CharacterController>().center = new Vector3(0, 1, 0);
+            SetField(go, "NPCControl", "characterState", go.GetComponent("Running"));
+            SetField(go, "NPCControl", "currentSpeed", 30f);
+            var model = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Players/Prefab/PlayerPrefab"));
+            ((GameObject)Object.Instantiate(Resources.Load<GameObject>("Players/Model/Player_1"))).transform.SetParent(model.transform, false);
+            model.transform.SetParent(go.transform, false);
+            SetField(go, "NPCControl", "npcModel", model);
+        },
+            "NPCControl", "Character", "Running", "SplineRun", "SkillControl", "ShipsControl", "CharacterController");
+        Put("GroundManager/Level102", go => { foreach (var info in go.GetComponents<NpcLevelInfo>()) info.prefab = racer; }, "NpcLevelInfo", "NpcLevelInfo", "NpcLevelInfo");
+        // The event races play here outside level mode as the scene's prop match: the red-packet race as its level says,
+        // the boss challenge as the scene is (level mode gives each level its own type). The runner is the challenge's
+        // racer; each racer is handed its red packets as the race starts under its rank label, with the bomb that the
+        // red-packet button fires at the racer ahead, its mark and its hit. The camera's show of the racers lasts until
+        // they are lined up.
         Spawn("LevelModelManager", go =>
         {
             SetField(go, "LevelModelManager", "treaturePrefab", Resources.Load<GameObject>("Players/LevelTreasure"));
@@ -33,7 +49,10 @@ public static partial class Scenes
         {
             SetField(go, "CharacterManager", "characters", new CharacterControl[] { GameObject.Find("Player").GetComponent<PlayerControl>() });
             SetField(go, "CharacterManager", "buffPropBombPrefab", Put("Managers/CharacterManager/Templates/SeekerBomb", null, "SeekerBombObj"));
+            SetField(go, "CharacterManager", "buffPropHitMarkPrefab", Put("Managers/CharacterManager/Templates/HitMark", null));
+            SetField(go, "CharacterManager", "buffPropSeekHitedBombPrefab", Put("Managers/CharacterManager/Templates/SeekerBombHit", null));
         });
+        Put("Main Camera", go => go.GetComponent<Animation>().clip = new AnimationClip { name = "propMatchShow", length = 3f });
         Put("Managers/AssetManager", go => SetField(go, "AssetManager", "rankLablePreafab", Put("Managers/AssetManager/Templates/RankLabel", label => label.SetActive(false), "TextMesh")));
     }
 

@@ -356,11 +356,15 @@ public class LevelJobsTests : GameTest
         Assert.Equal(charge + collected, Count(ItemID.话费));
     }
 
-    // From the start screen's event list: the red-packet race and the boss challenge, each with its own revive offer and result.
-    [Fact]
-    public void J18_RedPacketAndBossRacesOfferTheirOwnReviveThenTheirResultAndPrize()
+    static void BackToStartScreen(GameObject result)
     {
-        Boot();
+        result.SendMessage("OnClose");
+        FramesUntil(() => Application.loadedLevel == 1 && Shown("ChooseUI"), 300);
+        for (int i = 0; i < 3 && Shown("ChooseUI"); i++) Panel("ChooseUI").SendMessage("OnClose");
+    }
+
+    static void StartRedPacketRace()
+    {
         Panel("SelectModelUI").SendMessage("OnActivity");
         Panel("ActivityListPanel").SendMessage("OpenRedPaper");
         Panel("RedPaperPanel").SendMessage("OnStartGame");
@@ -368,6 +372,32 @@ public class LevelJobsTests : GameTest
         UntilHud();
         Assert.Equal(DataController.instance.redPaperLevelId, ModelLevelManager.instance.CurLevelID);
         Assert.True(Shown("ActivityGamePanel"));
+    }
+
+    // From the start screen's event list: the red-packet race among its racers, to its goal or a death, and the boss
+    // challenge, each with its own revive offer and result.
+    [Fact]
+    public void J18_RedPacketRaceRanksItsRacersAndPaysAPlaceAtItsGoalAndTheBossRaceOffersItsOwnReviveThenItsPrize()
+    {
+        Boot();
+        StartRedPacketRace();
+        var runner = PlayerControl.Instance;
+        Assert.Equal(4, CharacterManager.Instance.characters.Length);   // three racers lined up ahead of the runner, each handed 10 packets
+        FramesUntil(() => runner.curRank > 1, 60);
+        var ahead = CharacterManager.Instance.characters[runner.curRank - 2];   // ranked by distance
+        Panel("ActivityGamePanel").SendMessage("UseRedPaperBoomb");
+        FramesUntil(() => ahead.characterData.getRedPaperCount() < 10, 120);
+        Assert.Equal(20 - ahead.characterData.getRedPaperCount(), runner.characterData.getRedPaperCount());   // the bomb moved the racer's packets
+        Swipe(-300);   // the left lane, clear of the middle lane's blocks, to the goal
+        FramesUntil(() => Shown("RedPaperGameOverPanel"), 3000);
+        var result = Panel("RedPaperGameOverPanel").GetComponent<UIRedPaperGameOverPanel>();
+        Assert.Equal(runner.curRank.ToString(), result.spRank.text);
+        Assert.Equal("(第一名获得全部红包)", result.labNotice.text);
+        Assert.Equal(runner.characterData.getRedPaperCount(), Count(ItemID.一次性红包));
+        // again from the start screen, the runner stays in the middle lane and dies on its blocks: no place
+        BackToStartScreen(result.gameObject);
+        ItemManager.instance.SetItemCount(100, 1);   // the save: the free race used, the race takes an owned role
+        StartRedPacketRace();
         for (int bombs = Count((int)ItemID.RedPaper); bombs >= 0; bombs--) Panel("ActivityGamePanel").SendMessage("UseRedPaperBoomb");
         Assert.Equal(0, Count((int)ItemID.RedPaper));   // the bombs used up, the next tap offers more, the race paused
         Assert.Equal(GameState.Pause, Master.GameState);
@@ -376,12 +406,10 @@ public class LevelJobsTests : GameTest
         Assert.Equal(GameState.Running, Master.GameState);
         HitUntilDead();
         FramesUntil(() => Shown("RedPaperResurrectPanel"), 300);
-        Assert.Equal("10个", Panel("RedPaperResurrectPanel").GetComponent<UIRedPaperResurrectPanel>().labRedPaperCount.text);   // handed out as the race started
+        Assert.Equal(PlayerControl.Instance.characterData.getRedPaperCount() + "个", Panel("RedPaperResurrectPanel").GetComponent<UIRedPaperResurrectPanel>().labRedPaperCount.text);
         Panel("RedPaperResurrectPanel").SendMessage("OnClose");
         Assert.Equal("(未获得名次，红包数清零)", Panel("RedPaperGameOverPanel").GetComponent<UIRedPaperGameOverPanel>().labNotice.text);
-        Panel("RedPaperGameOverPanel").SendMessage("OnClose");
-        FramesUntil(() => Application.loadedLevel == 1 && Shown("ChooseUI"), 300);
-        for (int i = 0; i < 3 && Shown("ChooseUI"); i++) Panel("ChooseUI").SendMessage("OnClose");   // back to the start screen
+        BackToStartScreen(Panel("RedPaperGameOverPanel"));
         // the boss challenge: without its key, the coupon offer; with a key (the save) its level starts and pauses on its own panel
         Panel("SelectModelUI").SendMessage("OnActivity");
         Panel("ActivityListPanel").SendMessage("OpenBoss");

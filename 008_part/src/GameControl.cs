@@ -86,6 +86,11 @@ public class GameControl : MonoBehaviour
 				}
 			}
 		}
+		else if (curGameModel == GameModel.Bear && LevelModelManager.Instance != null && !ActivityManager.Instance.IsBossActivity)
+		{
+			// The red-packet race runs on its level's goal and racers (the boss challenge runs on until a death).
+			LevelModelManager.Instance.Initialize ();
+		}
 
 		getGameModel();
         // The chain runs LoadAsset, OnRoadLoaded, spawn Init, OnSpawnLoaded, player creation,

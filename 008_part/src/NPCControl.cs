@@ -261,9 +261,9 @@ public class NPCControl : CharacterControl
 			// 开始才有效
 			if(canChangeSpeed)
 			{
-				// Near the end line on level 3, speed is set from the player's speed. Ahead: 50 to
+				// Near the end line of the red-packet race, speed is set from the player's speed. Ahead: 50 to
 				// 75% (player 40 gives 20 to 30). Behind: 70 to 90%.
-				if(LevelModelManager.Instance!=null && LevelModelManager.Instance.levelID == 3 && LevelModelManager.Instance.isNearEndLine())
+				if(LevelModelManager.Instance!=null && LevelModelManager.Instance.levelID == DataController.instance.redPaperLevelId && LevelModelManager.Instance.isNearEndLine())
 				{
 					if(trans.position.z > playerCtl.trans.position.z)
 					{

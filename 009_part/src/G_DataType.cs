@@ -37,7 +37,7 @@ public enum G_DataType
     // Stars of the level just played.
     S_GAME_STAR = 14, G_LEVEL_STAR = 14,
     // Red papers of this run (the race's panel keeps them, or ActivityManager while it is closed).
-    RED_PAPER = 15, RedPaper = 15, RedPaperActivity = 15, RED_PAPER_DIS = 15,
+    RED_PAPER = 15, RedPaper = 15, RedPaperActivity = 15, RED_PAPER_DIS = 15, RED_PAPER_REMAIN = 15,
     // Level played; LoadGameSceneUI reads it as (G_DataType)125.
     CurLevelId = 125, CURLEVEL = 125, 当前关卡Id = 125, G_DATA_MODEL_CURRENT_LEVEL_ID = 125,
     S_CURRENT_LEVELID = 125, CurLevel = 125, MODEL_LEVEL_CUR = 125, 当前闯关模式的关卡 = 125,
@@ -120,7 +120,6 @@ public enum G_DataType
     Pet_FlyId,
     PickObstcleData,
     RANDOM_CARD_NUM,
-    RED_PAPER_REMAIN,
     REVIVE_COST,
     REVIVE_COST_TYPE,
     ROLE_BLOOD,
