@@ -294,6 +294,8 @@ public class LevelJobsTests : GameTest
         int coins = Count(ItemID.Coin), diamonds = Count(ItemID.Diamond);
         Swipe(-300);   // the left lane, clear of the middle lane's blocks
         FramesUntil(() => Shown("ActivityLevelResultUI"), 3000);
+        var won = Panel("ActivityLevelResultUI").GetComponent<ActivityLevelResultUI>().mUI.rewards[0];
+        Assert.Equal("金币 x 100", won.labName.text + " " + won.labCount.text);   // the first star tier's reward
         Panel("ActivityLevelResultUI").SendMessage("CollectionNormal");
         Frames(10);
         Assert.True(Count(ItemID.Coin) + Count(ItemID.Diamond) > coins + diamonds);
@@ -306,7 +308,7 @@ public class LevelJobsTests : GameTest
         Assert.InRange(DynamicData.RunDistance, 1f, 999f);
         Panel("PushPanel").SendMessage("OnClose");
         FramesUntil(() => Shown("ActivityLevelResultFailUI"), 200);
-        Assert.True(Shown("ActivityLevelResultFailUI"));
+        Assert.Equal("100", Panel("ActivityLevelResultFailUI").GetComponent<ActivityLevelResultFailUI>().mUI.rewards[0].labCount.text);
     }
 
     // The map's event entry: locked before level 10 is passed; with it passed (the save) and the server asking for
