@@ -10,12 +10,7 @@ public static partial class Scenes
         BuildRun();
         // Level 3 (catch the NPC): its road and NPC settings under the GroundManager, with the runner that CharacterManager
         // spawns (its template under the run's inactive holder, so that the template stays still and its copies run).
-        GameObject npc = Put("Managers/CharacterManager/Templates/NPC", go =>
-        {
-            go.GetComponent<CharacterController>().center = new Vector3(0, 1, 0);
-            SetField(go, "NPCControl", "characterState", go.GetComponent("Running"));
-        },
-            "NPCControl", "Character", "Running", "SplineRun", "SkillControl", "ShipsControl", "CharacterController");
+        GameObject npc = NpcTemplate("NPC", null);
         Put("GroundManager/Level3", go =>
         {
             SetField(go, "NpcLevelInfo", "prefab", npc);
@@ -23,17 +18,14 @@ public static partial class Scenes
         }, "NpcLevelInfo", "MapRandom");
         // The red-packet race's level (DataController.redPaperLevelId): three racers that CharacterManager lines up ahead of
         // the runner, each with a role model (in the model container, as the runner's) and the NPCs' starting speed.
-        GameObject racer = Put("Managers/CharacterManager/Templates/Racer", go =>
+        GameObject racer = NpcTemplate("Racer", go =>
         {
-            go.GetComponent<CharacterController>().center = new Vector3(0, 1, 0);
-            SetField(go, "NPCControl", "characterState", go.GetComponent("Running"));
             SetField(go, "NPCControl", "currentSpeed", 30f);
             var model = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Players/Prefab/PlayerPrefab"));
             ((GameObject)Object.Instantiate(Resources.Load<GameObject>("Players/Model/Player_1"))).transform.SetParent(model.transform, false);
             model.transform.SetParent(go.transform, false);
             SetField(go, "NPCControl", "npcModel", model);
-        },
-            "NPCControl", "Character", "Running", "SplineRun", "SkillControl", "ShipsControl", "CharacterController");
+        });
         Put("GroundManager/Level102", go => { foreach (var info in go.GetComponents<NpcLevelInfo>()) info.prefab = racer; }, "NpcLevelInfo", "NpcLevelInfo", "NpcLevelInfo");
         // The event races play here outside level mode as the scene's prop match: the red-packet race as its level says,
         // the boss challenge as the scene is (level mode gives each level its own type). The runner is the challenge's

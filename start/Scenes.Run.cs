@@ -26,13 +26,7 @@ public static partial class Scenes
         // The phone-charge race's charge NPC, which CharacterManager places ahead of the runner that meets the track's
         // trigger: its template under an inactive holder (so that it stays still and its copies run), slower than the runner.
         Put("Managers/CharacterManager/Templates", go => go.SetActive(false));
-        GameObject telNpc = Put("Managers/CharacterManager/Templates/TelChargeNPC", go =>
-        {
-            go.GetComponent<CharacterController>().center = new Vector3(0, 1, 0);
-            SetField(go, "NPCControl", "characterState", go.GetComponent("Running"));
-            SetField(go, "NPCControl", "currentSpeed", 10f);
-        },
-            "NPCControl", "Character", "Running", "SplineRun", "SkillControl", "ShipsControl", "CharacterController");
+        GameObject telNpc = NpcTemplate("TelChargeNPC", go => SetField(go, "NPCControl", "currentSpeed", 10f));
         GameObject drop = Put("Managers/CharacterManager/Templates/DieDropItem", null, "DieDropActivityItem"); // the charge that a death scatters
         Put("Managers/CharacterManager", go =>
         {
@@ -66,6 +60,18 @@ public static partial class Scenes
 
     // Scene 4: an empty scene that LTUIInterface passes through on its way to the run.
     static void BuildLoader2() { }
+
+    // An NPC runner's template under CharacterManager's inactive holder, its feet at its origin; more sets the rest.
+    static GameObject NpcTemplate(string name, System.Action<GameObject> more)
+    {
+        return Put("Managers/CharacterManager/Templates/" + name, go =>
+        {
+            go.GetComponent<CharacterController>().center = new Vector3(0, 1, 0);
+            SetField(go, "NPCControl", "characterState", go.GetComponent("Running"));
+            if (more != null) more(go);
+        },
+            "NPCControl", "Character", "Running", "SplineRun", "SkillControl", "ShipsControl", "CharacterController");
+    }
 
     static GameObject Put(string path, System.Action<GameObject> set, params string[] types)
     {
