@@ -225,6 +225,11 @@ public class UIBigWheelManager : MonoBehaviour
                 break;
             case "BigWheelChanceConfigList":
                 FileUtil.loadConfig("BigWheelChanceConfigList", ref bigWheelChanceConfigList, OnCfgUpdateResult, false);
+                bigWheelChanceConfigDict = new Dictionary<int, BigWheelChanceConfig>();
+                foreach (BigWheelChanceConfig cfg in bigWheelChanceConfigList)
+                {
+                    bigWheelChanceConfigDict.Add(cfg.id, cfg);
+                }
                 break;
             case "BigWheelDengColorsConfigList":
                 FileUtil.loadConfig("BigWheelDengColorsConfigList", ref bwdColorsConfigList, OnCfgUpdateResult, false);
