@@ -445,7 +445,7 @@ public class AldeniaSDK : MonoBehaviour {
                 //是否自动弹出支付界面购买道具
                 if (isJsonHasKey(param, "autoShowPayInLevels"))
                 {
-                    string autoPayPropLevels = param["autoShowPayInLevels"].ToJson();
+                    string autoPayPropLevels = param["autoShowPayInLevels"].ToString();
                     string[] ss = autoPayPropLevels.Split('_');
                     int count = ss.Length;
                     for (int i = 0; i < count; i++)
@@ -2613,7 +2613,7 @@ public class AldeniaSDK : MonoBehaviour {
         {
             if (mJavaClass != null)
             {
-                mJavaClass.Call("addRewardsT", type + "", "OnGetCanGiveRewardResult");
+                mJavaClass.CallStatic("addRewardsT", type + "", "OnGetCanGiveRewardResult");
             }
         }
     }
