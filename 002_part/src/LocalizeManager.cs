@@ -29,7 +29,7 @@ public class LocalizeManager
 		localizeList.Add(data);
 
 		data = new Localize();
-		data.channel = "999999";
+		data.channel = DefaultChannel;
 		data.items = new List<LocalizeItem>();
 		data.items.Add(new LocalizeItem());
 		data.items.Add(new LocalizeItem());
