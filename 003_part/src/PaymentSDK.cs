@@ -115,9 +115,9 @@ public class PaymentSDK : MonoBehaviour {
 	{
 		get
 		{
-			// Only the Windows editor returns the test flag; on other non-Android platforms
-			// mJavaClass is null and the call below throws.
-			if (Application.platform == RuntimePlatform.WindowsEditor)
+			// Every platform other than Android returns the test flag, since mJavaClass is only
+			// created on Android.
+			if (Application.platform != RuntimePlatform.Android)
 			{
 				return _testHaveInternet;
 			}
