@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 [System.Serializable]
 public class BulletData:BaseConfigData{
 
@@ -36,25 +37,25 @@ public class BulletData:BaseConfigData{
 	}
 
 	/// <summary>
-	/// float.Parse uses the current culture and skips surrounding spaces. An empty entry throws
+	/// float.Parse uses the invariant culture and skips surrounding spaces. An empty entry throws
 	/// FormatException.
 	/// </summary>
 	public void parseData(){
 		string[] temp=damageList.Split(',');
 		damage=new float[temp.Length];
 		for(int i=0;i<temp.Length;i++){
-			damage[i]=float.Parse(temp[i]);
+			damage[i]=float.Parse(temp[i],CultureInfo.InvariantCulture);
 		}
 		temp=speedList.Split(',');
 		speed=new float[temp.Length];
 		for(int i=0;i<temp.Length;i++){
-			speed[i]=float.Parse(temp[i]);
+			speed[i]=float.Parse(temp[i],CultureInfo.InvariantCulture);
 		}
 		
 		temp=shootRateList.Split(',');
 		shootRate=new float[temp.Length];
 		for(int i=0;i<temp.Length;i++){
-			shootRate[i]=float.Parse(temp[i]);
+			shootRate[i]=float.Parse(temp[i],CultureInfo.InvariantCulture);
 		}
 	}
 

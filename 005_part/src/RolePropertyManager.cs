@@ -359,7 +359,7 @@ public class RolePropertyManager:MonoBehaviour {
     /// <returns></returns>
     public float GetRoleAttrInitVal(RolePropType type) {
         string config = ServerData.GetStringParam( "RoleAttrInitVal", RoleAttrInitVal );
-        return float.Parse(AnalyseConfig(config,(int)type));
+        return float.Parse(AnalyseConfig(config,(int)type), System.Globalization.CultureInfo.InvariantCulture);
     }
 
     /// <summary>
@@ -369,7 +369,7 @@ public class RolePropertyManager:MonoBehaviour {
     /// <returns></returns>
     public float GetRoleAttrUpgradeVal(RolePropType type) {
         string config = ServerData.GetStringParam( "RoleAttrUpgradeVal", RoleAttrUpgradeVal );
-        return float.Parse(AnalyseConfig(config,(int)type));
+        return float.Parse(AnalyseConfig(config,(int)type), System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public float GetRoleAttrVal(RolePropType type,bool isShown,int level = -1) {
