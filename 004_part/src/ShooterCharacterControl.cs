@@ -142,12 +142,13 @@ public class ShooterCharacterControl : MonoBehaviour {
 				}else{
 					if(col.transform.parent!=null){
 						ene2=col.transform.parent.GetComponent<Enemy>();
-						if(ene2!=null)
-							onHited(ene2.data.damage);
-						else{
+						if(ene2!=null){
+							if(ene2.data.getCurrentLife()>0)
+								onHited(ene2.data.damage);
+						}else{
 							if(col.transform.parent.parent!=null){
 								ene2=col.transform.parent.parent.GetComponent<Enemy>();
-								if(ene2!=null)
+								if(ene2!=null&&ene2.data.getCurrentLife()>0)
 									onHited(ene2.data.damage);
 							}
 						}
