@@ -115,6 +115,20 @@ public class RoleJobsTests : GameTest
         rows[0].SendMessage("OnUpgrade");
         Assert.Equal(2, pm.GetRoleAttrLevel(RolePropType.金币加成));
         Assert.Equal(900, Count(ItemID.Coin));
+        // From level 2 to 10 each level of an attribute takes two upgrades: the two unlocked attributes are raised as far
+        // as the fight level allows, and honey raises it, to 4
+        ItemManager.instance.SetItemCount((int)ItemID.Coin, 100000);
+        ItemManager.instance.SetItemCount((int)ItemID.Honey, 100);
+        for (int fight = 3; fight <= 4; fight++)
+        {
+            foreach (RolePropertyUpgradeItem row in rows.Take(2))
+                for (int i = 0; i < 9 && pm.GetRoleAttrLevel(row.mType) < pm.FightLevel; i++) row.SendMessage("OnUpgrade");
+            Panel("MainUIV2").SendMessage("OnQuickUpgradeRoleProeprty");
+            for (int i = 0; i < 20 && pm.FightLevel < fight; i++) Panel("UseHoneyPanel").SendMessage("OnUse");
+        }
+        rows[0].SendMessage("OnUpgrade");
+        rows[0].SendMessage("OnUpgrade");
+        Assert.Equal(4, pm.GetRoleAttrLevel(RolePropType.金币加成));
     }
 
     [Fact]

@@ -266,7 +266,12 @@ public class RolePropertyManager:MonoBehaviour {
     /// <returns></returns>
     public int GetRoleAttrLevelUpgradeTimes(RolePropType type,int level) {
         string config = ServerData.GetStringParam( "RoleAttrLevelUpgradeTimes" , RoleAttrLevelUpgradeTimes );
-        return int.Parse(AnalyseConfigSort(config,level));
+        string[] arr = config.Split(',');
+        int times = int.Parse(arr[0].Split('_')[1]);
+        for (int i = 1; i < arr.Length && int.Parse(arr[i].Split('_')[0]) <= level; i++) {
+            times = int.Parse(arr[i].Split('_')[1]);
+        }
+        return times;
     }
 
     public int GetRoleAttrLevelAlreadyUpgradeTimes(RolePropType type,int level) {
