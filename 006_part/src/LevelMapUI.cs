@@ -625,7 +625,7 @@ public class LevelMapUI : MonoBehaviour {
 				// Local index of the next playable level. For example, with count 25 and fromLevel
 				// 20 the finger moves to items[5], keeping its local offset.
 				int itemPos = ItemManager.instance.GetItem(ItemID.CURLEVELID).Count - fromLevel;
-				if(itemPos < items.Count)
+				if(itemPos >= 0 && itemPos < items.Count)
 				{
 					MapItem item = items[itemPos];
 					if(item != null)
@@ -919,6 +919,9 @@ public class LevelMapUI : MonoBehaviour {
 
 					PlayRoleAnima(-1,items.Count-1);
 					Invoke("StartGame",UIMapManager.instance.curMap.waitForRoleAniTime + 0.2f);
+				}else
+				{
+					lockClick = false;
 				}
 			}
 		}
