@@ -7,7 +7,7 @@ using UnityEngine;
 public class ModelLevelCompleteManager
 {
     private const string COMPLETE_MESSAGE = "complete_message";
-    private List<ModelLevelCompleteMessage> completeMessages;
+    private List<ModelLevelCompleteMessage> completeMessages = new List<ModelLevelCompleteMessage>();
 
     private static ModelLevelCompleteManager _instance;
 
