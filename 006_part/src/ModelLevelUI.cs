@@ -120,6 +120,7 @@ public abstract class BasicLevelResultUI : MonoBehaviour
             yield return 2;
         }
         this.labCoinAdd.text = "+" + cout;
+        this.labCoin.text = (coinCollection + cout) + "";
     }
 
     protected virtual void UpdateStarConditionAndReward()
