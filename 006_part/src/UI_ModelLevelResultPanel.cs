@@ -209,7 +209,7 @@ public class UI_ModelLevelResultPanel : BasicLevelResultUI
         if (VIPManager.hasNextLevel())
         {
             vipRewardNextGrid.DeleteAllChild();
-            vipRewardNextGrid.AddItemToGrid(Item_Prefab, ModelLevelManager.instance.getModelLevelMessage().getVIPRewardByVIPLevel(level + 1), false);    
+            vipRewardNextGrid.AddItemToGrid(Item_Prefab, ModelLevelManager.instance.getModelLevelMessage().getVIPRewardByVIPLevel(VIPManager.HasVip() ? level + 1 : 2), false);    
             vipRewardNextGrid.RefreshUIGrid();
             if (VIPManager.HasVip())
             {
