@@ -226,7 +226,7 @@ public class EggRewardUI : MonoBehaviour {
             if (intro && finish) {
                 // Each finished intro starts the next cell, so the reveal runs in order; once past
                 // the last cell the exchange check runs.
-                if (nextId > 0 && nextId < scripts.Count) {
+                if (nextId > 0 && nextId < size) {
                     EggRewardItem script = scripts[nextId];
                     // Second row (nextId >= size/2) gets extra speed and acceleration; the delay
                     // grows by 0.05 s per index.
