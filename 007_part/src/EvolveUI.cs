@@ -129,6 +129,7 @@ public class EvolveUI : MonoBehaviour {
 
     public void Refresh()
     {
+        InitData();
         InitModel();
         InitUI();
     }
