@@ -103,7 +103,7 @@ public class ShowSkillMoveCtr : MonoBehaviour {
                 if(!dnotMove)
                 {
                     if(time > MoveDelay)
-                        tr.Translate(moveDir*Time.deltaTime*speed);
+                        tr.Translate(moveDir*Time.deltaTime*speed, Space.World);
                 }
             }
         }
