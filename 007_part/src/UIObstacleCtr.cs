@@ -47,7 +47,7 @@ public class UIObstacleCtr : MonoBehaviour {
             }
             else
             {
-                tr.Translate(moveDir*Time.deltaTime*MoveSpeed);
+                tr.Translate(moveDir*Time.deltaTime*MoveSpeed, Space.World);
             }
         }
 	}
