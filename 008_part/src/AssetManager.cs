@@ -361,20 +361,21 @@ public class AssetManager : MonoBehaviour
     IEnumerator RemoveAndLoadMapAsset()
     {
         isLoading = true;
+        List<GameObject> roadList;
         Dictionary<string, List<GameObject>> dic = dicArrys[preThemeId - 1];
         for (int j = 1; j <= sceneMapNum[preThemeId-1]; j++)
         {
-            if (dic.TryGetValue("Road_" + preThemeId + "_" + j, out tmpList))
+            if (dic.TryGetValue("Road_" + preThemeId + "_" + j, out roadList))
             {
-                while (tmpList.Count > 0)
+                while (roadList.Count > 0)
                 {
-                    GameObject obj = tmpList[0];
-                    tmpList.RemoveAt(0);
+                    GameObject obj = roadList[0];
+                    roadList.RemoveAt(0);
                     Destroy(obj);
                     obj = null;
                     yield return new WaitForSeconds(0.1f);
                 }
-                tmpList = null;
+                roadList = null;
             }
         }
         GC.Collect(0, GCCollectionMode.Optimized);
@@ -382,17 +383,17 @@ public class AssetManager : MonoBehaviour
         dic = dicArrys[0];
         for (int i = 0; i < BossRoadList.Length; i++)
         {
-            if (dic.TryGetValue(BossRoadList[i].name, out tmpList))
+            if (dic.TryGetValue(BossRoadList[i].name, out roadList))
             {
-                while (tmpList.Count > 0)
+                while (roadList.Count > 0)
                 {
-                    GameObject obj = tmpList[0];
-                    tmpList.RemoveAt(0);
+                    GameObject obj = roadList[0];
+                    roadList.RemoveAt(0);
                     Destroy(obj);
                     obj = null;
                     yield return 1;
                 }
-                tmpList = null;
+                roadList = null;
             }
         }
 
@@ -403,17 +404,17 @@ public class AssetManager : MonoBehaviour
             // loop is cleared entirely.
             if (i == SceneId - 1)
                 continue;
-            if (dic.TryGetValue(LoadingRoadList[i].name, out tmpList))
+            if (dic.TryGetValue(LoadingRoadList[i].name, out roadList))
             {
-                while (tmpList.Count > 0)
+                while (roadList.Count > 0)
                 {
-                    GameObject obj = tmpList[0];
-                    tmpList.RemoveAt(0);
+                    GameObject obj = roadList[0];
+                    roadList.RemoveAt(0);
                     Destroy(obj);
                     obj = null;
                     yield return 1;
                 }
-                tmpList = null;
+                roadList = null;
             }
             dic.Clear();
         }
