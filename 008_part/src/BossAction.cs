@@ -11,7 +11,7 @@ public class BossAction
     {
         string[] values = action.Split('_');
         attackNum = int.Parse(values[0]);
-        attackCD = float.Parse(values[1]);
-        recoverTime = float.Parse(values[2]);
+        attackCD = float.Parse(values[1], System.Globalization.CultureInfo.InvariantCulture);
+        recoverTime = float.Parse(values[2], System.Globalization.CultureInfo.InvariantCulture);
     }
 }
