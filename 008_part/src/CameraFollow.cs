@@ -234,7 +234,7 @@ public class CameraFollow : MonoBehaviour {
 			else
 				tr.rotation = Quaternion.Lerp(tr.rotation, rot, Time.deltaTime * 6);
 		} else {
-			tr.position = tr.InverseTransformPoint(new Vector3(tr.TransformPoint(target.position).x,tr.TransformPoint(tr.position).y,tr.TransformPoint(tr.position).z));
+			tr.position = tr.TransformPoint(new Vector3(tr.InverseTransformPoint(target.position).x,0,0));
 		}
 		UpdateDollyZoom();
 		UpdateMultiper();
