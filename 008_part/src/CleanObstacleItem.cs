@@ -24,7 +24,7 @@ public class CleanObstacleItem:MonoBehaviour
 			Destroy(gameObject);
 			return;
 		}
-		tr.Translate(moveDir*Time.deltaTime*speed);
+		tr.Translate(moveDir*Time.deltaTime*speed, Space.World);
 	}
 
 	void OnTriggerEnter (Collider col)
