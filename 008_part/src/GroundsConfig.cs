@@ -51,11 +51,12 @@ public class GroundsConfig : MonoBehaviour {
 			ID = ID % Config.Length;
 			strs = Config[ID].Split('_');
 		 	// An entry whose middle part is "Boss" is skipped here after switching the ground
-		 	// type; this step is not wrapped, so it can equal Config.Length.
+		 	// type; this step also wraps to the start after the last entry.
 		 	if(strs[1] == "Boss")
 			{
 		 		GroundManager.instance.groundType = GroundType.Boss;
 				ID++;
+				ID = ID % Config.Length;
 				Debug.Log("ID:"+ID +" Enter Boss Scene!!");
 		 	}
 		}
