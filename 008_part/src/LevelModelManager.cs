@@ -57,11 +57,11 @@ public class LevelModelManager : MonoBehaviour {
             }
 			print("timeLimit:"+ timeLimit);
 			// completeType decides what minNumber fills: 0 sets a distance goal, and 1 overrides
-			// the time limit read above.
+			// the time limit read above unless the run is untimed.
 			if(levelData.completeType == 0){
 				distanceLimit = levelData.minNumber;
 			}
-			else if(levelData.completeType == 1){
+			else if(levelData.completeType == 1 && timeLimit != float.MaxValue){
 				timeLimit = levelData.minNumber;
 			}
 			if(type == LevelType.CatchNPC || type == LevelType.BossWar)
