@@ -166,10 +166,10 @@ public class NPCRoadChecker : MonoBehaviour
 					if(info == null)
 						continue;
 
-					// The same obstacle seen again in this lane ends the whole check for the
-					// frame, so one obstacle causes one reaction.
+					// The same obstacle seen again in this lane is skipped for this lane,
+					// so one obstacle causes one reaction.
 					if(roadObsInfo[i].roadObjInfo!=null && roadObsInfo[i].roadObjInfo == info)
-						return;
+						continue;
 
 					roadObsInfo[i].roadObjInfo = info;
 
