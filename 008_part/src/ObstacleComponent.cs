@@ -232,7 +232,8 @@ public class ObstacleComponent : MonoBehaviour
             activeAnimClip.name = activeAnimClip.clip.name;
             activeAnimClip.clip = null;
         }
-        // This is rebuilt at the same length as idleAnimClips. Null clip slots leave null names.
+        // This is rebuilt at the same length as idleAnimClips. Null clip slots keep any name already stored.
+        string[] oldIdleAnimNames = idleAnimNames;
         idleAnimNames = new string[idleAnimClips.Length];
         for (int i = 0; i < idleAnimClips.Length; i++)
 		{
@@ -240,6 +241,10 @@ public class ObstacleComponent : MonoBehaviour
             {
                 idleAnimNames[i] = idleAnimClips[i].name;
                 idleAnimClips[i] = null;
+            }
+            else if (oldIdleAnimNames != null && i < oldIdleAnimNames.Length)
+            {
+                idleAnimNames[i] = oldIdleAnimNames[i];
             }
 		}
         
