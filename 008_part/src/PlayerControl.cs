@@ -69,18 +69,23 @@ public class PlayerControl : CharacterControl {
 		// Moving to the track it is already on does nothing, so shiftSpeed is not overridden.
 		if(targetTrackId == character.trackId) return;
 		character.trackId = targetTrackId;
+		StopCoroutine("doMoveToTargetTrack");
 		StartCoroutine("doMoveToTargetTrack",turnSpeed);
 	}
 	
+	float oldturnSpeed;
+	bool isShiftRaised = false;
 	/// <summary>
 	/// Raises shiftSpeed for 0.2 s so the lane change snaps over, then puts back the speed captured
-	/// on entry.
+	/// before the first of any overlapping lane changes.
 	/// </summary>
 	IEnumerator doMoveToTargetTrack(float turnSpeed) {
-		float oldturnSpeed = characterState.shiftSpeed;
+		if (!isShiftRaised) oldturnSpeed = characterState.shiftSpeed;
+		isShiftRaised = true;
 		characterState.shiftSpeed = turnSpeed;
 		yield return new WaitForSeconds(0.2f);
 		characterState.shiftSpeed = oldturnSpeed;
+		isShiftRaised = false;
 	}
 
 	bool isinit = false;
