@@ -206,7 +206,8 @@ public class PowerupManager : MonoBehaviour
 
         Instantiate(SmokePrefab, powerUp.transform.position + powerUp.transform.forward * 3 + powerUp.transform.up, powerUp.transform.rotation);
         powerUp.RideDolphin();
-		MusicManager.instance.PlayRideShark();
+		if (MusicManager.instance != null)
+			MusicManager.instance.PlayRideShark();
     }
     public void DestroyRideDolphin()
     {
