@@ -276,7 +276,7 @@ public class RobotBossCtrl : MonoBehaviour {
 
     void UpdateBeAttack()
     {
-        if (Input.touchCount > 0 || Input.GetMouseButtonDown(0))
+        if ((Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began) || Input.GetMouseButtonDown(0))
         {
             tapPos = Input.mousePosition;
             RaycastHit hit;
@@ -354,6 +354,14 @@ public class RobotBossCtrl : MonoBehaviour {
             childRobots[dir].transform.parent = null;
             childThrows[dir] = childRobots[dir].GetComponent<ChildRobotCtrl>();
             childThrows[dir].EnableMove(dir - 1, attackNum > phase2AttackNum);
+            if (dir == 0)
+            {
+                leftChildThrow = childThrows[dir];
+            }
+            else if (dir == 2)
+            {
+                rightChildThrow = childThrows[dir];
+            }
             childRobots[dir] = null;
         }
     }
