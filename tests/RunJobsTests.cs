@@ -230,8 +230,14 @@ public class RunJobsTests : GameTest
         Assert.Equal(0, Count((int)PropType.DoubleCoin));
         Assert.Equal(GameState.Running, Master.GameState);
 
-        // the rider's skill button shows on the track's later pieces (in a side lane, out of the blocks); it mounts the rider
+        // in a side lane, out of the blocks: the shield prop lasts its 10 s
         Swipe(300);
+        ItemManager.instance.AddItem((int)PropType.Shield, 1);
+        Panel("BearGameRunPanel").SendMessage("UseShield");
+        Assert.True(PlayerControl.Instance.character.isShield);
+        Frames(330);
+        Assert.False(PlayerControl.Instance.character.isShield);
+        // the rider's skill button shows on the track's later pieces; it mounts the rider
         GameObject skill = GameRunUI.instance.mUISkillManager.button.gameObject;
         FramesUntil(() => skill.activeInHierarchy, 3000);
         Panel("BearGameRunPanel").SendMessage("UseSkill");

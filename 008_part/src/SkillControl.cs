@@ -919,6 +919,16 @@ public class SkillControl : MonoBehaviour
 			}
 		}
 		
+		// 护盾计时
+		if (characterCtrl.character.isShield && shieldDuration > 0)
+		{
+			shieldTime += Time.deltaTime;
+			if (shieldTime > shieldDuration)
+			{
+				endSkill(SkillType.SHIELD);
+			}
+		}
+		
 		//上坐骑计时
 		if (characterCtrl.character.isRide)
 		{
