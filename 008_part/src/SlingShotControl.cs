@@ -43,7 +43,10 @@ public class SlingShotControl : MonoBehaviour
         playerTrans.parent = null;
         PlayerControl.Instance.enabled = true;
         isEnable = false;
-        TutorialManager.instance.hideCurTutorialTip();
+        if (TutorialManager.instance)
+        {
+            TutorialManager.instance.hideCurTutorialTip();
+        }
     }
 
     /// <summary>
