@@ -71,7 +71,7 @@ public class SnowBallTrigger : MonoBehaviour
                     }
                 }
                 // Leaving snowball mode hides any tip still showing.
-                if (!isSnowBall)
+                if (!isSnowBall && TutorialManager.instance)
                 {
                     TutorialManager.instance.hideCurTutorialTip();
                 }

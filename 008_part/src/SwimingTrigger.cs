@@ -49,7 +49,7 @@ public class SwimingTrigger : MonoBehaviour
                     }
                 }
                 // Leaving swimming hides any tip still showing.
-                if (!isSwiming)
+                if (!isSwiming && TutorialManager.instance)
                 {
                     TutorialManager.instance.hideCurTutorialTip();
                 }
