@@ -356,9 +356,9 @@ public class SpawnManager : MonoBehaviour
             return;
 
         //clear (Clone) string
-        strIndex = obj.name.IndexOf("(");
-        // Instantiate names copies like "Coin(Clone)". Cutting at the first "(" gives "Coin", the
-        // prefab name used as the pool key. A name that starts with "(" is kept whole.
+        strIndex = obj.name.IndexOf("(Clone)", StringComparison.Ordinal);
+        // Instantiate names copies like "Coin(Clone)". Cutting at the first "(Clone)" gives "Coin", the
+        // prefab name used as the pool key. A name that starts with "(Clone)" is kept whole.
         if (strIndex > 0)
         {
             obj.name = obj.name.Substring(0, strIndex);

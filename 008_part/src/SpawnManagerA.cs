@@ -160,9 +160,9 @@ public class SpawnManagerA : MonoBehaviour
     {
         if (transform == null) Destroy(obj);
         // Strips the "(Clone)" suffix so the name matches the prefab name used as the pool key.
-        if (obj.name.IndexOf("(") > 0)
+        if (obj.name.IndexOf("(Clone)") > 0)
         {
-            obj.name = obj.name.Substring(0, obj.name.IndexOf("("));
+            obj.name = obj.name.Substring(0, obj.name.IndexOf("(Clone)"));
         }
         obj.SetActive(false);
         obj.transform.parent = transform;
