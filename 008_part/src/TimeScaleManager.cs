@@ -29,9 +29,11 @@ public class TimeScaleManager : MonoBehaviour {
 	void Update () {
 		if(isStart == true) {
 			Time.timeScale = Mathf.Lerp(Time.timeScale, targetScale, tweenTime);
-			// Exact equality is needed to stop, so small fractions keep tweening until float
-			// rounding lands on the target.
-			if(Time.timeScale == targetScale) isStart = false;
+			// Once within float rounding of the target, snap to it and stop tweening.
+			if(Mathf.Approximately(Time.timeScale, targetScale)) {
+				Time.timeScale = targetScale;
+				isStart = false;
+			}
 		}
 	}
 }
