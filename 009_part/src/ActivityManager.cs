@@ -307,7 +307,7 @@ public class ActivityManager {
         // Entries are comma separated, each "target|id_count|id_count...". For example
         // "3|2_100|2_200" gives target 3 with item 2 x100 and item 2 x200. int.Parse accepts the
         // spaces after commas.
-        return ServerData.GetStringParam("RedPaper_Boss_Resurrection_Award", "3|2_100|2_200, 10|2_300|4_1|3_1, 50|2_2000|20_2|1_1,100|806_2|4_2|807_2|1_3,300|805|5|807|5|3_2|1_5");
+        return ServerData.GetStringParam("RedPaper_Boss_Resurrection_Award", "3|2_100|2_200, 10|2_300|4_1|3_1, 50|2_2000|20_2|1_1,100|806_2|4_2|807_2|1_3,300|805_5|807_5|3_2|1_5");
     }
 
     /// <summary>
