@@ -343,6 +343,7 @@ public class CompetitionUI : MonoBehaviour
         
         if (Cur_Data.overTime <= 0) {
             UIManager.instance.showAlertTip("活动已结束");
+            return;
         }
 
         // IsCanJoin may spend currency or open a purchase prompt. The page closes with true only

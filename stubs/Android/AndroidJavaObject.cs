@@ -93,7 +93,7 @@ namespace UnityEngine
 
         static int Mine() { return SentScores.FindIndex(p => p.Key == NickName); }
 
-        // {"status":1,"data":{time,count,id,images,title,myrank:{score,rank}|false,rank:[{uid,nickname,score,rank}]}}; myrank is this device's best.
+        // {"status":1,"data":{time (seconds left: the competition is open for a week),count,id,images,title,myrank:{score,rank}|false,rank:[{uid,nickname,score,rank}]}}; myrank is this device's best.
         static string RankJson()
         {
             List<KeyValuePair<string, long>> sorted = SentScores.OrderByDescending(p => p.Value).ToList();
@@ -103,7 +103,7 @@ namespace UnityEngine
             int me = sorted.FindIndex(p => p.Key == NickName);   // this device's player
             object my = me < 0 ? (object)false : new Dictionary<string, object> { { "score", sorted[me].Value }, { "rank", me + 1 } };
             Dictionary<string, object> data = new Dictionary<string, object> {
-                { "time", 0 }, { "count", sorted.Count }, { "id", "1" }, { "images", "" }, { "title", "" }, { "myrank", my }, { "rank", rank } };
+                { "time", 7 * 24 * 3600 }, { "count", sorted.Count }, { "id", "1" }, { "images", "" }, { "title", "" }, { "myrank", my }, { "rank", rank } };
             return MiniJSON.Json.Serialize(new Dictionary<string, object> { { "status", 1 }, { "data", data } });
         }
 
