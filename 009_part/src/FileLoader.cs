@@ -70,8 +70,10 @@ public class FileLoader : MonoBehaviour
 		Texture2D tempTex = www.texture;
 		// The texture is re-encoded as PNG before writing, so the cache holds PNG whatever format
 		// the server sent.
-		byte[] tempBytes = tempTex.EncodeToPNG();
-		File.WriteAllBytes (path + url.GetHashCode(), tempBytes);
+		if (string.IsNullOrEmpty(www.error)) {
+			byte[] tempBytes = tempTex.EncodeToPNG();
+			File.WriteAllBytes (path + url.GetHashCode(), tempBytes);
+		}
 		onImgLoadComplete(tempTex, url);
 	}
 
@@ -83,8 +85,8 @@ public class FileLoader : MonoBehaviour
 	}
 
 	private void onImgLoadComplete(Texture img, string url){
-		// The mode set by the most recently called overload decides which waiter map is served.
-		if (loadOverResault == LoadOverResault.SET) {
+		// Both waiter maps are served for the completed URL.
+		if (textureList.ContainsKey(url)) {
 			List<UITexture> _list = null;
 			List<string> _tmpKeys = new List<string>(textureList.Keys);
 			foreach (var tempKey in _tmpKeys) 
@@ -101,7 +103,8 @@ public class FileLoader : MonoBehaviour
 					textureList.Remove(key);
 				}
 			}
-		}else if  (loadOverResault == LoadOverResault.CALLBACK) {
+		}
+		if (methodList.ContainsKey(url)) {
 			List<LoadImgCallback> _list = null;
 			List<string> _tmpKeys = new List<string>(methodList.Keys);
 			foreach (var tempKey in _tmpKeys) 
