@@ -120,8 +120,11 @@ public class FlyModelGameOver : MonoBehaviour
 
 	void ShowPage()
 	{
-		// Listeners are added on every ShowPage but removed only in OnDestroy, so showing the page
-		// twice registers each handler twice.
+		// Listeners are removed and added again on every ShowPage, so showing the page
+		// twice still registers each handler once.
+		GameEventDispatcher.removeListener("ItemUpgradeEvent", OnItemUpgradeEvent);
+		GameEventDispatcher.removeListener("ItemCountChangeEvent", OnItemAddEvent);
+		GameEventDispatcher.removeListener("OnPetEquipChangeEvent", OnPetEquipChanged);
 		GameEventDispatcher.addListener("ItemUpgradeEvent", OnItemUpgradeEvent);
 		GameEventDispatcher.addListener("ItemCountChangeEvent", OnItemAddEvent);
 		GameEventDispatcher.addListener("OnPetEquipChangeEvent", OnPetEquipChanged);
