@@ -644,6 +644,7 @@ public class GameRunUI : MonoBehaviour
 	IEnumerator MoveToXiaobaiSprite()
 	{
 		Vector3 selfPos = playerPositionInScreen;
+		xiaobaiSprite.transform.localPosition = new Vector3(selfPos.x - Screen.width * 0.5f, selfPos.y - Screen.height * 0.5f, 0);
 		xiaobaiSprite.gameObject.SetActive(true);
 		Vector3 endPos = new Vector3(0, -185, 0);
 		while (Vector3.Distance(xiaobaiSprite.transform.localPosition, endPos) > 10)
@@ -1560,7 +1561,7 @@ public class GameRunUI : MonoBehaviour
 				}
 			}
 
-			foreach (PropType item in items)
+			foreach (PropType pushItem in items)
 			{				
 				GameObject _go	 = (GameObject)GameObject.Instantiate(pushPorpItemPrefab);
 				UIPushPorpItem _bpi = _go.GetComponent<UIPushPorpItem>();
@@ -1572,9 +1573,9 @@ public class GameRunUI : MonoBehaviour
 				_go.transform.localPosition = pos;
 				_go.transform.localScale = Vector3.one;
 				
-				// The lambda captures the foreach variable. Under older Mono compilers every
-				// callback may see the last item, so this only works correctly if the compiler
-				// gives each iteration its own variable.
+				// The lambda captures a copy made in each iteration, so every callback acts on
+				// its own prop on any compiler.
+				PropType item = pushItem;
 				_bpi.Bind((int)item, () => {
 					string log = "推送" + ItemManager.instance.GetItem((int)item).name;
 					AldeniaManager.instance.logSender.SendPageLog(false, "运行界面", log);
