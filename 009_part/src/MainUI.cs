@@ -579,7 +579,8 @@ public class MainUI : MonoBehaviour
 
 	public void OnClickRoleGift()
 	{
-		CancelInvoke("ShowDialog");
+		CancelInvoke("ShowAllRoleGift");
+		CancelInvoke("ShowClassicRoleGift");
 		lockButton = true;
 		// Plays the opening animation first, then opens the package dialog half a second later.
 		Animator component = roleModel.GetComponent<Animator>();
@@ -1199,7 +1200,8 @@ public class MainUI : MonoBehaviour
 
 	public void ShowNoteBuyRoleGift(bool allGift, bool force = false)
 	{
-		CancelInvoke("ShowDialog");
+		CancelInvoke("ShowAllRoleGift");
+		CancelInvoke("ShowClassicRoleGift");
 		if (force)
 		{
 			GiftType type = (!allGift) ? GiftType.人物经典礼包 : GiftType.人物礼包;
