@@ -978,7 +978,7 @@ public class MusicManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The fade runs even with sound off. It dips the music to 0.1 and brings it back over about 3
+    /// The fade runs only with sound on. It dips the music to 0.1 and brings it back over about 3
     /// seconds.
     /// </summary>
     public void PlayWin()
@@ -987,8 +987,8 @@ public class MusicManager : MonoBehaviour
         {
             Play(winResult[GameDataManager.getCurrentRoleIndex()]);
 
+            FadeOffAndIn(0.1f, 2.9f, 0.1f);
         }
-        FadeOffAndIn(0.1f, 2.9f, 0.1f);
 
 
     }
@@ -996,10 +996,12 @@ public class MusicManager : MonoBehaviour
     public void PlayDefalt()
     {
         if (isMusic)
+        {
             Play(defaultResult[GameDataManager.getCurrentRoleIndex()]);
 
 
-        FadeOffAndIn(0.1f, 2.9f, 0.1f);
+            FadeOffAndIn(0.1f, 2.9f, 0.1f);
+        }
     }
 
 
