@@ -252,6 +252,7 @@ public class PetChooseUIV2 :BasicSelectItemUI
 				RefreshUnlockPayInfo(pcfg,"购 买");
 				mPayInfo.rlContent.SetActive(true);
 				mPayInfo.rlContent.transform.localPosition = mPetUI.btnPositionAtOne;
+				mPetUI.rlOpenEgg.SetActive(true);
 				mPetUI.btnQuickUpgrade.gameObject.SetActive(false);
 				mPetUI.rlMax.SetActive(false);
 				mPetUI.rlEquip.SetActive(false);
@@ -934,6 +935,7 @@ public class PetChooseUIV2 :BasicSelectItemUI
 	{
 		AldeniaManager.instance.logSender.SendPageLog(false,"宠物界面","宠物礼包按钮","");
 		CancelInvoke("ShowDialog");
+		lockButton = false;
 		GiftUI.Show(GiftType.宠物大礼包,OnNoteBuyGiftResult);
 	}
 

@@ -903,6 +903,7 @@ public class RiderUI : BasicSelectItemUI
     {
 		AldeniaManager.instance.logSender.SendPageLog (false,"坐骑界面","坐骑礼包按钮","");
         CancelInvoke("ShowDialog");
+        lockButton = false;
         GiftUI.Show(GiftType.坐骑礼包, OnNoteBuyGiftResult);
     }
     private void OnNoteBuyGiftResult(bool result)
