@@ -24,6 +24,7 @@ public class PropUI : MonoBehaviour
     public PropUIInfo mUI;
     
     private PropPageConfig propConfig;
+    private PropPageConfig nextPropConfig;
     private PayConfigItem payItem = null;
     private GameObject sepicalObj;
 
@@ -86,6 +87,7 @@ public class PropUI : MonoBehaviour
             depth = UIManager.instance.GetTopPanelZ() + 500;
         }
         UIManager.instance.ShowPanel(Name, depth);
+        instance.nextPropConfig = propConfig;
         instance.ShowPage();
     }
     
@@ -107,7 +109,7 @@ public class PropUI : MonoBehaviour
         GameEventDispatcher.addListener("OnPetModelDownloadedEvent", OnPetDownloaded);
         GameEventDispatcher.addListener("OnRiderModelDownloadedEvent", OnRiderDownloaded);
 
-        propConfig = PropPageManager.getRandomPropConfig(GameDataManager.getVali(G_DataType.PROP_PAGE_CONFIG_ID));
+        propConfig = nextPropConfig;
         // A different offer means the old item view no longer matches, so it is destroyed and Init
         // builds a new one.
         if (lastPropConfig != null && lastPropConfig.id != propConfig.id)
