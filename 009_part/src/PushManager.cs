@@ -176,7 +176,7 @@ public class PushManager {
 
         if (lstNotice.Count > 0)
             return lstNotice[Random.Range(0, lstNotice.Count)];
-        else if (type == PushType.Role)
+        else if (type == PushType.Role && pushNotices.ContainsKey(type))
         { return pushNotices[type][0]; }
         else
             return PushNotice.Empty;
