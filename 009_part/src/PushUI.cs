@@ -276,28 +276,28 @@ public class PushUI : MonoBehaviour
                 case PushType.Role:
                     // message can be null here when no push was configured, and the type then came
                     // from the caller or from getRandomPushMessage, which sets message itself.
-                    if (itemId <= 0) itemId = message.roleId;
+                    if (itemId <= 0) itemId = message != null ? message.roleId : -1;
                     if (itemId < 0 || ItemManager.instance.GetItem(itemId).tag != "role")
                     {
                         itemId = getValidateRoleId();
                     }
                     break;
                 case PushType.Pet:
-                    if (itemId <= 0) itemId = message.petId;
+                    if (itemId <= 0) itemId = message != null ? message.petId : -1;
                     if (itemId < 0 || ItemManager.instance.GetItem(itemId).tag != "pet")
                     {
                         itemId = getValidatePetId();
                     }
                     break;
                 case PushType.Rider:
-                    if (itemId <= 0) itemId = message.riderId;
+                    if (itemId <= 0) itemId = message != null ? message.riderId : -1;
                     if (itemId < 0 || ItemManager.instance.GetItem(itemId).tag != "rider")
                     {
                         itemId = getValidateRiderId();
                     }
                     break;
                 case PushType.Skin:
-                    if (itemId <= 0) itemId = message.skinId;
+                    if (itemId <= 0) itemId = message != null ? message.skinId : -1;
                     if (itemId < 0 || ItemManager.instance.GetItem(itemId).tag != "skin")
                     {
                         itemId = getValidateSkinId();
@@ -1769,13 +1769,13 @@ public class PushUI : MonoBehaviour
                     // choice is not replaced, so the run in progress keeps its current pet.
                     if (PetManager.SharedPetManager().m_OnBoatPetId < 0)
                     {
-                        PetManager.SharedPetManager().m_OnBoatPetId = message.petId;
+                        PetManager.SharedPetManager().m_OnBoatPetId = mCurItem.itemId;
                     }
                     else
                     {
                         if (mPageType != PushPageType.Resurrect)
                         {
-                            PetManager.SharedPetManager().m_OnBoatPetId = message.petId;
+                            PetManager.SharedPetManager().m_OnBoatPetId = mCurItem.itemId;
                         }
                     }
                     break;
