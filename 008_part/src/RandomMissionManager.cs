@@ -72,9 +72,8 @@ public class RandomMissionManager : MonoBehaviour {
             if (!IsCompletedXiaobai()) {
                 // 未捕捉到小白，强制做该任务
                 curMissionType = RandomMissionType.Xiaobai;
-                // Unlike Initialize, this target is xiaobaiDistance alone, not added to the
-                // current run distance.
-                targetDistance = xiaobaiDistance;
+                // Like Initialize, this target is added to the current run distance.
+                targetDistance = (int)DynamicData.RunDistance + xiaobaiDistance;
             }
             else {
                 // Random.Range with ints excludes the max, so this picks FindFlyBear through

@@ -45,8 +45,8 @@ public class RandomMissionManager : MonoBehaviour
         if (!IsCompletedXiaobai())
         {
             curMissionType = RandomMissionType.Xiaobai;
-            // Initialize measures the target from the current final distance, while
-            // GetRandomMission uses the bare xiaobaiDistance.
+            // Initialize measures the target from the current final distance, as
+            // GetRandomMission does.
             targetDistance = (int)GameDataManager.getValf(G_DataType.FinalDist) + this.xiaobaiDistance;
         }
         else
@@ -62,7 +62,7 @@ public class RandomMissionManager : MonoBehaviour
             if (!IsCompletedXiaobai())
             {
                 curMissionType = RandomMissionType.Xiaobai;
-                targetDistance = xiaobaiDistance;
+                targetDistance = (int)GameDataManager.getValf(G_DataType.FinalDist) + xiaobaiDistance;
             }
             else
             {
