@@ -218,16 +218,17 @@ public class RiderModelManager : MonoBehaviour
 		}
 		else if (coroutineId == 2)
 		{
-			StopCoroutine("DownLoadAllRider");
+			StopCoroutine(m_DownLoadAllCoroutine);
 			coroutineId = 0;
 		}
 	}
 	
 	CallBack_Void m_LoadModelcb;
+	private Coroutine m_DownLoadAllCoroutine;
 	public void InitAllPetPrefabs(CallBack_Void callBack)
 	{
 		m_LoadModelcb = callBack;
-		StartCoroutine(DownLoadAllRider());
+		m_DownLoadAllCoroutine = StartCoroutine(DownLoadAllRider());
 	}
 	
 	private int loadIndex = 0;
