@@ -135,15 +135,15 @@ public class RoleModelManager : MonoBehaviour
                 // Only a cache hit is loaded here; uncached roles wait for Download.
                 if (Caching.IsVersionCached(downloadURL, (int)getRoleVersion(roleId)))
                 {
-                    m_PetAssetFromWWW = WWW.LoadFromCacheOrDownload(downloadURL, getRoleVersion(roleId));
-                    yield return m_PetAssetFromWWW;
-                    if (string.IsNullOrEmpty(m_PetAssetFromWWW.error))
+                    WWW cachedWWW = WWW.LoadFromCacheOrDownload(downloadURL, getRoleVersion(roleId));
+                    yield return cachedWWW;
+                    if (string.IsNullOrEmpty(cachedWWW.error))
                     {
                         if (!roleModels.ContainsKey(roleId))
                         {
                             roleModels.Add(roleId, null);
                         }
-                        roleModels[roleId] = m_PetAssetFromWWW.assetBundle.Load("Player_" + (ValidateRoleId(roleId) + 1 - 100)) as GameObject;
+                        roleModels[roleId] = cachedWWW.assetBundle.Load("Player_" + (ValidateRoleId(roleId) + 1 - 100)) as GameObject;
                     }
                 }
             }
@@ -245,11 +245,14 @@ public class RoleModelManager : MonoBehaviour
 	}
 
     /// <summary>
-    /// Dispose runs before the null check on the WWW, so a call with no download started throws.
+    /// Dispose runs only when a download has been started.
     /// </summary>
     public void CancelDownLoadRoleAsset()
     {
-        m_PetAssetFromWWW.Dispose();
+        if (m_PetAssetFromWWW != null)
+        {
+            m_PetAssetFromWWW.Dispose();
+        }
         m_PetAssetFromWWW = null;
         if (coroutineId == 1)
 		{
@@ -266,7 +269,7 @@ public class RoleModelManager : MonoBehaviour
 	public void InitAllPetPrefabs(CallBack_Void callBack)
 	{
         m_LoadModelcb = callBack;
-        this.StartCoroutine(DownLoadAllRole());
+        this.StartCoroutine("DownLoadAllRole");
     }
 
 	public bool IsAllRoleLoaded()
