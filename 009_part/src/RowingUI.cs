@@ -84,6 +84,10 @@ public class WordConfig
         {
             string str = strs[i] ?? "";
             string[] acttab = str.Split(new char[] { '_' });
+            if (acttab.Length < 2)
+            {
+                continue;
+            }
             string itemId = acttab[0] ?? "";
             itemId = itemId.Trim();
             Item tmpItem = ItemManager.instance.GetItem(int.Parse(itemId));
