@@ -125,7 +125,7 @@ public class SelectAvatarItem : MonoBehaviour
         mPos = transform.localPosition;
         if(mPos == transform.localPosition)
         {
-            hasSavePos = false;
+            hasSavePos = true;
         }
         else
         {

@@ -61,8 +61,9 @@ public class UIAvatarChooseController : MonoBehaviour
         buttons.Add(SelectAvatarItemType.飞机, new UIMainPanelAvatarButtonItem() { labName = labFlyName, rlContent = buttonFly.gameObject });
 
         mGrid = tranContainer.GetComponent<UIGrid>();
-        // Each reposition stores the new layout positions of the shown type's items for their own
-        // animations. The type must already be in avatars, or this lookup throws.
+        // Each reposition calls SavePos on the shown type's items, which keeps the first layout
+        // position for their own animations. The type must already be in avatars, or this lookup
+        // throws.
         mGrid.onReposition += delegate()
         {
             List<SelectAvatarItem> avatars = this.avatars[this.curShowType];
