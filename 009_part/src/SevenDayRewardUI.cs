@@ -114,7 +114,7 @@ public class SevenDayRewardUI : MonoBehaviour {
 			isGet =false;
 			loginDay ++;
 		}else{
-            if (int.Parse(splits[2]) == 0) isGet = false; 
+            isGet = int.Parse(splits[2]) != 0;
 		}
 		if(loginDay > 5){
 			loginDay =5;
