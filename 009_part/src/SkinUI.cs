@@ -524,13 +524,14 @@ public class SkinUI:BasicSelectItemUI
     {
         if (mRole.itemId == 100)
             return;
+        curSelectIndex = 0;
         ShowPage(100);
     }
 
     public void ShowBear2()
     {
         // The selection is reset before the same-role check, so clicking the current role still
-        // resets the slot. ShowBear1 does not reset it.
+        // resets the slot. ShowBear1 resets it only when the role changes.
         curSelectIndex = 0;
         if (mRole.itemId == 101)
             return;
