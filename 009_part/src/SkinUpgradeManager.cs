@@ -128,8 +128,12 @@ public class SkinUpgradeManager{
 					ItemManager.instance.UpgradeItemTo(roleId, toLevel);
 				}
 				break;
-			// QuickUpgrade charges but changes nothing for skins.
+			// QuickUpgrade raises the skin to the requested level.
 			case DealSkinReason.QuickUpgrade:
+				if (roleItem.Level < toLevel)
+				{
+					ItemManager.instance.UpgradeItemTo(roleId, toLevel);
+				}
 				break;
 			}
 		}
