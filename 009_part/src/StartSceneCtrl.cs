@@ -58,6 +58,7 @@ public class StartSceneCtrl : MonoBehaviour {
 	private bool isLookPet;
 	private bool isLookXiaoxinFromeRide;
 	private float beginTime;
+	private int cameraTurnSerial;
 	
 	public GameObject petPositionObj;
 	public Vector3 upPosition;
@@ -264,6 +265,7 @@ public class StartSceneCtrl : MonoBehaviour {
 		// This is stored in a field so CreatePet, CreateRider and SetPetPosition pick their pose
 		// from the latest camera move. It is set as soon as the move starts, not when it finishes.
 		isReverse = IsReverse;
+		int serial = ++cameraTurnSerial;
 		string aniName = "";
 		switch(aniType){
 			case StartSceneAniType.TURN_TO_LEFT:
@@ -287,6 +289,9 @@ public class StartSceneCtrl : MonoBehaviour {
 		sceneCamera.animation[aniName].speed = isReverse ? -1 : 1;
 		sceneCamera.animation.Play(aniName);
 		yield return new WaitForSeconds(sceneCamera.animation[aniName].clip.length);
+		if(serial != cameraTurnSerial){
+			yield break;
+		}
 		//Show UI
 		if(isReverse){
 			MainUI.Show(isReverse);
