@@ -325,6 +325,7 @@ public class StoreUI : MonoBehaviour
         Vector3 to = coinObj.parent.transform.InverseTransformPoint(goldIcon.transform.position);
         TweenPosition.Begin(coinObj.gameObject, 0.1f, to).style = UITweener.Style.Loop;
         upTime = 0;
+        pre = 0;
         while (upTime < 1.0f)
         {
             upTime += 0.005f;
