@@ -130,9 +130,9 @@ public class SuperGift:MonoBehaviour
             }
         }
 
-        // A diamond payment can also be taken after a coin payment already succeeded, when both
+        // A diamond payment is taken only when no coin payment succeeded, even when both
         // prices are set.
-        if (payItem.priceInDiamond > 0 && ItemManager.instance.UseItem(ItemID.Diamond, payItem.priceInDiamond))
+        if (dealOk || (payItem.priceInDiamond > 0 && ItemManager.instance.UseItem(ItemID.Diamond, payItem.priceInDiamond)))
         {
             dealOk = true;
         }
