@@ -10,8 +10,8 @@ public class TaskNoticeUI :MonoBehaviour
     public UILabel labMessage;
     public List<MainTaskModel> temps = new List<MainTaskModel>();
     /// <summary>
-    /// isShown is never set true here, so every event displays immediately and the queue stays
-    /// empty.
+    /// isShown is true while a notice is on screen, so further events are queued until it
+    /// finishes.
     /// </summary>
     bool isShown = false;
 
@@ -36,6 +36,7 @@ public class TaskNoticeUI :MonoBehaviour
     {
 		// Strips the brace markers from the task text before adding the completed suffix.
 		labMessage.text = task.taskDescript.Replace("{","").Replace("}","") + " 已完成";
+        isShown = true;
         sliderAnima.startIntro( false );
     }
 
@@ -49,6 +50,10 @@ public class TaskNoticeUI :MonoBehaviour
                 MainTaskModel task = temps[0];
                 ShowTask(task);
                 temps.RemoveAt(0);
+            }
+            else
+            {
+                isShown = false;
             }
         }
     }
