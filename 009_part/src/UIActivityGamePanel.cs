@@ -386,12 +386,14 @@ public class UIActivityGamePanel : MonoBehaviour
 			}
 		}
 		// Clears the list returned by GetRankInfo, so that source must not depend on keeping it.
-		rankInfos.Clear();
+		if (rankInfos != null) rankInfos.Clear();
 	}
 
 	private List<UIRankInfo> getRedRank()
 	{
 		tempList = LTUIInterface.instance.mInf.GetRankInfo();
+		if (tempList == null)
+			return null;
 		tempLen=tempList.Count;
 		if (tempList != null&&tempLen > 0)
 		{
