@@ -89,6 +89,7 @@ public class UIActivityListItem : MonoBehaviour {
 		if (isCurrentGuid)
 		{
             UIManager.SetDepth(spShader.depth, transform, false, true);
+			isCurrentGuid = false;
 		}
 		else
 		{
