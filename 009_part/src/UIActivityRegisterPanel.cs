@@ -72,10 +72,9 @@ public class UIActivityRegisterPanel : MonoBehaviour {
 			if (result)
 			{
 				UIManager.instance.showAlertTip("修改成功！！");
-				// On success OnClose also calls the callback with false, just before the callback
-				// gets true here.
+				// On success the panel is hidden and the callback gets true here.
 				ActivityManager.Instance.IsResiteredActivity = true;
-				OnClose();
+				UIManager.instance.HidePanel(Name, true);
 				if (callback != null)
 				{
 					callback(true);
