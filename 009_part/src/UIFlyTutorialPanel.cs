@@ -64,9 +64,9 @@ public class UIFlyTutorialPanel : MonoBehaviour {
             // NONE means move on to the step after the current one.
             step = instance.mStep + 1;
         }
-        // Checks the current step, not the requested one, so the final step + 1 can still reach
-        // ShowStep.
-        if (instance.isEnd())
+        // Checks the current step and the requested one, so a step past the last entry never
+        // reaches ShowStep.
+        if (instance.isEnd() || (int)step > instance.guidSteps.Count)
         {
             return -1;
         }
