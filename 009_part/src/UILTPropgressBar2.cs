@@ -53,6 +53,7 @@ public class UILTPropgressBar2 : MonoBehaviour {
             spSencondForeground.gameObject.SetActive(true);
             SecondProgress = progress;
             LTAlphaAnima anima = spSencondForeground.GetComponent<LTAlphaAnima>();
+            useFlickEffect = useFlick;
             if(useFlickEffect)
             {
                 spSencondForeground.fillAmount = progress;
