@@ -60,7 +60,7 @@ public class UIPushWeaponPanel : MonoBehaviour {
 
     private void Hide(bool onConfirm)
     {
-        if (mAnima != null)
+        if (mAnima == null)
         {
             FeedBack(onConfirm);
         }
@@ -73,6 +73,7 @@ public class UIPushWeaponPanel : MonoBehaviour {
                     FeedBack(onConfirm);
                 }
             };
+            mAnima.startOutro();
         }
     }
 
