@@ -535,8 +535,8 @@ public class UIRedPaperGameOverPanel : MonoBehaviour {
         GameEventDispatcher.removeListener(ItemUpgradeEvent.EventName, OnItemLevelUp);
         if (isEnd)
         {
-            // This end path counts any positive rank as a win, unlike the 1 to 3 check in OnClose.
-            ModelLevelUIController.ModelLevelImpl.OnGameOverTest(Name, rank > 0, false);
+            // This end path counts ranks 1 to 3 as a placing, like the check in OnClose.
+            ModelLevelUIController.ModelLevelImpl.OnGameOverTest(Name, rank > 0 && rank < 4, false);
         }
     }
 
