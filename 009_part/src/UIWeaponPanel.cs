@@ -138,12 +138,13 @@ public class UIWeaponPanel : MonoBehaviour {
         mUI.mLogo.textLogo.mainTexture = Resources.Load(attr.shownLogo, typeof(Texture2D)) as Texture2D;
         SetTexSize();
 
+        int requestedWeaponId = curShowWeaponId;
         FileUtil.getImg(logoName, (Texture ret, bool flag) =>
         {
             string tmpLogoName = logoName;
             if (ret != null)
             { 
-                if (logoName == tmpLogoName)
+                if (requestedWeaponId == curShowWeaponId)
                 {
                     mUI.mLogo.textLogo.mainTexture = ret;
                     SetTexSize();
