@@ -96,6 +96,8 @@ public class WeaponManager : MonoBehaviour
         if (level <= 0)
             level = 1;
         var weaponAttr = GetWeaponAttr(weaponId);
+        if (weaponAttr.Levels == null)
+            return WeaponLevelAttr.EMPTY;
         // Throws if the level is above the number of entries in levelAttrStr.
         var levelAttrId = weaponAttr.Levels[level - 1];
         if (mWeaponLevels.ContainsKey(levelAttrId))
