@@ -83,11 +83,11 @@ public class MainTaskModel{
 
 	/// <summary>
 	/// Needs ItemManager.instance to exist; taskRewardStr is read as "itemId_count", and a value
-	/// without an underscore makes itemInfo[1] throw.
+	/// without an underscore leaves item unset.
 	/// </summary>
 	public void Init()
 	{
-		if (!string.IsNullOrEmpty (taskRewardStr)) {
+		if (!string.IsNullOrEmpty (taskRewardStr) && taskRewardStr.Contains ("_")) {
 			string[] itemInfo = taskRewardStr.Split('_');
 			int itemId = 0;
 			int itemCount = 0;
