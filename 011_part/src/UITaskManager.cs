@@ -51,6 +51,10 @@ public class UITaskManager:MonoBehaviour{
         if (want == null)
         {
             want = GetFreeTaskMessage(CurLevelId - 1);
+            if (want == null)
+            {
+                return null;
+            }
             want.isComplete = true;
         }
         // The pack's level is still ahead of the player, so the previous free pack is shown
@@ -58,6 +62,10 @@ public class UITaskManager:MonoBehaviour{
         if (want.levelId > levelId)
         {
             want = GetFreeTaskMessage(CurLevelId - 1);
+            if (want == null)
+            {
+                return null;
+            }
             want.isComplete = true;
         }
         else
@@ -100,15 +108,27 @@ public class UITaskManager:MonoBehaviour{
     /// <returns></returns>
     public UITaskMessage GetPayTaskMessage()
     {
+        if (payTask.Count == 0)
+        {
+            return null;
+        }
         // Range with int bounds excludes the maximum, so the index stays within payTask.
         int random = UnityEngine.Random.Range(0, payTask.Count);
         UITaskMessage tm = payTask[random];
         tm.BindData();
-        // Retries with another random pick until one is not complete; recursion has no bound if
-        // every paid pack is owned.
+        // Tries the other paid packs in turn when the pick is complete; if every paid pack is
+        // owned, the pick is returned as is.
         if (IsTaskComplete(tm))
         {
-            return GetPayTaskMessage();
+            for (int i = 1; i < payTask.Count; i++)
+            {
+                UITaskMessage other = payTask[(random + i) % payTask.Count];
+                other.BindData();
+                if (!IsTaskComplete(other))
+                {
+                    return other;
+                }
+            }
         }
         return tm;
     }
