@@ -141,7 +141,6 @@ public class UIWeaponPanel : MonoBehaviour {
         int requestedWeaponId = curShowWeaponId;
         FileUtil.getImg(logoName, (Texture ret, bool flag) =>
         {
-            string tmpLogoName = logoName;
             if (ret != null)
             { 
                 if (requestedWeaponId == curShowWeaponId)
