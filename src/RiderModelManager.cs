@@ -210,7 +210,8 @@ public class RiderModelManager : MonoBehaviour
 	
 	public void CancelDownLoadPetAsset()
 	{
-		m_PetAssetFromWWW.Dispose();
+		if (m_PetAssetFromWWW != null)
+			m_PetAssetFromWWW.Dispose();
 		if (coroutineId == 1)
 		{
 			StopCoroutine("LoadRiderAsset");
