@@ -75,9 +75,9 @@ public class RiderModelManager : MonoBehaviour
 			// default model.
 			if(!HasRiderModel(index)  && Caching.IsVersionCached(url,getRiderVersion(index)) )
 			{
-				m_PetAssetFromWWW = WWW.LoadFromCacheOrDownload(url, getRiderVersion(index)); 
-				yield return m_PetAssetFromWWW;
-				if(string.IsNullOrEmpty(m_PetAssetFromWWW.error))
+				WWW cachedWWW = WWW.LoadFromCacheOrDownload(url, getRiderVersion(index)); 
+				yield return cachedWWW;
+				if(string.IsNullOrEmpty(cachedWWW.error))
 				{
 					Debug.Log(url +" Loaded.");
 					if(!riderModels.ContainsKey(index))
@@ -86,11 +86,11 @@ public class RiderModelManager : MonoBehaviour
 					}
 					// The bundle holds assets named "Driver_1", "Driver_2" and so on, so id 932
 					// loads "Driver_3".
-					riderModels[index] = m_PetAssetFromWWW.assetBundle.Load("Driver_"+(index+1-930)) as GameObject;
+					riderModels[index] = cachedWWW.assetBundle.Load("Driver_"+(index+1-930)) as GameObject;
 				}
 				else
 				{
-					Debug.Log("LoadFromCache ----->"+url+" Error. "+m_PetAssetFromWWW.error);
+					Debug.Log("LoadFromCache ----->"+url+" Error. "+cachedWWW.error);
 				}
 			}
 		}
