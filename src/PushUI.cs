@@ -1785,13 +1785,13 @@ public class PushUI : MonoBehaviour
                     // the pet rule above.
                     if (RiderManager.instance.curRiderId > 0)
                     {
-                        RiderManager.instance.curRiderId = message.riderId;
+                        RiderManager.instance.curRiderId = mCurItem.itemId;
                     }
                     else
                     {
                         if (mPageType != PushPageType.Resurrect)
                         {
-                            RiderManager.instance.curRiderId = message.riderId;
+                            RiderManager.instance.curRiderId = mCurItem.itemId;
                         }
                     }
                     break;
