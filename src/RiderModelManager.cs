@@ -219,17 +219,16 @@ public class RiderModelManager : MonoBehaviour
 		}
 		else if (coroutineId == 2)
 		{
-			StopCoroutine(m_DownLoadAllCoroutine);
+			StopCoroutine("DownLoadAllRider");
 			coroutineId = 0;
 		}
 	}
 	
 	CallBack_Void m_LoadModelcb;
-	private Coroutine m_DownLoadAllCoroutine;
 	public void InitAllPetPrefabs(CallBack_Void callBack)
 	{
 		m_LoadModelcb = callBack;
-		m_DownLoadAllCoroutine = StartCoroutine(DownLoadAllRider());
+		StartCoroutine("DownLoadAllRider");
 	}
 	
 	private int loadIndex = 0;
