@@ -616,7 +616,8 @@ public class CharacterManager : MonoBehaviour {
     float updateRankStep = 0;
     void checkCharacterRank() {
 
-        if (LevelModelManager.Instance == null || LevelModelManager.Instance.type != LevelType.BuffPropMatch) 
+        // Until createCharacters has run, there are no racers to rank.
+        if (characters == null || LevelModelManager.Instance == null || LevelModelManager.Instance.type != LevelType.BuffPropMatch) 
 			return;
         if (LevelModelManager.Instance.isComplete)
             return;
