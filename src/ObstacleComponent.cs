@@ -732,7 +732,8 @@ public class ObstacleComponent : MonoBehaviour
     void EnableAudio()
     {
 
-        if (enableAudio)
+        // Without obstacleTrans, InitAudio made no AudioSource, so there is nothing to play.
+        if (enableAudio && audioSource != null)
         {
             if (audioType != ObstacleAudioType.无)
             {
@@ -884,7 +885,7 @@ public class ObstacleComponent : MonoBehaviour
     void UpdateAudio()
     {
 
-        if (enableAudio)
+        if (enableAudio && audioSource != null)
         {
             switch (audioType)
             {
