@@ -368,9 +368,10 @@ public class UIBigWheelMainPanel: MonoBehaviour
     {
         LogSender.SaveIntentPayInfo(PayReason.PlayingWheel, WheelRefreshRewardId, -1, -1, PayPos.Wheel, "");
 
-        // Refresh is ignored while spinning and while the result is showing.
+        // Refresh is ignored while spinning, while the result is showing and while a refresh runs.
         if (bigWheelState == BigWheelState.Wheelend) return;
         if (bigWheelState == BigWheelState.Wheeling) return;
+        if (bigWheelState == BigWheelState.Refreshing) return;
 
         // Costs RefreshCostNum of ITEM_DOULE. After a purchase, OnPayDaiBiResult only updates the
         // top bar, so the player must click again.
@@ -696,6 +697,9 @@ public class UIBigWheelMainPanel: MonoBehaviour
     {
         foreach (Transform t in fivestarObj.transform)
         {
+            // Destroy waits for the frame's end, so the old star is renamed at once and
+            // RefreshFiveStars' FindChild finds only the new one.
+            t.name += "_Old";
             Destroy(t.gameObject);
         }
 

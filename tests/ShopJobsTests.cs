@@ -177,7 +177,10 @@ public class ShopJobsTests : GameTest, IDisposable
         Assert.Equal(1, Count((ItemID)2034));
         Assert.Equal("UIBigWheelBigWinPanel", Top());
         Press("UIBigWheelBigWinPanel", "OnBigWinOKClick");
+        Frames(1);
+        Assert.Equal(0, LitStars(wheel.fivestarObj)); // the prize starts a new row
         Press(UIBigWheelMainPanel.Name, "OnRefreshClick");
+        Press(UIBigWheelMainPanel.Name, "OnRefreshClick"); // while the first refresh fades
         Frames(60);
         Assert.Equal(3900, Count(ItemID.Coin));
         Assert.Equal("iPad", wheel.m_RewardInfo.RewardName.text);
