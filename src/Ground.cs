@@ -262,11 +262,11 @@ public class Ground : MonoBehaviour {
         if (!this)
             return;
 
-        // Cancelling here means the repeating invoke runs this check only once.
-        CancelInvoke("CheckOutScene");
-        // 100 is a squared distance, so the player must be more than 10 units from EndPoint.
+        // 100 is a squared distance, so the player must be more than 10 units from EndPoint. The
+        // repeating invoke checks each second until then.
         if (Vector3.SqrMagnitude(PlayerControl.Instance.trans.position - EndPoint.position) > 100f)
         {
+            CancelInvoke("CheckOutScene");
             HideGround();
         }
     }
