@@ -244,7 +244,7 @@ public class Running : CharacterState
         {
             leaveGroundT += Time.deltaTime;
             // The character only counts as airborne after one second off the ground, so OnGround
-            // fires only after falls of at least that length.
+            // fires only after falls of at least that length. Each landing starts the count again.
             if (leaveGroundT >= 1)
             {
                 isGrounded = false;
@@ -271,10 +271,10 @@ public class Running : CharacterState
         {
             if (!isGrounded && !character.isFly)
             {
-                leaveGroundT = 0;
                 isGrounded = true;
                 playerCtrl.OnGround();
             }
+            leaveGroundT = 0;
 
             if (character.isJump)
             {
