@@ -64,15 +64,12 @@ public class PushMessage
         List<int> riderIds = new List<int>();
         bool riderValid = true;
 
-        // Stops at the first unowned rider, so riderIds holds at most one id and the random rider
-        // pick is always that one.
         for (int i = 0; i < riderCount; ++i)
         {
             if (ItemManager.instance.GetItem((ItemID)(ItemID.rider_first + i)).Count <= 0)
             {
                 riderValid = false;
                 riderIds.Add((int)ItemID.rider_first + i);
-                break;
             }
         }
 
