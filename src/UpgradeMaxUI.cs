@@ -151,7 +151,7 @@ public class UpgradeMaxUI : MonoBehaviour
     public void OnMaxUpgrade()
      {
 
-         Item role = ItemManager.instance.GetItem(roleId);
+         Item role = mRole;
 
          if (role.Level < LTUIInterface.instance.GetRoleMaxLevel()) {
              Flush();
