@@ -73,9 +73,9 @@ public class UITaskManager:MonoBehaviour{
             if (IsTaskComplete(want))
             {
                 want.isComplete = true;
-                // Progress only advances when the completed pack's taskId equals CurLevelId, so a
-                // paid pack reached as a fallback advances it only if its taskId happens to match.
-                if (CurLevelId == want.taskId)
+                // Progress only advances past the free pack of its own level; a paid pack reached
+                // as a fallback leaves it.
+                if (CurLevelId == want.levelId)
                 {
                     CurLevelId++;
                 }
