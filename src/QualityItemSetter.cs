@@ -6,9 +6,9 @@ public class QualityItemSetter : MonoBehaviour {
 	public Material setMat;
 	// Use this for initialization
 	void Start () {
-		// A flagged object is destroyed whatever the quality. Otherwise, on low quality the shared
-		// material's shader becomes Diffuse.
-		if(isDestroyOnLow)
+		// On low quality a flagged object is destroyed, and otherwise the shared material's shader
+		// becomes Diffuse.
+		if(isDestroyOnLow && QualityManager.isLow)
 		{
 			Destroy(this.gameObject);
 		}
